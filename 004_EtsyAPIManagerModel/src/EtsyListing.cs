@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using EtsyAPIManager.Common;
-using EtsyAPIManager.Common.DataObject;
+using Common;
+using Common.DataObject;
 using Newtonsoft.Json.Linq;
 
 namespace EtsyAPIManager.Model

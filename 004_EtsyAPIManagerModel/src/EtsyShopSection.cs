@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EtsyAPIManager.Common.DataObject;
+using Common.DataObject;
 using Newtonsoft.Json.Linq;
 
 namespace EtsyAPIManager.Model
