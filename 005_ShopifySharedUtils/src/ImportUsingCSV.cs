@@ -5,10 +5,12 @@ namespace ShopifyShared.Utils
     using ShopifyShared.Model;
     using System;
     using System.Collections.Generic;
+    using System.Data;
+    using System.Globalization;
 
     /// <summary>
-    /// Reads a comma or tab delimited product file. Only the header is checked, and no product rows
-    /// are built from the data.
+    /// Reads a comma or tab delimited product file, in the columns of the Excel import, and builds
+    /// the products through that import's row rules.
     /// </summary>
     public class ImportUsingCSV
     {
@@ -19,6 +21,22 @@ namespace ShopifyShared.Utils
         private bool toValidateColumns;
         private bool allMandatoryColumnsExist;
         private bool hasFatalError;
+
+        /// <summary>
+        /// A CSV cell is text. The columns that the row rules read as an Excel boolean or number
+        /// are typed so, and the table turns "TRUE" or "19.99" into that type as a row is added.
+        /// </summary>
+        private static readonly Dictionary<string, Type> typedColumns = new Dictionary<string, Type>()
+        {
+            { ExcelColumnNames.Published,                   typeof(bool) },
+            { ExcelColumnNames.Gift_Card,                   typeof(bool) },
+            { ExcelColumnNames.Variant_Requires_Shipping,   typeof(bool) },
+            { ExcelColumnNames.Variant_Taxable,             typeof(bool) },
+            { ExcelColumnNames.Variant_Grams,               typeof(double) },
+            { ExcelColumnNames.Variant_Inventory_Qty,       typeof(double) },
+            { ExcelColumnNames.Variant_Price,               typeof(double) },
+            { ExcelColumnNames.Variant_Compare_At_Price,    typeof(double) },
+        };
 
         public List<ShopifyProduct> CreateModel(string csvFileName, bool isCSVDelimited, out AbstractMessageType message)
         {
@@ -37,6 +55,7 @@ namespace ShopifyShared.Utils
             this.TextQualifier = '"';
             this.toValidateColumns = true;
             message = null;
+            DataTable sheetDT = new DataTable() { Locale = CultureInfo.InvariantCulture };
             using (GenericParser parser = new GenericParser())
             {
                 try
@@ -63,13 +82,53 @@ namespace ShopifyShared.Utils
                             hasFatalError = true;
                             break;
                         }
+                        AddColumns(sheetDT, parser);
                     }
+                    AddRow(sheetDT, parser);
                 }
                 // Null means the columns were rejected, while an empty list means no products were
                 // built.
                 if (hasFatalError) return null;
             }
+            if (sheetDT.Rows.Count == 0) return productList;
+
+            // A missing Title column gives null and the importer's message; a row that fails is
+            // left out.
+            ImportUsingExcel importUsingExcel = new ImportUsingExcel();
+            productList = importUsingExcel.Import(sheetDT);
+            if (productList == null)
+            {
+                message = new ErrorMessageType(importUsingExcel.ErrorMessage);
+            }
             return productList;
+        }
+        private void AddColumns(DataTable dt, GenericParser parser)
+        {
+            for (int i = 0; i < parser.ColumnCount; i++)
+            {
+                string columnName = parser.GetColumnName(i);
+                Type columnType;
+                if (!typedColumns.TryGetValue(columnName, out columnType))
+                {
+                    columnType = typeof(string);
+                }
+                dt.Columns.Add(columnName, columnType);
+            }
+        }
+        /// <summary>
+        /// An empty cell becomes DBNull, as an empty Excel cell does.
+        /// </summary>
+        private void AddRow(DataTable dt, GenericParser parser)
+        {
+            DataRow dr = dt.NewRow();
+            for (int i = 0; i < parser.ColumnCount; i++)
+            {
+                if (!string.IsNullOrEmpty(parser[i]))
+                {
+                    dr[i] = parser[i];
+                }
+            }
+            dt.Rows.Add(dr);
         }
         private bool ConfirmIfAllMandatoryColumnsExist(GenericParser parser)
         {

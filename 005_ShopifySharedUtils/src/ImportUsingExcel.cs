@@ -35,10 +35,18 @@ namespace ShopifyShared.Utils
             // UTC offset.
             this.StartTime = DateTime.Now;
 
+            DataTable SheetDT = ExcelReader.LoadXLS(strFile, sheetName);
+            return Import(SheetDT);
+        }
+        /// <summary>
+        /// Applies the row rules to a table whose columns are named as in the sheet; the CSV import
+        /// hands its rows in here too.
+        /// </summary>
+        internal List<ShopifyProduct> Import(DataTable SheetDT)
+        {
             // Articles must be specified.
             HashSet<string> listOfMandatoryColumns = BuildListOfMandatoryColumns();
 
-            DataTable SheetDT = ExcelReader.LoadXLS(strFile, sheetName);
             // Only Title is mandatory. Any other missing column just reads as the default value
             // for its type.
             HashSet<string> missingRequiredFields = CheckIfAllMandatoryColumnsExist(SheetDT, listOfMandatoryColumns);
@@ -233,7 +241,7 @@ namespace ShopifyShared.Utils
                 }
 
                 variant.SKU = GetFieldValue<string>(dr, ExcelColumnNames.Variant_SKU);
-                variant.Grams = GetFieldValue<decimal?>(dr, ExcelColumnNames.Variant_Grams);
+                variant.Grams = (decimal?)GetFieldValue<double?>(dr, ExcelColumnNames.Variant_Grams);
 
                 // Any non-null tracker value, shopify or otherwise, ends up as
                 // InventoryManagementEnum.shopify.

@@ -80,11 +80,9 @@ namespace ShopifyShared.Utils
                 }
             }
 
-            // The key read here is the singular "metafield", so the metafields are filled only
-            // when the JSON uses that key.
-            if (shopifyProduct["metafield"] != null)
+            if (shopifyProduct["metafields"] != null)
             {
-                foreach (JToken metafield in shopifyProduct["metafield"])
+                foreach (JToken metafield in shopifyProduct["metafields"])
                 {
                     ShopifyMetafield eMetafield = MetafieldModelCreator.CreateModel((JObject)metafield);
                     product.Metafields.Add(eMetafield);
