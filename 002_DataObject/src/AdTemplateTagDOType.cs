@@ -74,7 +74,7 @@ namespace DataObject
             {
                 if (string.IsNullOrWhiteSpace(htmlContent))
                 {
-                    throw new ArgumentNullException("For system Tag, HTML content is required");
+                    throw new ArgumentNullException("For non-system Tag, HTML content is required");
                 }
             }
 

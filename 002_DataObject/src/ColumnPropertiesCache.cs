@@ -138,9 +138,9 @@ namespace DataObject
         {
             // TemplateID is exported as "Item ID", the same header ListingTemplateID uses in
             // ListingTemplates.
-            this.AddToMap(TableNamesEnum.ADTemplates, "TemplateID", "ADTemplate ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "Item ID");
-            this.AddToMap(TableNamesEnum.ADTemplates, "Title", "ADTemplate Title", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "Description Template Title");
-            this.AddToMap(TableNamesEnum.ADTemplates, "HTMLContent", "Description Template HTML Content", isRightAligned: false);
+            this.AddToMap(TableNamesEnum.AdTemplates, "TemplateID", "ADTemplate ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "Item ID");
+            this.AddToMap(TableNamesEnum.AdTemplates, "Title", "ADTemplate Title", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "Description Template Title");
+            this.AddToMap(TableNamesEnum.AdTemplates, "HTMLContent", "Description Template HTML Content", isRightAligned: false);
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace DataObject
             this.AddToMap(TableNamesEnum.Listing, "ListingID", "Listing ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false, "N0", exportedColumnName: null);
             // The export header is the column name itself, written without spaces.
             this.AddToMap(TableNamesEnum.Listing, "eBayItemID", "eBay Item ID", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "eBayItemID");
-            this.AddToMap(TableNamesEnum.Listing, "Title", "Title", isRightAligned: false, isEditableInGrid: true, isUTCDateTime: false, "Title");
+            this.AddToMap(TableNamesEnum.Listing, "Title", "Title", isRightAligned: false, isEditableInGrid: true, isUTCDateTime: false, exportedColumnName: "Title");
             this.AddToMap(TableNamesEnum.Listing, "ListingStatus", "Listing Status", isRightAligned: false);
             this.AddToMap(TableNamesEnum.Listing, "Site", "Site", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "Site ID");
             this.AddToMap(TableNamesEnum.Listing, "PrimaryCategoryID", "Primary CategoryID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false, stringFormat: null, exportedColumnName: "Primary Category ID");
@@ -596,14 +596,14 @@ namespace DataObject
         {
             // The three-flag form leaves format, export header, memo and yes/no at their defaults
             // for every column in this table.
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "ListingTemplateID", "Item ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "ListingTemplateID", "Item ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false);
             // Same grid title as the RuleID entry of AutoListRule.
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "RuleID", "AutoListRule: ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false);
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "LastSuccessfulListingIDCreated", "AutoListRule: Last-Successful-ListingID-Created", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false);
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "LastSuccessfulListingIDCreatedOn", "AutoListRule: Last-Successful-Listing-CreatedOn", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "LastDateOfExecution", "AutoListRule: Last-Executed-On", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "LastSubmissionError", "AutoListRule: Last-Error-Message", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
-            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRules, "DateCreated", "AutoListRule: Date-Created", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "RuleID", "AutoListRule: ID", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "LastSuccessfulListingIDCreated", "AutoListRule: Last-Successful-ListingID-Created", isRightAligned: true, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "LastSuccessfulListingIDCreatedOn", "AutoListRule: Last-Successful-Listing-CreatedOn", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "LastDateOfExecution", "AutoListRule: Last-Executed-On", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "LastSubmissionError", "AutoListRule: Last-Error-Message", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
+            this.AddToMap(TableNamesEnum.ListingTemplatesWithAutoListRule, "DateCreated", "AutoListRule: Date-Created", isRightAligned: false, isEditableInGrid: false, isUTCDateTime: false);
         }
 
         private void BuildCacheForAutoListRuleTable()

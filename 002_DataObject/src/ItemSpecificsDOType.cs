@@ -1,6 +1,5 @@
 using Common;
 using Common.DataObject;
-using Common.Logger;
 using Common.Model;
 using eBayAPIManager.ebaySvc;
 using System;
