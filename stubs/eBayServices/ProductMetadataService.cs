@@ -1,84 +1,81 @@
 // Stand-in for the proxy generated from eBay's Product Metadata API WSDL (ProductMetadataService,
 // SOA, SOAP 1.1 document/literal), which is not in the repository. Only the operations, types and
 // members that 003 uses, under the schema's own element names.
+using System.Xml.Serialization;
+using System.Web.Services;
+using System.Web.Services.Description;
+using System.Web.Services.Protocols;
+
 namespace eBayAPIManager.ProductMetadataService
 {
-    [System.Web.Services.WebServiceBindingAttribute(Name = "ProductMetadataServiceSOAPBinding", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(BaseServiceRequest))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(BaseServiceResponse))]
-    public partial class ProductMetadataService : System.Web.Services.Protocols.SoapHttpClientProtocol
+    [WebServiceBinding(Name = "ProductMetadataServiceSOAPBinding", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlInclude(typeof(BaseServiceRequest))]
+    [XmlInclude(typeof(BaseServiceResponse))]
+    public partial class ProductMetadataService : SoapHttpClientProtocol
     {
         public ProductMetadataService()
         {
             this.Url = "https://svcs.ebay.com/services/marketplacecatalog/ProductMetadataService/v1";
         }
 
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getCompatibilitySearchDataVersion", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Bare)]
-        [return: System.Xml.Serialization.XmlElementAttribute("getCompatibilitySearchDataVersionResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
-        public GetProductSearchDataVersionResponse getCompatibilitySearchDataVersion([System.Xml.Serialization.XmlElementAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetProductSearchDataVersionRequest getCompatibilitySearchDataVersionRequest)
+        [SoapDocumentMethod("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getCompatibilitySearchDataVersion", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Bare)]
+        [return: XmlElement("getCompatibilitySearchDataVersionResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+        public GetProductSearchDataVersionResponse getCompatibilitySearchDataVersion([XmlElement(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetProductSearchDataVersionRequest getCompatibilitySearchDataVersionRequest)
         {
             object[] results = this.Invoke("getCompatibilitySearchDataVersion", new object[] { getCompatibilitySearchDataVersionRequest });
             return (GetProductSearchDataVersionResponse)results[0];
         }
 
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getCompatibilitySearchNames", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Bare)]
-        [return: System.Xml.Serialization.XmlElementAttribute("getCompatibilitySearchNamesResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
-        public GetProductSearchNamesResponse getCompatibilitySearchNames([System.Xml.Serialization.XmlElementAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetCompatibilitySearchNamesRequest getCompatibilitySearchNamesRequest)
+        [SoapDocumentMethod("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getCompatibilitySearchNames", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Bare)]
+        [return: XmlElement("getCompatibilitySearchNamesResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+        public GetProductSearchNamesResponse getCompatibilitySearchNames([XmlElement(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetCompatibilitySearchNamesRequest getCompatibilitySearchNamesRequest)
         {
             object[] results = this.Invoke("getCompatibilitySearchNames", new object[] { getCompatibilitySearchNamesRequest });
             return (GetProductSearchNamesResponse)results[0];
         }
 
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getCompatibilitySearchValuesBulk", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Bare)]
-        [return: System.Xml.Serialization.XmlElementAttribute("getCompatibilitySearchValuesBulkResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
-        public GetCompatibilitySearchValuesBulkResponse getCompatibilitySearchValuesBulk([System.Xml.Serialization.XmlElementAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetProductSearchValuesBulkRequest getCompatibilitySearchValuesBulkRequest)
+        [SoapDocumentMethod("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getCompatibilitySearchValuesBulk", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Bare)]
+        [return: XmlElement("getCompatibilitySearchValuesBulkResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+        public GetCompatibilitySearchValuesBulkResponse getCompatibilitySearchValuesBulk([XmlElement(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetProductSearchValuesBulkRequest getCompatibilitySearchValuesBulkRequest)
         {
             object[] results = this.Invoke("getCompatibilitySearchValuesBulk", new object[] { getCompatibilitySearchValuesBulkRequest });
             return (GetCompatibilitySearchValuesBulkResponse)results[0];
         }
 
-        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getProductSearchNames", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = System.Web.Services.Protocols.SoapParameterStyle.Bare)]
-        [return: System.Xml.Serialization.XmlElementAttribute("getProductSearchNamesResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
-        public GetProductSearchNamesResponse getProductSearchNames([System.Xml.Serialization.XmlElementAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetProductSearchNamesRequest getProductSearchNamesRequest)
+        [SoapDocumentMethod("http://www.ebay.com/marketplace/marketplacecatalog/v1/services/getProductSearchNames", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Bare)]
+        [return: XmlElement("getProductSearchNamesResponse", Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+        public GetProductSearchNamesResponse getProductSearchNames([XmlElement(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")] GetProductSearchNamesRequest getProductSearchNamesRequest)
         {
             object[] results = this.Invoke("getProductSearchNames", new object[] { getProductSearchNamesRequest });
             return (GetProductSearchNamesResponse)results[0];
         }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class BaseServiceRequest
     {
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class BaseServiceResponse
     {
         public AckValue ack { get; set; }
+        [XmlIgnore] public bool ackSpecified { get; set; }
 
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool ackSpecified { get; set; }
-
-        [System.Xml.Serialization.XmlArrayItemAttribute("error", IsNullable = false)]
+        [XmlArrayItem("error", IsNullable = false)]
         public ErrorData[] errorMessage { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class ErrorData
     {
         public ErrorSeverity severity { get; set; }
-
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool severitySpecified { get; set; }
+        [XmlIgnore] public bool severitySpecified { get; set; }
 
         public string message { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public enum AckValue
     {
         Success,
@@ -87,65 +84,57 @@ namespace eBayAPIManager.ProductMetadataService
         PartialFailure
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public enum ErrorSeverity
     {
         Error,
         Warning
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetProductSearchDataVersionRequest : BaseServiceRequest
     {
         public string categoryId { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetProductSearchDataVersionResponse : BaseServiceResponse
     {
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetCompatibilitySearchNamesRequest : BaseServiceRequest
     {
         public string categoryId { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute("dataset")]
+        [XmlElement("dataset")]
         public string[] dataset { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetProductSearchNamesRequest : BaseServiceRequest
     {
         public string categoryId { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute("dataset")]
+        [XmlElement("dataset")]
         public string[] dataset { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetProductSearchNamesResponse : BaseServiceResponse
     {
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetProductSearchValuesBulkRequest : BaseServiceRequest
     {
         public string categoryId { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute("propertyName")]
+        [XmlElement("propertyName")]
         public string[] propertyName { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
+    [XmlType(Namespace = "http://www.ebay.com/marketplace/marketplacecatalog/v1/services")]
     public partial class GetCompatibilitySearchValuesBulkResponse : BaseServiceResponse
     {
     }

@@ -1,12 +1,17 @@
 // Stand-in for the proxy generated from eBay's Shopping API WSDL (ShoppingInterface.wsdl, SOAP 1.1
 // document/literal), which is not in the repository. 003 names only the client class and the
 // base request and response types; it calls no operation.
+using System.Xml.Serialization;
+using System.Web.Services;
+using System.Web.Services.Description;
+using System.Web.Services.Protocols;
+
 namespace eBayAPIManager.ShoppingService
 {
-    [System.Web.Services.WebServiceBindingAttribute(Name = "ShoppingBinding", Namespace = "urn:ebay:apis:eBLBaseComponents")]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(AbstractRequestType))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(AbstractResponseType))]
-    public partial class Shopping : System.Web.Services.Protocols.SoapHttpClientProtocol
+    [WebServiceBinding(Name = "ShoppingBinding", Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    [XmlInclude(typeof(AbstractRequestType))]
+    [XmlInclude(typeof(AbstractResponseType))]
+    public partial class Shopping : SoapHttpClientProtocol
     {
         public Shopping()
         {
@@ -14,39 +19,31 @@ namespace eBayAPIManager.ShoppingService
         }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
     public partial class AbstractRequestType
     {
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
     public partial class AbstractResponseType
     {
         public AckCodeType Ack { get; set; }
+        [XmlIgnore] public bool AckSpecified { get; set; }
 
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool AckSpecified { get; set; }
-
-        [System.Xml.Serialization.XmlElementAttribute("Errors")]
+        [XmlElement("Errors")]
         public ErrorType[] Errors { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
     public partial class ErrorType
     {
         public string LongMessage { get; set; }
 
         public SeverityCodeType SeverityCode { get; set; }
-
-        [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public bool SeverityCodeSpecified { get; set; }
+        [XmlIgnore] public bool SeverityCodeSpecified { get; set; }
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
     public enum AckCodeType
     {
         Success,
@@ -56,8 +53,7 @@ namespace eBayAPIManager.ShoppingService
         CustomCode
     }
 
-    [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "urn:ebay:apis:eBLBaseComponents")]
+    [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
     public enum SeverityCodeType
     {
         Error,
