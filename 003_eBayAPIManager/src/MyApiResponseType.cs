@@ -47,13 +47,13 @@ namespace eBayAPIManager
         private AbstractResponseType _apiResponse;
 
         internal MyApiAbstractResponseType() :
-            base(DataObject.EntityTypeEnum.NULL)
+            base(Common.DataObject.EntityTypeEnum.NULL)
         {
         }
 
         internal MyApiAbstractResponseType(AbstractRequestType apiRequest,
                                            AbstractResponseType apiResponse) :
-            base(DataObject.EntityTypeEnum.NULL)
+            base(Common.DataObject.EntityTypeEnum.NULL)
         {
             _apiRequest = apiRequest;
             _apiResponse = apiResponse;

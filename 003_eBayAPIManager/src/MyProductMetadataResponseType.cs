@@ -31,13 +31,13 @@ namespace eBayAPIManager
     private eBayMetadataService.BaseServiceResponse _apiResponse;
 
     internal MyProductMetadataAbstractResponseType() :
-      base(DataObject.EntityTypeEnum.NULL)
+      base(Common.DataObject.EntityTypeEnum.NULL)
     {
     }
     internal MyProductMetadataAbstractResponseType(
         eBayMetadataService.BaseServiceRequest apiRequest,
         eBayMetadataService.BaseServiceResponse apiResponse) :
-        base(DataObject.EntityTypeEnum.NULL)
+        base(Common.DataObject.EntityTypeEnum.NULL)
       {
         _apiRequest = apiRequest;
         _apiResponse = apiResponse;

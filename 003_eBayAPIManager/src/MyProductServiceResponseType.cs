@@ -30,13 +30,13 @@ namespace eBayAPIManager
     private eBayProductService.BaseServiceResponse _apiResponse;
 
     internal MyProductServiceAbstractResponseType() :
-      base(DataObject.EntityTypeEnum.NULL)
+      base(Common.DataObject.EntityTypeEnum.NULL)
     {
     }
     internal MyProductServiceAbstractResponseType(
         eBayProductService.BaseServiceRequest apiRequest,
         eBayProductService.BaseServiceResponse apiResponse) :
-        base(DataObject.EntityTypeEnum.NULL)
+        base(Common.DataObject.EntityTypeEnum.NULL)
       {
         _apiRequest = apiRequest;
         _apiResponse = apiResponse;

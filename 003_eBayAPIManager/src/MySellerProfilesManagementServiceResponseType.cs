@@ -30,13 +30,13 @@ namespace eBayAPIManager
     private eBayProfilesService.BaseResponse _apiResponse;
 
     internal MySellerProfilesManagementServiceAbstractResponseType() :
-      base(DataObject.EntityTypeEnum.NULL)
+      base(Common.DataObject.EntityTypeEnum.NULL)
     {
     }
     internal MySellerProfilesManagementServiceAbstractResponseType(
         eBayProfilesService.BaseRequest apiRequest,
         eBayProfilesService.BaseResponse apiResponse) :
-        base(DataObject.EntityTypeEnum.NULL)
+        base(Common.DataObject.EntityTypeEnum.NULL)
       {
         _apiRequest = apiRequest;
         _apiResponse = apiResponse;

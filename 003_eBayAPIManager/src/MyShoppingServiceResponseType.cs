@@ -30,13 +30,13 @@ namespace eBayAPIManager
     private eBayShoppingService.AbstractResponseType _apiResponse;
 
     internal MyShoppingServiceAbstractResponseType() :
-      base(DataObject.EntityTypeEnum.NULL)
+      base(Common.DataObject.EntityTypeEnum.NULL)
     {
     }
     internal MyShoppingServiceAbstractResponseType(
         eBayShoppingService.AbstractRequestType apiRequest,
         eBayShoppingService.AbstractResponseType apiResponse) :
-        base(DataObject.EntityTypeEnum.NULL)
+        base(Common.DataObject.EntityTypeEnum.NULL)
       {
         _apiRequest = apiRequest;
         _apiResponse = apiResponse;

@@ -9,7 +9,6 @@ using System.Linq;
 using Common.DataObject;
 using eBayAPIManager.ebaySvc;
 using Common.eBayRestApiModels;
-using Common.BaseServices;
 using Newtonsoft.Json;
 
 namespace eBayAPIManager

@@ -92,7 +92,7 @@ namespace eBayAPIManager
                 apiRequest.ShowSellerFavoriteItemPreferencesSpecified = true;
                 apiRequest.ShowSellerPaymentPreferences = true;
                 apiRequest.ShowSellerProfilePreferences = true;
-                apiRequest.ShowSellerProfilePreferences = true;
+                apiRequest.ShowSellerProfilePreferencesSpecified = true;
                 apiRequest.ShowSellerReturnPreferences = true;
                 apiRequest.ShowSellerReturnPreferencesSpecified = true;
                 apiRequest.ShowUnpaidItemAssistanceExclusionList = true;

@@ -40,7 +40,7 @@ namespace eBayAPIManager
             }
             if (item.ShippingServiceCostOverrideList == null && !deletedFields.Contains("Item.ShippingServiceCostOverrideList"))
             {
-                deletedFields.Add("item.ShippingServiceCostOverrideList");
+                deletedFields.Add("Item.ShippingServiceCostOverrideList");
             }
 
             // Price fields are set to null so they are left out of the request, and the listing
