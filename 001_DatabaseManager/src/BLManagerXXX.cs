@@ -1,7 +1,6 @@
-using com.welvanix.DataObject;
-using com.welvanix.eBayAPIManager;
-using com.welvanix.Shopify;
-using Shared.UIConstants;
+using Common;
+using DataObject;
+using eBayAPIManager;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,15 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Net;
-using Shared;
-using Shared.Common;
-using Shared.UIValidations;
-using SharedNonUI;
-using SharedNonUI.Common;
-using com.welvanix.WonderLister.GlobalMarketPlaceDataV2;
-using com.welvanix.WonderLister.GlobalMarketPlaceDataV2.Models;
-using com.welvanix.WonderLister.GlobalMarketPlaceDataV2.Services;
-using EtsyAPIManager.Models;
+using EtsyAPIManager.Model;
 
 namespace DatabaseManager
 {
@@ -92,7 +83,7 @@ namespace DatabaseManager
         }
         public static string GetDBColumnNameForCustomFieldName(string columnName)
         {
-            return Shared.Common.SharedNonUIConstantsType.CF_DB_COL_NM_PREFIX + columnName;
+            return Common.SharedNonUIConstantsType.CF_DB_COL_NM_PREFIX + columnName;
         }
         /// <summary>
         /// Sums Quantity over every variation row; a listing with no variations gives 0.
@@ -816,16 +807,16 @@ namespace DatabaseManager
         /// whose system is specified wins, in the order length, width, depth, major weight, minor
         /// weight. Returns the enum name as text.
         /// </summary>
-        public static string InferMeasurementSystem(com.welvanix.eBayAPIManager.ebaySvc.ItemType item)
+        public static string InferMeasurementSystem(eBayAPIManager.ebaySvc.ItemType item)
         {
             string measurementSystem;
-            if (item.Site == com.welvanix.eBayAPIManager.ebaySvc.SiteCodeType.US)
+            if (item.Site == eBayAPIManager.ebaySvc.SiteCodeType.US)
             {
-                measurementSystem = com.welvanix.eBayAPIManager.ebaySvc.MeasurementSystemCodeType.English.ToString();
+                measurementSystem = eBayAPIManager.ebaySvc.MeasurementSystemCodeType.English.ToString();
             }
             else
             {
-                measurementSystem = com.welvanix.eBayAPIManager.ebaySvc.MeasurementSystemCodeType.Metric.ToString();
+                measurementSystem = eBayAPIManager.ebaySvc.MeasurementSystemCodeType.Metric.ToString();
             }
             if (item.ShippingPackageDetails != null)
             {
@@ -863,14 +854,14 @@ namespace DatabaseManager
         /// additional info. Example: "Name=27502||Value=275024?|?Name=27503||Cert=123" yields Grade
         /// "8" and Certification Number "123". Blank input returns null, not an empty list.
         /// </summary>
-        internal static List<ebaySvc.NameValueListType> DecodeConditionDescriptors(string conditionDescriptors)
+        internal static List<eBayAPIManager.ebaySvc.NameValueListType> DecodeConditionDescriptors(string conditionDescriptors)
         {
             if (string.IsNullOrWhiteSpace(conditionDescriptors))
             {
                 return null;
             }
             string[] allConDescriptors = conditionDescriptors.Split(new string[] { "?|?" }, StringSplitOptions.RemoveEmptyEntries);
-            List<ebaySvc.NameValueListType> list = new List<ebaySvc.NameValueListType>();
+            List<eBayAPIManager.ebaySvc.NameValueListType> list = new List<eBayAPIManager.ebaySvc.NameValueListType>();
             foreach (string description in allConDescriptors)
             {
                 string[] couple = description.Split(new string[] { "||" }, StringSplitOptions.RemoveEmptyEntries);
@@ -898,7 +889,7 @@ namespace DatabaseManager
 
                 // When a field kind repeats within one descriptor, the last one wins. Descriptors
                 // with an unrecognized id produce no entry.
-                ebaySvc.NameValueListType itemSpecifics = ConverToItemSpecific(theName, theVal, theaddinfo);
+                eBayAPIManager.ebaySvc.NameValueListType itemSpecifics = ConverToItemSpecific(theName, theVal, theaddinfo);
                 if (itemSpecifics != null && !string.IsNullOrWhiteSpace(itemSpecifics.Name))
                 {
                     list.Add(itemSpecifics);
@@ -910,9 +901,9 @@ namespace DatabaseManager
         /// Returns null for an unrecognized descriptor id. A recognized id with an unrecognized
         /// value id still yields an entry whose value is an empty string.
         /// </summary>
-        private static ebaySvc.NameValueListType ConverToItemSpecific(string conditionDescriptorId, string conditionDescriptorValueId, string additionalInfo)
+        private static eBayAPIManager.ebaySvc.NameValueListType ConverToItemSpecific(string conditionDescriptorId, string conditionDescriptorValueId, string additionalInfo)
         {
-            ebaySvc.NameValueListType itemSpecific = null;
+            eBayAPIManager.ebaySvc.NameValueListType itemSpecific = null;
             string itemSpecificName = string.Empty;
             string itemSpecificValue = string.Empty;
             if (conditionDescriptorId == "27501")
@@ -938,7 +929,7 @@ namespace DatabaseManager
 
             if (!string.IsNullOrWhiteSpace(itemSpecificName))
             {
-                itemSpecific = new ebaySvc.NameValueListType { Name = itemSpecificName, Value = new string[] { itemSpecificValue } };
+                itemSpecific = new eBayAPIManager.ebaySvc.NameValueListType { Name = itemSpecificName, Value = new string[] { itemSpecificValue } };
             }
 
             return itemSpecific;

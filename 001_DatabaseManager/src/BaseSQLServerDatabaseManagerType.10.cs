@@ -9,7 +9,6 @@ using eBayAPIManager.ebaySvc;
 using ShopifyShared;
 
 using DataObject;
-using DatabaseManager.DataObject;
 
 using GlobalData;
 
@@ -160,7 +159,7 @@ namespace DatabaseManager
             // helper's default for the second.
             folder = new FolderDO(FolderTypeEnum.SutoSaveFolder, ViewTypeEnum.SutoSaveFolder)
             {
-                FolderId = (Int64)SystemFolderEnum.ScheduledOnWonderLister,
+                FolderId = (Int64)SystemFolderEnum.ScheduledLocally,
                 Title = "On Wonder Lister",
                 FolderType = FolderTypeEnum.SutoSaveFolder,
                 FolderGroup = FolderGroupEnum.Scheduled,

@@ -1,14 +1,7 @@
 using Common;
-using DatabaseManager.Controllers.Listing;
-using DatabaseManager.DataObject;
 using DataObject;
 using eBayAPIManager.ebaySvc;
-using GlobalData.Models;
-using GlobalData.Utilities;
-using HtmlTextConverter;
 using Microsoft.Azure.Cosmos;
-using Shared.Utilities;
-using Shopify.DataObject;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,7 +14,7 @@ namespace DatabaseManager
     {
         private void AddSubFoldersOfPaidNotShipped(FolderDO PaidNotShippedFolderDO)
         {
-            string TableName = GetTablePrefix(TableNamesEnum.EbayOrderDO);
+            string TableName = GetTablePrefix(TableNamesEnum.Orders);
            
             FolderDO PaidNotShippedBetweenZeroAndOneWeekFolder = new FolderDO(FolderTypeEnum.SYSTEM, ViewTypeEnum.ORDERS)
             {
@@ -277,7 +270,7 @@ namespace DatabaseManager
                         string newAccount = drAccount["NewUserID"] as string;
                         if (string.IsNullOrWhiteSpace(selectedAccount) || selectedAccount == account || (!string.IsNullOrWhiteSpace(newAccount) && selectedAccount == newAccount))
                         {
-                            Dictionary<long, long> dictCounts = GetFolderCountsForFolder(site, account, folderType.ToString());
+                            Dictionary<long, long> dictCounts = GetFolderCountsForFolder(site, account, folderType.ToString(), false);
                             Dictionary<long, long> dictCountsForParentFolders = new Dictionary<long, long>(); // Key is Parent Folder Id, Value is Count
                             foreach (long folderId in mapOfFolderDObyId.Keys)
                             {
@@ -314,7 +307,7 @@ namespace DatabaseManager
                                     }
                                 }
                             }
-                            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingFolderCountsDO, "1=2");
+                            DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1=2");
                             foreach (long folderId in dictCountsForParentFolders.Keys)
                             {
                                 DeleteCountsForFolder(folderType, folderId, false, site, account);
@@ -327,7 +320,7 @@ namespace DatabaseManager
                                 SetFieldValue(drNewRow, "Count", dictCountsForParentFolders[folderId]);
                                 dt.Rows.Add(drNewRow);
                             }
-                            SaveChanges(dt, TableNamesEnum.ListingFolderCountsDO.ToString());
+                            SaveChanges(dt, TableNamesEnum.FolderCounts.ToString());
                         }
                     }
                 }
@@ -361,7 +354,7 @@ namespace DatabaseManager
                     dtAccounts = GetAllSellerAccounts();
                 }
                 DeleteCountsForFolder(FolderTypeEnum.MIXED, systemFolder.FolderId, true, selectedSite, selectedAccount);
-                DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingFolderCountsDO, "1 = 2");
+                DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
                 foreach (string site in sites)
                 {
                     if (string.IsNullOrWhiteSpace(selectedSite) || (selectedSite == "All") || (selectedSite == site))
@@ -397,7 +390,7 @@ namespace DatabaseManager
                         }
                     }
                 }
-                SaveChanges(dt, TableNamesEnum.ListingFolderCountsDO.ToString());
+                SaveChanges(dt, TableNamesEnum.FolderCounts.ToString());
             }
             catch (Exception)
             {
@@ -406,7 +399,7 @@ namespace DatabaseManager
         public void ComputeCountOfListingsInSystemFolderForSiteAndAccount(FolderDO systemFolder, string selectedSite, string selectedAccount)
         {
             DeleteCountsForFolder(FolderTypeEnum.MIXED, systemFolder.FolderId, true, selectedSite, selectedAccount);
-            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingFolderCountsDO, "1 = 2");
+            DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
             string strSql = systemFolder.CountSQLStatement;
             strSql += " AND (BaseListingID IS NULL)";
             strSql = TransformSqlConditionForListings(strSql, selectedSite, selectedAccount, null, true);
@@ -420,7 +413,7 @@ namespace DatabaseManager
             SetFieldValue(drNewRow, "IsSystem", true);
             SetFieldValue(drNewRow, "Count", count);
             dt.Rows.Add(drNewRow);
-            SaveChanges(dt, TableNamesEnum.ListingFolderCountsDO.ToString());
+            SaveChanges(dt, TableNamesEnum.FolderCounts.ToString());
         }
         private void ComputeCountOfListingsInSystemSubFolders(FolderDO systemFolder, string[] sites, DataTable dtAccounts, string selectedSite = null, string selectedAccount = null)
         {
@@ -446,7 +439,7 @@ namespace DatabaseManager
                 dtAccounts = GetAllSellerAccounts();
             }
             DeleteCountsForFolder(FolderTypeEnum.MIXED, userManagedFolder.FolderId, false, selectedSite, selectedAccount);
-            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingFolderCountsDO, "1 = 2");
+            DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
             foreach (string site in sites)
             {
                 if (string.IsNullOrWhiteSpace(selectedSite) || (selectedSite == "All") || (selectedSite == site))
@@ -457,7 +450,7 @@ namespace DatabaseManager
                         string newAccount =  drAccount["NewUserID"] as string;
                         if (string.IsNullOrWhiteSpace(selectedAccount) || (selectedAccount == "All") || (selectedAccount == account) || (!string.IsNullOrWhiteSpace(newAccount) && selectedAccount == newAccount))
                         {
-                            string strCondition = string.Format("l.IsArchived = 'false' AND (l.BaseListingID IS NULL) AND l.ListingID IN (SELECT ContentID FROM {0} WHERE ContentType = '{1}' AND FolderID = {2} AND IsNumeric(ContentID) = 1)", TableNamesEnum.ListingContentDO, ContentTypeEnum.Listing, userManagedFolder.FolderId);
+                            string strCondition = string.Format("l.IsArchived = 'false' AND (l.BaseListingID IS NULL) AND l.ListingID IN (SELECT ContentID FROM {0} WHERE ContentType = '{1}' AND FolderID = {2} AND IsNumeric(ContentID) = 1)", TableNamesEnum.FolderContents, ContentTypeEnum.Listing, userManagedFolder.FolderId);
                             string strSql = TransformSqlConditionForListings(strCondition, site, account, null, true);
                             DataTable dtCountOfListingsPerSiteAndUser = ExecuteSelectSQL(strSql);
                             int count = Convert.ToInt32(dtCountOfListingsPerSiteAndUser.Rows[0][0]);
@@ -480,13 +473,13 @@ namespace DatabaseManager
                     }
                 }
             }
-            SaveChanges(dt, TableNamesEnum.ListingFolderCountsDO.ToString());
+            SaveChanges(dt, TableNamesEnum.FolderCounts.ToString());
         }
         public void ComputeCountOfListingsInUserManagedFolderForSiteAndAccount(FolderDO userManagedFolder, string selectedSite = null, string selectedAccount = null)
         {
             DeleteCountsForFolder(FolderTypeEnum.MIXED, userManagedFolder.FolderId, false, selectedSite, selectedAccount);
-            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingFolderCountsDO, "1 = 2");
-            string strSql = string.Format("l.IsArchived = 'false' AND (l.BaseListingID IS NULL) AND l.ListingID IN (SELECT ContentID FROM {0} WHERE ContentType = '{1}' AND FolderID = {2} AND IsNumeric(ContentID) = 1)", TableNamesEnum.ListingContentDO, ContentTypeEnum.Listing, userManagedFolder.FolderId);
+            DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
+            string strSql = string.Format("l.IsArchived = 'false' AND (l.BaseListingID IS NULL) AND l.ListingID IN (SELECT ContentID FROM {0} WHERE ContentType = '{1}' AND FolderID = {2} AND IsNumeric(ContentID) = 1)", TableNamesEnum.FolderContents, ContentTypeEnum.Listing, userManagedFolder.FolderId);
             strSql = TransformSqlConditionForListings(strSql, selectedSite, selectedAccount, null, true);
             DataTable dtCountOfListingsPerSiteAndUser = ExecuteSelectSQL(strSql);
             int count = Convert.ToInt32(dtCountOfListingsPerSiteAndUser.Rows[0][0]);
@@ -498,7 +491,7 @@ namespace DatabaseManager
             SetFieldValue(drNewRow, "IsSystem", false);
             SetFieldValue(drNewRow, "Count", count);
             dt.Rows.Add(drNewRow);
-            SaveChanges(dt, TableNamesEnum.ListingFolderCountsDO.ToString());
+            SaveChanges(dt, TableNamesEnum.FolderCounts.ToString());
         }
         private void ComputeCountOfListingsInUserManagedSubFolders(FolderDO userManagedFolder, string[] sites, DataTable dtAccounts, string selectedSite = null, string selectedAccount = null)
         {
@@ -525,7 +518,7 @@ namespace DatabaseManager
                 dtAccounts = GetAllSellerAccounts();
             }
             DeleteCountsForFolder(FolderTypeEnum.MIXED, ruleBasedFolder.FolderId, false, selectedSite, selectedAccount);
-            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingFolderCountsDO, "1 = 2");
+            DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
             foreach (string site in sites)
             {
                 if (string.IsNullOrWhiteSpace(selectedSite) || (selectedSite == "All") || (selectedSite == site))
@@ -560,7 +553,7 @@ namespace DatabaseManager
                     }
                 }
             }
-            SaveChanges(dt, TableNamesEnum.ListingFolderCountsDO.ToString());
+            SaveChanges(dt, TableNamesEnum.FolderCounts.ToString());
 
         }
 

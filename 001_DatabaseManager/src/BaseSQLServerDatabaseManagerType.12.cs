@@ -1,6 +1,5 @@
 using DataObject;
 using eBayAPIManager.ebaySvc;
-using Shared;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -21,7 +20,7 @@ namespace DatabaseManager
         private string GetSiteAndSellerWhereClauseForAmznOrders(string marketplaceId, string sellerId)
         {
             string amznOrderWhereClause = string.Empty;
-            string amznOrderPrefix = GetTablePrefix(Common.TableNamesEnum.AmazonOrder);
+            string amznOrderPrefix = GetTablePrefix(Common.TableNamesEnum.AmznOrder);
             if (!string.IsNullOrWhiteSpace(marketplaceId) && marketplaceId != "All")
             {
                 // Single quotes are doubled because the marketplace ID is placed inside an SQL
@@ -49,7 +48,7 @@ namespace DatabaseManager
             List<string> sellerIDs = new List<string>() { selectedSeller };
             // Only active, non-blocked accounts supply the old/new links, so a chain passing
             // through a blocked account is not followed.
-            DataTable userIdDataTable = GetAllSellerAccounts(mAllActiveUsers: true, mIncludeBlockedUsers: false);
+            DataTable userIdDataTable = GetAllSellerAccounts(includeOLdAccounts: true, includeIgnoredAccounts: false);
             Dictionary<string, string> newUserIdDictionary = new Dictionary<string, string>();
             Dictionary<string, string> oldUserIdDictionary = new Dictionary<string, string>();
             foreach (DataRow dr in userIdDataTable.Rows)
@@ -106,7 +105,7 @@ namespace DatabaseManager
         public DataTable GetAllCSVMaps(bool? forCreateOnly)
         {
             // With no Usage filter, the parameters stay null.
-            string sql = string.Format("SELECT * FROM {0}", Common.TableNamesEnum.CSVMaps);
+            string sql = string.Format("SELECT * FROM {0}", Common.TableNamesEnum.CSVMap);
             DbParameter[] dbParameters = null;
             // A null argument returns all maps. true selects maps whose Usage is "Create", and
             // false selects those whose Usage is "Edit".
@@ -118,7 +117,7 @@ namespace DatabaseManager
             }
             sql += " ORDER BY MapName";
             DataTable dt = this.ExecuteSelectSQL(sql, dbParameters);
-            dt.TableName = Common.TableNamesEnum.CSVMaps.ToString();
+            dt.TableName = Common.TableNamesEnum.CSVMap.ToString();
             return dt;
         }
         #endregion
@@ -130,11 +129,11 @@ namespace DatabaseManager
         #region CSVMaps
         public DataTable GetCSVMapByName(string mapName)
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE MapName = @p1 ", Common.TableNamesEnum.CSVMaps);
+            string sql = string.Format("SELECT * FROM {0} WHERE MapName = @p1 ", Common.TableNamesEnum.CSVMap);
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = mapName;
             DataTable dt = this.ExecuteSelectSQL(sql, dbParameters);
-            dt.TableName = Common.TableNamesEnum.CSVMaps.ToString();
+            dt.TableName = Common.TableNamesEnum.CSVMap.ToString();
             return dt;
         }
         #endregion
@@ -146,7 +145,7 @@ namespace DatabaseManager
         #region CSVMaps
         public int DeleteCSVMapByName(string mapName)
         {
-            string sql = string.Format("DELETE FROM {0} WHERE MapName = @p1 ", Common.TableNamesEnum.CSVMaps);
+            string sql = string.Format("DELETE FROM {0} WHERE MapName = @p1 ", Common.TableNamesEnum.CSVMap);
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = mapName;
             return this.ExecuteSQL(sql, dbParameters);
@@ -247,7 +246,7 @@ namespace DatabaseManager
         /// </summary>
         public List<string> GetAllMakesForUKMotorCycles(SiteCodeType siteCode, string compatibleVehicleType)
         {
-            string sql = "SELECT DISTINCT PropertyValue1 FROM " + Common.TableNamesEnum.eBayCompatibility.ToString()
+            string sql = "SELECT DISTINCT PropertyValue1 FROM " + Common.TableNamesEnum.eBayCompatibilitySearchValues.ToString()
                 + " WHERE SiteID = @p1 AND CompatibleVehicleType = @p2"
                 + " ORDER BY PropertyValue1"; //adding for sort on make
             DbParameter[] dbParameters = this.GetDbParameters(2);
@@ -263,7 +262,7 @@ namespace DatabaseManager
         }
         public List<string> GetAllModelsForMakeForUKMotorCycles(SiteCodeType siteCode, string compatibleVehicleType, string make)
         {
-            string sql = "SELECT DISTINCT PropertyValue2 FROM " + Common.TableNamesEnum.eBayCompatibility.ToString()
+            string sql = "SELECT DISTINCT PropertyValue2 FROM " + Common.TableNamesEnum.eBayCompatibilitySearchValues.ToString()
                 + " WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3"
                 + " ORDER BY PropertyValue2"; //adding for sort on model
             DbParameter[] dbParameters = this.GetDbParameters(3);
@@ -280,7 +279,7 @@ namespace DatabaseManager
         }
         public List<string> GetAllYearsForMakeAndModelForUKMotorCycles(SiteCodeType siteCode, string compatibleVehicleType, string make, string model)
         {
-            string sql = "SELECT DISTINCT PropertyValue5 FROM " + Common.TableNamesEnum.eBayCompatibility.ToString()
+            string sql = "SELECT DISTINCT PropertyValue5 FROM " + Common.TableNamesEnum.eBayCompatibilitySearchValues.ToString()
     + " WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 "
     + "AND PropertyValue1 = @p3 AND PropertyValue2 = @p4"
     + " ORDER BY PropertyValue5 DESC";
@@ -300,7 +299,7 @@ namespace DatabaseManager
         }
         public List<string> GetAllSubmodelsForMakeModelAndYearsForUKMotorCycles(SiteCodeType siteCode, string compatibleVehicleType, string make, string model, List<string> years)
         {
-            string sql = "SELECT DISTINCT PropertyValue4 FROM " + Common.TableNamesEnum.eBayCompatibility.ToString()
+            string sql = "SELECT DISTINCT PropertyValue4 FROM " + Common.TableNamesEnum.eBayCompatibilitySearchValues.ToString()
                 + " WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 "
                 + "AND PropertyValue2 = @p4 AND PropertyValue5 IN (" + Common.UtilsType.StringCollectionToCSV(years, true) + ")"
                 + " ORDER BY PropertyValue4";
@@ -332,7 +331,7 @@ namespace DatabaseManager
                 return null;
             }
 
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.eBayCompatibility.ToString()
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.eBayCompatibilitySearchValues.ToString()
                 + " WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 "
                 + "AND PropertyValue2 = @p4";
             if (years != null && years.Count > 0)
@@ -369,7 +368,7 @@ namespace DatabaseManager
                 return null;
             }
 
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.eBayCompatibility.ToString()
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.eBayCompatibilitySearchValues.ToString()
                 + " WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 "
                 + "AND PropertyValue2 = @p4 AND PropertyValue5 IN (" + Common.UtilsType.StringCollectionToCSV(years, true) + ") AND PropertyValue4 = @p5";
             DbParameter[] dbParameters = this.GetDbParameters(5);
@@ -443,101 +442,34 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.Addresses:
                     prefix = "adr";
                     break;
-                case Common.TableNamesEnum.BlockedUser:
-                    prefix = "adt";
-                    break;
-                case Common.TableNamesEnum.AmazonApiRequests:
-                    prefix = "alr";
-                    break;
-                case Common.TableNamesEnum.AmazonOrder:
+                case Common.TableNamesEnum.AmznOrder:
                     prefix = "ao";
                     break;
-                case Common.TableNamesEnum.AmazonOrderItem:
+                case Common.TableNamesEnum.AmznOrderItem:
                     prefix = "aoi";
                     break;
-                case Common.TableNamesEnum.AmazonProduct:
+                case Common.TableNamesEnum.AmznProducts:
                     prefix = "ap";
-                    break;
-                case Common.TableNamesEnum.CategoryStructure:
-                    prefix = "d"; // using d because it is the default in Categories
-                    break;
-                case Common.TableNamesEnum.ChangedItem:
-                    prefix = "lbo";
-                    break;
-                case Common.TableNamesEnum.eBayBuyerWatchedListingAlert:
-                    prefix = "ltwalr";
-                    break;
-                case Common.TableNamesEnum.EtsyProductProperty:
-                    prefix = "epp";
-                    break;
-                case Common.TableNamesEnum.EmailTemplate:
-                    prefix = "em";
-                    break;
-                case Common.TableNamesEnum.EntriesFilterCriteria:
-                    prefix = "fc";
-                    break;
-                case Common.TableNamesEnum.EtsyReceipt:
-                    prefix = "erp";
-                    break;
-                case Common.TableNamesEnum.EtsySearchProductClose:
-                    prefix = "esp";
-                    break;
-                case Common.TableNamesEnum.EtsySearchShop:
-                    prefix = "ess";
-                    break;
-                case Common.TableNamesEnum.Feedback:
-                    prefix = "f";
-                    break;
-                case Common.TableNamesEnum.Item:
-                    prefix = "i";
                     break;
                 case Common.TableNamesEnum.Listing:
                     prefix = "l";
                     break;
-                case Common.TableNamesEnum.ListingItemSpecific:
+                case Common.TableNamesEnum.ListingItemSpecifics:
                     prefix = "lis";
                     break;
-                case Common.TableNamesEnum.ListingRevision:
-                    prefix = "lr";
-                    break;
-                case Common.TableNamesEnum.LocalVariation:
-                    prefix = "pd";
-                    break;
-                case Common.TableNamesEnum.ListingTransaction:
-                    prefix = "lt";
-                    break;
-                case Common.TableNamesEnum.ListingTransactionItemSpecific:
-                    prefix = "ltis";
-                    break;
-                case Common.TableNamesEnum.ListingTransactionVariationPicture:
-                    prefix = "ltvp";
-                    break;
-                case Common.TableNamesEnum.OrderTransaction:
+                case Common.TableNamesEnum.Orders:
                     prefix = "o";
                     break;
-                case Common.TableNamesEnum.PayPalToken:
-                    prefix = "pp";
-                    break;
-                case Common.TableNamesEnum.PriceChangeListing:
-                    prefix = "pi";
-                    break;
-                case Common.TableNamesEnum.Product:
+                case Common.TableNamesEnum.Products:
                     prefix = "p";
                     break;
-                case Common.TableNamesEnum.Site:
-                    prefix = "sp";
-                    break;
-                case Common.TableNamesEnum.Transaction:
+                case Common.TableNamesEnum.Transactions:
                     prefix = "t";
                     break;
-                case Common.TableNamesEnum.TransactionItemSpecific:
-                    prefix = "spv";
-
-                    break;
-                case Common.TableNamesEnum.Variation:
+                case Common.TableNamesEnum.ListingVariations:
                     prefix = "lv";
                     break;
-                case Common.TableNamesEnum.VariationPicture:
+                case Common.TableNamesEnum.ListingVariationPictures:
                     prefix = "lvp";
                     break;
 
@@ -556,7 +488,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllAccountEntriesForItem(string ebayItemID, DateTime? fromDate)
         {
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.AccountDetailsEntries.ToString() + " WHERE ItemID = @p1";
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.AccountEntries.ToString() + " WHERE ItemID = @p1";
             DbParameter[] dbParameters;
             if (fromDate != null)
             {
@@ -574,7 +506,7 @@ namespace DatabaseManager
                 dbParameters[1].Value = fromDate.Value;
             }
             DataTable dt = this.ExecuteSelectSQL(sql, dbParameters);
-            dt.TableName = Common.TableNamesEnum.AccountDetailsEntries.ToString();
+            dt.TableName = Common.TableNamesEnum.AccountEntries.ToString();
             return dt;
         }
         private DateTime? GetDateOfFirstSaleFromItem(string eBayItemID)
@@ -583,7 +515,7 @@ namespace DatabaseManager
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = eBayItemID;
             DataTable dt = this.ExecuteSelectSQL(sql, dbParameters);
-            dt.TableName = Common.TableNamesEnum.Transaction.ToString();
+            dt.TableName = Common.TableNamesEnum.Transactions.ToString();
             // MIN over no rows returns a single null row, which is reported here as null.
             if (dt == null || dt.Rows.Count == 0 || dt.Rows[0][0] == DBNull.Value)
             {
@@ -598,7 +530,7 @@ namespace DatabaseManager
         /// </summary>
         private DataTable GetAccountEntry(DateTime date, string entryType, string itemID, string refNumber, string memo)
         {
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.AccountDetailsEntries.ToString() + " WHERE ";
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.AccountEntries.ToString() + " WHERE ";
             sql += "[Date] = @p1 AND EntryType = @p2 AND ItemID = @p3 AND RefNumber = @p4 AND [Memo] = @p5";
             DbParameter[] dbParameters = this.GetDbParameters(5);
             dbParameters[0].Value = date;
@@ -609,7 +541,7 @@ namespace DatabaseManager
             // blank memo.
             dbParameters[4].Value = memo ?? string.Empty;
             DataTable dt = this.ExecuteSelectSQL(sql, dbParameters);
-            dt.TableName = Common.TableNamesEnum.AccountDetailsEntries.ToString();
+            dt.TableName = Common.TableNamesEnum.AccountEntries.ToString();
             return dt;
         }
 
@@ -663,7 +595,7 @@ namespace DatabaseManager
                     {
                         dt.Rows[0]["ConversionRate"] = aet.ConversionRate.Value;
                     }
-                    this.SaveChanges(dt, Common.TableNamesEnum.AccountDetailsEntries.ToString());
+                    this.SaveChanges(dt, Common.TableNamesEnum.AccountEntries.ToString());
                 }
                 else
                 {
@@ -685,7 +617,7 @@ namespace DatabaseManager
             // This filter is meant to match no rows, so the table only carries the schema for the
             // new rows.
             string whereClause = "ItemID = '-1'";
-            DataTable dt = GetEmptyDataTable(Common.TableNamesEnum.AccountDetailsEntries, whereClause);
+            DataTable dt = GetEmptyDataTable(Common.TableNamesEnum.AccountEntries, whereClause);
             foreach (AccountEntryType at in accountEntries)
             {
                 DataRow dr = dt.NewRow();
@@ -714,7 +646,7 @@ namespace DatabaseManager
 
                 dt.Rows.Add(dr);
             }
-            SaveChanges(dt, Common.TableNamesEnum.AccountDetailsEntries.ToString());
+            SaveChanges(dt, Common.TableNamesEnum.AccountEntries.ToString());
         }
         #endregion
 
@@ -820,7 +752,7 @@ namespace DatabaseManager
         #region ComputerSessions
         public void SaveComputerSession(string sessionID, bool isStartingUp)
         {
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.ComputerSession.ToString() + " WHERE SessionID = @p1";
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.ClientComputerSessions.ToString() + " WHERE SessionID = @p1";
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = sessionID;
             DataTable dt = this.ExecuteSelectSQL(sql, dbParameters);
@@ -868,7 +800,7 @@ namespace DatabaseManager
             {
                 dt.Rows.Add(dr);
             }
-            SaveChanges(dt, Common.TableNamesEnum.ComputerSession.ToString());
+            SaveChanges(dt, Common.TableNamesEnum.ClientComputerSessions.ToString());
         }
 
         /// <summary>
@@ -878,17 +810,17 @@ namespace DatabaseManager
         /// </summary>
         public bool PromoteMeAsQueueProcessor(string sessionID)
         {
-            string sql = "UPDATE " + Common.TableNamesEnum.ComputerSession.ToString() + " SET IsQueueProcessor = 'False' WHERE IsQueueProcessor = 'True' ";
+            string sql = "UPDATE " + Common.TableNamesEnum.ClientComputerSessions.ToString() + " SET IsQueueProcessor = 'False' WHERE IsQueueProcessor = 'True' ";
             ExecuteSQL(sql);
 
-            sql = "UPDATE " + Common.TableNamesEnum.ComputerSession.ToString() + " SET IsQueueProcessor = 'True' WHERE SessionID = @p1";
+            sql = "UPDATE " + Common.TableNamesEnum.ClientComputerSessions.ToString() + " SET IsQueueProcessor = 'True' WHERE SessionID = @p1";
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = sessionID;
             return this.ExecuteSQL(sql, dbParameters) == 1;
         }
         public bool DemoteMeAsQueueProcessor(string sessionID)
         {
-            string sql = "UPDATE " + Common.TableNamesEnum.ComputerSession.ToString() + " SET IsQueueProcessor = 'False' WHERE SessionID = @p1";
+            string sql = "UPDATE " + Common.TableNamesEnum.ClientComputerSessions.ToString() + " SET IsQueueProcessor = 'False' WHERE SessionID = @p1";
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = sessionID;
             return this.ExecuteSQL(sql, dbParameters) == 1;
@@ -897,7 +829,7 @@ namespace DatabaseManager
         {
             // Stored in UTC because the live-processor check compares LastPingAt against
             // DateTime.UtcNow.
-            string sql = "UPDATE " + Common.TableNamesEnum.ComputerSession.ToString() + " SET LastPingAt = @p1 WHERE SessionID = @p2";
+            string sql = "UPDATE " + Common.TableNamesEnum.ClientComputerSessions.ToString() + " SET LastPingAt = @p1 WHERE SessionID = @p2";
             DbParameter[] dbParameters = this.GetDbParameters(2);
             dbParameters[0].Value = DateTime.UtcNow;
             dbParameters[1].Value = sessionID;
@@ -952,7 +884,7 @@ namespace DatabaseManager
             // Only sessions that pinged in the last 15 minutes count. For example, a processor
             // whose last ping was 10:00 UTC is ignored from 10:15 onward, and another machine may
             // then promote itself. The holder must call UpdateMyPingTime more often than that.
-            string sql = "SELECT SessionID, ComputerName FROM " + Common.TableNamesEnum.ComputerSession.ToString() + " WHERE IsQueueProcessor = 'True' AND LastPingAt >= @p1";
+            string sql = "SELECT SessionID, ComputerName FROM " + Common.TableNamesEnum.ClientComputerSessions.ToString() + " WHERE IsQueueProcessor = 'True' AND LastPingAt >= @p1";
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = DateTime.UtcNow.AddMinutes(-15);
             DataTable dt = ExecuteSelectSQL(sql, dbParameters);

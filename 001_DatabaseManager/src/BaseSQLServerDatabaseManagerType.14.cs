@@ -366,14 +366,14 @@ namespace DatabaseManager
                 // A blank category returns every display name stored for the site.
                 if (String.IsNullOrWhiteSpace(categoryID))
                 {
-                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsDisplayNames.ToString() +
+                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsNames.ToString() +
                         " WHERE SiteID = @p1";
                     parameters = GetDbParameters(1);
                     parameters[0].Value = siteCode.ToString();
                 }
                 else
                 {
-                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsDisplayNames.ToString() +
+                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsNames.ToString() +
                         " WHERE SiteID = @p1 AND CategoryID = @p2";
                     parameters = GetDbParameters(2);
                     parameters[0].Value = siteCode.ToString();
@@ -383,7 +383,7 @@ namespace DatabaseManager
                 DataTable dataTable = ExecuteSelectSQL(commandText, parameters);
                 // If the query yields no table, this line throws. The exception is then handled
                 // and null is returned.
-                dataTable.TableName = Common.TableNamesEnum.eBayCategorySpecificsDisplayNames.ToString();
+                dataTable.TableName = Common.TableNamesEnum.eBayCategorySpecificsNames.ToString();
                 return dataTable;
             }
             catch (Exception ex)
@@ -417,7 +417,7 @@ namespace DatabaseManager
                 }
             }
 
-            return SaveChanges(dtCategorySpecifics, Common.TableNamesEnum.eBayCategorySpecificsDisplayNames.ToString());
+            return SaveChanges(dtCategorySpecifics, Common.TableNamesEnum.eBayCategorySpecificsNames.ToString());
         }
 
         /// <summary>
@@ -448,14 +448,14 @@ namespace DatabaseManager
                 // returned. The name narrows the result only when a category is given.
                 if (String.IsNullOrWhiteSpace(categoryID))
                 {
-                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsDisplayValues.ToString() +
+                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsValues.ToString() +
                         " WHERE SiteID = @p1";
                     parameters = GetDbParameters(1);
                     parameters[0].Value = siteCode.ToString();
                 }
                 else if (String.IsNullOrWhiteSpace(name))
                 {
-                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsDisplayValues.ToString() +
+                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsValues.ToString() +
                         " WHERE SiteID = @p1 AND CategoryID = @p2";
                     parameters = GetDbParameters(2);
                     parameters[0].Value = siteCode.ToString();
@@ -463,7 +463,7 @@ namespace DatabaseManager
                 }
                 else
                 {
-                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsDisplayValues.ToString() +
+                    commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsValues.ToString() +
                         " WHERE SiteID = @p1 AND CategoryID = @p2 AND [Name] = @p3";
                     parameters = GetDbParameters(3);
                     parameters[0].Value = siteCode.ToString();
@@ -475,7 +475,7 @@ namespace DatabaseManager
                 // All three queries sort by Name, then Value.
                 commandText += " ORDER BY [Name], [Value]";
                 DataTable dataTable = ExecuteSelectSQL(commandText, parameters);
-                dataTable.TableName = Common.TableNamesEnum.eBayCategorySpecificsDisplayValues.ToString();
+                dataTable.TableName = Common.TableNamesEnum.eBayCategorySpecificsValues.ToString();
                 return dataTable;
 
             }
@@ -508,7 +508,7 @@ namespace DatabaseManager
                 }
             }
 
-            return SaveChanges(dtCategorySpecificsValues, Common.TableNamesEnum.eBayCategorySpecificsDisplayValues.ToString());
+            return SaveChanges(dtCategorySpecificsValues, Common.TableNamesEnum.eBayCategorySpecificsValues.ToString());
         }
 
         /// <summary>
@@ -523,7 +523,7 @@ namespace DatabaseManager
         {
             // This returns the values whose parent name and value both match, sorted by Value.
             // Rows without a parent never match here.
-            string commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsDisplayValues.ToString() +
+            string commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCategorySpecificsValues.ToString() +
                 " WHERE SiteID = @p1 AND CategoryID = @p2 AND ParentName = @p3 AND ParentValue = @p4 ORDER BY Value";
 
             DbParameter[] parameters = GetDbParameters(4);
@@ -551,7 +551,7 @@ namespace DatabaseManager
                 siteCode = eBayAPIManager.ebaySvc.SiteCodeType.US;
             }
 
-            string commandText = "SELECT CharityID, Name FROM " + Common.TableNamesEnum.eBayCharity.ToString() +
+            string commandText = "SELECT CharityID, Name FROM " + Common.TableNamesEnum.eBayCharities.ToString() +
                 " WHERE SiteID = @p1 ORDER BY Name";
 
             DbParameter[] parameters = GetDbParameters(1);
@@ -581,7 +581,7 @@ namespace DatabaseManager
 
             try
             {
-                string commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCharity.ToString() +
+                string commandText = "SELECT * FROM " + Common.TableNamesEnum.eBayCharities.ToString() +
                     " WHERE SiteID = @p1";
 
                 DbParameter[] parameters = GetDbParameters(1);
@@ -605,7 +605,7 @@ namespace DatabaseManager
 
                 RemoveDeletedColumnFromTable(dataTable, isDeletedColumn);
 
-                success = SaveChanges(dataTable, Common.TableNamesEnum.eBayCharity.ToString());
+                success = SaveChanges(dataTable, Common.TableNamesEnum.eBayCharities.ToString());
             }
             catch (Exception ex)
             {

@@ -19,7 +19,7 @@ namespace DatabaseManager
             // The table name comes from an enum and is formatted into the text; every value from
             // the caller goes in as a parameter.
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue1 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 ORDER BY PropertyValue1",
-                                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+                                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString());
             DbParameter[] parGetFitmentColumns = GetDbParameters(2);
             // The site is stored and matched by its enum name.
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -45,7 +45,7 @@ namespace DatabaseManager
         public List<string> GetAllModelsForMake(SiteCodeType siteCode, string compatibleVehicleType, string make)
         {
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue3 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 ORDER BY PropertyValue3",
-                                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+                                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString());
             DbParameter[] parGetFitmentColumns = GetDbParameters(3);
             parGetFitmentColumns[0].Value = siteCode.ToString();
             parGetFitmentColumns[1].Value = compatibleVehicleType;
@@ -69,7 +69,7 @@ namespace DatabaseManager
         public List<string> GetAllEngineTypesForMake(SiteCodeType siteCode, string compatibleVehicleType, string make)
         {
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue2 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 ORDER BY PropertyValue2",
-                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString());
             DbParameter[] parGetFitmentColumns = GetDbParameters(3);
             parGetFitmentColumns[0].Value = siteCode.ToString();
             parGetFitmentColumns[1].Value = compatibleVehicleType;
@@ -90,7 +90,7 @@ namespace DatabaseManager
         {
             // Years come back in descending order, unlike the other lists, which are ascending.
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue1 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 ORDER BY PropertyValue1 DESC",
-                                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+                                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString());
             DbParameter[] parGetFitmentColumns = GetDbParameters(4);
             parGetFitmentColumns[0].Value = siteCode.ToString();
             parGetFitmentColumns[1].Value = compatibleVehicleType;
@@ -112,7 +112,7 @@ namespace DatabaseManager
         {
             // Years for boats are in PropertyValue3, listed in descending order.
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue3 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 ORDER BY PropertyValue3 DESC",
-                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString());
             DbParameter[] parGetFitmentColumns = GetDbParameters(4);
             parGetFitmentColumns[0].Value = siteCode.ToString();
             parGetFitmentColumns[1].Value = compatibleVehicleType;
@@ -137,7 +137,7 @@ namespace DatabaseManager
             // With two years, GetParameterNames(5, 2) gives "@p5, @p6", the array has 6 slots, and
             // the years fill indices 4 and 5.
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue4 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) ORDER BY PropertyValue4",
-                                                        TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(5, yearsCount));
+                                                        TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(5, yearsCount));
 
             // Four fixed values plus one slot per year.
             DbParameter[] parGetFitmentColumns = GetDbParameters(4 + yearsCount);
@@ -164,7 +164,7 @@ namespace DatabaseManager
             // Year placeholders start at @p6 because @p5 is the trim. Parameters are matched by
             // name, so the IN list can come before @p5 in the text.
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue5 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) AND PropertyValue4 = @p5 ORDER BY PropertyValue5",
-                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(6, yearsCount));
+                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(6, yearsCount));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(5 + yearsCount);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -191,7 +191,7 @@ namespace DatabaseManager
             // Year placeholders start at @p6 because @p5 is the engine; the IN list sits before
             // @p5 in the text, which is fine since parameters are matched by name.
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue5 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1}) AND PropertyValue4 = @p5 ORDER BY PropertyValue5",
-                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(6, yearsCount));
+                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(6, yearsCount));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(5 + yearsCount);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -216,7 +216,7 @@ namespace DatabaseManager
         {
             int yearsCount = years == null ? 0 : years.Count;
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue4 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1}) ORDER BY PropertyValue4",
-                                                    TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(5, yearsCount));
+                                                    TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(5, yearsCount));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(4 + yearsCount);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -240,7 +240,7 @@ namespace DatabaseManager
         {
             int yearsCount = years == null ? 0 : years.Count;
             string selectSQL = string.Format("SELECT DISTINCT PropertyValue4 FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) ORDER BY PropertyValue4",
-                                                        TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(5, yearsCount));
+                                                        TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(5, yearsCount));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(4 + yearsCount);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -270,7 +270,7 @@ namespace DatabaseManager
             if (string.IsNullOrWhiteSpace(model))
                 return null;
 
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4", TableNamesEnum.eBayCompatibilitySearchValues.ToString());
 
             // Years are optional here: with none, the IN clause is left out and rows for every
             // year of the make and model are returned.
@@ -306,7 +306,7 @@ namespace DatabaseManager
             if (years == null || years.Count == 0)
                 return null;
 
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1})", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(5, years.Count));
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1})", TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(5, years.Count));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(4 + years.Count);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -326,7 +326,7 @@ namespace DatabaseManager
                 return new List<string>();
 
             // A column name cannot be passed as a parameter, so it goes into the text in brackets.
-            string selectSQL = string.Format("SELECT DISTINCT {0} FROM {1} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2", QuoteIdentifier(propertyNameToReturn), TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+            string selectSQL = string.Format("SELECT DISTINCT {0} FROM {1} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2", QuoteIdentifier(propertyNameToReturn), TableNamesEnum.eBayCompatibilitySearchValues.ToString());
             // @p1 and @p2 are taken by the site and the vehicle type, so filter placeholders start
             // at @p3.
             int parameterNumber = 3;
@@ -387,7 +387,7 @@ namespace DatabaseManager
 
         public DataTable GetAlleBayCompatibilitySearchValues(SiteCodeType siteCode, string compatibleVehicleType, Dictionary<string, List<string>> propertyNameAndValuesFilter)
         {
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString());
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2", TableNamesEnum.eBayCompatibilitySearchValues.ToString());
 
             // Filter placeholders start at @p3, after the site and the vehicle type.
             int parameterNumber = 3;
@@ -438,7 +438,7 @@ namespace DatabaseManager
             if (string.IsNullOrWhiteSpace(trim))
                 return null;
 
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) AND PropertyValue4 = @p5", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(6, years.Count));
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) AND PropertyValue4 = @p5", TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(6, years.Count));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(5 + years.Count);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -465,7 +465,7 @@ namespace DatabaseManager
             if (string.IsNullOrWhiteSpace(engine))
                 return null;
 
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1}) AND PropertyValue4 = @p5", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(6, years.Count));
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1}) AND PropertyValue4 = @p5", TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(6, years.Count));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(5 + years.Count);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -495,7 +495,7 @@ namespace DatabaseManager
             if (string.IsNullOrWhiteSpace(engine))
                 return null;
 
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) AND PropertyValue4 = @p5 AND PropertyValue5 = @p6", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(7, years.Count));
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue2 = @p3 AND PropertyValue3 = @p4 AND PropertyValue1 IN ({1}) AND PropertyValue4 = @p5 AND PropertyValue5 = @p6", TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(7, years.Count));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(6 + years.Count);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -526,7 +526,7 @@ namespace DatabaseManager
             if (string.IsNullOrWhiteSpace(model))
                 return null;
 
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1}) AND PropertyValue4 = @p5 AND PropertyValue5 = @p6", TableNamesEnum.eBayCompatibilityFitmentSearch.ToString(), GetParameterNames(7, years.Count));
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1 AND CompatibleVehicleType = @p2 AND PropertyValue1 = @p3 AND PropertyValue2 = @p4 AND PropertyValue3 IN ({1}) AND PropertyValue4 = @p5 AND PropertyValue5 = @p6", TableNamesEnum.eBayCompatibilitySearchValues.ToString(), GetParameterNames(7, years.Count));
 
             DbParameter[] parGetFitmentColumns = GetDbParameters(6 + years.Count);
             parGetFitmentColumns[0].Value = siteCode.ToString();
@@ -647,7 +647,7 @@ namespace DatabaseManager
 
         public DataTable GetAllDescTemplatesReturningBasicFieldsOnly(SiteCodeType siteCode)
         {
-            string selectSQL = string.Format("SELECT ID, GroupID, Name FROM {0} WHERE SiteID = @p1 ORDER BY Name", TableNamesEnum.eBayDescTemplatesOnly.ToString());
+            string selectSQL = string.Format("SELECT ID, GroupID, Name FROM {0} WHERE SiteID = @p1 ORDER BY Name", TableNamesEnum.eBayDescTemplates.ToString());
             DbParameter[] parProperties = GetDbParameters(1);
             parProperties[0].Value = siteCode.ToString();
             return ExecuteSelectSQL(selectSQL, parProperties);
@@ -668,7 +668,7 @@ namespace DatabaseManager
 
             try
             {
-                string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1", TableNamesEnum.eBayDescTemplatesOnly.ToString());
+                string selectSQL = string.Format("SELECT * FROM {0} WHERE SiteID = @p1", TableNamesEnum.eBayDescTemplates.ToString());
                 DbParameter[] parProperties = GetDbParameters(1);
                 parProperties[0].Value = siteCode.ToString();
                 DataTable dtDescTemplates = ExecuteSelectSQL(selectSQL, parProperties);
@@ -685,7 +685,7 @@ namespace DatabaseManager
 
                 RemoveDeletedColumnFromTable(dtDescTemplates, colIsDeleted);
 
-                return SaveChanges(dtDescTemplates, TableNamesEnum.eBayDescTemplatesOnly.ToString(), "");
+                return SaveChanges(dtDescTemplates, TableNamesEnum.eBayDescTemplates.ToString(), "");
             }
             catch (Exception ex)
             {

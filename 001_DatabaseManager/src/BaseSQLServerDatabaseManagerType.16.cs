@@ -291,7 +291,7 @@ namespace DatabaseManager
             var start = DateTime.UtcNow;
             try
             {
-                string sqlQuery = $"SELECT * FROM {TableNamesEnum.ListingDurations} WHERE SiteID = @p1";
+                string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayListingDurations} WHERE SiteID = @p1";
 
                 DbParameter[] parameters = GetDbParameters(1);
                 parameters[0].Value = siteCode.ToString();
@@ -315,7 +315,7 @@ namespace DatabaseManager
                 }
 
                 RemoveDeletedColumnFromTable(dtListingDurations, isDeletedColumn);
-                SaveChanges(dtListingDurations, TableNamesEnum.ListingDurations.ToString());
+                SaveChanges(dtListingDurations, TableNamesEnum.eBayListingDurations.ToString());
             }
             catch (Exception ex)
             {
@@ -369,7 +369,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetListingDurations(SiteCodeType _siteCode, int durationSetID)
         {
-            string sqlQuery = $"SELECT * FROM {TableNamesEnum.ListingDurations} WHERE SiteID = @p1 AND DurationSetID = @p2";
+            string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayListingDurations} WHERE SiteID = @p1 AND DurationSetID = @p2";
 
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = _siteCode.ToString();
@@ -471,7 +471,7 @@ namespace DatabaseManager
             }
 
             // Only profiles of users listed in eBaySellerAccounts are returned.
-            sqlQuery += $" FROM {TableNamesEnum.PaymentProfiles} WHERE eBayUserID IN (SELECT UserID FROM eBaySellerAccounts) ";
+            sqlQuery += $" FROM {TableNamesEnum.eBayPaymentProfiles} WHERE eBayUserID IN (SELECT UserID FROM eBaySellerAccounts) ";
 
             // Placeholders are numbered in the order the filters are appended. With both filters
             // the query has @p1 = site and @p2 = user, and the counter ends at 3.
@@ -519,7 +519,7 @@ namespace DatabaseManager
                 siteCode = SiteCodeType.US;
             }
 
-            string sqlQuery = $"SELECT * FROM {TableNamesEnum.PaymentProfiles} WHERE SiteID = @p1 AND ProfileID = @p2 AND eBayUserID = @p3";
+            string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayPaymentProfiles} WHERE SiteID = @p1 AND ProfileID = @p2 AND eBayUserID = @p3";
 
             DbParameter[] parameters = GetDbParameters(3);
 
@@ -537,7 +537,7 @@ namespace DatabaseManager
                 siteCode = SiteCodeType.US;
             }
 
-            string sqlQuery = $"SELECT * FROM {TableNamesEnum.PaymentProfiles} WHERE SiteID = @p1 AND WLProfileID = @p2 AND eBayUserID = @p3";
+            string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayPaymentProfiles} WHERE SiteID = @p1 AND WLProfileID = @p2 AND eBayUserID = @p3";
 
             DbParameter[] parameters = GetDbParameters(3);
 
@@ -555,7 +555,7 @@ namespace DatabaseManager
                 siteCode = SiteCodeType.US;
             }
 
-            string sqlQuery = $"SELECT * FROM {TableNamesEnum.PaymentProfiles} WHERE SiteID = @p1 AND ProfileName = @p2 AND eBayUserID = @p3";
+            string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayPaymentProfiles} WHERE SiteID = @p1 AND ProfileName = @p2 AND eBayUserID = @p3";
 
             DbParameter[] parameters = GetDbParameters(3);
 
@@ -646,7 +646,7 @@ namespace DatabaseManager
             {
                 // One row per user, site and profile ID: an existing row is updated, otherwise one
                 // is inserted.
-                string sqlQuery = $"SELECT * FROM {TableNamesEnum.PaymentProfiles} WHERE eBayUserID = @p1 AND SiteID = @p2 AND ProfileID = @p3";
+                string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayPaymentProfiles} WHERE eBayUserID = @p1 AND SiteID = @p2 AND ProfileID = @p3";
 
                 DbParameter[] parameters = GetDbParameters(3);
                 parameters[0].Value = eBayUserID;
@@ -762,7 +762,7 @@ namespace DatabaseManager
                 {
                     dtePaymentProfiles.Rows.Add(paymentProfileRow);
                 }
-                return SaveChanges(dtePaymentProfiles, TableNamesEnum.PaymentProfiles.ToString());
+                return SaveChanges(dtePaymentProfiles, TableNamesEnum.eBayPaymentProfiles.ToString());
             }
             catch (Exception ex)
             {
@@ -777,7 +777,7 @@ namespace DatabaseManager
         }
         public DataTable GetReturnPolicyForSite(SiteCodeType siteCode)
         {
-            string sqlQueryToGetProfiles = $"SELECT * FROM {TableNamesEnum.ReturnPolicies} WHERE SiteID = @p1";
+            string sqlQueryToGetProfiles = $"SELECT * FROM {TableNamesEnum.eBayReturnPolicies} WHERE SiteID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = siteCode.ToString();

@@ -4,7 +4,6 @@ using System.Data;
 using eBayAPIManager.ebaySvc;
 using eBayAPIManager.SellerProfilesManagementService;
 using Common;
-using Common.Logging;
 using eBayAPIManager;
 using System.Data.Common;
 
@@ -86,7 +85,7 @@ namespace DatabaseManager
             }
             DataTable dtSellerAccounts = this.ExecuteSelectSQL(strSQLStatement);
             // UserIDs come back in lower case, whatever case is stored.
-            this.ConvertToLowerCase(dtSellerAccounts, "UserID");
+            ConvertToLowerCase(dtSellerAccounts, "UserID");
             dtSellerAccounts.TableName = TableNamesEnum.eBaySellerAccounts.ToString();
             return dtSellerAccounts;
         }
@@ -266,7 +265,7 @@ namespace DatabaseManager
             // eBay ProfileID, and come back in SortOrderID order.
             string strSQLStatement = "SELECT spis.*, ss.Description As ShippingServiceDescription, ss.SurchargeApplicable FROM " +
                 TableNamesEnum.eBayShippingPolicyInfoService.ToString() + " spis, " +
-                TableNamesEnum.eBayShippingServices.ToString() + " ss WHERE ss.SiteID = spis.SiteID AND ss.ShippingService = spis.ShippingService AND spis.eBayUserID = @p1 AND spis.SiteID = @p2 AND spis.WLProfileID = @p3 AND spis.IsDomestic = @p4 ORDER BY spis.SortOrderID";
+                TableNamesEnum.eBayShippingService.ToString() + " ss WHERE ss.SiteID = spis.SiteID AND ss.ShippingService = spis.ShippingService AND spis.eBayUserID = @p1 AND spis.SiteID = @p2 AND spis.WLProfileID = @p3 AND spis.IsDomestic = @p4 ORDER BY spis.SortOrderID";
             DbParameter[] parameters = this.GetDbParameters(4);
             parameters[0].Value = eBayUserID;
             parameters[1].Value = siteCode.ToString();
@@ -365,15 +364,15 @@ namespace DatabaseManager
             }
 
             string profilesTableName;
-            if (profileType == ProfileType.PaymentPolicy)
+            if (profileType == ProfileType.PAYMENT)
             {
                 profilesTableName = TableNamesEnum.eBayPaymentProfiles.ToString();
             }
-            else if (profileType == ProfileType.ReturnPolicy)
+            else if (profileType == ProfileType.RETURN_POLICY)
             {
-                profilesTableName = TableNamesEnum.eBayReturnProfiles.ToString();
+                profilesTableName = TableNamesEnum.eBayReturnPolicyProfiles.ToString();
             }
-            else if (profileType == ProfileType.ShippingPolicy)
+            else if (profileType == ProfileType.SHIPPING)
             {
                 profilesTableName = TableNamesEnum.eBayShippingProfiles.ToString();
             }
@@ -402,15 +401,15 @@ namespace DatabaseManager
             }
 
             string profilesTableName;
-            if (profileType == ProfileType.PaymentPolicy)
+            if (profileType == ProfileType.PAYMENT)
             {
                 profilesTableName = TableNamesEnum.eBayPaymentProfiles.ToString();
             }
-            else if (profileType == ProfileType.ReturnPolicy)
+            else if (profileType == ProfileType.RETURN_POLICY)
             {
-                profilesTableName = TableNamesEnum.eBayReturnProfiles.ToString();
+                profilesTableName = TableNamesEnum.eBayReturnPolicyProfiles.ToString();
             }
-            else if (profileType == ProfileType.ShippingPolicy)
+            else if (profileType == ProfileType.SHIPPING)
             {
                 profilesTableName = TableNamesEnum.eBayShippingProfiles.ToString();
             }
@@ -503,7 +502,7 @@ namespace DatabaseManager
                 {
                     // Starts with every stored profile ID for this site and account. Each ID
                     // received below is struck off, so what is left is stored but no longer sent.
-                    HashSet<long> profileIDsToDelete = GetAllProfileIDs(ProfileType.ShippingPolicy, siteCode, eBayUserID);
+                    HashSet<long> profileIDsToDelete = GetAllProfileIDs(ProfileType.SHIPPING, siteCode, eBayUserID);
                     // If null is passed and deleteRemaining is true, nothing is saved and every
                     // stored shipping profile for this site and account is deleted.
                     if (shippingPolicyProfiles != null)
@@ -529,7 +528,7 @@ namespace DatabaseManager
                     if (deleteRemaining)
                     {
                         // Delete remaining profile IDs those that are in database but not in the passed list.
-                        DeleteAllProfilesByIDsIn(ProfileType.ShippingPolicy, siteCode, eBayUserID, profileIDsToDelete);
+                        DeleteAllProfilesByIDsIn(ProfileType.SHIPPING, siteCode, eBayUserID, profileIDsToDelete);
                     }
                 }
             }

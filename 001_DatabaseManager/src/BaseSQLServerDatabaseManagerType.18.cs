@@ -44,7 +44,7 @@ namespace DatabaseManager
 			try
 			{
 				//Write the data to the ShippingProfile table.
-				string selectSql = "SELECT * FROM " + TableNamesEnum.ShippingProfile.ToString() + " WHERE eBayUserID = @p1 AND SiteID = @p2 AND ProfileID = @p3";
+				string selectSql = "SELECT * FROM " + TableNamesEnum.eBayShippingProfiles.ToString() + " WHERE eBayUserID = @p1 AND SiteID = @p2 AND ProfileID = @p3";
 				DbParameter[] dbParameters = GetDbParameters(3);
 				dbParameters[0].Value = eBayUserID;
 				dbParameters[1].Value = siteCode.ToString();
@@ -167,7 +167,7 @@ namespace DatabaseManager
 
 					//without policy info the profile is removed.
 					shippingProfileRow.Delete();
-					succeeded = SaveChanges(shippingProfileDT, TableNamesEnum.ShippingProfile.ToString(), "");
+					succeeded = SaveChanges(shippingProfileDT, TableNamesEnum.eBayShippingProfiles.ToString(), "");
 					return succeeded;
 				}
 
@@ -180,7 +180,7 @@ namespace DatabaseManager
 
 				// The profile row is saved first, and service rows are written only when this save
 				// succeeds.
-				succeeded = SaveChanges(shippingProfileDT, TableNamesEnum.ShippingProfile.ToString(), "");
+				succeeded = SaveChanges(shippingProfileDT, TableNamesEnum.eBayShippingProfiles.ToString(), "");
 
 				//if succeeded then save the sub rows
 				if (succeeded)
@@ -254,11 +254,11 @@ namespace DatabaseManager
 				// with InternationalService false match neither this list nor the international
 				// one. ValidForSellingFlow = 'true' likewise leaves out rows where that flag is
 				// null.
-				selectSql = "SELECT *, (Description + ' ' +" + durationText + "+ ' [' + ShippingService + ']') As DescriptionEx FROM " + TableNamesEnum.ShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService IS NULL AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
+				selectSql = "SELECT *, (Description + ' ' +" + durationText + "+ ' [' + ShippingService + ']') As DescriptionEx FROM " + TableNamesEnum.eBayShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService IS NULL AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
 			}
 			else
 			{
-				selectSql = "SELECT *, CONCAT(Description, ' '," + durationText + ", ' [', ShippingService, ']') As DescriptionEx FROM " + TableNamesEnum.ShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService IS NULL AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
+				selectSql = "SELECT *, CONCAT(Description, ' '," + durationText + ", ' [', ShippingService, ']') As DescriptionEx FROM " + TableNamesEnum.eBayShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService IS NULL AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
 			}
 
 			DbParameter[] dbParameters = GetDbParameters(1);
@@ -285,11 +285,11 @@ namespace DatabaseManager
 			{
 				// Only services whose InternationalService and ValidForSellingFlow flags are both
 				// true are listed.
-				selectSql = "SELECT *, (Description + ' ' +" + durationText + "+ ' [' + ShippingService + ']') As DescriptionEx FROM " + TableNamesEnum.ShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService = 'true' AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
+				selectSql = "SELECT *, (Description + ' ' +" + durationText + "+ ' [' + ShippingService + ']') As DescriptionEx FROM " + TableNamesEnum.eBayShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService = 'true' AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
 			}
 			else
 			{
-				selectSql = "SELECT *, CONCAT(Description, ' '," + durationText + ", ' [', ShippingService, ']') As DescriptionEx FROM " + TableNamesEnum.ShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService = 'true' AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
+				selectSql = "SELECT *, CONCAT(Description, ' '," + durationText + ", ' [', ShippingService, ']') As DescriptionEx FROM " + TableNamesEnum.eBayShippingService.ToString() + " WHERE SiteID = @p1 AND InternationalService = 'true' AND ValidForSellingFlow = 'true' ORDER BY DescriptionEx";
 			}
 
 			DbParameter[] dbParameters = GetDbParameters(1);
@@ -322,7 +322,7 @@ namespace DatabaseManager
 				}
 
 				//get all of the shipping services for the specified eBay site.
-				string selectSql = "SELECT * FROM " + TableNamesEnum.ShippingService.ToString() + " WHERE SiteID = @p1";
+				string selectSql = "SELECT * FROM " + TableNamesEnum.eBayShippingService.ToString() + " WHERE SiteID = @p1";
 				DbParameter[] dbParameters = GetDbParameters(1);
 				dbParameters[0].Value = siteCode.ToString();
 				DataTable dataTable = this.ExecuteSelectSQL(selectSql, dbParameters);
@@ -331,17 +331,17 @@ namespace DatabaseManager
 				dataTable.PrimaryKey = new DataColumn[2] { dataTable.Columns["SiteID"], dataTable.Columns["ShippingServiceID"] };
 				// The column has to exist before the loop, because each service found in the feed
 				// sets IsDeleted to false on its row. It is removed again before SaveChanges.
-				DataColumn isDeletedColumn = this.AddDeletedColumnToTable(dataTable);
+				DataColumn isDeletedColumn = AddDeletedColumnToTable(dataTable);
 				//update the data table with the information taken from eBay.
 				foreach (eBayAPIManager.ebaySvc.ShippingServiceDetailsType buyerItemFilterType in shippingServiceDetails)
 				{
 					this.UpdateDataTable_eBayShippingServices(siteCode, dataTable, buyerItemFilterType);
 				}
 
-				this.RemoveDeletedColumnFromTable(dataTable, isDeletedColumn);
+				RemoveDeletedColumnFromTable(dataTable, isDeletedColumn);
 
 				//update the database with the DataTable
-				succeeded = this.SaveChanges(dataTable, TableNamesEnum.ShippingService.ToString(), "");
+				succeeded = this.SaveChanges(dataTable, TableNamesEnum.eBayShippingService.ToString(), "");
 			}
 			catch (Exception ex)
 			{
@@ -408,7 +408,7 @@ namespace DatabaseManager
 			SetFieldValue(dataRow, "SurchargeApplicable", shippingServiceDetails.SurchargeApplicableSpecified ? (bool?)shippingServiceDetails.SurchargeApplicable : null);
 			SetFieldValue(dataRow, "CODService", shippingServiceDetails.CODServiceSpecified ? (bool?)shippingServiceDetails.CODService : null);
 			SetFieldValue(dataRow, "MappedToShippingServiceID", shippingServiceDetails.MappedToShippingServiceIDSpecified ? (int?)shippingServiceDetails.MappedToShippingServiceID : null);
-			SetFieldValue(dataRow, "CostGroupFlat", shippingServiceDetails.CostGroupFlat);
+			SetFieldValue(dataRow, "CostGroupFlat", shippingServiceDetails.CostGroupFlat.ToString());
 			SetFieldValue(dataRow, "WeightRequired", shippingServiceDetails.WeightRequiredSpecified ? (bool?)shippingServiceDetails.WeightRequired : null);
 			SetFieldValue(dataRow, "ShippingCategory", shippingServiceDetails.ShippingCategory);
 
@@ -480,7 +480,7 @@ namespace DatabaseManager
 			DateTime start = DateTime.UtcNow;
 			try
 			{
-				string selectSql = "SELECT * FROM " + TableNamesEnum.SiteProperties.ToString() + " WHERE SiteID = @p1";
+				string selectSql = "SELECT * FROM " + TableNamesEnum.eBaySiteProperties.ToString() + " WHERE SiteID = @p1";
 				DbParameter[] dbParameters = GetDbParameters(1);
 				dbParameters[0].Value = sitePropertiesDO.SiteCode.ToString();
 				DataTable dataTable = this.ExecuteSelectSQL(selectSql, dbParameters);
@@ -528,7 +528,7 @@ namespace DatabaseManager
 				}
 
 				//update the database with the DataTable
-				SaveChanges(dataTable, TableNamesEnum.SiteProperties.ToString(), "");
+				SaveChanges(dataTable, TableNamesEnum.eBaySiteProperties.ToString(), "");
 			}
 			catch (Exception ex)
 			{
@@ -561,7 +561,7 @@ namespace DatabaseManager
 			string returnValue = "-1";
 			try
 			{
-				string selectSql = "SELECT * FROM " + TableNamesEnum.SiteProperties.ToString() + " WHERE SiteID = @p1";
+				string selectSql = "SELECT * FROM " + TableNamesEnum.eBaySiteProperties.ToString() + " WHERE SiteID = @p1";
 				DbParameter[] dbParameters = GetDbParameters(1);
 				dbParameters[0].Value = siteCode.ToString();
 				DataTable dataTable = this.ExecuteSelectSQL(selectSql, dbParameters);
@@ -596,14 +596,14 @@ namespace DatabaseManager
 		/// <returns></returns>
 		public DataTable GetFolderByID(long folderID)
 		{
-			string selectSql = "SELECT * FROM " + TableNamesEnum.Folder.ToString() + " WHERE FolderID = @p1";
+			string selectSql = "SELECT * FROM " + TableNamesEnum.Folders.ToString() + " WHERE FolderID = @p1";
 			DbParameter[] dbParameters = GetDbParameters(1);
 			dbParameters[0].Value = folderID;
 			DataTable dt = ExecuteSelectSQL(selectSql, dbParameters);
 
 			//This is very necessary since when we have a DataTable with zero rows we need to 
 			//know what table it has come from.
-			dt.TableName = TableNamesEnum.Folder.ToString();
+			dt.TableName = TableNamesEnum.Folders.ToString();
 
 			return dt;
 		}
@@ -616,7 +616,7 @@ namespace DatabaseManager
 		/// <returns></returns>
 		public DataTable GetFolderByTitle(global::DataObject.FolderTypeEnum folderType, string folderTitle)
 		{
-			string selectSql = "SELECT * FROM " + TableNamesEnum.Folder.ToString() + " WHERE FolderType = @p1 AND Title = @p2";
+			string selectSql = "SELECT * FROM " + TableNamesEnum.Folders.ToString() + " WHERE FolderType = @p1 AND Title = @p2";
 			DbParameter[] dbParameters = GetDbParameters(2);
 			dbParameters[0].Value = folderType.ToString();
 			dbParameters[1].Value = folderTitle;
@@ -624,7 +624,7 @@ namespace DatabaseManager
 
 			//This is very necessary since when we have a DataTable with zero rows we need to 
 			//know what table it has come from.
-			dt.TableName = TableNamesEnum.Folder.ToString();
+			dt.TableName = TableNamesEnum.Folders.ToString();
 
 			return dt;
 		}
@@ -636,14 +636,14 @@ namespace DatabaseManager
 		/// <returns></returns>
 		public DataTable GetAllSubFoldersByParentFolderID(long parentFolderID)
 		{
-			string selectSql = "SELECT * FROM " + TableNamesEnum.Folder.ToString() + " WHERE ParentFolderID = @p1 ORDER BY DisplayOrder";
+			string selectSql = "SELECT * FROM " + TableNamesEnum.Folders.ToString() + " WHERE ParentFolderID = @p1 ORDER BY DisplayOrder";
 			DbParameter[] dbParameters = GetDbParameters(1);
 			dbParameters[0].Value = parentFolderID;
 			DataTable dt = ExecuteSelectSQL(selectSql, dbParameters);
 
 			//This is very necessary since when we have a DataTable with zero rows we need to 
 			//know what table it has come from.
-			dt.TableName = TableNamesEnum.Folder.ToString();
+			dt.TableName = TableNamesEnum.Folders.ToString();
 
 			return dt;
 		}
@@ -653,7 +653,7 @@ namespace DatabaseManager
 		/// </summary>
 		/// <param name="folder"></param>
 		/// <returns></returns>
-		public bool SaveFolder(DatabaseManager.DataObject.FolderDO folder)
+		public bool SaveFolder(DataObject.FolderDO folder)
 		{
 			DataTable dataTable;
 			if (folder.FolderId > 0)
@@ -664,7 +664,7 @@ namespace DatabaseManager
 			{
 				// A FolderId of zero or less means the folder has never been saved.
 				string columnsThatMustBeBlank = "FolderID = -1";
-				dataTable = this.GetEmptyDataTable(TableNamesEnum.Folder, columnsThatMustBeBlank);
+				dataTable = this.GetEmptyDataTable(TableNamesEnum.Folders, columnsThatMustBeBlank);
 			}
 
 			bool isAdd = false;
@@ -717,7 +717,7 @@ namespace DatabaseManager
 			bool succeeded;
 			if (isAdd)
 			{
-				succeeded = this.SaveChanges(dataTable, TableNamesEnum.Folder.ToString(), "FolderID");
+				succeeded = this.SaveChanges(dataTable, TableNamesEnum.Folders.ToString(), "FolderID");
 				if (succeeded)
 				{
 					// After an insert the row must hold FolderID as a non-null Int64, or .Value
@@ -729,7 +729,7 @@ namespace DatabaseManager
 			}
 			else
 			{
-				succeeded = this.SaveChanges(dataTable, TableNamesEnum.Folder.ToString(), "");
+				succeeded = this.SaveChanges(dataTable, TableNamesEnum.Folders.ToString(), "");
 			}
 
 			return succeeded;

@@ -17,7 +17,7 @@ namespace DatabaseManager
 
         public int DeleteFolder(long folderID)
         {
-            string cmdText = "DELETE FROM " + TableNamesEnum.Folder.ToString() + " WHERE FolderID = @p1";
+            string cmdText = "DELETE FROM " + TableNamesEnum.Folders.ToString() + " WHERE FolderID = @p1";
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = folderID;
 
@@ -33,7 +33,7 @@ namespace DatabaseManager
         {
             // The view text is extended with AND, so it has to end inside a WHERE clause.
             string cmdText = GetListingTemplatesViewSQL(viewName, generateColumnListOnlyForPrimaryTable)
-                + " AND " + GetTablePrefix(TableNamesEnum.ListingTemplate) + ".ListingTemplateID = @p1";
+                + " AND " + GetTablePrefix(TableNamesEnum.ListingTemplates) + ".ListingTemplateID = @p1";
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = listingTemplateID;
 
@@ -211,7 +211,7 @@ namespace DatabaseManager
             // There is one row per matching listing and rule pair, with the most recent
             // ExecutionTime first.
             string cmdText = "SELECT * FROM " + TableNamesEnum.Listing.ToString() + " l, "
-                + TableNamesEnum.ListingRule.ToString() + " lr WHERE l.ListingID = lr.ListingID AND lr.RuleID = @p1"
+                + TableNamesEnum.ListingRules.ToString() + " lr WHERE l.ListingID = lr.ListingID AND lr.RuleID = @p1"
                 + (" ORDER BY lr.ExecutionTime DESC");
 
             DbParameter[] parameters = GetDbParameters(1);
@@ -242,8 +242,8 @@ namespace DatabaseManager
             noRowFilter = "ListingTemplateID = -1";
             // No row can have ID -1, so the filter returns only the schema, and the table's
             // columns drive the loop below.
-            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingTemplate, noRowFilter);
-            GetTablePrefix(TableNamesEnum.ListingTemplate); // Required so that the TrueName and Name for the custom columns are read from the Database
+            DataTable dt = GetEmptyDataTable(TableNamesEnum.ListingTemplates, noRowFilter);
+            GetTablePrefix(TableNamesEnum.ListingTemplates); // Required so that the TrueName and Name for the custom columns are read from the Database
 
             // List of columns that will be hidden by default
             List<string> listOfColumnsToHideByDefault = new List<string> { "BTItemID".ToLower(), "CFNamesAndValues".ToLower(),
@@ -260,7 +260,7 @@ namespace DatabaseManager
             foreach (System.Data.DataColumn dc in dt.Columns)
             {
                 column = new DataObject.ViewColumnDO();
-                column.TableName = TableNamesEnum.ListingTemplate;
+                column.TableName = TableNamesEnum.ListingTemplates;
                 column.ColumnName = dc.ColumnName;
                 column.DisplayIndex = index++;
                 listColumns.Add(column);
@@ -279,25 +279,25 @@ namespace DatabaseManager
 
             // International Site Visibility Columns
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.ListingTemplate;
+            column.TableName = TableNamesEnum.ListingTemplates;
             column.ColumnName = "InternationalSiteVisibilityNA";
             column.ColumnTitle = "International Site Visibility - North America";
             column.DisplayIndex = index++;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.ListingTemplate;
+            column.TableName = TableNamesEnum.ListingTemplates;
             column.ColumnName = "InternationalSiteVisibilityUK";
             column.ColumnTitle = "International Site Visibility - UK";
             column.DisplayIndex = index++;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.ListingTemplate;
+            column.TableName = TableNamesEnum.ListingTemplates;
             column.ColumnName = "InternationalSiteVisibilityAU";
             column.ColumnTitle = "International Site Visibility - AU";
             column.DisplayIndex = index++;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.ListingTemplate;
+            column.TableName = TableNamesEnum.ListingTemplates;
             column.ColumnName = "SiteIDAndListingDesignerThemeID";
             column.ColumnTitle = "Theme";
             column.DisplayIndex = index++;
@@ -306,8 +306,8 @@ namespace DatabaseManager
             // Add all columns from Product.
 
             noRowFilter = "ProductID = -1";
-            DataTable productDataTable = GetEmptyDataTable(TableNamesEnum.Product, noRowFilter);
-            GetTablePrefix(TableNamesEnum.Product); // Required so that the TrueName and Name for the custom columns are read from the Database
+            DataTable productDataTable = GetEmptyDataTable(TableNamesEnum.Products, noRowFilter);
+            GetTablePrefix(TableNamesEnum.Products); // Required so that the TrueName and Name for the custom columns are read from the Database
 
             // List of columns that will be hidden by default
             List<string> listOfProductColumnsToHideByDefault = new List<string> { "AmznDescription".ToLower(), "CFNamesAndValues".ToLower(), "CISNameValueGroupID".ToLower(),
@@ -325,7 +325,7 @@ namespace DatabaseManager
             foreach (DataColumn dc in productDataTable.Columns)
             {
                 column = new DataObject.ViewColumnDO();
-                column.TableName = TableNamesEnum.Product;
+                column.TableName = TableNamesEnum.Products;
                 column.ColumnName = dc.ColumnName;
                 column.DisplayIndex = index++;
                 listColumns.Add(column);
@@ -343,45 +343,45 @@ namespace DatabaseManager
 
             // Add a few mores columns that are not there in Product
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.Product;
+            column.TableName = TableNamesEnum.Products;
             // These dimensions are not Product table columns but are tagged as Product so they
             // group with it.
             column.ColumnName = "Height";
             column.DisplayIndex = index++;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.Product;
+            column.TableName = TableNamesEnum.Products;
             column.ColumnName = "Width";
             column.DisplayIndex = index++;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.Product;
+            column.TableName = TableNamesEnum.Products;
             column.ColumnName = "Length";
             column.DisplayIndex = index++;
             listColumns.Add(column);
 
             // Add second table DataTable-based columns
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.BTPhotoData;
+            column.TableName = TableNamesEnum.Pictures;
             column.ColumnName = "Thumbnail";
             column.DisplayIndex = index++;
             // Photo-derived columns are always read-only.
             column.IsEditableInGrid = false;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.BTPhotoData;
+            column.TableName = TableNamesEnum.Pictures;
             column.ColumnName = "Thumbnail_From_LocalPath";
             column.DisplayIndex = index++;
             column.IsEditableInGrid = false;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.ListingTemplate;
+            column.TableName = TableNamesEnum.ListingTemplates;
             column.ColumnName = "Folder IDs";
             column.DisplayIndex = index++;
             column.IsEditableInGrid = false;
             listColumns.Add(column);
             column = new DataObject.ViewColumnDO();
-            column.TableName = TableNamesEnum.ListingTemplate;
+            column.TableName = TableNamesEnum.ListingTemplates;
             column.ColumnName = "Folder Names";
             column.DisplayIndex = index++;
             column.IsEditableInGrid = false;
@@ -391,7 +391,7 @@ namespace DatabaseManager
             for (int i = 0; i < 24; i++)
             {
                 column = new DataObject.ViewColumnDO();
-                column.TableName = TableNamesEnum.BTPhotoData;
+                column.TableName = TableNamesEnum.Pictures;
                 column.ColumnName = "PictureLoc" + (i + 1).ToString();
                 column.DisplayIndex = index++;
                 listColumns.Add(column);
@@ -401,8 +401,8 @@ namespace DatabaseManager
 
             noRowFilter = "ListingTemplateID = -1";
             // The same no-row schema read as above, keyed on ListingTemplateID.
-            DataTable integrationDataTable = GetEmptyDataTable(TableNamesEnum.ListingTemplateIntegrationContext, noRowFilter);
-            GetTablePrefix(TableNamesEnum.ListingTemplateIntegrationContext); // Required so that the TrueName and Name for the custom columns are read from the Database
+            DataTable integrationDataTable = GetEmptyDataTable(TableNamesEnum.ListingTemplatesWithAutoListRule, noRowFilter);
+            GetTablePrefix(TableNamesEnum.ListingTemplatesWithAutoListRule); // Required so that the TrueName and Name for the custom columns are read from the Database
 
             // List of columns that will be hidden by default
             List<string> listOfIntegrationColumnsToHideByDefault = new List<string> { "ListingTemplateID".ToLower(), "DateCreated".ToLower() };
@@ -414,7 +414,7 @@ namespace DatabaseManager
             foreach (DataColumn dc in integrationDataTable.Columns)
             {
                 column = new DataObject.ViewColumnDO();
-                column.TableName = TableNamesEnum.ListingTemplateIntegrationContext;
+                column.TableName = TableNamesEnum.ListingTemplatesWithAutoListRule;
                 column.ColumnName = dc.ColumnName;
                 column.DisplayIndex = index++;
                 listColumns.Add(column);
@@ -432,8 +432,8 @@ namespace DatabaseManager
 
             noRowFilter = "RuleID = -1";
             // Schema only. RuleID -1 matches no rule.
-            DataTable ruleDataTable = GetEmptyDataTable(TableNamesEnum.WorkflowRule, noRowFilter);
-            GetTablePrefix(TableNamesEnum.WorkflowRule); // Required so that the TrueName and Name for the custom columns are read from the Database
+            DataTable ruleDataTable = GetEmptyDataTable(TableNamesEnum.AutoListRule, noRowFilter);
+            GetTablePrefix(TableNamesEnum.AutoListRule); // Required so that the TrueName and Name for the custom columns are read from the Database
 
             // List of columns that will be hidden by default
             List<string> listOfRuleColumnsToHideByDefault = new List<string> { "RuleID".ToLower(), "DateCreated".ToLower(), "DateLastUpdated".ToLower() };
@@ -445,7 +445,7 @@ namespace DatabaseManager
             foreach (DataColumn dc in ruleDataTable.Columns)
             {
                 column = new DataObject.ViewColumnDO();
-                column.TableName = TableNamesEnum.WorkflowRule;
+                column.TableName = TableNamesEnum.AutoListRule;
                 column.ColumnName = dc.ColumnName;
                 column.DisplayIndex = index++;
                 listColumns.Add(column);
@@ -463,7 +463,7 @@ namespace DatabaseManager
             foreach (DataRow dr in GetAllCustomFieldsOfType(CustomFieldTypeEnum.ListingTemplateCF).Rows)
             {
                 column = new DataObject.ViewColumnDO();
-                column.TableName = TableNamesEnum.ListingTemplateCF;
+                column.TableName = TableNamesEnum.CustomFields;
                 // CFName is read with as, so a non-string value gives a null column name.
                 column.ColumnName = dr["CFName"] as string;
                 column.DisplayIndex = index++;

@@ -18,7 +18,7 @@ namespace DatabaseManager
 
         public int GetNumOfPostsSentInLastOneMonth()
         {
-            string strSQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.FacebookPostsSent + " WHERE DatePosted >= @p1";
+            string strSQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.ListingsPosted + " WHERE DatePosted >= @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             // The cutoff is one calendar month before now in UTC. For example, from 31 March it
             // falls back to 28 or 29 February.
@@ -55,7 +55,7 @@ namespace DatabaseManager
 
         public bool IsListingPosted(long listingID, string accountName)
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.FacebookPostsSent + " WHERE ListingID = @p1 AND AccountName = @p2";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.ListingsPosted + " WHERE ListingID = @p1 AND AccountName = @p2";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(2);
             parameters[0].Value = listingID;
             parameters[1].Value = accountName;
@@ -71,7 +71,7 @@ namespace DatabaseManager
             // The flag is set before the duplicate check, so a repeated call still marks the
             // listing even when no new row is inserted.
             this.UpdateListingPostedFlag(listingID, accountName);
-            string strSQL = "SELECT * FROM " + TableNamesEnum.FacebookPostsSent + " WHERE ListingID = @p1 AND AccountName = @p2";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.ListingsPosted + " WHERE ListingID = @p1 AND AccountName = @p2";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(2);
             parameters[0].Value = listingID;
             parameters[1].Value = accountName;
@@ -91,7 +91,7 @@ namespace DatabaseManager
             dr["DatePosted"] = DateTime.UtcNow;
             dr["PostID"] = postID;
             dt.Rows.Add(dr);
-            return this.SaveChanges(dt, TableNamesEnum.FacebookPostsSent.ToString(), "");
+            return this.SaveChanges(dt, TableNamesEnum.ListingsPosted.ToString(), "");
         }
 
         private void UpdateListingPostedFlag(long listingID, string accountName)
@@ -249,7 +249,7 @@ namespace DatabaseManager
 
         public DataTable GetAllUserDefinedInvoiceTemplateTags()
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTag + " WHERE IsSystem = 'false' ORDER BY TagName";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTags + " WHERE IsSystem = 'false' ORDER BY TagName";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
             return dt;
         }
@@ -262,7 +262,7 @@ namespace DatabaseManager
                 errorMessage = "Saving of a System tag is not supported";
                 return false;
             }
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTag + " WHERE TagName = @p1";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTags + " WHERE TagName = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = invoiceTemplateTagDO.TagName;
             DataTable dt = this.ExecuteSelectSQL(strSQL, parameters);
@@ -288,12 +288,12 @@ namespace DatabaseManager
             this.SetFieldValue(dr, "Description", invoiceTemplateTagDO.Description);
             // HTMLContent must not be null, because Trim is called on it.
             this.SetFieldValue(dr, "HTMLContent", invoiceTemplateTagDO.HTMLContent.Trim());
-            return this.SaveChanges(dt, TableNamesEnum.AdTemplateTag.ToString(), "");
+            return this.SaveChanges(dt, TableNamesEnum.AdTemplateTags.ToString(), "");
         }
 
         public DataTable GetAllInvoiceTemplateTags(bool onlyUserDefined = false)
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTag.ToString();
+            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTags.ToString();
             if (onlyUserDefined) strSQL += " WHERE IsSystem = 'false'";
             strSQL += " ORDER BY TagName";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
@@ -303,7 +303,7 @@ namespace DatabaseManager
         public bool SaveInvoiceTemplate(long templateID, string title, string htmlContent, bool isDefault, out AbstractMessageType errorMessage)
         {
             errorMessage = null;
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplate + " WHERE TemplateID = @p1";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplates + " WHERE TemplateID = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = templateID;
             DataTable dt = this.ExecuteSelectSQL(strSQL, parameters);
@@ -333,10 +333,10 @@ namespace DatabaseManager
             // flagged as default when the save succeeds.
             if (isDefault)
             {
-                string strSQLSetDefault = "UPDATE " + TableNamesEnum.AdTemplate + " SET IsDefault = 'false' WHERE IsDefault = 'true' AND TemplateID != " + templateID;
+                string strSQLSetDefault = "UPDATE " + TableNamesEnum.AdTemplates + " SET IsDefault = 'false' WHERE IsDefault = 'true' AND TemplateID != " + templateID;
                 this.ExecuteSQL(strSQLSetDefault);
             }
-            bool result = this.SaveChanges(dt, TableNamesEnum.AdTemplate.ToString(), "");
+            bool result = this.SaveChanges(dt, TableNamesEnum.AdTemplates.ToString(), "");
             // After a non-default save, the lowest-ID system template becomes the default if no
             // default is left.
             if (!isDefault)
@@ -349,25 +349,25 @@ namespace DatabaseManager
 
         public void SetDefaultInvoiceTemplateIfNoneExists()
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplate + " WHERE IsDefault = 'true'";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplates + " WHERE IsDefault = 'true'";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
             if (dt.Rows.Count > 0)
                 return;
             // If there is no system template, no row matches and no template is default.
-            strSQL = "UPDATE " + TableNamesEnum.AdTemplate + " SET IsDefault = 'true' WHERE IsSystem = 'true' AND TemplateID = (SELECT MIN(TemplateID) FROM " + TableNamesEnum.AdTemplate + " WHERE IsSystem = 'true')";
+            strSQL = "UPDATE " + TableNamesEnum.AdTemplates + " SET IsDefault = 'true' WHERE IsSystem = 'true' AND TemplateID = (SELECT MIN(TemplateID) FROM " + TableNamesEnum.AdTemplates + " WHERE IsSystem = 'true')";
             this.ExecuteSQL(strSQL);
         }
 
         public DataTable GetDefaultInvoiceTemplate()
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplate + " WHERE IsDefault = 'true'";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplates + " WHERE IsDefault = 'true'";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
             return dt;
         }
 
         public DataTable GetAllProductsUsingTemplate(long templateID)
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.ProductTemplate + " WHERE AdTemplateID = @p1";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.Products + " WHERE AdTemplateID = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = templateID;
             return this.ExecuteSelectSQL(strSQL, parameters);
@@ -393,12 +393,12 @@ namespace DatabaseManager
                 if (dr["EndingSaleAmount"] != DBNull.Value && Convert.ToDecimal(dr["EndingSaleAmount"]) == 0)
                     this.SetFieldValue(dr, "EndingSaleAmount", (decimal?)null);
             }
-            this.SaveChanges(AvailablePolicyRates.Table, TableNamesEnum.ConsignorPolicyRate.ToString(), "");
+            this.SaveChanges(AvailablePolicyRates.Table, TableNamesEnum.ConsignorPolicyRates.ToString(), "");
         }
 
         public void DeleteConsignorPolicyRates(long consignorPolicyID)
         {
-            string strSQL = "DELETE FROM " + TableNamesEnum.ConsignorPolicyRate + " WHERE ConsignorPolicyID = @p1";
+            string strSQL = "DELETE FROM " + TableNamesEnum.ConsignorPolicyRates + " WHERE ConsignorPolicyID = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = consignorPolicyID;
             this.ExecuteSQL(strSQL, parameters);
@@ -406,7 +406,7 @@ namespace DatabaseManager
 
         public bool DoesConsignorPolicyNameExists(string policyName, long? consignorPolicyID)
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.ConsignorPolicy + " WHERE PolicyName = @p1";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.ConsignorPolicies + " WHERE PolicyName = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = policyName;
             DataTable dt = this.ExecuteSelectSQL(strSQL, parameters);
@@ -546,13 +546,13 @@ namespace DatabaseManager
 
             // Only related-listing rows whose content is this product are removed. Rows with other
             // content types that share the ID stay.
-            string strSQL = "DELETE FROM " + TableNamesEnum.ProductRelatedListing + " WHERE ContentID = @p1 AND ContentType = @p2";
+            string strSQL = "DELETE FROM " + TableNamesEnum.FolderContents + " WHERE ContentID = @p1 AND ContentType = @p2";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(2);
             parameters[0].Value = productID;
             parameters[1].Value = DataObject.ContentTypeEnum.Product.ToString();
             this.ExecuteSQL(strSQL, parameters);
 
-            strSQL = "DELETE FROM " + TableNamesEnum.ProductTemplate + " WHERE ProductID = @p1";
+            strSQL = "DELETE FROM " + TableNamesEnum.Products + " WHERE ProductID = @p1";
             parameters = this.GetDbParameters(1);
             parameters[0].Value = productID;
             this.ExecuteSQL(strSQL, parameters);
@@ -560,7 +560,7 @@ namespace DatabaseManager
 
         private void DeleteProducDescriptionByID(long productID)
         {
-            string strSQL = "DELETE FROM " + TableNamesEnum.ProductDescription + " WHERE ProductID = @p1";
+            string strSQL = "DELETE FROM " + TableNamesEnum.ProductsDescription + " WHERE ProductID = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = productID;
             this.ExecuteSQL(strSQL, parameters);
@@ -633,12 +633,12 @@ namespace DatabaseManager
                 // account, so it must run after the transaction delete above. The IS NOT NULL
                 // filter matters: with a NULL in the subquery list, NOT IN would match no rows and
                 // nothing would be deleted.
-                strSQLDeleteTransactions = "DELETE FROM " + TableNamesEnum.SellerOrders + " WHERE OrderID NOT IN (SELECT DISTINCT OrderID FROM " + TableNamesEnum.Transactions + " WHERE OrderID IS NOT NULL)";
+                strSQLDeleteTransactions = "DELETE FROM " + TableNamesEnum.Orders + " WHERE OrderID NOT IN (SELECT DISTINCT OrderID FROM " + TableNamesEnum.Transactions + " WHERE OrderID IS NOT NULL)";
                 this.ExecuteSQL(strSQLDeleteTransactions);
             }
 
             //Process all listing templates
-            string strSQLGetTemplates = "SELECT * FROM " + TableNamesEnum.ListingTemplate + " WHERE eBayUserID = @p1";
+            string strSQLGetTemplates = "SELECT * FROM " + TableNamesEnum.ListingTemplates + " WHERE eBayUserID = @p1";
             System.Data.Common.DbParameter[] parametersGetTemplates = this.GetDbParameters(1);
             parametersGetTemplates[0].Value = eBayUserID;
             DataTable dtTemplates = this.ExecuteSelectSQL(strSQLGetTemplates, parametersGetTemplates);

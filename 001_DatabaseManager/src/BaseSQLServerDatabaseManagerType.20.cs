@@ -320,8 +320,8 @@ namespace DatabaseManager
             strListingFilter = "ProductID = -1";
             // Product columns continue the same DisplayIndex run after the Listing block, so a
             // product column never shares an index with a listing column.
-            DataTable emptyProductTable = GetEmptyDataTable(Common.TableNamesEnum.Product, strListingFilter);
-            string productPrefix = GetTablePrefix(Common.TableNamesEnum.Product);
+            DataTable emptyProductTable = GetEmptyDataTable(Common.TableNamesEnum.Products, strListingFilter);
+            string productPrefix = GetTablePrefix(Common.TableNamesEnum.Products);
 
             // Assigned a new list rather than adding to the old one, so Listing hide rules do not
             // apply to Product columns. Product has its own ProductID, FolderID and
@@ -375,7 +375,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.Product,
+                    TableName = Common.TableNamesEnum.Products,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -393,7 +393,7 @@ namespace DatabaseManager
             //Height
             ViewColumnDO vcHeight = new()
             {
-                TableName = Common.TableNamesEnum.Product,
+                TableName = Common.TableNamesEnum.Products,
                 ColumnName = "Height",
                 DisplayIndex = displayIndex++
             };
@@ -405,7 +405,7 @@ namespace DatabaseManager
             //Width
             ViewColumnDO vcWidth = new()
             {
-                TableName = Common.TableNamesEnum.Product,
+                TableName = Common.TableNamesEnum.Products,
                 ColumnName = "Width",
                 DisplayIndex = displayIndex++
             };
@@ -415,7 +415,7 @@ namespace DatabaseManager
             //Length
             ViewColumnDO vcLength = new()
             {
-                TableName = Common.TableNamesEnum.Product,
+                TableName = Common.TableNamesEnum.Products,
                 ColumnName = "Length",
                 DisplayIndex = displayIndex++
             };
@@ -425,7 +425,7 @@ namespace DatabaseManager
             //Thumbnail
             ViewColumnDO vcThumbnail = new()
             {
-                TableName = Common.TableNamesEnum.ProductPicture,
+                TableName = Common.TableNamesEnum.ProductPictures,
                 ColumnName = "Thumbnail",
                 DisplayIndex = displayIndex++
             };
@@ -437,7 +437,7 @@ namespace DatabaseManager
             //Thumbnail_From_LocalPath
             ViewColumnDO vcThumbnailFromLocalPath = new()
             {
-                TableName = Common.TableNamesEnum.ProductPicture,
+                TableName = Common.TableNamesEnum.ProductPictures,
                 ColumnName = "Thumbnail_From_LocalPath",
                 DisplayIndex = displayIndex++
             };
@@ -453,7 +453,7 @@ namespace DatabaseManager
             {
                 vcDO2 = new()
                 {
-                    TableName = Common.TableNamesEnum.ProductPicture,
+                    TableName = Common.TableNamesEnum.ProductPictures,
                     ColumnName = "PictureLoc" + (incr + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -466,8 +466,8 @@ namespace DatabaseManager
             //Template
             strListingFilter = "ListingID = -1";
             // The template table is read with a ListingID filter, and only its column set is used.
-            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ListingTemplate, strListingFilter);
-            string listingTemplatePrefix = GetTablePrefix(Common.TableNamesEnum.ListingTemplate);
+            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ListingTemplates, strListingFilter);
+            string listingTemplatePrefix = GetTablePrefix(Common.TableNamesEnum.ListingTemplates);
 
             // Again a new list, so nothing from the Product hide list carries over. Only
             // eBayItemID and ListingID are hidden among template columns.
@@ -486,7 +486,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.ListingTemplate,
+                    TableName = Common.TableNamesEnum.ListingTemplates,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -508,7 +508,7 @@ namespace DatabaseManager
                 // instead of throwing.
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.ProductAndHeaderCustomFields,
+                    TableName = Common.TableNamesEnum.CustomFields,
                     ColumnName = dr["CFName"] as string,
                     DisplayIndex = displayIndex++,
                     IsCustomField = true
@@ -534,7 +534,7 @@ namespace DatabaseManager
 
             //Product
             string strListingFilter = "ProductID = -1";
-            DataTable emptyProductTable = GetEmptyDataTable(Common.TableNamesEnum.Product, strListingFilter);
+            DataTable emptyProductTable = GetEmptyDataTable(Common.TableNamesEnum.Products, strListingFilter);
 
             // These hide rules differ from the grid's Product list. For example, Title and
             // TrackInventory stay visible in the export, while eBayProductID and
@@ -569,7 +569,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.Product,
+                    TableName = Common.TableNamesEnum.Products,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -588,7 +588,7 @@ namespace DatabaseManager
             strListingFilter = "TemplateID = -1";
             // This reads the Template table, not ListingTemplate as the grid does, so the template
             // column set differs between the two lists.
-            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.Template, strListingFilter);
+            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ListingTemplates, strListingFilter);
 
             // Each table gets its own numbered hide list, so a name hidden for one table, such as
             // Title here, does not hide a column of the same name in another table.
@@ -602,7 +602,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.Template,
+                    TableName = Common.TableNamesEnum.ListingTemplates,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -618,7 +618,7 @@ namespace DatabaseManager
             //Description Template
             ViewColumnDO vcTest11 = new()
             {
-                TableName = Common.TableNamesEnum.Template,
+                TableName = Common.TableNamesEnum.ListingTemplates,
                 ColumnName = "Description Template Title",
                 DisplayIndex = displayIndex++,
             };
@@ -629,7 +629,7 @@ namespace DatabaseManager
 
             //DescriptionTemplate
             strListingFilter = "ProductID = -1";
-            DataTable emptyDescriptionTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.DescriptionTemplate, strListingFilter);
+            DataTable emptyDescriptionTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ProductsDescription, strListingFilter);
 
             // ProductID is hidden because the DescriptionTemplate columns follow the Product
             // columns, which already carry ProductID.
@@ -641,7 +641,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.DescriptionTemplate,
+                    TableName = Common.TableNamesEnum.ProductsDescription,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -712,7 +712,7 @@ namespace DatabaseManager
             //"Folder IDs"
             ViewColumnDO vcFolderIDs = new()
             {
-                TableName = Common.TableNamesEnum.ProductFolder,
+                TableName = Common.TableNamesEnum.Folders,
                 ColumnName = "Folder IDs",
                 DisplayIndex = displayIndex++,
                 IsEditableInGrid = false
@@ -725,7 +725,7 @@ namespace DatabaseManager
             //"Folder Names"
             ViewColumnDO vcFolderNames = new()
             {
-                TableName = Common.TableNamesEnum.ProductFolder,
+                TableName = Common.TableNamesEnum.Folders,
                 ColumnName = "Folder Names",
                 DisplayIndex = displayIndex++,
                 IsEditableInGrid = false
@@ -743,7 +743,7 @@ namespace DatabaseManager
             {
                 vcDO2 = new()
                 {
-                    TableName = Common.TableNamesEnum.ProductPicture,
+                    TableName = Common.TableNamesEnum.ProductPictures,
                     ColumnName = "Picture Loc" + (incr + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -754,7 +754,7 @@ namespace DatabaseManager
             {
                 vcDO2 = new()
                 {
-                    TableName = Common.TableNamesEnum.ProductPicture,
+                    TableName = Common.TableNamesEnum.ProductPictures,
                     ColumnName = "Picture URL" + (incr + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -765,7 +765,7 @@ namespace DatabaseManager
             {
                 vcDO2 = new()
                 {
-                    TableName = Common.TableNamesEnum.ProductPicture,
+                    TableName = Common.TableNamesEnum.ProductPictures,
                     ColumnName = "Picture Name" + (incr + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -786,7 +786,7 @@ namespace DatabaseManager
                     // are told apart only by their ProductAndHeaderCustomFields table name.
                     ViewColumnDO vcDO = new()
                     {
-                        TableName = Common.TableNamesEnum.ProductAndHeaderCustomFields,
+                        TableName = Common.TableNamesEnum.CustomFields,
                         ColumnName = dr["CFName"] as string,
                         DisplayIndex = displayIndex++
                     };

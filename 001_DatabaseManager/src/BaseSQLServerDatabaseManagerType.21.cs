@@ -111,41 +111,40 @@ namespace DatabaseManager
             // Products
             var excludeList = new List<string>
             {
-                nameof(productdo.ProductID),
-                nameof(productdo.Title),
-                nameof(productdo.CFNamesAndValues),
-                nameof(productdo.ConsignorID),
-                nameof(productdo.ConsignorPolicyID),
-                nameof(productdo.FolderID),
-                nameof(productdo.MergedIntoProductID),
-                nameof(productdo.RevisedFromProductID),
-                nameof(productdo.RevisedIntoProductID),
-                nameof(productdo.TotalQtyInwards),
-                nameof(productdo.TotalQtySold),
-                nameof(productdo.TotalQtySoldAndShipped),
-                nameof(productdo.TotalQtyShippedReturned),
-                nameof(productdo.TotalQtyInStock),
-                nameof(productdo.TotalQtyScheduled),
-                nameof(productdo.TotalQtyActive),
-                nameof(productdo.TotalQtyToShip),
-                nameof(productdo.TotalQtyAvailableToList),
-                nameof(productdo.NumListings),
-                nameof(productdo.InventoryCountsUpdatedOn),
-                nameof(productdo.CISNameValueGroupID),
-                nameof(productdo.eBayProductReferenceID),
-                nameof(productdo.eBayProductID),
-                nameof(productdo.eBayProductDetailsURL),
-                nameof(productdo.OpeningQty),
-                nameof(productdo.InventoryID),
-                nameof(productdo.IsObsolete),
-                nameof(productdo.TrackInventory)
+                "ProductID",
+                "Title",
+                "CFNamesAndValues",
+                "ConsignorID",
+                "ConsignorPolicyID",
+                "FolderID",
+                "MergedIntoProductID",
+                "RevisedFromProductID",
+                "RevisedIntoProductID",
+                "TotalQtyInwards",
+                "TotalQtySold",
+                "TotalQtySoldAndShipped",
+                "TotalQtyShippedReturned",
+                "TotalQtyInStock",
+                "TotalQtyScheduled",
+                "TotalQtyActive",
+                "TotalQtyToShip",
+                "TotalQtyAvailableToList",
+                "NumListings",
+                "InventoryCountsUpdatedOn",
+                "CISNameValueGroupID",
+                "eBayProductReferenceID",
+                "eBayProductID",
+                "eBayProductDetailsURL",
+                "OpeningQty",
+                "InventoryID",
+                "IsObsolete",
+                "TrackInventory"
             }.ConvertAll(d => d.ToLower());
 
 
             // excludeList and filter are reassigned for each section, so each list only affects
             // the table read right after it. Despite the name, listed columns are still added and
-            // only marked hidden. The nameof entries keep the list in step with renamed members of
-            // productdo at compile time.
+            // only marked hidden.
             filter = "ProductID = -1";
             tempDataTable = GetEmptyDataTable(TableNamesEnum.Products, filter);
             foreach (DataColumn dataColumn in tempDataTable.Columns)
@@ -171,9 +170,9 @@ namespace DatabaseManager
             // Listing templates
             excludeList = new List<string>
             {
-                nameof(lstingtemplatedo.TemplateID),
-                nameof(lstingtemplatedo.BTTemplateID),
-                nameof(lstingtemplatedo.Title)
+                "TemplateID",
+                "BTTemplateID",
+                "Title"
             }.ConvertAll(d => d.ToLower());
 
 
@@ -221,14 +220,14 @@ namespace DatabaseManager
             // The hidden name here is a string literal rather than nameof, so a rename of the
             // column is not caught at compile time.
             filter = "ProductID = -1";
-            tempDataTable = GetEmptyDataTable(TableNamesEnum.ProductImages, filter);
+            tempDataTable = GetEmptyDataTable(TableNamesEnum.ProductPictures, filter);
 
             foreach (DataColumn dataColumn in tempDataTable.Columns)
             {
 
                 ViewColumnDO viewColumnDO = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ProductImages,
+                    TableName = TableNamesEnum.ProductPictures,
                     ColumnName = dataColumn.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -244,33 +243,33 @@ namespace DatabaseManager
             // Consignors
             excludeList = new List<string>
             {
-                nameof(consignordo.ConsignorID),
-                nameof(consignordo.AddressLine1),
-                nameof(consignordo.AddressLine2),
-                nameof(consignordo.AddressLine3),
-                nameof(consignordo.City),
-                nameof(consignordo.State),
-                nameof(consignordo.ZipCode),
-                nameof(consignordo.Country),
-                nameof(consignordo.Tel01),
-                nameof(consignordo.Tel02),
-                nameof(consignordo.Email01),
-                nameof(consignordo.Email02),
-                nameof(consignordo.WebPage),
-                nameof(consignordo.BTConsignorID),
-                nameof(consignordo.Notes),
-                nameof(consignordo.CFNamesAndValues)
+                "ConsignorID",
+                "AddressLine1",
+                "AddressLine2",
+                "AddressLine3",
+                "City",
+                "State",
+                "ZipCode",
+                "Country",
+                "Tel01",
+                "Tel02",
+                "Email01",
+                "Email02",
+                "WebPage",
+                "BTConsignorID",
+                "Notes",
+                "CFNamesAndValues"
             }.ConvertAll(d => d.ToLower());
             // Contact and address columns of the consignor are hidden by default but remain in the
             // list.
             filter = "ConsignorID = -1";
-            tempDataTable = GetEmptyDataTable(TableNamesEnum.Consignor, filter);
+            tempDataTable = GetEmptyDataTable(TableNamesEnum.Consignors, filter);
             foreach (DataColumn dataColumn in tempDataTable.Columns)
             {
 
                 ViewColumnDO viewColumnDO = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Consignor,
+                    TableName = TableNamesEnum.Consignors,
                     ColumnName = dataColumn.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -288,21 +287,21 @@ namespace DatabaseManager
             // Consignor policies
             excludeList = new List<string>
             {
-                nameof(consignorpolicydo.ConsignorPolicyID),
-                nameof(consignorpolicydo.DateCreated),
-                nameof(consignorpolicydo.DateLastUpdated)
+                "ConsignorPolicyID",
+                "DateCreated",
+                "DateLastUpdated"
             }.ConvertAll(d => d.ToLower());
 
             // Only the policy key and its two date columns are hidden. Every other policy column
             // is visible.
             filter = "ConsignorPolicyID = -1";
-            tempDataTable = GetEmptyDataTable(TableNamesEnum.ConsignorPolicy, filter);
+            tempDataTable = GetEmptyDataTable(TableNamesEnum.ConsignorPolicies, filter);
             foreach (DataColumn dataColumn in tempDataTable.Columns)
             {
 
                 ViewColumnDO viewColumnDO = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ConsignorPolicy,
+                    TableName = TableNamesEnum.ConsignorPolicies,
                     ColumnName = dataColumn.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -318,19 +317,19 @@ namespace DatabaseManager
             // Location
             excludeList = new List<string>
             {
-                nameof(locationdo.LocationID),
-                nameof(locationdo.LocationName)
+                "LocationID",
+                "LocationName"
             }.ConvertAll(d => d.ToLower());
 
             // Location ID and name are hidden. Any other location column added to the table shows
             // up visible.
             filter = "LocationID = -1";
-            tempDataTable = GetEmptyDataTable(TableNamesEnum.Location, filter);
+            tempDataTable = GetEmptyDataTable(TableNamesEnum.StorageLocations, filter);
             foreach (DataColumn dataColumn in tempDataTable.Columns)
             {
                 ViewColumnDO viewColumnDO = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Location,
+                    TableName = TableNamesEnum.StorageLocations,
                     ColumnName = dataColumn.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -385,7 +384,7 @@ namespace DatabaseManager
                 // and shifts every later index.
                 ViewColumnDO viewColumnDOLoc = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.PictureDownloadLocations,
+                    TableName = TableNamesEnum.Pictures,
                     ColumnName = "Picture Loc" + (i + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -399,7 +398,7 @@ namespace DatabaseManager
                 // them.
                 ViewColumnDO viewColumnDOLoc = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.PictureDownloadLocations,
+                    TableName = TableNamesEnum.Pictures,
                     ColumnName = "Picture URL" + (i + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -412,7 +411,7 @@ namespace DatabaseManager
                 // Name columns come last of the three picture groups.
                 ViewColumnDO viewColumnDOLoc = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.PictureDownloadLocations,
+                    TableName = TableNamesEnum.Pictures,
                     ColumnName = "Picture Name" + (i + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -445,19 +444,17 @@ namespace DatabaseManager
             // Categories: Primary Category Name
             ViewColumnDO viewColumnDOPrimaryCatName = new ViewColumnDO
             {
-                TableName = TableNamesEnum.Categories,
-                ColumnName = nameof(categorydo.PrimaryCategoryName),
+                TableName = TableNamesEnum.eBayCategories,
+                ColumnName = "PrimaryCategoryName",
                 DisplayIndex = displayIndex++
             };
-            // Category name columns take their names from categorydo members through nameof, so a
-            // rename there changes the exported column name.
             viewColumnDOList.Add(viewColumnDOPrimaryCatName);
 
             // Categories: Secondary Category Name
             ViewColumnDO viewColumnDOSecondaryCatName = new ViewColumnDO
             {
-                TableName = TableNamesEnum.Categories,
-                ColumnName = nameof(categorydo.SecondaryCategoryName),
+                TableName = TableNamesEnum.eBayCategories,
+                ColumnName = "SecondaryCategoryName",
                 DisplayIndex = displayIndex++
             };
             viewColumnDOList.Add(viewColumnDOSecondaryCatName);
@@ -484,7 +481,7 @@ namespace DatabaseManager
             // Payment Profile
             ViewColumnDO viewColumnDOPaymentProfile = new ViewColumnDO
             {
-                TableName = TableNamesEnum.PaymentProfiles,
+                TableName = TableNamesEnum.eBayPaymentProfiles,
                 ColumnName = "Payment Profile Name",
                 DisplayIndex = displayIndex++
             };
@@ -495,7 +492,7 @@ namespace DatabaseManager
             // Shipping Profile
             ViewColumnDO viewColumnDOShippingProfile = new ViewColumnDO
             {
-                TableName = TableNamesEnum.ShippingProfiles,
+                TableName = TableNamesEnum.eBayShippingProfiles,
                 ColumnName = "Shipping Profile Name",
                 DisplayIndex = displayIndex++
             };
@@ -504,7 +501,7 @@ namespace DatabaseManager
             // Return Profile
             ViewColumnDO viewColumnDOReturnProfile = new ViewColumnDO
             {
-                TableName = TableNamesEnum.ReturnProfiles,
+                TableName = TableNamesEnum.eBayReturnPolicyProfiles,
                 ColumnName = "Return Profile Name",
                 DisplayIndex = displayIndex++
             };
@@ -513,7 +510,7 @@ namespace DatabaseManager
             // Item Specifics
             ViewColumnDO viewColumnDOItemSpecifics = new ViewColumnDO
             {
-                TableName = TableNamesEnum.PicturesGalleryOptions,
+                TableName = TableNamesEnum.Pictures,
                 ColumnName = "Item Specifics",
                 DisplayIndex = displayIndex++
             };
@@ -588,7 +585,7 @@ namespace DatabaseManager
             // Variation Picture Locs
             ViewColumnDO viewColumnDOVariationPictureLocs = new ViewColumnDO
             {
-                TableName = TableNamesEnum.VariationDownloadLocations,
+                TableName = TableNamesEnum.ListingVariationPictures,
                 ColumnName = "Variation Picture Locs",
                 DisplayIndex = displayIndex++
             };
@@ -599,7 +596,7 @@ namespace DatabaseManager
             // Variation Picture URLs
             ViewColumnDO viewColumnDOVariationPictureURLs = new ViewColumnDO
             {
-                TableName = TableNamesEnum.VariationDownloadLocations,
+                TableName = TableNamesEnum.ListingVariationPictures,
                 ColumnName = "Variation Picture URLs",
                 DisplayIndex = displayIndex++
             };
@@ -608,7 +605,7 @@ namespace DatabaseManager
             // Variation Picture Name
             ViewColumnDO viewColumnDOVariationPictureName = new ViewColumnDO
             {
-                TableName = TableNamesEnum.VariationDownloadLocations,
+                TableName = TableNamesEnum.ListingVariationPictures,
                 ColumnName = "Variation Picture Name",
                 DisplayIndex = displayIndex++
             };
@@ -617,7 +614,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service1 Cost
             ViewColumnDO viewColumnDomShipCosts1 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service1 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -629,7 +626,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service2 Cost
             ViewColumnDO viewColumnDomShipCosts2 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service2 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -638,7 +635,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service3 Cost
             ViewColumnDO viewColumnDomShipCosts3 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service3 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -648,7 +645,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service4 Cost
             ViewColumnDO viewColumnDomShipCosts4 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service4 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -657,7 +654,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service1 Additional Cost
             ViewColumnDO viewColumnDomShipCostsAdditionalCost1 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service1 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -668,7 +665,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service2 Additional Cost
             ViewColumnDO viewColumnDomShipCostsAdditionalCost2 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service2 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -678,7 +675,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service3 Additional Cost
             ViewColumnDO viewColumnDomShipCostsAdditionalCost3 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service3 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -687,7 +684,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service4 Additional Cost
             ViewColumnDO viewColumnDomShipCostsAdditionalCost4 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service4 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -696,7 +693,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service1 Surcharge
             ViewColumnDO viewColumnDomShipCostsSurcharge1 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service1 Surcharge",
                 DisplayIndex = displayIndex++
             };
@@ -707,7 +704,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service2 Surcharge
             ViewColumnDO viewColumnDomShipCostsSurcharge2 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service2 Surcharge",
                 DisplayIndex = displayIndex++
             };
@@ -717,7 +714,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service3 Surcharge
             ViewColumnDO viewColumnDomShipCostsSurcharge3 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service3 Surcharge",
                 DisplayIndex = displayIndex++
             };
@@ -726,7 +723,7 @@ namespace DatabaseManager
             // Domestic Shipping Costs Service4 Surcharge
             ViewColumnDO viewColumnDomShipCostsSurcharge4 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service4 Surcharge",
                 DisplayIndex = displayIndex++
             };
@@ -738,7 +735,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service1 cost
             ViewColumnDO viewColumnIntlShipCost1 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service1 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -749,7 +746,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service2 cost
             ViewColumnDO viewColumnIntlShipCost2 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service2 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -758,7 +755,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service3 cost
             ViewColumnDO viewColumnIntlShipCost3 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service3 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -767,7 +764,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service4 cost
             ViewColumnDO viewColumnIntlShipCost4 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service4 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -776,7 +773,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service5 cost
             ViewColumnDO viewColumnIntlShipCost5 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service5 Cost",
                 DisplayIndex = displayIndex++
             };
@@ -785,7 +782,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service1 Additional Cost
             ViewColumnDO viewColumnIntlShipCostsAdditionalCost1 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service1 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -796,7 +793,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service2 Additional Cost
             ViewColumnDO viewColumnIntlShipCostsAdditionalCost2 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service2 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -806,7 +803,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service3 Additional Cost
             ViewColumnDO viewColumnIntlShipCostsAdditionalCost3 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service3 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -815,7 +812,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service4 Additional Cost
             ViewColumnDO viewColumnIntlShipCostsAdditionalCost4 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service4 Additional Cost",
                 DisplayIndex = displayIndex++
             };
@@ -824,7 +821,7 @@ namespace DatabaseManager
             // Intl Shipping Costs Service5 Additional Cost
             ViewColumnDO viewColumnIntlShipCostsAdditionalCost5 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.DomesticShippingCosts,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service5 Additional Cost",
                 DisplayIndex = displayIndex++
             };

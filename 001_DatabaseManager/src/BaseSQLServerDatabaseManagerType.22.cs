@@ -116,7 +116,7 @@ namespace DatabaseManager
             }
 
             whereClause = "ProductID = -1";
-            DataTable productTable = GetEmptyDataTable(TableNamesEnum.Product, whereClause);
+            DataTable productTable = GetEmptyDataTable(TableNamesEnum.Products, whereClause);
             List<string> productColumnNamesToIgnore = new List<string>
             {
                 ProductFieldsEnum.ProductID.ToString().ToLower(),
@@ -152,7 +152,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Product,
+                    TableName = TableNamesEnum.Products,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -166,7 +166,7 @@ namespace DatabaseManager
             }
 
             whereClause = "TemplateID = -1";
-            DataTable listingTemplateTable = GetEmptyDataTable(TableNamesEnum.Template, whereClause);
+            DataTable listingTemplateTable = GetEmptyDataTable(TableNamesEnum.ListingTemplates, whereClause);
             List<string> templateColumnNamesToIgnore = new List<string>
             {
                 ListingTemplateFieldsEnum.TemplateID.ToString().ToLower(),
@@ -177,7 +177,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Template,
+                    TableName = TableNamesEnum.ListingTemplates,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -193,7 +193,7 @@ namespace DatabaseManager
             // Get Description Template name
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.Template,
+                TableName = TableNamesEnum.ListingTemplates,
                 ColumnName = "Description Template Title",
                 DisplayIndex = colIndex++
             };
@@ -201,7 +201,7 @@ namespace DatabaseManager
             viewColumns.Add(viewColumn);
 
             whereClause = "ProductID = -1";
-            DataTable eBayTemplateTable = GetEmptyDataTable(TableNamesEnum.eBayTemplate, whereClause);
+            DataTable eBayTemplateTable = GetEmptyDataTable(TableNamesEnum.ProductsDescription, whereClause);
             // The eBay template table is keyed by ProductID, which is why both its filter and its
             // ignore list use the product's ID field.
             List<string> ebayProdTemplateColumnNamesToIgnore = new List<string>
@@ -212,7 +212,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.eBayTemplate,
+                    TableName = TableNamesEnum.ProductsDescription,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -226,7 +226,7 @@ namespace DatabaseManager
             }
 
             whereClause = "ConsignorID = -1";
-            DataTable consignorTable = GetEmptyDataTable(TableNamesEnum.Consignor, whereClause);
+            DataTable consignorTable = GetEmptyDataTable(TableNamesEnum.Consignors, whereClause);
             List<string> consignorColumnNamesToIgnore = new List<string>
             {
                 ConsignorFieldsEnum.ConsignorID.ToString().ToLower(),
@@ -250,7 +250,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Consignor,
+                    TableName = TableNamesEnum.Consignors,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -264,7 +264,7 @@ namespace DatabaseManager
             }
 
             whereClause = "ConsignorPolicyID = -1";
-            DataTable consignorPolicyTable = GetEmptyDataTable(TableNamesEnum.ConsignorPolicy, whereClause);
+            DataTable consignorPolicyTable = GetEmptyDataTable(TableNamesEnum.ConsignorPolicies, whereClause);
             List<string> consignorPolicyColumnNamesToIgnore = new List<string>
             {
                 ConsignorPolicyFieldsEnum.ConsignorPolicyID.ToString().ToLower(),
@@ -276,7 +276,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ConsignorPolicy,
+                    TableName = TableNamesEnum.ConsignorPolicies,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -290,7 +290,7 @@ namespace DatabaseManager
             }
 
             whereClause = "LocationID = -1";
-            DataTable storageLocationTable = GetEmptyDataTable(TableNamesEnum.StorageLocation, whereClause);
+            DataTable storageLocationTable = GetEmptyDataTable(TableNamesEnum.StorageLocations, whereClause);
             List<string> storageLocationColumnNamesToIgnore = new List<string>
             {
                 StorageLocationFieldsEnum.LocationID.ToString().ToLower(),
@@ -300,7 +300,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.StorageLocation,
+                    TableName = TableNamesEnum.StorageLocations,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -316,7 +316,7 @@ namespace DatabaseManager
             //Folder Extended Columns
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.FolderExtended,
+                TableName = TableNamesEnum.Folders,
                 ColumnName = "Folder IDs",
                 DisplayIndex = colIndex++,
                 IsEditableInGrid = false
@@ -327,7 +327,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.FolderExtended,
+                TableName = TableNamesEnum.Folders,
                 ColumnName = "Folder Names",
                 DisplayIndex = colIndex++,
                 IsEditableInGrid = false
@@ -336,7 +336,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.FolderExtended,
+                TableName = TableNamesEnum.Folders,
                 ColumnName = "Folder Paths",
                 DisplayIndex = colIndex++,
                 IsEditableInGrid = false
@@ -389,7 +389,7 @@ namespace DatabaseManager
                 {
                     viewColumn = new ViewColumnDO
                     {
-                        TableName = TableNamesEnum.CustomField,
+                        TableName = TableNamesEnum.CustomFields,
                         ColumnName = row["CFName"] as string,
                         DisplayIndex = colIndex++
                     };
@@ -399,7 +399,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayCategory,
+                TableName = TableNamesEnum.eBayCategories,
                 ColumnName = "PrimaryCategoryName",
                 DisplayIndex = colIndex++
             };
@@ -407,7 +407,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayCategory,
+                TableName = TableNamesEnum.eBayCategories,
                 ColumnName = "SecondaryCategoryName",
                 DisplayIndex = colIndex++
             };
@@ -415,7 +415,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayStoreCategory,
+                TableName = TableNamesEnum.StoreCategories,
                 ColumnName = "StoreCategory1Name",
                 DisplayIndex = colIndex++
             };
@@ -423,7 +423,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayStoreCategory,
+                TableName = TableNamesEnum.StoreCategories,
                 ColumnName = "StoreCategory2Name",
                 DisplayIndex = colIndex++
             };
@@ -431,7 +431,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayPaymentProfile,
+                TableName = TableNamesEnum.eBayPaymentProfiles,
                 ColumnName = "Payment Profile Name",
                 DisplayIndex = colIndex++
             };
@@ -439,7 +439,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfile,
+                TableName = TableNamesEnum.eBayShippingProfiles,
                 ColumnName = "Shipping Profile Name",
                 DisplayIndex = colIndex++
             };
@@ -447,7 +447,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayReturnPolicyProfile,
+                TableName = TableNamesEnum.eBayReturnPolicyProfiles,
                 ColumnName = "Return Profile Name",
                 DisplayIndex = colIndex++
             };
@@ -455,7 +455,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemSpecificsFlat,
+                TableName = TableNamesEnum.ListingItemSpecifics,
                 ColumnName = "Item Specifics",
                 DisplayIndex = colIndex++
             };
@@ -463,7 +463,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayListingCompatibility,
+                TableName = TableNamesEnum.ListingCompatibilities,
                 ColumnName = "Compatibilities",
                 DisplayIndex = colIndex++
             };
@@ -471,7 +471,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation ID",
                 DisplayIndex = colIndex++
             };
@@ -479,7 +479,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation Price",
                 DisplayIndex = colIndex++
             };
@@ -487,7 +487,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation Original Price",
                 DisplayIndex = colIndex++
             };
@@ -495,7 +495,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation Quantity",
                 DisplayIndex = colIndex++
             };
@@ -503,7 +503,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation Quantity Sold",
                 DisplayIndex = colIndex++
             };
@@ -511,7 +511,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation SKU",
                 DisplayIndex = colIndex++
             };
@@ -519,7 +519,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariations,
+                TableName = TableNamesEnum.ListingVariations,
                 ColumnName = "Variation Specifics",
                 DisplayIndex = colIndex++
             };
@@ -527,7 +527,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariationPictures,
+                TableName = TableNamesEnum.ListingVariationPictures,
                 ColumnName = "Variation Picture Locs",
                 DisplayIndex = colIndex++
             };
@@ -535,7 +535,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariationPictures,
+                TableName = TableNamesEnum.ListingVariationPictures,
                 ColumnName = "Variation Picture URLs",
                 DisplayIndex = colIndex++
             };
@@ -543,7 +543,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayItemVariationPictures,
+                TableName = TableNamesEnum.ListingVariationPictures,
                 ColumnName = "Variation Picture Name",
                 DisplayIndex = colIndex++
             };
@@ -553,7 +553,7 @@ namespace DatabaseManager
             //Domestic Shipping 1-4
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service1 Cost",
                 DisplayIndex = colIndex++
             };
@@ -564,7 +564,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service2 Cost",
                 DisplayIndex = colIndex++
             };
@@ -572,7 +572,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service3 Cost",
                 DisplayIndex = colIndex++
             };
@@ -580,7 +580,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service4 Cost",
                 DisplayIndex = colIndex++
             };
@@ -588,7 +588,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service1 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -596,7 +596,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service2 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -604,7 +604,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service3 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -612,7 +612,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service4 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -620,7 +620,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service1 Surcharge",
                 DisplayIndex = colIndex++
             };
@@ -628,7 +628,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service2 Surcharge",
                 DisplayIndex = colIndex++
             };
@@ -636,7 +636,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service3 Surcharge",
                 DisplayIndex = colIndex++
             };
@@ -644,7 +644,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "Domestic Shipping Service4 Surcharge",
                 DisplayIndex = colIndex++
             };
@@ -653,14 +653,14 @@ namespace DatabaseManager
             //International 1-5
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service1 Cost",
                 DisplayIndex = colIndex++
             }; viewColumns.Add(viewColumn);
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service2 Cost",
                 DisplayIndex = colIndex++
             };
@@ -668,7 +668,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service3 Cost",
                 DisplayIndex = colIndex++
             };
@@ -676,7 +676,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service4 Cost",
                 DisplayIndex = colIndex++
             };
@@ -684,7 +684,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service5 Cost",
                 DisplayIndex = colIndex++
             };
@@ -692,7 +692,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service1 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -700,7 +700,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service2 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -708,7 +708,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service3 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -716,7 +716,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service4 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -724,7 +724,7 @@ namespace DatabaseManager
 
             viewColumn = new ViewColumnDO
             {
-                TableName = TableNamesEnum.eBayShippingProfileDetails,
+                TableName = TableNamesEnum.ListingShippingCostOverride,
                 ColumnName = "International Shipping Service5 Additional Cost",
                 DisplayIndex = colIndex++
             };
@@ -791,7 +791,7 @@ namespace DatabaseManager
         /// </summary>
         public int GetCountOfListingTemplatesForProduct(long productID)
         {
-            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + Common.TableNamesEnum.ListingTemplate + " WHERE ProductID = @p1";
+            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + Common.TableNamesEnum.ListingTemplates + " WHERE ProductID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             int currParamNum = 0;
@@ -811,7 +811,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllListingTemplates(bool includeArchived)
         {
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.ListingTemplate;
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.ListingTemplates;
             DbParameter[] parameters = null;
             if (!includeArchived)
             {
@@ -830,11 +830,11 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllUnusedProducts()
         {
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.Product + " WHERE ProductID"
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.Products + " WHERE ProductID"
                 + " NOT IN (SELECT ProductID"
                 + " FROM " + Common.TableNamesEnum.Listing
                 + " UNION SELECT ProductID"
-                + " FROM " + Common.TableNamesEnum.ListingTemplate + ")";
+                + " FROM " + Common.TableNamesEnum.ListingTemplates + ")";
             return ExecuteSelectSQL(sql);
         }
         public int GetCountOfListingsForProduct(long productID)
@@ -986,7 +986,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllListingsThatAreEndedButHaveActiveStatus(long maxListingsToProcess = 0)
         {
-            string l = this.GetTablePrefix(TableNamesEnum.Listing);
+            string l = GetTablePrefix(TableNamesEnum.Listing);
             string max = "";
             if (maxListingsToProcess > 0)
             {
@@ -1008,7 +1008,7 @@ namespace DatabaseManager
         /// </summary>
         private void UpdateUPCForProduct(long productID, string upc)
         {
-            string sql = "UPDATE " + TableNamesEnum.Product + " SET UPC = @p1 WHERE ProductID = @p2";
+            string sql = "UPDATE " + TableNamesEnum.Products + " SET UPC = @p1 WHERE ProductID = @p2";
 
             DbParameter[] parameters = GetDbParameters(2);
             int currParamNum = 0;

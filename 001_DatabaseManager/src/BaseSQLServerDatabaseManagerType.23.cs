@@ -29,7 +29,6 @@ using eBayAPIManager.ebaySvc;
 
 using DataObject;
 
-using EtsyAPIManager.EtsySvc;
 
 using GlobalData;
 
@@ -58,7 +57,7 @@ namespace DatabaseManager
             {
                 return true;
             }
-            query = "SELECT COUNT(*) FROM " + TableNamesEnum.ListingTemplate.ToString() + " WHERE StorageLocationID = @p1";
+            query = "SELECT COUNT(*) FROM " + TableNamesEnum.ListingTemplates.ToString() + " WHERE StorageLocationID = @p1";
             parameters = this.GetDbParameters(1);
             parameters[0].Value = storageLocationID;
             totalListings = this.ExecuteCountSQL(query, parameters, true);
@@ -72,7 +71,7 @@ namespace DatabaseManager
 
         public Boolean DeleteStorageLocation(long storageLocationID)
         {
-            string query = "DELETE FROM " + TableNamesEnum.StorageLocation + " WHERE LocationID = @p1";
+            string query = "DELETE FROM " + TableNamesEnum.StorageLocations + " WHERE LocationID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = storageLocationID;
             long rowsAffected = this.ExecuteSQL(query, parameters, true);
@@ -88,7 +87,7 @@ namespace DatabaseManager
 
         public DataTable GetListingAutomationRuleByID(long ruleID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRule + " WHERE RuleID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRules + " WHERE RuleID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = ruleID;
 
@@ -98,7 +97,7 @@ namespace DatabaseManager
 
         public DataTable GetAllListingAutomationRules(Boolean excludeDisabledRules=true)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRule.ToString();
+            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRules.ToString();
             if (excludeDisabledRules)
             {
                 // With the default, only rules whose IsDisabled is false are returned. Otherwise
@@ -122,7 +121,7 @@ namespace DatabaseManager
         {
             // Passing false re-enables the rule. The return value is the number of rows updated,
             // which is 0 for an unknown RuleID.
-            string query = "UPDATE " + TableNamesEnum.ListingAutomationRule.ToString() + " SET IsDisabled = @p1 WHERE RuleID = @p2";
+            string query = "UPDATE " + TableNamesEnum.ListingAutomationRules.ToString() + " SET IsDisabled = @p1 WHERE RuleID = @p2";
             DbParameter[] parameters = this.GetDbParameters(2);
             parameters[0].Value = toDisable;
             parameters[1].Value = ruleID;
@@ -223,12 +222,12 @@ namespace DatabaseManager
         /// </summary>
         private Boolean SaveBestOffers(string eBayItemID, BestOfferType bestOffer)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.BestOffer.ToString() + " WHERE BestOfferID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingBestOffers.ToString() + " WHERE BestOfferID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = bestOffer.BestOfferID;
 
             DataTable dataTable = this.ExecuteSelectSQL(query, parameters);
-            dataTable.TableName = TableNamesEnum.BestOffer.ToString();
+            dataTable.TableName = TableNamesEnum.ListingBestOffers.ToString();
             DataRow dataRow;
             bool addRow = false;
 
@@ -258,7 +257,7 @@ namespace DatabaseManager
             {
                 dataTable.Rows.Add(dataRow);
             }
-            bool retValue = this.SaveChanges(dataTable, TableNamesEnum.BestOffer.ToString());
+            bool retValue = this.SaveChanges(dataTable, TableNamesEnum.ListingBestOffers.ToString());
 
             return retValue;
         }
@@ -269,7 +268,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllBestOffersAsSpecified(Boolean includeExpired = false, BestOfferStatusCodeType? bestOfferStatus = BestOfferStatusCodeType.Pending, String itemId = null, float? bestOfferStartPrice = null, float? bestOfferEndPrice = null, DateTime? bestOfferExpirationTimeStart = null, DateTime? bestOfferExpirationTimeEnd = null)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.BestOffer;
+            string query = "SELECT * FROM " + TableNamesEnum.ListingBestOffers;
 
             List<string> whereClauses = new List<string>();
             int dbParameterIndex = 0;
@@ -384,31 +383,31 @@ namespace DatabaseManager
             }
 
             DataTable dataTable = ExecuteSelectSQL(query, parameters);
-            dataTable.TableName = TableNamesEnum.BestOffer.ToString();
+            dataTable.TableName = TableNamesEnum.ListingBestOffers.ToString();
 
             return dataTable;
         }
 
         public DataTable GetBestOfferByID(string bestOfferID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.BestOffer.ToString() + " WHERE BestOfferID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingBestOffers.ToString() + " WHERE BestOfferID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = bestOfferID;
 
             DataTable dataTable = this.ExecuteSelectSQL(query, parameters);
-            dataTable.TableName = TableNamesEnum.BestOffer.ToString();
+            dataTable.TableName = TableNamesEnum.ListingBestOffers.ToString();
 
             return dataTable;
         }
 
         public DataTable GetAllBestOffersForeBayItemID(string eBayItemID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.BestOffer.ToString() + " WHERE eBayItemID = @p1 ORDER BY ExpirationTime";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingBestOffers.ToString() + " WHERE eBayItemID = @p1 ORDER BY ExpirationTime";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = eBayItemID;
 
             DataTable dataTable = this.ExecuteSelectSQL(query, parameters);
-            dataTable.TableName = TableNamesEnum.BestOffer.ToString();
+            dataTable.TableName = TableNamesEnum.ListingBestOffers.ToString();
 
             return dataTable;
         }
@@ -421,7 +420,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingTemplateCompatibilitiesByListingTemplateID(long listingTemplateID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateCompatibility.ToString() + " WHERE ListingTemplateID = @p1 ORDER BY CompatibilityID";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateCompatibilities.ToString() + " WHERE ListingTemplateID = @p1 ORDER BY CompatibilityID";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingTemplateID;
 
@@ -434,7 +433,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingCompatibilitiesByListingID(long listingID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingCompatibility.ToString() + " WHERE ListingID = @p1 ORDER BY CompatibilityID";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingCompatibilities.ToString() + " WHERE ListingID = @p1 ORDER BY CompatibilityID";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
 
@@ -568,7 +567,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingTemplatesWithAutoListRuleByListingTemplateID(long listingTemplateID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateAutomationRule.ToString() + " WHERE ListingTemplateID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() + " WHERE ListingTemplateID = @p1";
 
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingTemplateID;
@@ -582,7 +581,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingRuleByListingID(long listingID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRulePendingExecution.ToString() + " WHERE ListingID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingRules.ToString() + " WHERE ListingID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
 
@@ -598,7 +597,7 @@ namespace DatabaseManager
             // There is at most one pending-execution row per listing in use here. Only the first
             // matching row is reused, so assigning a new rule overwrites the previous RuleID
             // instead of adding a second row.
-            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRulePendingExecution.ToString() + " WHERE ListingID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingRules.ToString() + " WHERE ListingID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
 
@@ -632,7 +631,7 @@ namespace DatabaseManager
             {
                 dataTable.Rows.Add(dataRow);
             }
-            bool retValue = this.SaveChanges(dataTable, TableNamesEnum.ListingAutomationRulePendingExecution.ToString());
+            bool retValue = this.SaveChanges(dataTable, TableNamesEnum.ListingRules.ToString());
 
             return retValue;
         }
@@ -643,7 +642,7 @@ namespace DatabaseManager
         public void DeleteUnExecutedListingRule(long listingID)
         {
             // Only rows not yet executed are removed; rows with an ExecutionTime are kept.
-            string query = "DELETE " + TableNamesEnum.ListingAutomationRulePendingExecution.ToString() + " WHERE ListingID = @p1 AND ExecutionTime IS NULL";
+            string query = "DELETE " + TableNamesEnum.ListingRules.ToString() + " WHERE ListingID = @p1 AND ExecutionTime IS NULL";
 
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
@@ -656,7 +655,7 @@ namespace DatabaseManager
         //
         public DataTable GetAllListingRulesPendingExecution()
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingAutomationRulePendingExecution.ToString() + " WHERE ExecutionTime IS NULL";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingRules.ToString() + " WHERE ExecutionTime IS NULL";
             return ExecuteSelectSQL(query);
         }
 
@@ -669,7 +668,7 @@ namespace DatabaseManager
             string listingIDCSVList = UtilsType.CollectionToCSV<long>((ICollection<long>)listingIDs, false, ",");
             // The IDs are concatenated into the SQL text rather than passed as parameters. They
             // are longs, so each item renders as digits only.
-            string query = "DELETE " + TableNamesEnum.ListingAutomationRulePendingExecution.ToString() + " WHERE ListingID IN (" + listingIDCSVList + ")";
+            string query = "DELETE " + TableNamesEnum.ListingRules.ToString() + " WHERE ListingID IN (" + listingIDCSVList + ")";
             return ExecuteSQL(query, null, true);
         }
         #endregion
@@ -682,7 +681,7 @@ namespace DatabaseManager
         {
             // This is an inner join written in the WHERE clause: variation pictures without a
             // matching Pictures row are not returned.
-            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateVariationPicture.ToString() + " v," + TableNamesEnum.Pictures.ToString() + " p WHERE p.PictureID = v.PictureID AND v.ListingTemplateID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateVariationPictures.ToString() + " v," + TableNamesEnum.Pictures.ToString() + " p WHERE p.PictureID = v.PictureID AND v.ListingTemplateID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingTemplateID;
 
@@ -695,7 +694,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingVariationPictures(long listingID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingVariationPicture.ToString() + " v," + TableNamesEnum.Pictures.ToString() + " p WHERE p.PictureID = v.PictureID AND v.ListingID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingVariationPictures.ToString() + " v," + TableNamesEnum.Pictures.ToString() + " p WHERE p.PictureID = v.PictureID AND v.ListingID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
 
@@ -803,7 +802,7 @@ namespace DatabaseManager
             }
 
             RemoveDeletedColumnFromTable(dataTable, deleteColumn);
-            retValue = this.SaveChanges(dataTable, TableNamesEnum.ListingVariationPicture.ToString());
+            retValue = this.SaveChanges(dataTable, TableNamesEnum.ListingVariationPictures.ToString());
 
             return retValue;
         }
@@ -814,7 +813,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingTemplateVariations(long listingTemplateID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateVariation.ToString() + " WHERE ListingTemplateID = @p1 Order By VariationID";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingTemplateVariations.ToString() + " WHERE ListingTemplateID = @p1 Order By VariationID";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingTemplateID;
 
@@ -827,7 +826,7 @@ namespace DatabaseManager
         //
         public DataTable GetListingVariations(long listingID)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingVariation.ToString() + " WHERE ListingID = @p1 ORDER BY VariationID";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingVariations.ToString() + " WHERE ListingID = @p1 ORDER BY VariationID";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
 
@@ -840,7 +839,7 @@ namespace DatabaseManager
         //
         private Boolean SaveListingsVariations(long listingID, List<EBayListingVariationDOType> listingVariations)
         {
-            string query = "SELECT * FROM " + TableNamesEnum.ListingVariation.ToString() + " WHERE ListingID = @p1";
+            string query = "SELECT * FROM " + TableNamesEnum.ListingVariations.ToString() + " WHERE ListingID = @p1";
             DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = listingID;
 
@@ -956,7 +955,7 @@ namespace DatabaseManager
 
             RemoveDeletedColumnFromTable(dataTable, deleteColumn);
 
-            return this.SaveChanges(dataTable, TableNamesEnum.ListingVariation.ToString(), "VariationID");
+            return this.SaveChanges(dataTable, TableNamesEnum.ListingVariations.ToString(), "VariationID");
         }
         #endregion
 

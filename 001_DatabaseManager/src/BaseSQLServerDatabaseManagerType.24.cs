@@ -7,16 +7,12 @@ using Common;
 using DataObject;
 using eBayAPIManager.ebaySvc;
 using Microsoft.SqlServer.Management.Smo.Wmi;
-using DatabaseManager.Properties;
 using System.Linq;
 using ShopifyShared;
 using static Common.LogManagerType;
 using GlobalData;
-using static Common.DataObject;
+using Common.DataObject;
 using static eBayAPIManager.ebaySvc.OrderLineItemCancelStateCodeType;
-using DataObject.Responses;
-using static DataObject.Responses.MySqlResponseType;
-using Tweetinvi.Core.Models;
 
 namespace DatabaseManager
 {
@@ -50,8 +46,8 @@ namespace DatabaseManager
             string where = Common.DataObject.OrderLineItemIDField.FieldName + " IS NULL";
             // Only the columns of this table are used, in table order. The filter is on the key
             // being NULL, so the result is read for its schema, not its rows.
-            DataTable dt = GetEmptyDataTable(TableNamesEnum.OrderLineItemSalesHistory, where);
-            var tablePrefix = GetTablePrefix(TableNamesEnum.OrderLineItemSalesHistory);
+            DataTable dt = GetEmptyDataTable(TableNamesEnum.Transactions, where);
+            var tablePrefix = GetTablePrefix(TableNamesEnum.Transactions);
 
             // list of columns we want to HIDE from the OrderLineItem table since those duplicate from the Order table
             var orderLineItemHiddenColumnList = new List<string>() {
@@ -121,7 +117,7 @@ namespace DatabaseManager
                 // Every column starts read-only. Only the editable list can turn this on.
                 ViewColumnDO col = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.OrderLineItemSalesHistory,
+                    TableName = TableNamesEnum.Transactions,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++,
                     IsEditableInGrid = false
@@ -153,8 +149,8 @@ namespace DatabaseManager
             where = Common.DataObject.OrderIDField.FieldName + " IS NULL";
             // Some names appear on both the line-item and the Order hidden lists. Entries stay
             // distinct because each ViewColumnDO carries its own TableName.
-            dt = GetEmptyDataTable(TableNamesEnum.SalesHistory, where);
-            tablePrefix = GetTablePrefix(TableNamesEnum.SalesHistory);
+            dt = GetEmptyDataTable(TableNamesEnum.Orders, where);
+            tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
 
             // list of columns we want to HIDE from the Order table
             var orderHiddenColumnList = new List<string>() {
@@ -193,7 +189,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO col = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.SalesHistory,
+                    TableName = TableNamesEnum.Orders,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++,
                     IsEditableInGrid = false
@@ -404,8 +400,8 @@ namespace DatabaseManager
             // Product hidden columns
             var where1 = Common.DataObject.ProductIDField.FieldName + " = -1";
             // The Product schema is read the same way, with a key of -1.
-            dt = GetEmptyDataTable(TableNamesEnum.Product, where1);
-            tablePrefix = GetTablePrefix(TableNamesEnum.Product);
+            dt = GetEmptyDataTable(TableNamesEnum.Products, where1);
+            tablePrefix = GetTablePrefix(TableNamesEnum.Products);
 
             // list of columns we want to HIDE from the Product table
             var productHiddenColumnList = new List<string>() {
@@ -486,7 +482,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO col = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Product,
+                    TableName = TableNamesEnum.Products,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++,
                     IsEditableInGrid = false
@@ -511,7 +507,7 @@ namespace DatabaseManager
             // type's default.
             ViewColumnDO col2 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.ProductImage,
+                TableName = TableNamesEnum.Pictures,
                 ColumnName = "Thumbnail",
                 DisplayIndex = displayIndex++,
             };
@@ -521,7 +517,7 @@ namespace DatabaseManager
             #region Product Image Adv (ProductImages)
             ViewColumnDO col3 = new ViewColumnDO
             {
-                TableName = TableNamesEnum.ProductImage,
+                TableName = TableNamesEnum.Pictures,
                 ColumnName = "Thumbnail_From_LocalPath",
                 DisplayIndex = displayIndex++,
             };
@@ -534,8 +530,8 @@ namespace DatabaseManager
             // The Address schema is read with its key IS NULL, following the same pattern as the
             // sales tables.
             where1 = Common.DataObject.AddressIDField.FieldName + " IS NULL";
-            dt = GetEmptyDataTable(TableNamesEnum.Address, where1);
-            tablePrefix = GetTablePrefix(TableNamesEnum.Address);
+            dt = GetEmptyDataTable(TableNamesEnum.Addresses, where1);
+            tablePrefix = GetTablePrefix(TableNamesEnum.Addresses);
 
             // list of columns we want to HIDE from the Address table
             var addressHiddenColumnList = new List<string>() {
@@ -572,7 +568,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO col = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.Address,
+                    TableName = TableNamesEnum.Addresses,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++,
                     IsEditableInGrid = false
@@ -595,7 +591,7 @@ namespace DatabaseManager
             // line-item table so they group with line-item data.
             ViewColumnDO col4b = new ViewColumnDO
             {
-                TableName = TableNamesEnum.OrderLineItemSalesHistory,
+                TableName = TableNamesEnum.Transactions,
                 ColumnName = "Folder IDs",
                 DisplayIndex = displayIndex++,
                 IsEditableInGrid = false
@@ -603,7 +599,7 @@ namespace DatabaseManager
             viewColumns.Add(col4b);
             ViewColumnDO col4c = new ViewColumnDO
             {
-                TableName = TableNamesEnum.OrderLineItemSalesHistory,
+                TableName = TableNamesEnum.Transactions,
                 ColumnName = "Folder Names",
                 DisplayIndex = displayIndex++,
                 IsEditableInGrid = false
@@ -618,7 +614,7 @@ namespace DatabaseManager
                 // index starts at 0.
                 ViewColumnDO col = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ProductImage,
+                    TableName = TableNamesEnum.Pictures,
                     ColumnName = "PictureLoc" + (i + 1).ToString(),
                     DisplayIndex = displayIndex++,
                 };
@@ -635,7 +631,7 @@ namespace DatabaseManager
                 string colName = dr[CFNameField.FieldName] as string;
                 ViewColumnDO col = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.CustomField,
+                    TableName = TableNamesEnum.CustomFields,
                     ColumnName = colName,
                     DisplayIndex = displayIndex++,
                     IsCustomField = true
@@ -672,7 +668,7 @@ namespace DatabaseManager
 
                 // The table name comes from the enum's name, and the key column from the field
                 // definition.
-                string strSQL = "DELETE " + TableNamesEnum.SalesHistory.ToString()  + " WHERE " + Common.DataObject.OrderIDField.FieldName + " = @p1";
+                string strSQL = "DELETE " + TableNamesEnum.Orders.ToString()  + " WHERE " + Common.DataObject.OrderIDField.FieldName + " = @p1";
                 DbParameter[] parameters = GetDbParameters(1);
                 parameters[0].Value = orderID;
                 // The order ID is bound as a parameter. The return value is whatever ExecuteSQL
@@ -694,7 +690,7 @@ namespace DatabaseManager
         {
             // DISTINCT with ORDER BY returns each buyer once, sorted. SQL Server returns at most
             // one row for a NULL buyer ID.
-            string strSQL = "SELECT DISTINCT " + Common.DataObject.BuyerUserIDField.FieldName + " FROM " + TableNamesEnum.SalesHistory.ToString() + " ORDER BY " + Common.DataObject.BuyerUserIDField.FieldName;
+            string strSQL = "SELECT DISTINCT " + Common.DataObject.BuyerUserIDField.FieldName + " FROM " + TableNamesEnum.Orders.ToString() + " ORDER BY " + Common.DataObject.BuyerUserIDField.FieldName;
             DataTable dtBuyers = ExecuteSelectSQL(strSQL);
             return dtBuyers;
         }
@@ -709,7 +705,7 @@ namespace DatabaseManager
             // A buyer qualifies only when an order of this seller has both PaidTime and
             // ShippedTime NULL. GROUP BY gives one row per buyer, and without ORDER BY the row
             // order is not fixed.
-            string strSQL = @"SELECT " + Common.DataObject.BuyerUserIDField.FieldName + " FROM " + TableNamesEnum.SalesHistory.ToString() + " WHERE " + Common.DataObject.PaidTimeField.FieldName + " IS NULL AND "
+            string strSQL = @"SELECT " + Common.DataObject.BuyerUserIDField.FieldName + " FROM " + TableNamesEnum.Orders.ToString() + " WHERE " + Common.DataObject.PaidTimeField.FieldName + " IS NULL AND "
                + Common.DataObject.ShippedTimeField.FieldName + " IS NULL AND " + Common.DataObject.SellerUserIDField.FieldName + @" = @p1 GROUP BY " + Common.DataObject.BuyerUserIDField.FieldName;
 
             // The seller ID is bound as @p1, which matches the placeholder in the statement above.
@@ -730,8 +726,8 @@ namespace DatabaseManager
             // Each table gets its own alias from GetTablePrefix. The SELECT list takes every
             // column of the three tables through those aliases, so column names shared between
             // tables come back more than once.
-            string tablePrefix = GetTablePrefix(TableNamesEnum.SalesHistory);
-            string tablePrefix2 = GetTablePrefix(TableNamesEnum.OrderLineItemSalesHistory);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
+            string tablePrefix2 = GetTablePrefix(TableNamesEnum.Transactions);
             string tablePrefix3 = GetTablePrefix(TableNamesEnum.Listing);
 
             // This covers every account returned by GetAllSellerAccountsOldOrNew for this seller,
@@ -741,7 +737,7 @@ namespace DatabaseManager
             // Parameters @p1 and @p2 are not bound here. The caller must bind the site ID as @p1
             // and the buyer user ID as @p2 before running this text. The seller filter is
             // different: the CSV of seller accounts is spliced directly into the IN list.
-            string strSQL = @"SELECT " + tablePrefix2 + @".*, " + tablePrefix + @".*, " + tablePrefix3 + @".* FROM " + TableNamesEnum.SalesHistory.ToString() + " " + tablePrefix + @" INNER JOIN " + TableNamesEnum.OrderLineItemSalesHistory.ToString() + " " + tablePrefix2 
+            string strSQL = @"SELECT " + tablePrefix2 + @".*, " + tablePrefix + @".*, " + tablePrefix3 + @".* FROM " + TableNamesEnum.Orders.ToString() + " " + tablePrefix + @" INNER JOIN " + TableNamesEnum.Transactions.ToString() + " " + tablePrefix2 
                 + @" ON " + tablePrefix2 + "." + Common.DataObject.OrderIDField.FieldName + " = " + tablePrefix + "." + Common.DataObject.OrderIDField.FieldName 
                 + @" INNER JOIN " + TableNamesEnum.Listing.ToString() + " " + tablePrefix3 + " ON " + tablePrefix3 + "." + Common.DataObject.eBayItemIDField.FieldName + " = " + tablePrefix2 + "." + Common.DataObject.ItemIDField.FieldName 
                 + @" WHERE " + tablePrefix + "." + Common.DataObject.OrderIDField.FieldName + " = " + tablePrefix2 + "." + Common.DataObject.OrderLineItemIDField.FieldName + @" AND " + tablePrefix + "." + Common.DataObject.SiteIDField.FieldName + @" = @p1 AND "

@@ -32,7 +32,7 @@ namespace DatabaseManager
             {
                 // Only rows with IsUserCreated = 'False' are counted, so user-created entries
                 // never block seeding.
-                String sql = @"SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.QueueEntry.ToString() + " WHERE RequestCode = @p1 AND IsUserCreated = 'False'";
+                String sql = @"SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Queue.ToString() + " WHERE RequestCode = @p1 AND IsUserCreated = 'False'";
 
                 DbParameter[] dbParameters = this.GetDbParameters(1);
                 dbParameters[0].Value = requestType.ToString();
@@ -65,7 +65,7 @@ namespace DatabaseManager
             Boolean retVal = false;
             try
             {
-                String sql = @"SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.QueueEntry.ToString() + " WHERE RequestCode = @p1 AND CurrentStatus != @p2 AND IsUserCreated = 'False'";
+                String sql = @"SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Queue.ToString() + " WHERE RequestCode = @p1 AND CurrentStatus != @p2 AND IsUserCreated = 'False'";
 
                 DbParameter[] dbParameters = this.GetDbParameters(2);
                 dbParameters[0].Value = requestType.ToString();
@@ -105,7 +105,7 @@ namespace DatabaseManager
             {
                 // Keep CurrentStatus in the WHERE clause. Without it, two servers polling the same
                 // Ready row could both mark it InProgress and both run the job.
-                String sql = @"UPDATE " + TableNamesEnum.QueueEntry.ToString() + " SET CurrentStatus = @p1, StartTime = @p2, ServerComputerName = @p3 WHERE CurrentStatus = @p4 AND EntryId = @p5";
+                String sql = @"UPDATE " + TableNamesEnum.Queue.ToString() + " SET CurrentStatus = @p1, StartTime = @p2, ServerComputerName = @p3 WHERE CurrentStatus = @p4 AND EntryId = @p5";
 
 
                 DbParameter[] dbParameters = this.GetDbParameters(5);
@@ -150,7 +150,7 @@ namespace DatabaseManager
             Boolean retVal = false;
             try
             {
-                String sql = @"UPDATE " + TableNamesEnum.QueueEntry.ToString() + " SET CurrentStatus = @p1, EndTime = @p2, CompletionStatus = @p3, CompletionMessage = @p4 WHERE EntryId = @p5";
+                String sql = @"UPDATE " + TableNamesEnum.Queue.ToString() + " SET CurrentStatus = @p1, EndTime = @p2, CompletionStatus = @p3, CompletionMessage = @p4 WHERE EntryId = @p5";
 
 
                 DbParameter[] dbParameters = this.GetDbParameters(5);
@@ -194,7 +194,7 @@ namespace DatabaseManager
             Boolean retVal = false;
             try
             {
-                String sql = @"UPDATE " + TableNamesEnum.QueueEntry.ToString() + " SET StartDate_01 = @p1, EndDate_01 = @p2, eBayUserID = @p3 WHERE EntryId = @p4";
+                String sql = @"UPDATE " + TableNamesEnum.Queue.ToString() + " SET StartDate_01 = @p1, EndDate_01 = @p2, eBayUserID = @p3 WHERE EntryId = @p4";
 
 
                 DbParameter[] dbParameters = this.GetDbParameters(4);
@@ -245,7 +245,7 @@ namespace DatabaseManager
             {
                 // There is no host filter, so this also releases entries that another live server
                 // is still working on.
-                String sql = @"UPDATE " + TableNamesEnum.QueueEntry.ToString() + " SET CurrentStatus = @p1 WHERE CurrentStatus = @p2";
+                String sql = @"UPDATE " + TableNamesEnum.Queue.ToString() + " SET CurrentStatus = @p1 WHERE CurrentStatus = @p2";
 
 
                 DbParameter[] dbParameters = this.GetDbParameters(2);
@@ -473,7 +473,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllQueueEntries(CurrentStatusCodeType? currentStatus = CurrentStatusCodeType.Ready)
         {
-            String sql = "SELECT * FROM " + TableNamesEnum.QueueEntry.ToString();
+            String sql = "SELECT * FROM " + TableNamesEnum.Queue.ToString();
             if (currentStatus.HasValue)
             {
                 sql += " WHERE CurrentStatus = '" + currentStatus.Value.ToString() + "'";
@@ -495,7 +495,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllUniqueCompletedQueueRequests()
         {
-            String sql = "SELECT RequestCode FROM " + TableNamesEnum.QueueEntry.ToString() + " WHERE CurrentStatus = @p1" + " GROUP BY RequestCode";
+            String sql = "SELECT RequestCode FROM " + TableNamesEnum.Queue.ToString() + " WHERE CurrentStatus = @p1" + " GROUP BY RequestCode";
 
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = CurrentStatusCodeType.Completed.ToString();
@@ -509,7 +509,7 @@ namespace DatabaseManager
         /// </summary>
         public bool AreAllImportListingsOneTimeEntriesCompleted()
         {
-            String sql = "SELECT COUNT(*) FROM " + TableNamesEnum.QueueEntry.ToString() + " WHERE RequestCode = @p1 AND CurrentStatus != @p2";
+            String sql = "SELECT COUNT(*) FROM " + TableNamesEnum.Queue.ToString() + " WHERE RequestCode = @p1 AND CurrentStatus != @p2";
 
             DbParameter[] dbParameters = this.GetDbParameters(2);
             dbParameters[0].Value = RequestCodeType.ImportListings.ToString();
@@ -525,7 +525,7 @@ namespace DatabaseManager
         /// </summary>
         public bool AreAllRefreshFeesOneTimeEntriesCompleted()
         {
-            String sql = "SELECT COUNT(*) FROM " + TableNamesEnum.QueueEntry.ToString() + " WHERE RequestCode = @p1 AND CurrentStatus != @p2";
+            String sql = "SELECT COUNT(*) FROM " + TableNamesEnum.Queue.ToString() + " WHERE RequestCode = @p1 AND CurrentStatus != @p2";
 
             DbParameter[] dbParameters = this.GetDbParameters(2);
             dbParameters[0].Value = RequestCodeType.RefreshFees.ToString();
@@ -542,7 +542,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllUniqueQueueRequestsWithCompletionStatus(CompletionStatusCodeType completionStatusCode = CompletionStatusCodeType.Success)
         {
-            String sql = "SELECT RequestCode FROM " + TableNamesEnum.QueueEntry.ToString() + " WHERE CompletionStatus = @p1" + " GROUP BY RequestCode";
+            String sql = "SELECT RequestCode FROM " + TableNamesEnum.Queue.ToString() + " WHERE CompletionStatus = @p1" + " GROUP BY RequestCode";
 
             DbParameter[] dbParameters = this.GetDbParameters(1);
             dbParameters[0].Value = completionStatusCode.ToString();
@@ -573,7 +573,7 @@ namespace DatabaseManager
                 DbParameter[] dbParameters;
                 if (siteCode != null)
                 {
-                    sql = "SELECT * FROM " + TableNamesEnum.SiteSetting.ToString() + " WHERE SettingName = @p1 AND SiteID = @p2";
+                    sql = "SELECT * FROM " + TableNamesEnum.Settings.ToString() + " WHERE SettingName = @p1 AND SiteID = @p2";
 
                     dbParameters = this.GetDbParameters(2);
                     dbParameters[0].Value = settingName;
@@ -581,7 +581,7 @@ namespace DatabaseManager
                 }
                 else
                 {
-                    sql = "SELECT * FROM " + TableNamesEnum.SiteSetting.ToString() + " WHERE SettingName = @p1 AND SiteID IS NULL";
+                    sql = "SELECT * FROM " + TableNamesEnum.Settings.ToString() + " WHERE SettingName = @p1 AND SiteID IS NULL";
 
                     dbParameters = this.GetDbParameters(1);
                     dbParameters[0].Value = settingName;
@@ -622,7 +622,7 @@ namespace DatabaseManager
                 DbParameter[] dbParameters;
                 if (siteCode != null)
                 {
-                    sql = "DELETE FROM " + TableNamesEnum.SiteSetting.ToString() + " WHERE SettingName = @p1 AND SiteID = @p2";
+                    sql = "DELETE FROM " + TableNamesEnum.Settings.ToString() + " WHERE SettingName = @p1 AND SiteID = @p2";
 
                     dbParameters = this.GetDbParameters(2);
                     dbParameters[0].Value = settingName;
@@ -630,7 +630,7 @@ namespace DatabaseManager
                 }
                 else
                 {
-                    sql = "DELETE FROM " + TableNamesEnum.SiteSetting.ToString() + " WHERE SettingName = @p1 AND SiteID IS NULL";
+                    sql = "DELETE FROM " + TableNamesEnum.Settings.ToString() + " WHERE SettingName = @p1 AND SiteID IS NULL";
 
                     dbParameters = this.GetDbParameters(1);
                     dbParameters[0].Value = settingName;
@@ -707,7 +707,7 @@ namespace DatabaseManager
                 DbParameter[] dbParameters;
                 if (!String.IsNullOrWhiteSpace(siteID))
                 {
-                    sql = "SELECT * FROM " + TableNamesEnum.SiteSetting.ToString() + " WHERE SettingName = @p1 AND SiteID = @p2";
+                    sql = "SELECT * FROM " + TableNamesEnum.Settings.ToString() + " WHERE SettingName = @p1 AND SiteID = @p2";
 
                     dbParameters = this.GetDbParameters(2);
                     dbParameters[0].Value = settingName;
@@ -715,7 +715,7 @@ namespace DatabaseManager
                 }
                 else
                 {
-                    sql = "SELECT * FROM " + TableNamesEnum.SiteSetting.ToString() + " WHERE SettingName = @p1 AND SiteID IS NULL";
+                    sql = "SELECT * FROM " + TableNamesEnum.Settings.ToString() + " WHERE SettingName = @p1 AND SiteID IS NULL";
 
                     dbParameters = this.GetDbParameters(1);
                     dbParameters[0].Value = settingName;
@@ -767,7 +767,7 @@ namespace DatabaseManager
                     dt.Rows.Add(dr);
                 }
 
-                this.SaveChanges(dt,  TableNamesEnum.SiteSetting.ToString() ,"");
+                this.SaveChanges(dt,  TableNamesEnum.Settings.ToString() ,"");
      
                 return response;
             }

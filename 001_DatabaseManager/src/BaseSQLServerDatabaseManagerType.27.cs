@@ -460,11 +460,11 @@ namespace DatabaseManager
                 storageLocation.Rows.Add(dataRow);
                 // Only the insert passes "LocationID" to SaveChanges. The update call leaves it
                 // out.
-                saved = SaveChanges(storageLocation, Common.TableNamesEnum.StorageLocation.ToString(), "LocationID");
+                saved = SaveChanges(storageLocation, Common.TableNamesEnum.StorageLocations.ToString(), "LocationID");
             }
             else
             {
-                saved = SaveChanges(storageLocation, Common.TableNamesEnum.StorageLocation.ToString());
+                saved = SaveChanges(storageLocation, Common.TableNamesEnum.StorageLocations.ToString());
             }
 
             ///
@@ -488,10 +488,10 @@ namespace DatabaseManager
         public DataTable GetAllStorageLocations()
         {
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StorageLocation.ToString() + " ORDER BY LocationName";
+            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StorageLocations.ToString() + " ORDER BY LocationName";
 
             DataTable dataTable = ExecuteSelectSQL(strSQL, null);
-            dataTable.TableName = Common.TableNamesEnum.StorageLocation.ToString();
+            dataTable.TableName = Common.TableNamesEnum.StorageLocations.ToString();
 
             return dataTable;
         }
@@ -502,13 +502,13 @@ namespace DatabaseManager
         public DataTable GetStorageLocationByID(long locationID)
         {
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StorageLocation.ToString() + " WHERE LocationID = @p1";
+            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StorageLocations.ToString() + " WHERE LocationID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = locationID;
 
             DataTable dataTable = ExecuteSelectSQL(strSQL, parameters);
-            dataTable.TableName = Common.TableNamesEnum.StorageLocation.ToString(); // Set the table name
+            dataTable.TableName = Common.TableNamesEnum.StorageLocations.ToString(); // Set the table name
 
             return dataTable;
         }
@@ -529,7 +529,7 @@ namespace DatabaseManager
             }
 
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StorageLocation.ToString() +
+            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StorageLocations.ToString() +
                             " WHERE Country = @p1";
 
             int nxtParamIndex = 1;
@@ -572,7 +572,7 @@ namespace DatabaseManager
             }
 
             DataTable dataTable = ExecuteSelectSQL(strSQL, parameters);
-            dataTable.TableName = Common.TableNamesEnum.StorageLocation.ToString(); // Set the table name
+            dataTable.TableName = Common.TableNamesEnum.StorageLocations.ToString(); // Set the table name
 
             return dataTable;
         }
@@ -585,14 +585,14 @@ namespace DatabaseManager
         public DataTable GetStoreCategoryByID(string eBayUserID, long storeCategoryID)
         {
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StoreCategory.ToString() + " WHERE eBayUserID = @p1 AND CategoryID = @p2";
+            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StoreCategories.ToString() + " WHERE eBayUserID = @p1 AND CategoryID = @p2";
 
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = eBayUserID;
             parameters[1].Value = storeCategoryID;
 
             DataTable dataTable = ExecuteSelectSQL(strSQL, parameters);
-            dataTable.TableName = Common.TableNamesEnum.StoreCategory.ToString(); // Set the table name
+            dataTable.TableName = Common.TableNamesEnum.StoreCategories.ToString(); // Set the table name
 
             return dataTable;
         }
@@ -605,7 +605,7 @@ namespace DatabaseManager
         public DataTable GetStoreCategories(string eBayUserID, bool prependeBayUserID = false)
         {
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT (eBayUserID + ':' + CONVERT(NVARCHAR(100), CategoryID)) AS 'ID', * FROM " + Common.TableNamesEnum.StoreCategory.ToString() + " WHERE 1 = 1";
+            string strSQL = "SELECT (eBayUserID + ':' + CONVERT(NVARCHAR(100), CategoryID)) AS 'ID', * FROM " + Common.TableNamesEnum.StoreCategories.ToString() + " WHERE 1 = 1";
             DbParameter[] parameters = null;
             // A blank eBayUserID returns categories for every user.
             if (!String.IsNullOrWhiteSpace(eBayUserID))
@@ -616,7 +616,7 @@ namespace DatabaseManager
             }
 
             DataTable dataTable = ExecuteSelectSQL(strSQL, parameters);
-            dataTable.TableName = Common.TableNamesEnum.StoreCategory.ToString(); // Set the table name
+            dataTable.TableName = Common.TableNamesEnum.StoreCategories.ToString(); // Set the table name
 
             HashSet<DataRow> processedRows = new HashSet<DataRow>();
 
@@ -693,7 +693,7 @@ namespace DatabaseManager
                 ///
                 /// Get all Store custom categories records
                 /// 
-                string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StoreCategory.ToString() + " WHERE eBayUserID = @p1";
+                string strSQL = "SELECT * FROM " + Common.TableNamesEnum.StoreCategories.ToString() + " WHERE eBayUserID = @p1";
                 DbParameter[] parameters = GetDbParameters(1);
                 parameters[0].Value = eBayUserID;
 
@@ -755,7 +755,7 @@ namespace DatabaseManager
                 /// Remove deleted column
                 RemoveDeletedColumnFromTable(dataTable, deletedColumn);
 
-                saved = SaveChanges(dataTable, Common.TableNamesEnum.StoreCategory.ToString());
+                saved = SaveChanges(dataTable, Common.TableNamesEnum.StoreCategories.ToString());
             }
             catch (Exception ex)
             {
@@ -842,7 +842,7 @@ namespace DatabaseManager
         public DataTable GetAllSuppliers()
         {
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.Supplier.ToString() + " ORDER BY SupplierName";
+            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.Suppliers.ToString() + " ORDER BY SupplierName";
 
             return ExecuteSelectSQL(strSQL, null);
         }
@@ -853,7 +853,7 @@ namespace DatabaseManager
         public DataTable GetSupplierByID(long supplierID)
         {
             /// Set the appropriate parameters in the WHERE clause of the SQL Query
-            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.Supplier.ToString() + " WHERE SupplierID = @p1";
+            string strSQL = "SELECT * FROM " + Common.TableNamesEnum.Suppliers.ToString() + " WHERE SupplierID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = supplierID;
@@ -867,7 +867,7 @@ namespace DatabaseManager
         /// <param name="eBayItemID"></param>
         public int GetQuantitySoldForItem(string eBayItemID)
         {
-            string strSQL = "SELECT SUM(QuantityPurchased) FROM " + Common.TableNamesEnum.SaleDetail.ToString() + " WHERE ItemID = @p1";
+            string strSQL = "SELECT SUM(QuantityPurchased) FROM " + Common.TableNamesEnum.Transactions.ToString() + " WHERE ItemID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = eBayItemID;

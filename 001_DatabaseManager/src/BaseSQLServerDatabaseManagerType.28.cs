@@ -8,7 +8,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
-using static Common.DataObject;
+using Common.DataObject;
 using static Common.UtilsType;
 
 namespace DatabaseManager
@@ -429,7 +429,7 @@ namespace DatabaseManager
                     string csvListOfOrderLineItemIDs = GetCSVListOfOrderLineItemIDs(transactionDOs);
                     // The IN list holds only the IDs in this batch, each quoted and escaped. This
                     // branch runs only when at least one DO exists, so the list is never empty.
-                    string selectStatement = "SELECT * FROM " + TableNamesEnum.TransactionTable.ToString() + " WHERE OrderLineItemID IN (" + csvListOfOrderLineItemIDs + ")";
+                    string selectStatement = "SELECT * FROM " + TableNamesEnum.Transactions.ToString() + " WHERE OrderLineItemID IN (" + csvListOfOrderLineItemIDs + ")";
                     DataTable dtTransactions = ExecuteSelectSQL(selectStatement);
                     // Making OrderLineItemID the key keeps one row per line item in this table.
                     // Only existing rows are loaded, so rows not found are inserted and the rest
@@ -440,7 +440,7 @@ namespace DatabaseManager
                     {
                         UpdateTransactionData(dtTransactions, transactionDO);
                     }
-                    SaveChanges(dtTransactions, TableNamesEnum.TransactionTable.ToString(), "");
+                    SaveChanges(dtTransactions, TableNamesEnum.Transactions.ToString(), "");
                 }
             }
             catch (Exception ex)
@@ -615,7 +615,7 @@ namespace DatabaseManager
         private decimal GetItemCostForItem(string eBayItemID)
         {
             // this eBayItemID could have a product id (which means it is a MERGE), we will get it if it does
-            string sqlSelect = "SELECT AverageUnitCost FROM " + TableNamesEnum.InventoryAverageUnitCostTable.ToString() + " WHERE ProductID = (SELECT ProductID FROM " + TableNamesEnum.eBayItemsSoldTable.ToString() + " WHERE eBayItemID = @p1)";
+            string sqlSelect = "SELECT AverageUnitCost FROM " + TableNamesEnum.Products.ToString() + " WHERE ProductID = (SELECT ProductID FROM " + TableNamesEnum.Listing.ToString() + " WHERE eBayItemID = @p1)";
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = eBayItemID;
             DataTable dtResult = ExecuteSelectSQL(sqlSelect, dbParameters);
@@ -635,7 +635,7 @@ namespace DatabaseManager
         /// </summary>
         public void UpdateFeedbackLeftForTransaction(string itemID, string transactionID, string commentText, CommentTypeCodeType commentType)
         {
-            string sqlUpdate = "UPDATE " + TableNamesEnum.TransactionTable.ToString() + " SET FeedbackLeft = 'true', FeedbackLeft_CommentText = @p1, FeedbackLeft_CommentType = @p2 WHERE ItemID = @p3 AND TransactionID = @p4";
+            string sqlUpdate = "UPDATE " + TableNamesEnum.Transactions.ToString() + " SET FeedbackLeft = 'true', FeedbackLeft_CommentText = @p1, FeedbackLeft_CommentType = @p2 WHERE ItemID = @p3 AND TransactionID = @p4";
             DbParameter[] dbParameters = GetDbParameters(4);
             dbParameters[0].Value = commentText;
             dbParameters[1].Value = commentType.ToString();
@@ -646,28 +646,28 @@ namespace DatabaseManager
 
         public DataTable GetTransactionByOrderLineItemID(string orderLineItemID)
         {
-            string sqlSelect = "SELECT * FROM " + TableNamesEnum.TransactionTable.ToString() + " WHERE OrderLineItemID = @p1";
+            string sqlSelect = "SELECT * FROM " + TableNamesEnum.Transactions.ToString() + " WHERE OrderLineItemID = @p1";
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = orderLineItemID;
             DataTable dt = ExecuteSelectSQL(sqlSelect, dbParameters);
             // The table is named after the transaction table so callers can tell which table the
             // rows came from.
-            dt.TableName = TableNamesEnum.TransactionTable.ToString();
+            dt.TableName = TableNamesEnum.Transactions.ToString();
             return dt;
         }
 
         public DataTable GetAllTransactionsByOrderLineItemIDs(List<string> orderLineItemIDs)
         {
             string csvOLIIDs = UtilsType.CollectionToCSV(orderLineItemIDs, true, ",");
-            string sqlSelect = "SELECT * FROM " + TableNamesEnum.TransactionTable.ToString() + " WHERE OrderLineItemID IN (" + csvOLIIDs + ")";
+            string sqlSelect = "SELECT * FROM " + TableNamesEnum.Transactions.ToString() + " WHERE OrderLineItemID IN (" + csvOLIIDs + ")";
             DataTable dt = ExecuteSelectSQL(sqlSelect);
-            dt.TableName = TableNamesEnum.TransactionTable.ToString();
+            dt.TableName = TableNamesEnum.Transactions.ToString();
             return dt;
         }
 
         public DataTable GetAllTransactionsForItem(string itemID)
         {
-            string sqlSelect = "SELECT * FROM " + TableNamesEnum.TransactionTable.ToString() + " WHERE ItemID = @p1";
+            string sqlSelect = "SELECT * FROM " + TableNamesEnum.Transactions.ToString() + " WHERE ItemID = @p1";
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = itemID;
             return ExecuteSelectSQL(sqlSelect, dbParameters);
@@ -679,8 +679,8 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllTransactionsForOrder(string orderID)
         {
-            string sqlSelect = "SELECT t.*, p.Title, p.SKU FROM " + TableNamesEnum.TransactionTable.ToString() + " t " +
-                "LEFT JOIN " + TableNamesEnum.eBayItemsSoldTable.ToString() + " l ON l.eBayItemID = t.ItemID " +
+            string sqlSelect = "SELECT t.*, p.Title, p.SKU FROM " + TableNamesEnum.Transactions.ToString() + " t " +
+                "LEFT JOIN " + TableNamesEnum.Listing.ToString() + " l ON l.eBayItemID = t.ItemID " +
                 "LEFT JOIN Products p ON p.ProductID = l.ProductID " +
                 "WHERE t.OrderID = @p1";
             DbParameter[] dbParameters = GetDbParameters(1);
@@ -717,7 +717,7 @@ namespace DatabaseManager
         /// </summary>
         public int DeleteAllTransactionsForOrder(string orderID)
         {
-            string sqlDelete = "DELETE " + TableNamesEnum.TransactionTable.ToString() + " WHERE OrderID = @p1";
+            string sqlDelete = "DELETE " + TableNamesEnum.Transactions.ToString() + " WHERE OrderID = @p1";
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = orderID;
             return ExecuteSQL(sqlDelete, dbParameters);

@@ -24,7 +24,7 @@ namespace DatabaseManager
                     // The IS NULL guard means the first received feedback wins. Fetching the same
                     // feedback again updates no row, so the method returns false and no second
                     // queue entry is made.
-                    string sql = "UPDATE " + TableNamesEnum.OrderLineItemTableType.ToString() + " SET FeedbackReceived_CommentText = @p1, FeedbackReceived_CommentType = @p2, FeedbackReceived = @p3 WHERE OrderLineItemID = @p4 AND FeedbackReceived_CommentText IS NULL";
+                    string sql = "UPDATE " + TableNamesEnum.Transactions.ToString() + " SET FeedbackReceived_CommentText = @p1, FeedbackReceived_CommentType = @p2, FeedbackReceived = @p3 WHERE OrderLineItemID = @p4 AND FeedbackReceived_CommentText IS NULL";
                     DbParameter[] parameters = GetDbParameters(4);
                     parameters[0].Value = feedbackDetail.CommentText;
                     parameters[1].Value = feedbackDetail.CommentTypeSpecified ? feedbackDetail.CommentType.ToString() : String.Empty;
@@ -57,7 +57,7 @@ namespace DatabaseManager
                 }
                 else
                 {
-                    string sql = "UPDATE " + TableNamesEnum.OrderLineItemTableType.ToString() + " SET FeedbackLeft_CommentText = @p1, FeedbackLeft_CommentType = @p2, FeedbackLeft = @p3 WHERE OrderLineItemID = @p4 AND FeedbackLeft_CommentText IS NULL";
+                    string sql = "UPDATE " + TableNamesEnum.Transactions.ToString() + " SET FeedbackLeft_CommentText = @p1, FeedbackLeft_CommentType = @p2, FeedbackLeft = @p3 WHERE OrderLineItemID = @p4 AND FeedbackLeft_CommentText IS NULL";
                     DbParameter[] parameters = GetDbParameters(4);
                     parameters[0].Value = feedbackDetail.CommentText;
                     parameters[1].Value = feedbackDetail.CommentTypeSpecified ? feedbackDetail.CommentType.ToString() : String.Empty;
@@ -102,7 +102,7 @@ namespace DatabaseManager
             // First we must determine if we need to give feedback automatically
             // or if there's already feedback that has been left for this purchase.
             // If feedback has already been left, then we exit this method.
-            string sql = "SELECT * FROM " + TableNamesEnum.OrderLineItemTableType.ToString() + " WHERE OrderLineItemID = @p1";
+            string sql = "SELECT * FROM " + TableNamesEnum.Transactions.ToString() + " WHERE OrderLineItemID = @p1";
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = orderLineItemID;
             DataTable dataTable = ExecuteSelectSQL(sql, parameters);
@@ -183,11 +183,11 @@ namespace DatabaseManager
 
         public DataTable GetAllTransactionsBetweenDates(DateTime? startDate, DateTime? endDate)
         {
-            string otlAlias = GetTablePrefix(TableNamesEnum.OrderLineItemTableType);
-            string oiAlias = GetTablePrefix(TableNamesEnum.OrderTableType);
+            string otlAlias = GetTablePrefix(TableNamesEnum.Transactions);
+            string oiAlias = GetTablePrefix(TableNamesEnum.Orders);
             // The LEFT JOIN keeps line items with no matching order; Currency and SellerUserID are
             // then null. "WHERE 1 = 1" lets every date filter below begin with AND.
-            string sql = "SELECT " + otlAlias + ".*, " + oiAlias + ".Currency, " + oiAlias + ".SellerUserID FROM " + TableNamesEnum.OrderLineItemTableType.ToString() + " " + otlAlias + " LEFT JOIN " + TableNamesEnum.OrderTableType.ToString() + " " + oiAlias + " ON " + oiAlias + ".OrderID = " + otlAlias + ".OrderID WHERE 1 = 1";
+            string sql = "SELECT " + otlAlias + ".*, " + oiAlias + ".Currency, " + oiAlias + ".SellerUserID FROM " + TableNamesEnum.Transactions.ToString() + " " + otlAlias + " LEFT JOIN " + TableNamesEnum.Orders.ToString() + " " + oiAlias + " ON " + oiAlias + ".OrderID = " + otlAlias + ".OrderID WHERE 1 = 1";
             int paramCount = 0;
             if (startDate.HasValue)
             {
@@ -237,21 +237,21 @@ namespace DatabaseManager
 
         public DataTable GetAllUsers()
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.UserTableType.ToString();
+            string sql = "SELECT * FROM " + TableNamesEnum.Users.ToString();
             DataTable usersInfo = ExecuteSelectSQL(sql, null);
             // The table name is set so the returned DataTable carries the user table's name rather
             // than a default one.
-            usersInfo.TableName = TableNamesEnum.UserTableType.ToString();
+            usersInfo.TableName = TableNamesEnum.Users.ToString();
             return usersInfo;
         }
 
         public DataTable GetUserByUserName(String userName)
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.UserTableType.ToString() + " WHERE UserName = @p1";
+            string sql = "SELECT * FROM " + TableNamesEnum.Users.ToString() + " WHERE UserName = @p1";
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = userName;
             DataTable usersInfo = ExecuteSelectSQL(sql, parameters);
-            usersInfo.TableName = TableNamesEnum.UserTableType.ToString();
+            usersInfo.TableName = TableNamesEnum.Users.ToString();
             return usersInfo;
         }
 
@@ -259,17 +259,17 @@ namespace DatabaseManager
         {
             // SQL Server converts the string 'true' to bit 1 here. With ANSI_NULLS on, a null
             // userName makes the comparison unknown, so no rows come back.
-            string sql = "SELECT * FROM " + TableNamesEnum.UserTableType.ToString() + " WHERE UserName != @p1 AND IsAdmin = 'true'";
+            string sql = "SELECT * FROM " + TableNamesEnum.Users.ToString() + " WHERE UserName != @p1 AND IsAdmin = 'true'";
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = userName;
             DataTable usersInfo = ExecuteSelectSQL(sql, parameters);
-            usersInfo.TableName = TableNamesEnum.UserTableType.ToString();
+            usersInfo.TableName = TableNamesEnum.Users.ToString();
             return usersInfo;
         }
 
         public void SaveView(DataObject.ViewDO viewDO)
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.ViewColumnTableType.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2 ORDER BY DisplayIndex";
+            string sql = "SELECT * FROM " + TableNamesEnum.ViewColumns.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2 ORDER BY DisplayIndex";
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = viewDO.ViewType.ToString();
             parameters[1].Value = viewDO.ViewName;
@@ -321,9 +321,9 @@ namespace DatabaseManager
             }
             RemoveDeletedColumnFromTable(dtViewColumns, colToDelete);
             // Column rows are saved before the view row, each with its own SaveChanges call.
-            SaveChanges(dtViewColumns, TableNamesEnum.ViewColumnTableType.ToString());
+            SaveChanges(dtViewColumns, TableNamesEnum.ViewColumns.ToString());
 
-            sql = "SELECT * FROM " + TableNamesEnum.ViewTableType.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2";
+            sql = "SELECT * FROM " + TableNamesEnum.Views.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2";
             parameters = GetDbParameters(2);
             parameters[0].Value = viewDO.ViewType.ToString();
             parameters[1].Value = viewDO.ViewName;
@@ -353,7 +353,7 @@ namespace DatabaseManager
             SetFieldValue(drView, "IsPublic", viewDO.IsPublic);
             SetFieldValue(drView, "CreatedBy", viewDO.CreatedBy);
             SetFieldValue(drView, "NumOfFrozenColumns", viewDO.NumOfFrozenColumns);
-            SaveChanges(dt, TableNamesEnum.ViewTableType.ToString());
+            SaveChanges(dt, TableNamesEnum.Views.ToString());
         }
 
         private void AddMandatoryColumnsToView(ViewTypeEnum viewType, string viewName, DataTable dtViewColumns)
@@ -369,7 +369,7 @@ namespace DatabaseManager
             HashSet<string> mandatoryColumns = new HashSet<string>();
             if (viewType == ViewTypeEnum.ListingTemplate)
             {
-                string table = TableNamesEnum.ListingTemplateTableType.ToString();
+                string table = TableNamesEnum.ListingTemplates.ToString();
                 mandatoryColumns.Add(table + ".ListingTemplateID");
                 mandatoryColumns.Add(table + ".ProductID");
                 mandatoryColumns.Add(table + ".ListingType");
@@ -386,7 +386,7 @@ namespace DatabaseManager
             }
             else if (viewType == ViewTypeEnum.Listing)
             {
-                string table = TableNamesEnum.ListingTableType.ToString();
+                string table = TableNamesEnum.Listing.ToString();
                 mandatoryColumns.Add(table + ".ListingID");
                 mandatoryColumns.Add(table + ".eBayItemID");
                 mandatoryColumns.Add(table + ".ProductID");
@@ -411,16 +411,16 @@ namespace DatabaseManager
             }
             else if (viewType == ViewTypeEnum.Transaction)
             {
-                string table = TableNamesEnum.OrderLineItemTableType.ToString();
+                string table = TableNamesEnum.Transactions.ToString();
                 mandatoryColumns.Add(table + ".ItemID");
                 mandatoryColumns.Add(table + ".OrderLineItemID");
                 mandatoryColumns.Add(table + ".OrderID");
             }
             else if(viewType == ViewTypeEnum.AmznListing)
             {
-                string table = TableNamesEnum.AmznListingTableType.ToString();
+                string table = TableNamesEnum.AmznListing.ToString();
                 mandatoryColumns.Add(table + ".AmznOrderItemId");
-                table = TableNamesEnum.AmazonTransactionTableType.ToString();
+                table = TableNamesEnum.AmznOrder.ToString();
                 mandatoryColumns.Add(table + ".SellerId");
                 mandatoryColumns.Add(table + ".MarketplaceId");
                 mandatoryColumns.Add(table + ".AmazonOrderId");
@@ -456,7 +456,7 @@ namespace DatabaseManager
 
         public DataTable GetViewColumns(ViewTypeEnum viewType, string viewName, bool addMandatoryColumns = true)
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.ViewColumnTableType.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2 ORDER BY DisplayIndex";
+            string sql = "SELECT * FROM " + TableNamesEnum.ViewColumns.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2 ORDER BY DisplayIndex";
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = viewType.ToString();
             parameters[1].Value = viewName;
@@ -470,7 +470,7 @@ namespace DatabaseManager
                 AddMandatoryColumnsToView(viewType, viewName, dt);
             }
 
-            dt.TableName = TableNamesEnum.ViewColumnTableType.ToString();
+            dt.TableName = TableNamesEnum.ViewColumns.ToString();
             return dt;
         }
 
@@ -496,19 +496,19 @@ namespace DatabaseManager
                     // do the latter in future.
                     if (viewType == ViewTypeEnum.ListingTemplate)
                     {
-                        return GetTablePrefix(TableNamesEnum.ListingTemplateTableType) + ".*";
+                        return GetTablePrefix(TableNamesEnum.ListingTemplates) + ".*";
                     }
                     else if (viewType == ViewTypeEnum.Listing)
                     {
-                        return GetTablePrefix(TableNamesEnum.ListingTableType) + ".*";
+                        return GetTablePrefix(TableNamesEnum.Listing) + ".*";
                     }
                     else if (viewType == ViewTypeEnum.Transaction)
                     {
-                        return GetTablePrefix(TableNamesEnum.OrderLineItemTableType) + ".*";
+                        return GetTablePrefix(TableNamesEnum.Transactions) + ".*";
                     }
                     else if (viewType == ViewTypeEnum.AmznListing)
                     {
-                        return GetTablePrefix(TableNamesEnum.AmznListingTableType) + ".*";
+                        return GetTablePrefix(TableNamesEnum.AmznListing) + ".*";
                     }
                     else return "*";
                 }
@@ -530,10 +530,10 @@ namespace DatabaseManager
                 // In primary-only mode, a column is kept only when it belongs to the primary table
                 // of one of the four listed view types. Any other view type keeps every column.
                 if (!generateColumnListOnlyForPrimaryTable
-                    || ((viewType != ViewTypeEnum.ListingTemplate || tableEnum == TableNamesEnum.ListingTemplateTableType)
-                        && (viewType != ViewTypeEnum.Listing || tableEnum == TableNamesEnum.ListingTableType)
-                        && (viewType != ViewTypeEnum.Transaction || tableEnum == TableNamesEnum.OrderLineItemTableType)
-                        && (viewType != ViewTypeEnum.AmznListing || tableEnum == TableNamesEnum.AmznListingTableType))
+                    || ((viewType != ViewTypeEnum.ListingTemplate || tableEnum == TableNamesEnum.ListingTemplates)
+                        && (viewType != ViewTypeEnum.Listing || tableEnum == TableNamesEnum.Listing)
+                        && (viewType != ViewTypeEnum.Transaction || tableEnum == TableNamesEnum.Transactions)
+                        && (viewType != ViewTypeEnum.AmznListing || tableEnum == TableNamesEnum.AmznListing))
                     )
                 {
                     if (first)
@@ -689,7 +689,7 @@ namespace DatabaseManager
         {
             // Get all the current ad template tags in the table that are defined in the system
             // - those are the ones that have the IsSystem flag set to true.
-            string sql = "SELECT * FROM " + TableNamesEnum.AdTemplateTagTableType.ToString() + " WHERE IsSystem = 'true'";
+            string sql = "SELECT * FROM " + TableNamesEnum.AdTemplateTags.ToString() + " WHERE IsSystem = 'true'";
             // Only rows with IsSystem true are loaded, so tags a user created are never matched or
             // changed here. A user tag with a system tag's name is left as it is, and the system
             // tag gets its own row.
@@ -732,7 +732,7 @@ namespace DatabaseManager
                 }
             }
             RemoveDeletedColumnFromTable(dtCurrentAdTemplateTags, colToDelete);
-            SaveChanges(dtCurrentAdTemplateTags, TableNamesEnum.AdTemplateTagTableType.ToString());
+            SaveChanges(dtCurrentAdTemplateTags, TableNamesEnum.AdTemplateTags.ToString());
         }
     }
 }

@@ -1,6 +1,4 @@
-using ChannelAdvisorAPIManagerXXX;
 using Common;
-using DatabaseManager.ViewModel;
 using DataObject;
 using eBayAPIManager.ebaySvc;
 using System;
@@ -31,23 +29,23 @@ namespace DatabaseManager
             // further down.
             if (!isReversingEdit)
             {
-                SQLCommand = "DELETE FROM " + TableNamesEnum.ListingsOptions + " WHERE eBayItemID = @p1";
+                SQLCommand = "DELETE FROM " + "ListingsOptions" + " WHERE eBayItemID = @p1";
                 DbParameters = GetDbParameters(1);
                 DbParameters[0].Value = eBayItemID;
                 ExecuteSQL(SQLCommand, DbParameters);
 
-                SQLCommand = "DELETE FROM " + TableNamesEnum.ListingShippingCosts + " WHERE ListingID = @p1";
+                SQLCommand = "DELETE FROM " + TableNamesEnum.ListingShippingCostOverride + " WHERE ListingID = @p1";
                 DbParameters = GetDbParameters(1);
                 DbParameters[0].Value = listingID;
                 ExecuteSQL(SQLCommand, DbParameters);
             }
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.ListingShippingDetails + " WHERE ListingID = @p1";
+            SQLCommand = "DELETE FROM " + "ListingShippingDetails" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.ListingReturnPolicies + " WHERE ListingID = @p1";
+            SQLCommand = "DELETE FROM " + "ListingReturnPolicies" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
             ExecuteSQL(SQLCommand, DbParameters);
@@ -59,7 +57,7 @@ namespace DatabaseManager
 
             if (!isReversingEdit)
             {
-                SQLCommand = "DELETE FROM " + TableNamesEnum.ListingVariationsPictures + " WHERE ListingID = @p1";
+                SQLCommand = "DELETE FROM " + TableNamesEnum.ListingVariationPictures + " WHERE ListingID = @p1";
                 DbParameters = GetDbParameters(1);
                 DbParameters[0].Value = listingID;
                 ExecuteSQL(SQLCommand, DbParameters);
@@ -70,24 +68,24 @@ namespace DatabaseManager
                 ExecuteSQL(SQLCommand, DbParameters);
             }
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.ListingRevisions + " WHERE ListingID = @p1";
+            SQLCommand = "DELETE FROM " + "ListingRevisions" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.ListingRevisionErrors + " WHERE ListingID = @p1";
+            SQLCommand = "DELETE FROM " + "ListingRevisionErrors" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.ListingStatusChanges + " WHERE ListingID = @p1";
+            SQLCommand = "DELETE FROM " + "ListingStatusChanges" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
             ExecuteSQL(SQLCommand, DbParameters);
 
             // For listings, ContentID is matched as the id's string form and ContentType as the
             // enum name.
-            SQLCommand = "DELETE FROM " + TableNamesEnum.PrintHistory + " WHERE ContentID = @p1 AND ContentType = @p2";
+            SQLCommand = "DELETE FROM " + "PrintHistory" + " WHERE ContentID = @p1 AND ContentType = @p2";
             DbParameters = GetDbParameters(2);
             DbParameters[0].Value = listingID.ToString();
             DbParameters[1].Value = ContentTypeEnum.Listing.ToString();
@@ -117,7 +115,7 @@ namespace DatabaseManager
 
             if (!isReversingEdit)
             {
-                SQLCommand = "DELETE FROM " + TableNamesEnum.Listings + " WHERE ListingID = @p1";
+                SQLCommand = "DELETE FROM " + TableNamesEnum.Listing + " WHERE ListingID = @p1";
                 DbParameters = GetDbParameters(1);
                 DbParameters[0].Value = listingID;
                 ExecuteSQL(SQLCommand, DbParameters);
@@ -146,8 +144,8 @@ namespace DatabaseManager
                     // its values live on the listing row.
                     dtBaseListing.Rows[0].Delete();
 
-                    SaveChanges(dtBaseListing, TableNamesEnum.Listings.ToString(), "");
-                    SaveChanges(dtListing, TableNamesEnum.Listings.ToString(), "");
+                    SaveChanges(dtBaseListing, TableNamesEnum.Listing.ToString(), "");
+                    SaveChanges(dtListing, TableNamesEnum.Listing.ToString(), "");
                 }
             }
             else
@@ -156,7 +154,7 @@ namespace DatabaseManager
                 // standalone listing. Its BaseListingID is cleared and the leading 'B-' is cut
                 // from its eBayItemID, e.g. 'B-123' becomes '123', because SQL substring is
                 // 1-based and starts here at character 3.
-                SQLCommand = "UPDATE " + TableNamesEnum.Listings + " SET BaseListingID = NULL, eBayItemID = substring(eBayItemID,3, len(eBayItemID)) WHERE BaseListingID = @p1 AND eBayItemID LIKE 'B-%'";
+                SQLCommand = "UPDATE " + TableNamesEnum.Listing + " SET BaseListingID = NULL, eBayItemID = substring(eBayItemID,3, len(eBayItemID)) WHERE BaseListingID = @p1 AND eBayItemID LIKE 'B-%'";
                 DbParameters = GetDbParameters(1);
                 DbParameters[0].Value = listingID;
                 ExecuteSQL(SQLCommand, DbParameters);
@@ -167,31 +165,31 @@ namespace DatabaseManager
                 // Child rows that were attached to the base copy are moved to the listing,
                 // replacing the ones deleted above. This uses baseListingID as read before the
                 // base row was removed.
-                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", TableNamesEnum.ListingStatusChanges);
+                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingStatusChanges");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
                 ExecuteSQL(SQLCommand, DbParameters);
 
-                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", TableNamesEnum.ListingShippingDetails);
+                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingShippingDetails");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
                 ExecuteSQL(SQLCommand, DbParameters);
 
-                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", TableNamesEnum.ListingReturnPolicies);
+                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingReturnPolicies");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
                 ExecuteSQL(SQLCommand, DbParameters);
 
-                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", TableNamesEnum.ListingRevisionErrors);
+                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingRevisionErrors");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
                 ExecuteSQL(SQLCommand, DbParameters);
 
-                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", TableNamesEnum.ListingRevisions);
+                SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingRevisions");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
@@ -203,7 +201,7 @@ namespace DatabaseManager
                 DbParameters[1].Value = baseListingID;
                 ExecuteSQL(SQLCommand, DbParameters);
 
-                SQLCommand = string.Format("UPDATE {0} SET ContentID = @p1 WHERE ContentID = @p2 AND ContentType = '{1}'", TableNamesEnum.PrintHistory, ContentTypeEnum.Listing);
+                SQLCommand = string.Format("UPDATE {0} SET ContentID = @p1 WHERE ContentID = @p2 AND ContentType = '{1}'", "PrintHistory", ContentTypeEnum.Listing);
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
@@ -214,7 +212,7 @@ namespace DatabaseManager
         public void DeleteListingByBaseListingId(long listingID)
         {
             // Deletes the base copies that point at listingID, not the listing itself.
-            string SQLCommand = "DELETE FROM " + TableNamesEnum.Listings + " WHERE BaseListingID = @p1";
+            string SQLCommand = "DELETE FROM " + TableNamesEnum.Listing + " WHERE BaseListingID = @p1";
             DbParameter[] DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
             ExecuteSQL(SQLCommand, DbParameters);
@@ -230,32 +228,32 @@ namespace DatabaseManager
             string SQLCommand;
             DbParameter[] DbParameters;
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.TemplateDescriptions + " WHERE ListingTemplateID = @p1";
+            SQLCommand = "DELETE FROM " + "TemplateDescriptions" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.TemplateImages + " WHERE ListingTemplateID = @p1";
+            SQLCommand = "DELETE FROM " + "TemplateImages" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.TemplateShippingCosts + " WHERE ListingTemplateID = @p1";
+            SQLCommand = "DELETE FROM " + TableNamesEnum.ListingTemplateShippingCostOverride + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.TemplateShippingDetails + " WHERE ListingTemplateID = @p1";
+            SQLCommand = "DELETE FROM " + "TemplateShippingDetails" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.TemplateReturnPolicies + " WHERE ListingTemplateID = @p1";
+            SQLCommand = "DELETE FROM " + "TemplateReturnPolicies" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
             ExecuteSQL(SQLCommand, DbParameters);
 
-            SQLCommand = "DELETE FROM " + TableNamesEnum.PrintHistory + " WHERE ContentID = @p1 AND ContentType = @p2";
+            SQLCommand = "DELETE FROM " + "PrintHistory" + " WHERE ContentID = @p1 AND ContentType = @p2";
             DbParameters = GetDbParameters(2);
             DbParameters[0].Value = listingTemplateID;
             DbParameters[1].Value = ContentTypeEnum.ListingTemplate.ToString();
@@ -312,7 +310,7 @@ namespace DatabaseManager
             // TOP takes the long as literal text, so only digits reach the SQL. Active means
             // status Active with the current UTC time strictly between StartTime and EndTime, so
             // those columns must hold UTC.
-            string SQLCommand = "SELECT TOP(" + maxListingsToFetch.ToString() + ") * FROM " + TableNamesEnum.Listings + " WHERE IsFlagged = @p1 AND ListingStatus = @p2 AND StartTime < @p3 AND EndTime > @p4";
+            string SQLCommand = "SELECT TOP(" + maxListingsToFetch.ToString() + ") * FROM " + TableNamesEnum.Listing + " WHERE IsFlagged = @p1 AND ListingStatus = @p2 AND StartTime < @p3 AND EndTime > @p4";
             DbParameter[] DbParameters = GetDbParameters(4);
             DbParameters[0].Value = false;
             DbParameters[1].Value = ListingStatusCodeType.Active.ToString();
@@ -323,7 +321,7 @@ namespace DatabaseManager
 
         public DataTable GetActiveListingsFlagged(long maxListingsToFetch)
         {
-            string SQLCommand = "SELECT TOP(" + maxListingsToFetch.ToString() + ") * FROM " + TableNamesEnum.Listings + " WHERE IsFlagged = @p1 AND ListingStatus = @p2 AND StartTime < @p3 AND EndTime > @p4";
+            string SQLCommand = "SELECT TOP(" + maxListingsToFetch.ToString() + ") * FROM " + TableNamesEnum.Listing + " WHERE IsFlagged = @p1 AND ListingStatus = @p2 AND StartTime < @p3 AND EndTime > @p4";
             DbParameter[] DbParameters = GetDbParameters(4);
             DbParameters[0].Value = true;
             DbParameters[1].Value = ListingStatusCodeType.Active.ToString();
@@ -334,7 +332,7 @@ namespace DatabaseManager
 
         public void UpdateListingFlaggedStatus(long listingID, bool flaggedStatus)
         {
-            string SQLCommand = "UPDATE " + TableNamesEnum.Listings + " SET IsFlagged = @p1 WHERE ListingID = @p2";
+            string SQLCommand = "UPDATE " + TableNamesEnum.Listing + " SET IsFlagged = @p1 WHERE ListingID = @p2";
             DbParameter[] DbParameters = GetDbParameters(2);
             DbParameters[0].Value = flaggedStatus;
             DbParameters[1].Value = listingID;
@@ -344,7 +342,7 @@ namespace DatabaseManager
         public void UpdateListingFlaggedStatus(string eBayItemID, bool flaggedStatus)
         {
             // Updates every Listings row with that eBayItemID.
-            string SQLCommand = "UPDATE " + TableNamesEnum.Listings + " SET IsFlagged = @p1 WHERE eBayItemID = @p2";
+            string SQLCommand = "UPDATE " + TableNamesEnum.Listing + " SET IsFlagged = @p1 WHERE eBayItemID = @p2";
             DbParameter[] DbParameters = GetDbParameters(2);
             DbParameters[0].Value = flaggedStatus;
             DbParameters[1].Value = eBayItemID;
@@ -353,7 +351,7 @@ namespace DatabaseManager
 
         public void UpdateListingFlaggedStatusAndDateLastRefreshed(long listingID, bool flaggedStatus = true)
         {
-            string SQLCommand = "UPDATE " + TableNamesEnum.Listings + " SET IsFlagged = @p1, DateLastRefreshed = @p2 WHERE ListingID = @p3";
+            string SQLCommand = "UPDATE " + TableNamesEnum.Listing + " SET IsFlagged = @p1, DateLastRefreshed = @p2 WHERE ListingID = @p3";
             DbParameter[] DbParameters = GetDbParameters(3);
             DbParameters[0].Value = flaggedStatus;
             DbParameters[1].Value = DateTime.UtcNow;
@@ -675,7 +673,7 @@ namespace DatabaseManager
                     // Only the profile name is refreshed on an existing row.
                     SetFieldValue(dr, "DiscountProfileName", discountProfile.DiscountProfileName);
 
-                    SaveChanges(dt, TableNamesEnum.ShippingDiscountProfiles.ToString(), "");
+                    SaveChanges(dt, TableNamesEnum.eBayShippingDiscountProfiles.ToString(), "");
                 }
             }
 
@@ -707,7 +705,7 @@ namespace DatabaseManager
 
                     SetFieldValue(dr, "DiscountProfileName", discountProfile.DiscountProfileName);
 
-                    SaveChanges(dt, TableNamesEnum.ShippingDiscountProfiles.ToString(), "");
+                    SaveChanges(dt, TableNamesEnum.eBayShippingDiscountProfiles.ToString(), "");
                 }
             }
         }
@@ -717,7 +715,7 @@ namespace DatabaseManager
         /// </summary>
         private DataTable GetShippingDiscountProfileByID(string eBayUserID, string discountProfileID, string discountName, bool isFlatShippingDiscount)
         {
-            string SQLCommand = "SELECT * FROM " + TableNamesEnum.ShippingDiscountProfiles +
+            string SQLCommand = "SELECT * FROM " + TableNamesEnum.eBayShippingDiscountProfiles +
                                 " WHERE eBayUserID = @p1 AND DiscountProfileID = @p2 AND DiscountName = @p3 AND IsFlatShippingDiscount = @p4";
             DbParameter[] DbParameters = GetDbParameters(4);
             DbParameters[0].Value = eBayUserID;
@@ -729,7 +727,7 @@ namespace DatabaseManager
 
         public DataTable GetAllShippingDiscountProfilesForUser(string eBayUserID, SiteCodeType siteCode)
         {
-            string SQLCommand = "SELECT * FROM " + TableNamesEnum.ShippingDiscountProfiles + " WHERE eBayUserID = @p1 AND SiteID = @p2";
+            string SQLCommand = "SELECT * FROM " + TableNamesEnum.eBayShippingDiscountProfiles + " WHERE eBayUserID = @p1 AND SiteID = @p2";
             DbParameter[] DbParameters = GetDbParameters(2);
             DbParameters[0].Value = eBayUserID;
             // SiteID is compared with the enum's name text.
@@ -798,7 +796,7 @@ namespace DatabaseManager
         {
             // Rows with a BaseListingID, the base copies pointing at another listing, are left
             // out.
-            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listings + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
+            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listing + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
                                 " WHERE p.SKU = @p1 AND l.ListingStatus = @p2 AND l.BaseListingID IS NULL";
             DbParameter[] DbParameters = GetDbParameters(2);
             DbParameters[0].Value = sku;
@@ -808,7 +806,7 @@ namespace DatabaseManager
 
         public DataTable FindAllListingsByProductSKU(string sku)
         {
-            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listings + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
+            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listing + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
                                 " WHERE p.SKU = @p1 AND l.BaseListingID IS NULL";
             DbParameter[] DbParameters = GetDbParameters(1);
             DbParameters[0].Value = sku;
@@ -818,7 +816,7 @@ namespace DatabaseManager
         public DataTable FindAllNonEndedListingsByProductSKU(string sku)
         {
             // A null or empty status counts as not ended, alongside Active.
-            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listings + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
+            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listing + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
                                 " WHERE p.SKU = @p1 AND (l.ListingStatus IS NULL OR l.ListingStatus = '' OR l.ListingStatus = @p2) AND l.BaseListingID IS NULL";
             DbParameter[] DbParameters = GetDbParameters(2);
             DbParameters[0].Value = sku;
@@ -829,7 +827,7 @@ namespace DatabaseManager
         public DataTable FindAllActiveOrSavedListingsByProductSKU(string sku)
         {
             // Unlike the lookups above, base copies are not filtered out here.
-            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listings + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
+            string SQLCommand = "SELECT l.* FROM " + TableNamesEnum.Listing + " l INNER JOIN " + TableNamesEnum.Products + " p ON p.ProductID = l.ProductID" +
                                 " WHERE p.SKU = @p1 AND (l.ListingStatus IS NULL OR l.ListingStatus = @p2)";
             DbParameter[] DbParameters = GetDbParameters(2);
             DbParameters[0].Value = sku;

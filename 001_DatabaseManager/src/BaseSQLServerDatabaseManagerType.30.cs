@@ -9,11 +9,8 @@ using System.Data.Common;
 using System.Linq;
 using Common;
 using static Common.UtilsType;
-using static Common.DataObject;
-using static Common.DGUtils;
+using Common.DataObject;
 using System.ComponentModel;
-using static Common.XmlUtils;
-using Shared;
 
 #endregion
 
@@ -693,7 +690,7 @@ namespace DatabaseManager
 
         public void AddPrimaryKey(TableNamesEnum tne, List<string> pkColumnNames)
         {
-            string listOfPKColumnsInCSV = CollectionToCSV(pkColumnNames, true, ",");
+            string listOfPKColumnsInCSV = UtilsType.CollectionToCSV(pkColumnNames, true, ",");
             // The key is always named PK_ followed by the table name. If the table already has a
             // primary key, the failure is swallowed and the existing key stays.
             string sql = "ALTER TABLE " + tne.ToString() + " ADD CONSTRAINT PK_" + tne.ToString() + " PRIMARY KEY (" + listOfPKColumnsInCSV + ")";
@@ -709,7 +706,7 @@ namespace DatabaseManager
 
         public void AddIndex(TableNamesEnum tne, string indexName, List<string> listOfColumnNamesInIndex, bool isUnique)
         {
-            string listOfIndexColumnsInCSV = CollectionToCSV(listOfColumnNamesInIndex, true, ",");
+            string listOfIndexColumnsInCSV = UtilsType.CollectionToCSV(listOfColumnNamesInIndex, true, ",");
             // With isUnique false the SQL reads "CREATE  INDEX" with two spaces, which SQL Server
             // accepts. Creating an index name that already exists fails silently.
             string sql = "CREATE " + (isUnique ? "UNIQUE" : "") + " INDEX " + indexName + " ON " + tne.ToString() + " (" + listOfIndexColumnsInCSV + ")";
@@ -745,7 +742,7 @@ namespace DatabaseManager
             if (!GlobalData.MainWindowViewModel.ShutdownInitiated)
             {
                 ex.Source = MessageSource.BaseSQLServerDatabaseManagerType.ToString();
-                WLExceptionHandler.HandleException(ex);
+                WLExceptionHandler.HandleException(ex, null);
                 throw ex;
             }
         }

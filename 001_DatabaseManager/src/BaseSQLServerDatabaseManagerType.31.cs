@@ -9,7 +9,6 @@ using System.Data;
 using System.Reflection;
 using DataObject;
 using System.Threading.Tasks;
-using EbayAPIManager;
 using EtsyAPIManager;
 using System.Security.Cryptography;
 using System.Security;

@@ -22,8 +22,6 @@ namespace DatabaseManager
     /// </summary>
     public abstract partial class BaseSQLServerDatabaseManagerType : IDatabaseManager
     {
-        public abstract DbParameter[] GetDbParameters(int numParameters);
-
         #region CalculateConsignorCommission
 
         /// <summary>
@@ -320,15 +318,15 @@ namespace DatabaseManager
         {
             // the outer joins keep listings without products and products without offerings. a
             // listing with several offerings appears once per offering.
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_listings.ToString() + " el " +
-                " LEFT OUTER JOIN " + TableNamesEnum.etsy_products.ToString() + " ep ON ep.listing_Id = el.listing_Id" +
-                " LEFT OUTER JOIN " + TableNamesEnum.etsy_offerings.ToString() + " eo ON eo.product_id = ep.product_id";
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyListing.ToString() + " el " +
+                " LEFT OUTER JOIN " + TableNamesEnum.EtsyProducts.ToString() + " ep ON ep.listing_Id = el.listing_Id" +
+                " LEFT OUTER JOIN " + TableNamesEnum.EtsyOfferings.ToString() + " eo ON eo.product_id = ep.product_id";
 
 
             var dataTable = ExecuteSelectSQL(sqlToExecute);
 
             // the suffix keeps this joined result apart from the plain etsy_listings table name.
-            dataTable.TableName = TableNamesEnum.etsy_listings.ToString() + "_WithProductInfo";
+            dataTable.TableName = TableNamesEnum.EtsyListing.ToString() + "_WithProductInfo";
 
             return dataTable;
         }
@@ -345,7 +343,7 @@ namespace DatabaseManager
             foreach (var etsyUser in etsyUsers)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_users.ToString() + " WHERE user_id = @p1";
+                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyUsers.ToString() + " WHERE user_id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -394,7 +392,7 @@ namespace DatabaseManager
                 }
 
                 // save the data
-                if (!SaveChanges(userDataTable, TableNamesEnum.etsy_users.ToString()))
+                if (!SaveChanges(userDataTable, TableNamesEnum.EtsyUsers.ToString()))
                 {
                     // one failed save does not stop the loop. the remaining users are still saved,
                     // and the result is false if any save failed.
@@ -417,7 +415,7 @@ namespace DatabaseManager
             foreach (var etsyShop in etsyShops)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_shops.ToString() + " WHERE shop_id = @p1";
+                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyShop.ToString() + " WHERE shop_id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -479,7 +477,7 @@ namespace DatabaseManager
                 SetFieldValue(dataRow, "include_dispute_form_link", etsyShop.IncludeDisputeFormLink);
 
                 // save the data
-                if (!SaveChanges(shopDataTable, TableNamesEnum.etsy_shops.ToString()))
+                if (!SaveChanges(shopDataTable, TableNamesEnum.EtsyShop.ToString()))
                 {
                     // as with users, a failure is recorded and the loop goes on.
                     success = false;
@@ -501,7 +499,7 @@ namespace DatabaseManager
             foreach (var etsyShopSection in etsyShopSections)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_shop_sections.ToString() + " WHERE shop_section_id = @p1";
+                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyShopSections.ToString() + " WHERE shop_section_id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -532,7 +530,7 @@ namespace DatabaseManager
                 SetFieldValue(dataRow, "active_listing_count", etsyShopSection.ActiveListingCount);
 
                 // save the data
-                if (!SaveChanges(shopSectionDataTable, TableNamesEnum.etsy_shop_sections.ToString()))
+                if (!SaveChanges(shopSectionDataTable, TableNamesEnum.EtsyShopSections.ToString()))
                 {
                     success = false;
                 }
@@ -547,7 +545,7 @@ namespace DatabaseManager
         /// <returns></returns>
         public DataTable GetAllEtsyShops()
         {
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_shops.ToString() + " ORDER BY title";
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyShop.ToString() + " ORDER BY title";
 
             var dataTable = ExecuteSelectSQL(sqlToExecute);
 
@@ -560,7 +558,7 @@ namespace DatabaseManager
         /// <returns></returns>
         public DataTable GetAllEtsyUsers()
         {
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_users.ToString();
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyUsers.ToString();
 
             var dataTable = ExecuteSelectSQL(sqlToExecute);
 
@@ -574,7 +572,7 @@ namespace DatabaseManager
         /// <returns></returns>
         public DataTable GetEtsyUser(long userId)
         {
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_users.ToString() + " WHERE user_id = @p1";
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyUsers.ToString() + " WHERE user_id = @p1";
 
             var parameters = GetDbParameters(1);
 
@@ -600,7 +598,7 @@ namespace DatabaseManager
             foreach (var etsyListing in etsyListings)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_listings.ToString() + " WHERE listing_id = @p1";
+                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyListing.ToString() + " WHERE listing_id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -682,7 +680,7 @@ namespace DatabaseManager
                 }
 
                 // save the data
-                if (!SaveChanges(listingDataTable, TableNamesEnum.etsy_listings.ToString()))
+                if (!SaveChanges(listingDataTable, TableNamesEnum.EtsyListing.ToString()))
                 {
                     success = false;
                 }
@@ -723,7 +721,7 @@ namespace DatabaseManager
         /// <returns></returns>
         public DataTable GetAllEtsyListings()
         {
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_listings.ToString() + " ORDER BY Title";
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyListing.ToString() + " ORDER BY Title";
 
             var dataTable = ExecuteSelectSQL(sqlToExecute);
 
@@ -741,7 +739,7 @@ namespace DatabaseManager
             foreach (EtsyAPIManager.Model.Taxonomy taxonomyObj in taxonomyObjs)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_categories.ToString() + " WHERE id = @p1";
+                var sqlToExecute = "SELECT * FROM " + "etsy_categories" + " WHERE id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -776,7 +774,7 @@ namespace DatabaseManager
                 SetFieldValue(dataRow, "full_path_taxonomy_ids", taxonomyObj.Full_path_taxonomy_ids);
 
                 // save the data
-                SaveChanges(categoryDataTable, TableNamesEnum.etsy_categories.ToString());
+                SaveChanges(categoryDataTable, "etsy_categories");
 
                 // save the children
                 if (taxonomyObj.Children != null && taxonomyObj.Children.Length > 0)
@@ -803,7 +801,7 @@ namespace DatabaseManager
                     foreach (EtsyProduct product in inventory.Products)
                     {
                         // get the row data from the database
-                        var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_products.ToString() + " WHERE product_id = @p1";
+                        var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyProducts.ToString() + " WHERE product_id = @p1";
 
                         var parameters = GetDbParameters(1);
 
@@ -856,7 +854,7 @@ namespace DatabaseManager
                         SetFieldValue(dataRow, "is_deleted", product.IsDeleted);
 
                         // save the data
-                        if (!SaveChanges(productsDataTable, TableNamesEnum.etsy_products.ToString()))
+                        if (!SaveChanges(productsDataTable, TableNamesEnum.EtsyProducts.ToString()))
                         {
                             // offerings are saved only when their product row was saved, and their
                             // own results are not counted in success.
@@ -878,62 +876,6 @@ namespace DatabaseManager
         }
 
         /// <summary>
-        /// save the offering to the database
-        /// </summary>
-        /// <param name="productId"></param>
-        /// <param name="offering"></param>
-        /// <returns></returns>
-        public bool SaveOffering(long productId, EtsyOffering offering)
-        {
-            // stays false unless the save succeeds.
-            var success = false;
-
-            // get the row data from the database
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_offerings.ToString() + " WHERE offering_id = @p1";
-
-            var parameters = GetDbParameters(1);
-
-            parameters[0].Value = offering.OfferingId;
-
-            var offeringsDataTable = ExecuteSelectSQL(sqlToExecute, parameters);
-
-            // if it doesnt exist, create it
-            DataRow dataRow = null;
-
-            if (offeringsDataTable != null && offeringsDataTable.Rows.Count > 0)
-            {
-                dataRow = offeringsDataTable.Rows[0];
-            }
-            else
-            {
-                dataRow = offeringsDataTable.NewRow();
-
-                offeringsDataTable.Rows.Add(dataRow);
-            }
-
-            // set the values
-            SetFieldValue(dataRow, "offering_id", offering.OfferingId);
-            SetFieldValue(dataRow, "quantity", offering.Quantity);
-            SetFieldValue(dataRow, "is_enabled", offering.IsEnabled);
-            SetFieldValue(dataRow, "is_deleted", offering.IsDeleted);
-            SetFieldValue(dataRow, "price", offering.Price);
-            // as with products, the parent id comes from the caller, not from the offering.
-            SetFieldValue(dataRow, "product_id", productId);
-
-            // save the data
-            if (SaveChanges(offeringsDataTable, TableNamesEnum.etsy_offerings.ToString()))
-            {
-                success = true;
-
-                // IsStored is set only after a successful save, so a failed offering keeps its
-                // previous flag.
-                offering.IsStored = true;
-            }
-
-            return success;
-        }
-
-        /// <summary>
         /// get the images for the specified listing
         /// </summary>
         /// <param name="listingId"></param>
@@ -941,7 +883,7 @@ namespace DatabaseManager
         public DataTable GetAllEtsyImagesForListing(long listingId)
         {
             // images come back ordered by rank, lowest first.
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_images.ToString() + " WHERE listing_id = @p1 ORDER BY rank";
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyListingImages.ToString() + " WHERE listing_id = @p1 ORDER BY rank";
 
             var parameters = GetDbParameters(1);
 
@@ -964,7 +906,7 @@ namespace DatabaseManager
             foreach (EtsyListingImage etsyListingImage in listingImages)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_images.ToString() + " WHERE listing_image_id = @p1";
+                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyListingImages.ToString() + " WHERE listing_image_id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -1007,7 +949,7 @@ namespace DatabaseManager
                 SetFieldValue(dataRow, "full_width", etsyListingImage.FullWidth);
 
                 // save the data
-                if (!SaveChanges(listingImageDataTable, TableNamesEnum.etsy_images.ToString()))
+                if (!SaveChanges(listingImageDataTable, TableNamesEnum.EtsyListingImages.ToString()))
                 {
                     success = false;
                 }
@@ -1024,7 +966,7 @@ namespace DatabaseManager
         public void SavePropertyValue(long productId, EtsyPropertyValue epv)
         {
             // get the row data from the database
-            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.etsy_property_values.ToString() + " WHERE property_id = @p1";
+            var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyPropertyValues.ToString() + " WHERE property_id = @p1";
 
             var parameters = GetDbParameters(1);
 
@@ -1057,7 +999,7 @@ namespace DatabaseManager
 
             // save the row
 
-            SaveChanges(propertyValuesDataTable, TableNamesEnum.etsy_property_values.ToString());
+            SaveChanges(propertyValuesDataTable, TableNamesEnum.EtsyPropertyValues.ToString());
 
         }
 

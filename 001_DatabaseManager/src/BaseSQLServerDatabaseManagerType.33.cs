@@ -16,7 +16,7 @@ namespace DatabaseManager
         /// </summary>
         public void SaveOffering(long productId, EtsyOffering eo)
         {
-            var sql = "SELECT * FROM " + TableNamesEnum.Offerings.ToString() + " WHERE offering_id = @p1";
+            var sql = "SELECT * FROM " + TableNamesEnum.EtsyOfferings.ToString() + " WHERE offering_id = @p1";
             var dbParameters = GetDbParameters(1);
             dbParameters[0].Value = eo.OfferingId;
             var rs = ExecuteSelectSQL(sql, dbParameters);
@@ -45,7 +45,7 @@ namespace DatabaseManager
             SetFieldValue(r, "quantity", eo.Quantity);
             SetFieldValue(r, "is_enabled", eo.IsEnabled);
             SetFieldValue(r, "is_deleted", eo.IsDeleted);
-            SaveChanges(rs, TableNamesEnum.Offerings.ToString(), "");
+            SaveChanges(rs, TableNamesEnum.EtsyOfferings.ToString(), "");
         }
 
         /// <summary>
@@ -137,8 +137,8 @@ namespace DatabaseManager
         {
             string listingTemplatesTablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplates);
             string itemsTablePrefix = GetTablePrefix(TableNamesEnum.Products);
-            string templateProfilesTablePrefix = GetTablePrefix(TableNamesEnum.TemplateProfiles);
-            string rulesTablePrefix = GetTablePrefix(TableNamesEnum.Rules);
+            string templateProfilesTablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplatesWithAutoListRule);
+            string rulesTablePrefix = GetTablePrefix(TableNamesEnum.AutoListRule);
             string itemPicturesTablePrefix = GetTablePrefix(TableNamesEnum.ProductPictures);
             string picturesTablePrefix = GetTablePrefix(TableNamesEnum.Pictures);
             string itemSpecificsTablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplateItemSpecifics);
@@ -154,8 +154,8 @@ namespace DatabaseManager
                 $"LEFT JOIN {TableNamesEnum.Products.ToString()} {itemsTablePrefix} ON {itemsTablePrefix}.ProductID = {listingTemplatesTablePrefix}.ProductID " +
                 $"LEFT JOIN {TableNamesEnum.ProductPictures.ToString()} {itemPicturesTablePrefix} ON {itemPicturesTablePrefix}.ProductID = {itemsTablePrefix}.ProductID AND {itemPicturesTablePrefix}.Sno = 1 " +
                 $"LEFT JOIN {TableNamesEnum.Pictures.ToString()} {picturesTablePrefix} ON {picturesTablePrefix}.PictureID = {itemPicturesTablePrefix}.PictureID " +
-                $"LEFT JOIN {TableNamesEnum.TemplateProfiles.ToString()} {templateProfilesTablePrefix} ON {templateProfilesTablePrefix}.ListingTemplateID = {listingTemplatesTablePrefix}.ListingTemplateID " +
-                $"LEFT JOIN {TableNamesEnum.Rules.ToString()} {rulesTablePrefix} ON {rulesTablePrefix}.RuleID = {templateProfilesTablePrefix}.RuleID" +
+                $"LEFT JOIN {TableNamesEnum.ListingTemplatesWithAutoListRule.ToString()} {templateProfilesTablePrefix} ON {templateProfilesTablePrefix}.ListingTemplateID = {listingTemplatesTablePrefix}.ListingTemplateID " +
+                $"LEFT JOIN {TableNamesEnum.AutoListRule.ToString()} {rulesTablePrefix} ON {rulesTablePrefix}.RuleID = {templateProfilesTablePrefix}.RuleID" +
                 (includeItemSpecificsTable
                     ? $" INNER JOIN {TableNamesEnum.ListingTemplateItemSpecifics.ToString()} {itemSpecificsTablePrefix} ON {itemSpecificsTablePrefix}.ListingTemplateID = {listingTemplatesTablePrefix}.ListingTemplateID"
                     : "") +
@@ -164,23 +164,23 @@ namespace DatabaseManager
 
         public static string GetListingsViewSQLFromClause(bool includeItemSpecificsTable = false)
         {
-            string listingsTablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string listingsTablePrefix = GetTablePrefix(TableNamesEnum.Listing);
             string itemsTablePrefix = GetTablePrefix(TableNamesEnum.Products);
-            string profilesTablePrefix = GetTablePrefix(TableNamesEnum.Profiles);
+            string profilesTablePrefix = GetTablePrefix(TableNamesEnum.ListingsWithAutoListRule);
             string itemPicturesTablePrefix = GetTablePrefix(TableNamesEnum.ProductPictures);
             string picturesTablePrefix = GetTablePrefix(TableNamesEnum.Pictures);
-            string itemSpecificsTablePrefix = GetTablePrefix(TableNamesEnum.ItemSpecifics);
+            string itemSpecificsTablePrefix = GetTablePrefix(TableNamesEnum.ListingItemSpecifics);
 
             // WITH (NOLOCK) reads Listings without shared locks. The grid is then not blocked by
             // writers, but it can show uncommitted or half-written rows. The template and count
             // clauses take no such hint.
-            return $"FROM {TableNamesEnum.Listings.ToString()} {listingsTablePrefix} WITH (NOLOCK) " +
+            return $"FROM {TableNamesEnum.Listing.ToString()} {listingsTablePrefix} WITH (NOLOCK) " +
                 $"LEFT JOIN {TableNamesEnum.Products.ToString()} {itemsTablePrefix} ON {itemsTablePrefix}.ProductID = {listingsTablePrefix}.ProductID " +
                 $"LEFT JOIN {TableNamesEnum.ProductPictures.ToString()} {itemPicturesTablePrefix} ON {itemPicturesTablePrefix}.ProductID = {itemsTablePrefix}.ProductID AND {itemPicturesTablePrefix}.Sno = 1 " +
                 $"LEFT JOIN {TableNamesEnum.Pictures.ToString()} {picturesTablePrefix} ON {picturesTablePrefix}.PictureID = {itemPicturesTablePrefix}.PictureID " +
-                $"LEFT JOIN {TableNamesEnum.Profiles.ToString()} {profilesTablePrefix} ON {profilesTablePrefix}.ListingID = {listingsTablePrefix}.ListingID" +
+                $"LEFT JOIN {TableNamesEnum.ListingsWithAutoListRule.ToString()} {profilesTablePrefix} ON {profilesTablePrefix}.ListingID = {listingsTablePrefix}.ListingID" +
                 (includeItemSpecificsTable
-                    ? $" INNER JOIN {TableNamesEnum.ItemSpecifics.ToString()} {itemSpecificsTablePrefix} ON {itemSpecificsTablePrefix}.ListingID = {listingsTablePrefix}.ListingID"
+                    ? $" INNER JOIN {TableNamesEnum.ListingItemSpecifics.ToString()} {itemSpecificsTablePrefix} ON {itemSpecificsTablePrefix}.ListingID = {listingsTablePrefix}.ListingID"
                     : "") +
                 $"{SharedNonUIConstantsType.WHERE}1 = 1";
         }
@@ -191,10 +191,10 @@ namespace DatabaseManager
         /// </summary>
         public static string GetListingsCountViewSQLFromClause()
         {
-            string listingsTablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string listingsTablePrefix = GetTablePrefix(TableNamesEnum.Listing);
             string itemsTablePrefix = GetTablePrefix(TableNamesEnum.Products);
 
-            return $"FROM {TableNamesEnum.Listings.ToString()} {listingsTablePrefix} " +
+            return $"FROM {TableNamesEnum.Listing.ToString()} {listingsTablePrefix} " +
                 $"LEFT JOIN {TableNamesEnum.Products.ToString()} {itemsTablePrefix} ON {itemsTablePrefix}.ProductID = {listingsTablePrefix}.ProductID " +
                 $"{SharedNonUIConstantsType.WHERE} 1 = 1";
         }

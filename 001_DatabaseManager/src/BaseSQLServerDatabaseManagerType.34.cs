@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 
 using Common;
-using BaseClientClassForListingsMasterDBAccess.BL;
-using BaseClientClassForListingsMasterDBAccess.DAL;
 using eBayAccess = eBayAPIManager.ebaySvc;
 
 
@@ -28,7 +26,7 @@ namespace DatabaseManager
             String listingTableName = GetTablePrefix(TableNamesEnum.Listing);
             String pictureTableName = GetTablePrefix(TableNamesEnum.Pictures);
             String productTableName = GetTablePrefix(TableNamesEnum.Products);
-            String listingTemplateTableName = GetTablePrefix(TableNamesEnum.ListingTemplate);
+            String listingTemplateTableName = GetTablePrefix(TableNamesEnum.ListingTemplates);
 
             String thumbnailField = pictureTableName + ".Thumbnail";
             String thumbnailFromLocalPathField = pictureTableName + ".Thumbnail_From_LocalPath";
@@ -419,7 +417,7 @@ namespace DatabaseManager
             String lookupField;
             if (columnName.Equals("AdTemplateID"))
             {
-                tableOfInterest = TableNamesEnum.ADTemplates.ToString();
+                tableOfInterest = TableNamesEnum.AdTemplates.ToString();
                 lookupField = "AdTemplate";
             }
             else if (columnName.Equals("PrimaryCategoryID"))
@@ -454,7 +452,7 @@ namespace DatabaseManager
             }
             else if (columnName.Equals("WLReturnProfileID"))
             {
-                tableOfInterest = TableNamesEnum.eBayResPolicyProfiles.ToString();
+                tableOfInterest = TableNamesEnum.eBayReturnPolicyProfiles.ToString();
                 lookupField = "ReturnProfile";
             }
             else if (columnName.Equals("ConsignorID"))
@@ -484,7 +482,7 @@ namespace DatabaseManager
             if (!String.IsNullOrWhiteSpace(listOfColumnsToDisplay1))
                 listOfColumnsToDisplay = listOfColumnsToDisplay1 + ", ";
 
-            if (tableOfInterest == Convert.ToString(TableNamesEnum.ADTemplates))
+            if (tableOfInterest == Convert.ToString(TableNamesEnum.AdTemplates))
             {
                 listOfColumnsToDisplay = listOfColumnsToDisplay + "(SELECT Title FROM " + tableOfInterest + " WHERE TemplateID = " + tablePrefix + "." + columnName + ") AS [" + lookupField + "]";
             }
@@ -502,7 +500,7 @@ namespace DatabaseManager
             }
             else if (tableOfInterest == Convert.ToString(TableNamesEnum.eBayPaymentProfiles)
                 || tableOfInterest == Convert.ToString(TableNamesEnum.eBayShippingProfiles)
-                || tableOfInterest == Convert.ToString(TableNamesEnum.eBayResPolicyProfiles))
+                || tableOfInterest == Convert.ToString(TableNamesEnum.eBayReturnPolicyProfiles))
             {
                 // Listings on the eBayMotors site look up profiles stored under the US site, and
                 // every other site uses its own SiteID. Matching is also limited to the same eBay

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using Microsoft.SqlServer.Management.Smo;
 using DataObject;
 using System.Windows;
-using DataObject.ComparisonClasses;
 using Common;
-using CommonUI;
 using eBayAPIManager.ebaySvc;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
@@ -51,7 +49,7 @@ namespace DatabaseManager
 
         public static string GetCountOfSoldListingsWhereClause()
         {
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause =
                 GetCountOfEndedListingsWhereClause();
@@ -67,7 +65,7 @@ namespace DatabaseManager
 
         public static string GetCountOfSoldOffeBayListingsWhereClause()
         {
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause =
                 GetCountOfEndedListingsWhereClause();
@@ -82,7 +80,7 @@ namespace DatabaseManager
 
         public static string GetCountOfUnsoldListingsWhereClause()
         {
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause =
                 GetCountOfEndedListingsWhereClause();
@@ -99,7 +97,7 @@ namespace DatabaseManager
 
         public static string GetCountOfUnsoldOrPartiallySoldListingsWhereClause()
         {
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause =
                 GetCountOfEndedListingsWhereClause();
@@ -117,7 +115,7 @@ namespace DatabaseManager
         {
             string unsoldWhereClause = GetCountOfUnsoldListingsWhereClause();
 
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
             // Rows stored under either enum name count as auctions. The column is compared with
             // the enum's ToString text.
             unsoldWhereClause = unsoldWhereClause + " AND (" +
@@ -131,7 +129,7 @@ namespace DatabaseManager
         {
             string unsoldWhereClause = GetCountOfUnsoldListingsWhereClause();
 
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
             unsoldWhereClause = unsoldWhereClause + " AND " +
                 listingTableName + ".ListingType = '" + ListingTypeCodeType.FixedPriceItem.ToString() + "'";
 
@@ -142,7 +140,7 @@ namespace DatabaseManager
         {
             string unsoldOrPartiallySoldWhereClause = GetCountOfUnsoldOrPartiallySoldListingsWhereClause();
 
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
             // The IS NOT NULL filter is required. A single NULL in a NOT IN list makes the test
             // unknown for every row, which would exclude all listings. Any listing whose item ID
             // appears as another row's RelistedItemID counts as already relisted.
@@ -153,7 +151,7 @@ namespace DatabaseManager
         {
             string unsoldWhereClause = GetCountOfUnsoldAuctionListingsWhereClause();
 
-            string listingTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingTableName = GetTablePrefix(TableNamesEnum.Listing);
 
             // Only unsold auctions that have not been relisted and ended no more than 45 days ago,
             // in UTC, are eligible. An auction that ended on day 0 matches until the same time on
@@ -196,7 +194,7 @@ namespace DatabaseManager
 
         public static string GetCountOfArchivedListingsWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'true'";
 
@@ -205,7 +203,7 @@ namespace DatabaseManager
 
         public static string GetCountOfListingsPostedToFacebookWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'false' AND " + tablePrefix + ".SentToFacebook = 'true'";
 
@@ -214,7 +212,7 @@ namespace DatabaseManager
 
         public static string GetCountOfListingsNotPostedToFacebookWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'false' AND " + tablePrefix + ".SentToFacebook = 'false'";
 
@@ -223,7 +221,7 @@ namespace DatabaseManager
 
         public static string GetCountOfListingsTweetedWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'false' AND " + tablePrefix + ".SentToTwitter = 'true'";
 
@@ -232,7 +230,7 @@ namespace DatabaseManager
 
         public static string GetCountOfListingsNotTweetedWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'false' AND " + tablePrefix + ".SentToTwitter = 'false'";
 
@@ -241,7 +239,7 @@ namespace DatabaseManager
 
         public static string GetCountOfSubmissionErrorsWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'false'";
 
@@ -257,7 +255,7 @@ namespace DatabaseManager
 
         public static string GetCountOfLocallyEditedListingsWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             // edited local listings are base listings with corresponding revisions on eBay...
             string whereClause = tablePrefix + ".IsArchived = 'false'";
@@ -277,7 +275,7 @@ namespace DatabaseManager
 
         public static string GetCountOfActiveListingsWithBidsWhereClause(SiteCodeType? siteCode, bool includeArchivedListings = false)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             // When includeArchivedListings is true, only archived rows match; when it is false,
             // only unarchived ones. There is no setting that matches both.
@@ -308,7 +306,7 @@ namespace DatabaseManager
 
         public static string GetCountOfListingsWithBestOfferWhereClause(SiteCodeType? siteCode, bool includeArchivedListings = false)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = includeArchivedListings ? tablePrefix + ".IsArchived = 'true'" : tablePrefix + ".IsArchived = 'false'";
             whereClause += " AND ";
@@ -321,7 +319,7 @@ namespace DatabaseManager
 
         public static string GetCountOfActiveListingsHiddenFromeBaySearchWhereClause(SiteCodeType? siteCode, bool includeArchivedListings = false)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = includeArchivedListings ? tablePrefix + ".IsArchived = 'true'" : tablePrefix + ".IsArchived = 'false'";
             whereClause += " AND ";
@@ -335,8 +333,8 @@ namespace DatabaseManager
 
         public static string GetCountOfListingsWithPendingAutomationRulesWhereClause(SiteCodeType? siteCode, bool includeArchivedListings = false)
         {
-            string listingTablePrefix = GetTablePrefix(TableNamesEnum.Listings);
-            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingAutomationRuleResults);
+            string listingTablePrefix = GetTablePrefix(TableNamesEnum.Listing);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingRules);
 
             string whereClause = includeArchivedListings ? listingTablePrefix + ".IsArchived = 'true'" : listingTablePrefix + ".IsArchived = 'false'";
             whereClause += " AND ";
@@ -360,7 +358,7 @@ namespace DatabaseManager
 
         public static string GetCountOfWorkInProgressListingsWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
             // != does not match NULL, so saved listings whose WaitingToUpload is NULL are excluded
             // as well.
             return GetCountOfSavedListingsWhereClause() + " AND WaitingToUpload != 'true'";
@@ -368,7 +366,7 @@ namespace DatabaseManager
 
         public static string GetCountOfWaitingToUploadListingsWhereClause()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string whereClause = tablePrefix + ".IsArchived = 'false'";
 
@@ -435,7 +433,7 @@ namespace DatabaseManager
             }
             else
             {
-                dbCommand = "UPDATE " + TableNamesEnum.Listings.ToString() + " SET WaitingToUpload = @p1 WHERE ListingID IN (" + strIDs + ") AND WaitingToUpload = @p2";
+                dbCommand = "UPDATE " + TableNamesEnum.Listing.ToString() + " SET WaitingToUpload = @p1 WHERE ListingID IN (" + strIDs + ") AND WaitingToUpload = @p2";
             }
 
             DbParameter[] dbParams = GetDbParameters(2);
@@ -451,7 +449,7 @@ namespace DatabaseManager
         private static string GetProductsViewWithDescriptionSQLFromClause()
         {
             string productsTableName = GetTablePrefix(TableNamesEnum.Products);
-            string productsDetailsTableName = GetTablePrefix(TableNamesEnum.ProductDetails);
+            string productsDetailsTableName = GetTablePrefix(TableNamesEnum.ProductsDescription);
             string productPicturesTableName = GetTablePrefix(TableNamesEnum.ProductPictures);
             string picturesTableName = GetTablePrefix(TableNamesEnum.Pictures);
             string inventoryTableName = GetTablePrefix(TableNamesEnum.Inventory);
@@ -462,7 +460,7 @@ namespace DatabaseManager
             return "FROM " + TableNamesEnum.Products.ToString() + " " + productsTableName +
                 " LEFT OUTER JOIN " + TableNamesEnum.Inventory.ToString() + " " + inventoryTableName +
                 " ON " + inventoryTableName + ".InventoryID = " + productsTableName + ".InventoryID" +
-                " LEFT OUTER JOIN " + TableNamesEnum.ProductDetails.ToString() + " " + productsDetailsTableName +
+                " LEFT OUTER JOIN " + TableNamesEnum.ProductsDescription.ToString() + " " + productsDetailsTableName +
                 " ON " + productsDetailsTableName + ".ProductID = " + productsTableName + ".ProductID" +
                 " LEFT OUTER JOIN " + TableNamesEnum.ProductPictures.ToString() + " " + productPicturesTableName +
                 " ON " + productPicturesTableName + ".ProductID = " + productsTableName + ".ProductID" +
@@ -600,8 +598,8 @@ namespace DatabaseManager
         {
             string transactionTableName = GetTablePrefix(TableNamesEnum.Transactions);
             string ordersTableName = GetTablePrefix(TableNamesEnum.Orders);
-            string listingsTableName = GetTablePrefix(TableNamesEnum.Listings);
-            string ruleListingsTableName = GetTablePrefix(TableNamesEnum.ListingAutomationRuleResults);
+            string listingsTableName = GetTablePrefix(TableNamesEnum.Listing);
+            string ruleListingsTableName = GetTablePrefix(TableNamesEnum.ListingRules);
             string productsTableName = GetTablePrefix(TableNamesEnum.Products);
             string addressesTableName = GetTablePrefix(TableNamesEnum.Addresses);
 
@@ -614,11 +612,11 @@ namespace DatabaseManager
                 TableNamesEnum.Transactions.ToString() + " " + transactionTableName +
                 " INNER JOIN " + TableNamesEnum.Orders.ToString() + " " + ordersTableName +
                 " ON " + ordersTableName + ".OrderID = " + transactionTableName + ".OrderID" +
-                " INNER JOIN " + TableNamesEnum.Listings.ToString() + " " + listingsTableName +
+                " INNER JOIN " + TableNamesEnum.Listing.ToString() + " " + listingsTableName +
                 " ON " + transactionTableName + ".itemID = " + listingsTableName + ".eBayItemID" +
                 " INNER JOIN " + TableNamesEnum.Products.ToString() + " " + productsTableName +
                 " ON " + productsTableName + ".ProductID = " + listingsTableName + ".ProductID" +
-                " LEFT JOIN " + TableNamesEnum.ListingAutomationRuleResults.ToString() + " " + ruleListingsTableName +
+                " LEFT JOIN " + TableNamesEnum.ListingRules.ToString() + " " + ruleListingsTableName +
                 " ON " + ruleListingsTableName + ".ListingID = " + listingsTableName + ".ListingID" +
                 " LEFT OUTER JOIN " + TableNamesEnum.Addresses.ToString() + " " + addressesTableName +
                 " ON " + addressesTableName + ".AddressID = " + ordersTableName + ".ShippingAddressID " +
@@ -634,10 +632,10 @@ namespace DatabaseManager
             columnsAsCSV += GetViewColumnsAsCSV(ViewTypeEnum.TransactionsView, viewName);
 
             string transactionTableName = GetTablePrefix(TableNamesEnum.Transactions);
-            string listingsTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingsTableName = GetTablePrefix(TableNamesEnum.Listing);
             string picturesTableName = GetTablePrefix(TableNamesEnum.Pictures);
             string addressesTableName = GetTablePrefix(TableNamesEnum.Addresses);
-            string ruleListingsTableName = GetTablePrefix(TableNamesEnum.ListingAutomationRuleResults);
+            string ruleListingsTableName = GetTablePrefix(TableNamesEnum.ListingRules);
 
             // ------------------------------- FIELD NAME REPLACEMENT(s) ------------------------------- \\
 
@@ -895,7 +893,7 @@ namespace DatabaseManager
         {
             string transactionTableName = GetTablePrefix(TableNamesEnum.Transactions);
             string ordersTableName = GetTablePrefix(TableNamesEnum.Orders);
-            string listingsTableName = GetTablePrefix(TableNamesEnum.Listings);
+            string listingsTableName = GetTablePrefix(TableNamesEnum.Listing);
 
             string sql;
 

@@ -19,7 +19,7 @@ namespace DatabaseManager
         public string GetCountOfAllUnPaidUnShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false, int? unpaidDaysStart = null, int? unpaidDaysEnd = null, string buyerUserID = null, bool groupByBuyerUserID = false)
         {
             string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ebay_order);
+            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             // 'true' and 'false' are string literals that SQL Server converts to bit when they are
             // compared with the flag columns.
@@ -52,7 +52,7 @@ namespace DatabaseManager
         public string GetCountOfAllPaidUnShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false, int? paidDaysStart = null, int? paidDaysEnd = null)
         {
             string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ebay_order);
+            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             // Archived rows are excluded in this clause and in the two that follow.
             string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
@@ -73,7 +73,7 @@ namespace DatabaseManager
         public string GetCountOfAllPaidAndShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false)
         {
             string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ebay_order);
+            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
 
@@ -86,7 +86,7 @@ namespace DatabaseManager
         public string GetCountOfReimbursedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false)
         {
             string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ebay_order);
+            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
 
@@ -148,7 +148,7 @@ namespace DatabaseManager
             if (string.IsNullOrWhiteSpace(pictureVariationSpecificValue))
                 return;
 
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.PictureVariationSpecific.ToString() + " WHERE ListingID = @p1 AND VariationSpecificValue = @p2";
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.ListingVariationPictures.ToString() + " WHERE ListingID = @p1 AND VariationSpecificValue = @p2";
             DbParameter[] dbParameters = GetDbParameters(2);
             dbParameters[0].Value = listingID;
             dbParameters[1].Value = pictureVariationSpecificValue;
@@ -175,34 +175,34 @@ namespace DatabaseManager
 
         public DataTable GetShopifyProductBySysId(long sysId)
         {
-            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProduct.ToString() + " WHERE SysId = @p1";
+            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProducts.ToString() + " WHERE SysId = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = sysId;
             DataTable data = ExecuteSelectSQL(sqlQry, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProduct.ToString();
+            data.TableName = Common.TableNamesEnum.ShopifyProducts.ToString();
             return data;
         }
 
         public DataTable GetShopifyProductByProductId(long productId)
         {
-            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProduct.ToString() + " WHERE Id = @p1";
+            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProducts.ToString() + " WHERE Id = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = productId;
             DataTable data = ExecuteSelectSQL(sqlQry, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProduct.ToString();
+            data.TableName = Common.TableNamesEnum.ShopifyProducts.ToString();
             return data;
         }
 
         public DataTable GetAllShopifyProductsByPublishStatus(bool published)
         {
-            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProduct.ToString() + " WHERE Published = @p1";
+            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProducts.ToString() + " WHERE Published = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = published;
             DataTable data = ExecuteSelectSQL(sqlQry, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProduct.ToString();
+            data.TableName = Common.TableNamesEnum.ShopifyProducts.ToString();
             return data;
         }
 
@@ -224,7 +224,7 @@ namespace DatabaseManager
         }
         public string GetCountOfAllShopifyProductsHavingDuplicateSKUWhereClause()
         {
-            string spvTableAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProductVariant);
+            string spvTableAndPrefix = GetTablePrefix(Common.TableNamesEnum.Shopify_ProductVariant);
 
             // The subquery names spv directly, so the outer query must alias the variant table as
             // spv. A SKU matches when any other variant holds it. A NULL SKU never matches IN.
@@ -243,9 +243,9 @@ namespace DatabaseManager
         {
             string sql;
             if (sp.Id != null)
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProduct.ToString() + " WHERE Id = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProducts.ToString() + " WHERE Id = @p1";
             else
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProduct.ToString() + " WHERE SysId = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProducts.ToString() + " WHERE SysId = @p1";
 
             DbParameter[] dbParameters = GetDbParameters(1);
             if (sp.Id != null)
@@ -308,9 +308,9 @@ namespace DatabaseManager
             // Only a new row names SysId here. That value is read back from dr below and becomes
             // the parent key of every child row.
             if (newRow)
-                SaveChanges(data, Common.TableNamesEnum.ShopifyProduct.ToString(), "SysId");
+                SaveChanges(data, Common.TableNamesEnum.ShopifyProducts.ToString(), "SysId");
             else
-                SaveChanges(data, Common.TableNamesEnum.ShopifyProduct.ToString(), "");
+                SaveChanges(data, Common.TableNamesEnum.ShopifyProducts.ToString(), "");
 
             //update the sp with the SysId
             if (!dr.HasErrors)
@@ -357,7 +357,7 @@ namespace DatabaseManager
         public void DeleteShopifyProduct(long sysId)
         {
             string sql;
-            sql = "DELETE FROM " + Common.TableNamesEnum.ShopifyProduct.ToString() + " WHERE SysId = @p1";
+            sql = "DELETE FROM " + Common.TableNamesEnum.ShopifyProducts.ToString() + " WHERE SysId = @p1";
 
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = sysId;
@@ -366,12 +366,12 @@ namespace DatabaseManager
 
         public DataTable GetAllShopifyProductImagesForSysId(long sysId)
         {
-            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductImage.ToString() + " WHERE SP_SysId = @p1";
+            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductImage.ToString() + " WHERE SP_SysId = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = sysId;
             DataTable data = ExecuteSelectSQL(sqlQry, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProductImage.ToString();
+            data.TableName = Common.TableNamesEnum.Shopify_ProductImage.ToString();
             return data;
         }
 
@@ -385,9 +385,9 @@ namespace DatabaseManager
         {
             string sql;
             if (spi.Id != null)
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductImage.ToString() + " WHERE Id = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductImage.ToString() + " WHERE Id = @p1";
             else
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductImage.ToString() + " WHERE ImageId = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductImage.ToString() + " WHERE ImageId = @p1";
 
             DbParameter[] dbParameters = GetDbParameters(1);
             if (spi.Id != null)
@@ -435,13 +435,13 @@ namespace DatabaseManager
             if (newRow)
                 data.Rows.Add(dr);
 
-            SaveChanges(data, Common.TableNamesEnum.ShopifyProductImage.ToString(), "");
+            SaveChanges(data, Common.TableNamesEnum.Shopify_ProductImage.ToString(), "");
         }
 
         public void DeleteAllShopifyProductImages(long sysId)
         {
             string sql;
-            sql = "DELETE FROM " + Common.TableNamesEnum.ShopifyProductImage.ToString() + " WHERE SP_SysId = @p1";
+            sql = "DELETE FROM " + Common.TableNamesEnum.Shopify_ProductImage.ToString() + " WHERE SP_SysId = @p1";
 
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = sysId;
@@ -549,12 +549,12 @@ namespace DatabaseManager
 
         public DataTable GetAllShopifyProductOptionsForSysId(long sysId)
         {
-            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductOption.ToString() + " WHERE SP_SysId = @p1";
+            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductOption.ToString() + " WHERE SP_SysId = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = sysId;
             DataTable data = ExecuteSelectSQL(sqlQry, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProductOption.ToString();
+            data.TableName = Common.TableNamesEnum.Shopify_ProductOption.ToString();
             return data;
         }
 
@@ -570,14 +570,14 @@ namespace DatabaseManager
             DbParameter[] dbParameters;
             if (spo.Id != null)
             {
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductOption.ToString() + " WHERE Id = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductOption.ToString() + " WHERE Id = @p1";
 
                 dbParameters = GetDbParameters(1);
                 dbParameters[0].Value = spo.Id.Value;
             }
             else
             {
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductOption.ToString() + " WHERE SP_SysId = @p1 AND Position = @p2";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductOption.ToString() + " WHERE SP_SysId = @p1 AND Position = @p2";
 
                 dbParameters = GetDbParameters(2);
                 dbParameters[0].Value = spo.SP_SysId;
@@ -622,13 +622,13 @@ namespace DatabaseManager
             if (newRow)
                 data.Rows.Add(dr);
 
-            SaveChanges(data, Common.TableNamesEnum.ShopifyProductOption.ToString(), "");
+            SaveChanges(data, Common.TableNamesEnum.Shopify_ProductOption.ToString(), "");
         }
 
         public void DeleteAllShopifyProductOptions(long sysId)
         {
             string sql;
-            sql = "DELETE FROM " + Common.TableNamesEnum.ShopifyProductOption.ToString() + " WHERE SP_SysId = @p1";
+            sql = "DELETE FROM " + Common.TableNamesEnum.Shopify_ProductOption.ToString() + " WHERE SP_SysId = @p1";
 
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = sysId;
@@ -645,9 +645,9 @@ namespace DatabaseManager
             // The prefixes from GetTablePrefix sit next to the literal aliases spv, sp, l and lv
             // in the same statement. Both must name the tables that the FROM clause below defines
             // under those aliases.
-            string spTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProduct);
-            string productVariantsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProductVariant);
-            string lvTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ebay_listing_variation);
+            string spTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProducts);
+            string productVariantsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Shopify_ProductVariant);
+            string lvTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ListingVariations);
             string listingTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Listing);
 
             // CASE returns the first WHEN that holds, so in Comments a price mismatch hides a
@@ -675,9 +675,9 @@ namespace DatabaseManager
 
         public static string GetShopifyListingsDefaultViewSQLFromClause()
         {
-            string spTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProduct);
-            string productVariantsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProductVariant);
-            string lvTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ebay_listing_variation);
+            string spTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ShopifyProducts);
+            string productVariantsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Shopify_ProductVariant);
+            string lvTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.ListingVariations);
             string listingTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Listing);
 
             // The LEFT joins keep variants that have no listing or listing variation. For those
@@ -691,12 +691,12 @@ namespace DatabaseManager
         }
         public DataTable GetAllShopifyProductVariantsForSysId(long sysId)
         {
-            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductVariant.ToString() + " WHERE SP_SysId = @p1";
+            string sqlQry = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " WHERE SP_SysId = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = sysId;
             DataTable data = ExecuteSelectSQL(sqlQry, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProductVariant.ToString();
+            data.TableName = Common.TableNamesEnum.Shopify_ProductVariant.ToString();
             return data;
         }
 
@@ -704,11 +704,11 @@ namespace DatabaseManager
         {
             // Returns only SKUs held by exactly one variant. Duplicated and NULL SKUs are left
             // out.
-            string sql = "SELECT SKU FROM " + Common.TableNamesEnum.ShopifyProductVariant.ToString() + " WHERE SKU IS NOT NULL " +
+            string sql = "SELECT SKU FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " WHERE SKU IS NOT NULL " +
                 "GROUP BY SKU HAVING COUNT(*) = 1 ORDER BY SKU";
 
             DataTable data = ExecuteSelectSQL(sql);
-            data.TableName = Common.TableNamesEnum.ShopifyProductVariant.ToString() + "_skus";
+            data.TableName = Common.TableNamesEnum.Shopify_ProductVariant.ToString() + "_skus";
             return data;
         }
 
@@ -716,12 +716,12 @@ namespace DatabaseManager
         {
             // The join uses sp.Id = spv.ProductId, not SysId, so a variant whose ProductId matches
             // no product Id is not returned.
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductVariant.ToString() + " spv INNER JOIN ShopifyProduct sp ON sp.Id = spv.ProductId WHERE spv.SKU = @p1";
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " spv INNER JOIN ShopifyProduct sp ON sp.Id = spv.ProductId WHERE spv.SKU = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = sku;
             DataTable data = ExecuteSelectSQL(sql, joinParams);
-            data.TableName = Common.TableNamesEnum.ShopifyProductVariant.ToString() + "_WithProductInfo";
+            data.TableName = Common.TableNamesEnum.Shopify_ProductVariant.ToString() + "_WithProductInfo";
             return data;
         }
 
@@ -734,9 +734,9 @@ namespace DatabaseManager
         {
             string sql;
             if (spv.Id != null)
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductVariant.ToString() + " WHERE Id = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " WHERE Id = @p1";
             else
-                sql = "SELECT * FROM " + Common.TableNamesEnum.ShopifyProductVariant.ToString() + " WHERE VariantId = @p1";
+                sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " WHERE VariantId = @p1";
 
             DbParameter[] dbParameters = GetDbParameters(1);
             if (spv.Id != null)
@@ -806,11 +806,11 @@ namespace DatabaseManager
 
             if (newRow)
             {
-                SaveChanges(data, Common.TableNamesEnum.ShopifyProductVariant.ToString(), "VariantId");
+                SaveChanges(data, Common.TableNamesEnum.Shopify_ProductVariant.ToString(), "VariantId");
                 spv.VariantId = Convert.ToInt64(dr["VariantId"]);
             }
             else
-                SaveChanges(data, Common.TableNamesEnum.ShopifyProductVariant.ToString(), "");
+                SaveChanges(data, Common.TableNamesEnum.Shopify_ProductVariant.ToString(), "");
         }
         #endregion
         #endregion

@@ -1,6 +1,3 @@
-using eBayAPIManager.Model;
-using Shared;
-using Shared.Log;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using DataObject;
 using Common;
+using Common.eBayRestApiModels;
 using ShopifyShared;
 using ShopifyShared.Model;
 
@@ -19,8 +17,6 @@ namespace DatabaseManager
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Naming style preferences do not apply to this abstract class provided by the parent class")]
     public abstract partial class BaseSQLServerDatabaseManagerType : IDatabaseManager
     {
-        public abstract DbParameter[] GetDbParameters(int numParameters);
-
         #region Database
 
         /// <summary>
@@ -29,7 +25,7 @@ namespace DatabaseManager
         /// </summary>
         public void DeleteAllShopifyProductVariants(long sysId)
         {
-            string sql = "DELETE FROM " + TableNamesEnum.ShopifyProductVariant.ToString() +
+            string sql = "DELETE FROM " + TableNamesEnum.Shopify_ProductVariant.ToString() +
                 " WHERE SP_SysId = @p1";
 
             var parms = GetDbParameters(1);
@@ -41,7 +37,7 @@ namespace DatabaseManager
 
         public void DeleteAllShopifyProductVariantsForProduct(long productId)
         {
-            string sql = "DELETE FROM " + TableNamesEnum.ShopifyProductVariant.ToString() +
+            string sql = "DELETE FROM " + TableNamesEnum.Shopify_ProductVariant.ToString() +
                 " WHERE ProductId = @p1";
 
             var parms = GetDbParameters(1);
@@ -53,7 +49,7 @@ namespace DatabaseManager
 
         public void DeleteShopifyProductVariant(long variantId)
         {
-            string sql = "DELETE FROM " + TableNamesEnum.ShopifyProductVariant.ToString() +
+            string sql = "DELETE FROM " + TableNamesEnum.Shopify_ProductVariant.ToString() +
                 " WHERE VariantId = @p1";
 
             var parms = GetDbParameters(1);
@@ -67,7 +63,7 @@ namespace DatabaseManager
         public int GetCountOfVariantsForShopifyProductId(long sysId)
         {
             string sql = "SELECT COUNT(*) FROM "
-               + TableNamesEnum.ShopifyProductVariant.ToString() +
+               + TableNamesEnum.Shopify_ProductVariant.ToString() +
                " WHERE SP_SysId = @p1";
 
             var parms = GetDbParameters(1);
@@ -80,7 +76,7 @@ namespace DatabaseManager
         public void SaveShopifyInventoryLocation(ShopifyInventoryLocation sil)
         {
             string sql = "SELECT * FROM "
-                + TableNamesEnum.ShopifyInventoryLocation.ToString() + " WHERE " +
+                + TableNamesEnum.Shopify_InventoryLocations.ToString() + " WHERE " +
                 "Id = @p1";
 
             var parms = GetDbParameters(1);
@@ -130,7 +126,7 @@ namespace DatabaseManager
             {
                 dt.Rows.Add(theRow);
             }
-            SaveChanges(dt, TableNamesEnum.ShopifyInventoryLocation.ToString());
+            SaveChanges(dt, TableNamesEnum.Shopify_InventoryLocations.ToString());
 
         }
 
@@ -141,7 +137,7 @@ namespace DatabaseManager
         public bool SaveShopifyInventoryLevel(ShopifyInventoryLevel sil)
         {
             string sql = "SELECT * FROM "
-                + TableNamesEnum.ShopifyInventoryLevel.ToString() + " WHERE " +
+                + TableNamesEnum.Shopify_InventoryLevels.ToString() + " WHERE " +
                 "InventoryItemId = @p1 AND LocationId = @p2";
 
             var parms = GetDbParameters(2);
@@ -173,7 +169,7 @@ namespace DatabaseManager
             {
                 dt.Rows.Add(theRow);
             }
-            var toReturn = SaveChanges(dt, TableNamesEnum.ShopifyInventoryLevel.ToString());
+            var toReturn = SaveChanges(dt, TableNamesEnum.Shopify_InventoryLevels.ToString());
             if (toReturn == false)
             {
                 Console.WriteLine("Debug...");
@@ -241,7 +237,7 @@ namespace DatabaseManager
         {
             // A maxItems of zero or less drops TOP and returns every matching row. Rows come
             // newest first by CreationDate.
-            string sql = string.Format("SELECT {0} * FROM {1} WHERE 1=1 ", maxItems > 0 ? string.Format("TOP {0}", maxItems) : "",TableNamesEnum.Task);
+            string sql = string.Format("SELECT {0} * FROM {1} WHERE 1=1 ", maxItems > 0 ? string.Format("TOP {0}", maxItems) : "",TableNamesEnum.Tasks);
             // i counts the filters in use, so placeholders are numbered @p1, @p2 in the order the
             // filters are added.
             int i = 0;
@@ -279,7 +275,7 @@ namespace DatabaseManager
 
         public DataTable GetTaskById(string taskId)
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE taskId = @p1", TableNamesEnum.Task);
+            string sql = string.Format("SELECT * FROM {0} WHERE taskId = @p1", TableNamesEnum.Tasks);
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = taskId;
             return ExecuteSelectSQL(sql, parameters);
@@ -287,7 +283,7 @@ namespace DatabaseManager
 
         public DataTable GetAllCompletedTasksWithoutResponseFile()
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE ", TableNamesEnum.Task)
+            string sql = string.Format("SELECT * FROM {0} WHERE ", TableNamesEnum.Tasks)
              + "(Status = @p1 OR Status = @p2) AND FileName IS NULL ORDER BY CompletionDate";
 
             DbParameter[] parameters = GetDbParameters(2);
@@ -300,7 +296,7 @@ namespace DatabaseManager
 
         public DataTable GetAllUnprocessedCompletedTasksWithResponseFile()
         {
-            string sql = string.Format("SELECT * FROM {0} WHERE ", TableNamesEnum.Task)
+            string sql = string.Format("SELECT * FROM {0} WHERE ", TableNamesEnum.Tasks)
               + "(Status = @p1 OR Status = @p2) AND FileName IS NOT NULL AND FileProcessedOn IS NULL ORDER BY CompletionDate";
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = string.Format("{0}", FeedStatusEnum.Completed);
@@ -321,7 +317,7 @@ namespace DatabaseManager
             // cutoff is 09:00, and older tasks that are still in progress are ignored.
             DateTime d = DateTime.UtcNow.AddHours(-3);
 
-            string sql = string.Format("SELECT * FROM {0} WHERE ", TableNamesEnum.Task)
+            string sql = string.Format("SELECT * FROM {0} WHERE ", TableNamesEnum.Tasks)
                          + "(Status = @p1 OR Status = @p2 OR Status = @p3 OR Status = @p4) AND CreationDate > @p5 ORDER BY CompletionDate";
             DbParameter[] parameters = GetDbParameters(5);
             parameters[0].Value = string.Format("{0}", FeedStatusEnum.Scheduled);
@@ -400,7 +396,7 @@ namespace DatabaseManager
             }
 
             // All new and changed rows are written in one SaveChanges call.
-            SaveChanges(dt, TableNamesEnum.Task.ToString());
+            SaveChanges(dt, TableNamesEnum.Tasks.ToString());
         }
 
         public void UpdateFileNameForTask(string taskId, string fileName)
@@ -412,7 +408,7 @@ namespace DatabaseManager
 
             SetFieldValue(dt.Rows[0], "FileName", fileName);
 
-            SaveChanges(dt, TableNamesEnum.Task.ToString());
+            SaveChanges(dt, TableNamesEnum.Tasks.ToString());
         }
 
         public void UpdateTaskFileProcessedStatus(string taskId)
@@ -425,7 +421,7 @@ namespace DatabaseManager
             // GetAllUnprocessedCompletedTasksWithResponseFile.
             SetFieldValue(dt.Rows[0], "FileProcessedOn", DateTime.UtcNow);
 
-            SaveChanges(dt, TableNamesEnum.Task.ToString());
+            SaveChanges(dt, TableNamesEnum.Tasks.ToString());
         }
         #endregion
 

@@ -22,7 +22,7 @@ namespace DatabaseManager
         {
 
 
-            string SQL = "SELECT l.* FROM " + TableNamesEnum.ListingTABLE.ToString() + " l " +
+            string SQL = "SELECT l.* FROM " + TableNamesEnum.Listing.ToString() + " l " +
                 " INNER JOIN " + TableNamesEnum.ListingVariations.ToString() + " lv ON lv.ListingID = l.ListingID " +
                 " WHERE lv.SKU = @p1 AND l.ListingStatus = @p2 AND l.BaseListingID IS NULL";
 
@@ -36,7 +36,7 @@ namespace DatabaseManager
         }
 		public DataTable FindAllListingsByVariationSKU(string sku)
 		{
-			string SQL = "SELECT l.* FROM " + TableNamesEnum.ListingTABLE.ToString() + " l " +
+			string SQL = "SELECT l.* FROM " + TableNamesEnum.Listing.ToString() + " l " +
 				" INNER JOIN " + TableNamesEnum.ListingVariations.ToString() + " lv ON lv.ListingID = l.ListingID " +
 				" WHERE lv.SKU = @p1 AND l.BaseListingID IS NULL";
 
@@ -50,7 +50,7 @@ namespace DatabaseManager
 		/// </summary>
 		public DataTable FindAllNonEndedListingsByVariationSKU(string sku)
 		{
-			string SQL = "SELECT l.* FROM " + TableNamesEnum.ListingTABLE.ToString() + " l " +
+			string SQL = "SELECT l.* FROM " + TableNamesEnum.Listing.ToString() + " l " +
 				" INNER JOIN " + TableNamesEnum.ListingVariations.ToString() + " lv ON lv.ListingID = l.ListingID " +
 				" WHERE lv.SKU = @p1 AND (l.ListingStatus IS NULL OR l.ListingStatus = '' OR l.ListingStatus = @p2) AND l.BaseListingID IS NULL";
 
@@ -62,7 +62,7 @@ namespace DatabaseManager
 		}
 		public DataTable FindAllActiveListingsByeBayItemID(string eBayItemID)
         {
-            string SQL = "SELECT l.* FROM " + TableNamesEnum.ListingTABLE.ToString() + " l " +
+            string SQL = "SELECT l.* FROM " + TableNamesEnum.Listing.ToString() + " l " +
                 " WHERE l.eBayItemID = @p1 AND l.ListingStatus = @p2";
 
             DbParameter[] dbParameters = GetDbParameters(2);
@@ -78,8 +78,8 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetLatestEndedNotArchivedListingBySKU(string sku)
         {
-            string SQL = "SELECT TOP (1) l.* FROM " + TableNamesEnum.ListingTABLE.ToString() + " l " +
-                         "INNER JOIN " + TableNamesEnum.ProductTable.ToString() + " p ON p.ProductID = l.ProductID " +
+            string SQL = "SELECT TOP (1) l.* FROM " + TableNamesEnum.Listing.ToString() + " l " +
+                         "INNER JOIN " + TableNamesEnum.Products.ToString() + " p ON p.ProductID = l.ProductID " +
                          "WHERE l.IsArchived = 'false' AND p.SKU = @p1 AND (l.ListingStatus = @p2 OR l.ListingStatus = @p3) " +
                          "ORDER BY l.EndTime DESC";
 
@@ -99,7 +99,7 @@ namespace DatabaseManager
                 return dt;
 
 			// try searching by variationSKU if no results found above
-			SQL = "SELECT TOP (1) l.* FROM " + TableNamesEnum.ListingTABLE.ToString() + " l " +
+			SQL = "SELECT TOP (1) l.* FROM " + TableNamesEnum.Listing.ToString() + " l " +
 						 "INNER JOIN " + TableNamesEnum.ListingVariations.ToString() + " lv ON lv.ListingID = l.ListingID " +
 						 "WHERE l.IsArchived = 'false' AND lv.SKU = @p1 AND (l.ListingStatus = @p2 OR l.ListingStatus = @p3) " +
 						 "ORDER BY l.EndTime DESC";
@@ -178,13 +178,13 @@ namespace DatabaseManager
         }
         public long GetNumInventoryProducts()
         {
-            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.InventoryTABLE.ToString();
+            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Inventory.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public long GetNumListings()
         {
-            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.ListingTABLE.ToString();
+            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Listing.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
@@ -193,24 +193,24 @@ namespace DatabaseManager
         /// </summary>
         public long GetNumActiveListings()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingTABLE);
-            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.ListingTABLE.ToString() + " " + tablePrefix
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
+            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Listing.ToString() + " " + tablePrefix
                         + " WHERE " + GetCountOfActiveListingsWhereClause();
             return ExecuteCountSQL(SQL, null);
 
         }
         public long GetNumWLScheduledistings()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingTABLE);
-            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.ListingTABLE.ToString() + " " + tablePrefix
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
+            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Listing.ToString() + " " + tablePrefix
                         + " WHERE " + GetCountOfScheduledListingsWhereClause(false, true);
             return ExecuteCountSQL(SQL, null);
 
         }
         public long GetNumeBayScheduledistings()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingTABLE);
-            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.ListingTABLE.ToString() + " " + tablePrefix
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
+            string SQL = "SELECT COALESCE(COUNT(*),0)  FROM " + TableNamesEnum.Listing.ToString() + " " + tablePrefix
                         + " WHERE " + GetCountOfScheduledListingsWhereClause(false, false);
             return ExecuteCountSQL(SQL, null);
 
@@ -218,8 +218,8 @@ namespace DatabaseManager
 
         public long GetNumActiveListingsWithLogo()
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingTABLE);
-            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.ListingTABLE.ToString() + " " + tablePrefix
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
+            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Listing.ToString() + " " + tablePrefix
                         + " WHERE " + GetCountOfActiveListingsWhereClause() + " AND " + tablePrefix + ".IsFlagged = 'true'";
 
             return ExecuteCountSQL(SQL, null);
@@ -251,20 +251,20 @@ namespace DatabaseManager
         /// </summary>
         public long GetNumTransactions()
         {
-            string SQL = "SELECT COALESCE(COUNT(DISTINCT OrderLineItemID),0) FROM " + TableNamesEnum.TransactionsTABLE.ToString();
+            string SQL = "SELECT COALESCE(COUNT(DISTINCT OrderLineItemID),0) FROM " + TableNamesEnum.Transactions.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public long GetNumOrders()
         {
 
-            string SQL = "SELECT COALESCE(COUNT(DISTINCT OrderID),0) FROM " + TableNamesEnum.OrderTABLE.ToString();
+            string SQL = "SELECT COALESCE(COUNT(DISTINCT OrderID),0) FROM " + TableNamesEnum.Orders.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public long GetNumCategoriesUsed()
         {
-            string SQL = "SELECT COALESCE(COUNT(DISTINCT PrimaryCategoryID),0) FROM " + TableNamesEnum.ListingTABLE.ToString();
+            string SQL = "SELECT COALESCE(COUNT(DISTINCT PrimaryCategoryID),0) FROM " + TableNamesEnum.Listing.ToString();
             return ExecuteCountSQL(SQL, null);
         }
         /// <summary>
@@ -290,30 +290,30 @@ namespace DatabaseManager
         public int GetNumTwitterAccounts()
         {
 
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.TwitterAccountTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.TwitterAccounts.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumFacebookAccounts()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.FacebookAccountTable.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.FacebookAccounts.ToString();
             return ExecuteCountSQL(SQL, null);
         }
         public int GetNumProductCustomFields()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.FreeFormListingElementTABLE.ToString() + " WHERE CFType = '" + CustomFieldTypeEnum.Product.ToString() + "'";
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.CustomFields.ToString() + " WHERE CFType = '" + CustomFieldTypeEnum.Product.ToString() + "'";
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumAdTemplates()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.AdTemplateTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.AdTemplates.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumAutomationRulesDefined()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.AutomationRuleTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ListingAutomationRules.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
@@ -322,19 +322,19 @@ namespace DatabaseManager
         /// </summary>
         public int GetNumUniqueListingsWithPendingAutomationRule()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ExecutionScheduleTABLE.ToString() + " WHERE ExecutionTime IS NULL";
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ListingRules.ToString() + " WHERE ExecutionTime IS NULL";
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumConsignors()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ConsignorTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.Consignors.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumConsignorPolicies()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ConsignorPolicyTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ConsignorPolicies.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
@@ -343,25 +343,25 @@ namespace DatabaseManager
         /// </summary>
         public int GetNumListingsWithConsignor()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ListingTABLE.ToString() + " WHERE (ConsignorID IS NOT NULL AND ConsignorID <> 0)";
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.Listing.ToString() + " WHERE (ConsignorID IS NOT NULL AND ConsignorID <> 0)";
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumPaymentProfiles()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.PaymentProfileTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.eBayPaymentProfiles.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumShippingProfiles()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ShippingProfileTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.eBayShippingProfiles.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
         public int GetNumReturnPolicyProfiles()
         {
-            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.ReturnPolicyProfileTABLE.ToString();
+            string SQL = "SELECT COUNT(*) FROM " + TableNamesEnum.eBayReturnPolicyProfiles.ToString();
             return ExecuteCountSQL(SQL, null);
 
         }
@@ -412,7 +412,7 @@ namespace DatabaseManager
         /// </summary>
         public void UpdateListingTemplateToShowItWasSubmitted(long listingTemplateID)
         {
-            string SQL = "UPDATE " + TableNamesEnum.ListingTemplateTABLE.ToString() + " " +
+            string SQL = "UPDATE " + TableNamesEnum.ListingTemplates.ToString() + " " +
                          "SET DateLastListingCreated = GetUTCDate(), " +
                          "SubmissionError = NULL, WaitingToUpload = 'false' " +
                         "WHERE ListingTemplateID = @p1";
@@ -424,7 +424,7 @@ namespace DatabaseManager
 
         public void DeleteListingTemplateByID(long listingTemplateID)
         {
-            string SQL = "DELETE FROM " + TableNamesEnum.ListingTemplateTABLE.ToString() + " " +
+            string SQL = "DELETE FROM " + TableNamesEnum.ListingTemplates.ToString() + " " +
                         "WHERE ListingTemplateID = @p1";
             DbParameter[] dbParameters = GetDbParameters(1);
             dbParameters[0].Value = listingTemplateID;
@@ -603,7 +603,7 @@ namespace DatabaseManager
         public DataTable GetCategories(SiteCodeType? siteCode, bool prependeSiteCode = false) // siteCode can be null - in which case, we want categories for all sites
         {
 
-            string SQL = "SELECT SiteID, CategoryID, CategoryName, CategoryParentID, LeafCategory, (SiteID + ':' + CategoryID) AS SiteIDAndCategoryID FROM " + TableNamesEnum.eBayCategoryTABLE.ToString() + " WHERE 1 = 1";
+            string SQL = "SELECT SiteID, CategoryID, CategoryName, CategoryParentID, LeafCategory, (SiteID + ':' + CategoryID) AS SiteIDAndCategoryID FROM " + TableNamesEnum.eBayCategories.ToString() + " WHERE 1 = 1";
 
 			DbParameter[] dbParameters = null;
 			if (siteCode.HasValue)
@@ -614,7 +614,7 @@ namespace DatabaseManager
 			}
 
 			DataTable dt = ExecuteSelectSQL(SQL, dbParameters);
-			dt.TableName = TableNamesEnum.eBayCategoryTABLE.ToString();
+			dt.TableName = TableNamesEnum.eBayCategories.ToString();
 			// Every row goes into the map, non-leaf ones included, because the path walk below
 			// looks parents up here by "SiteID:CategoryID".
 			Dictionary<string, DataRow> mapOfSiteIDAndCategoryIDToDataRows = new Dictionary<string, DataRow>();
@@ -698,7 +698,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllChildrenFolders(out List<long> childrenFolderIDs, long folderID, bool includeOriginalFolderID)
         {
-            string SQL = "SELECT * FROM " + TableNamesEnum.FolderTABLE.ToString() + " WHERE ParentFolderID = @p1";
+            string SQL = "SELECT * FROM " + TableNamesEnum.Folders.ToString() + " WHERE ParentFolderID = @p1";
 
             // The starting folder seeds the queue so that its direct children are fetched first.
             childrenFolderIDs = new List<long>() { folderID };
@@ -733,7 +733,7 @@ namespace DatabaseManager
                 childrenFolderIDs.Remove(folderID);
 
             if (dt != null)
-                dt.TableName = TableNamesEnum.FolderTABLE.ToString();
+                dt.TableName = TableNamesEnum.Folders.ToString();
 
             return dt;
         }
@@ -743,7 +743,7 @@ namespace DatabaseManager
         /// </summary>
         public void SetParentFolder(long folderID, long parentFolderID)
         {
-            string SQL = "UPDATE " + TableNamesEnum.FolderTABLE.ToString() + " SET ParentFolderID = @p1 WHERE FolderID = @p2";
+            string SQL = "UPDATE " + TableNamesEnum.Folders.ToString() + " SET ParentFolderID = @p1 WHERE FolderID = @p2";
 
             DbParameter[] dbParameters = GetDbParameters(2);
 
@@ -772,12 +772,12 @@ namespace DatabaseManager
             string primaryKey = string.Empty;
             if (isTemplate)
             {
-                tableName = TableNamesEnum.ListingTemplateTABLE.ToString();
+                tableName = TableNamesEnum.ListingTemplates.ToString();
                 primaryKey = "ListingTemplateID";
             }
             else
             {
-                tableName = TableNamesEnum.ListingTABLE.ToString();
+                tableName = TableNamesEnum.Listing.ToString();
                 primaryKey = "ListingID";
             }
 
@@ -807,7 +807,7 @@ namespace DatabaseManager
             string tableName = string.Empty;
             string primaryKey = string.Empty;
 
-            tableName = TableNamesEnum.ListingTABLE.ToString();
+            tableName = TableNamesEnum.Listing.ToString();
             primaryKey = "ListingID";
 
             string SQL = "UPDATE " + tableName + " SET CFNamesAndValues = @p1 WHERE " + primaryKey + " = @p2";
@@ -833,7 +833,7 @@ namespace DatabaseManager
         /// </summary>
         public DateTime? GetDateOfLastestAccountEntry()
         {
-            string SQL = "SELECT MAX(Date) FROM " + TableNamesEnum.AccountEntriesTABLE.ToString();
+            string SQL = "SELECT MAX(Date) FROM " + TableNamesEnum.AccountEntries.ToString();
 
             DataTable dt = ExecuteSelectSQL(SQL);
             if (dt.Rows.Count > 0 && dt.Rows[0][0] != DBNull.Value)
@@ -849,7 +849,7 @@ namespace DatabaseManager
         /// </summary>
         public DateTime? GetDateOfFirstListing()
         {
-            string SQL = "SELECT MIN(StartTime) FROM " + TableNamesEnum.ListingTABLE.ToString();
+            string SQL = "SELECT MIN(StartTime) FROM " + TableNamesEnum.Listing.ToString();
 
             DataTable dt = ExecuteSelectSQL(SQL);
             if (dt.Rows.Count > 0 && dt.Rows[0][0] != DBNull.Value)
@@ -863,13 +863,13 @@ namespace DatabaseManager
         public bool IsUsingSubTitle()
         {
             // COUNT(SubTitle) skips NULLs, and the WHERE clause also excludes empty strings.
-            string SQL = "SELECT COALESCE(COUNT(SubTitle),0) FROM " + TableNamesEnum.ProductTable.ToString() + " WHERE SubTitle IS NOT NULL AND SubTitle != ''";
+            string SQL = "SELECT COALESCE(COUNT(SubTitle),0) FROM " + TableNamesEnum.Products.ToString() + " WHERE SubTitle IS NOT NULL AND SubTitle != ''";
             return (ExecuteCountSQL(SQL, null) > 0);
         }
 
         public bool IsUsingAdTemplate()
         {
-            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.AdTemplateTABLE.ToString();
+            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.AdTemplates.ToString();
             return (ExecuteCountSQL(SQL, null) > 0);
         }
 
@@ -879,7 +879,7 @@ namespace DatabaseManager
         /// </summary>
         public bool IsUsingDimensions()
         {
-            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.ProductTable.ToString() + " WHERE PackageLength IS NOT NULL OR PackageWidth IS NOT NULL OR PackageHeight IS NOT NULL OR PackageLength > 0 OR PackageWidth > 0 OR PackageHeight > 0";
+            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Products.ToString() + " WHERE PackageLength IS NOT NULL OR PackageWidth IS NOT NULL OR PackageHeight IS NOT NULL OR PackageLength > 0 OR PackageWidth > 0 OR PackageHeight > 0";
             return (ExecuteCountSQL(SQL, null) > 0);
         }
 
@@ -888,7 +888,7 @@ namespace DatabaseManager
         /// </summary>
         public bool IsUsingWeight()
         {
-            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.ProductTable.ToString() + " WHERE WeightMajor IS NOT NULL OR WeightMinor IS NOT NULL OR WeightMajor > 0 OR WeightMinor > 0";
+            string SQL = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Products.ToString() + " WHERE WeightMajor IS NOT NULL OR WeightMinor IS NOT NULL OR WeightMajor > 0 OR WeightMinor > 0";
             return (ExecuteCountSQL(SQL, null) > 0);
         }
     }

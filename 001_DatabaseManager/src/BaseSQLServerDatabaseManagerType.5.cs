@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DatabaseManager.DataObject;
 using DataObject;
 
 namespace DatabaseManager
@@ -28,7 +27,7 @@ namespace DatabaseManager
 
         public bool IsUsingConsignor()
         {
-            var sql = @"SELECT COALESCE(COUNT(*),0) FROM " + nameof(TableNamesEnum.eBayListingCharityProfile);
+            var sql = @"SELECT COALESCE(COUNT(*),0) FROM " + nameof(TableNamesEnum.CharityProfiles);
             int recordCounts = ExecuteCountSQL(sql);
             return (recordCounts > 0);
         }
@@ -58,7 +57,7 @@ namespace DatabaseManager
 
         public bool IsUsingVariations()
         {
-            var sql = @"SELECT COALESCE(COUNT(*),0) FROM " + nameof(TableNamesEnum.eBayListingVariations);
+            var sql = @"SELECT COALESCE(COUNT(*),0) FROM " + nameof(TableNamesEnum.ListingVariations);
             int recordCounts = ExecuteCountSQL(sql);
             return (recordCounts > 0);
         }
@@ -78,10 +77,10 @@ namespace DatabaseManager
         public DataTable GetAllVariationPicturesForListingTemplateID(long listingTemplateID)
         {
             DataTable retTable = new DataTable();
-            var tablePrefix = GetTablePrefix(TableNamesEnum.EtsyListingTemplateVariations);
-            var tablePrefix2 = GetTablePrefix(TableNamesEnum.EtsyListingPictures);
+            var tablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplateVariationPictures);
+            var tablePrefix2 = GetTablePrefix(TableNamesEnum.Pictures);
             // The inner join returns only variations whose PictureID has a matching picture row.
-            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.EtsyListingTemplateVariations) + " " + tablePrefix + " INNER JOIN " + nameof(TableNamesEnum.EtsyListingPictures) + " " + tablePrefix2 + " ON " + tablePrefix2 + ".PictureID = " + tablePrefix + ".PictureID WHERE " + tablePrefix + ".ListingTemplateID = @p1";
+            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.ListingTemplateVariationPictures) + " " + tablePrefix + " INNER JOIN " + nameof(TableNamesEnum.Pictures) + " " + tablePrefix2 + " ON " + tablePrefix2 + ".PictureID = " + tablePrefix + ".PictureID WHERE " + tablePrefix + ".ListingTemplateID = @p1";
             var parms = GetDbParameters(1);
             parms[0].Value = listingTemplateID;
             retTable = ExecuteSelectSQL(sql, parms);
@@ -92,10 +91,10 @@ namespace DatabaseManager
         public DataTable GetAllVariationPicturesForListingID(long listingID)
         {
             DataTable retTable = new DataTable();
-            var tablePrefix = GetTablePrefix(TableNamesEnum.EtsyListingVariations);
-            var tablePrefix2 = GetTablePrefix(TableNamesEnum.EtsyListingPictures);
+            var tablePrefix = GetTablePrefix(TableNamesEnum.ListingVariationPictures);
+            var tablePrefix2 = GetTablePrefix(TableNamesEnum.Pictures);
             // Only listing variations that have a matching picture row are returned.
-            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.EtsyListingVariations) + " " + tablePrefix + " INNER JOIN " + nameof(TableNamesEnum.EtsyListingPictures) + " " + tablePrefix2 + " ON " + tablePrefix2 + ".PictureID = " + tablePrefix + ".PictureID WHERE " + tablePrefix + ".ListingID = @p1";
+            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.ListingVariationPictures) + " " + tablePrefix + " INNER JOIN " + nameof(TableNamesEnum.Pictures) + " " + tablePrefix2 + " ON " + tablePrefix2 + ".PictureID = " + tablePrefix + ".PictureID WHERE " + tablePrefix + ".ListingID = @p1";
             var parms = GetDbParameters(1);
             parms[0].Value = listingID;
             retTable = ExecuteSelectSQL(sql, parms);
@@ -106,7 +105,7 @@ namespace DatabaseManager
         public DataTable GetPromotionsByID(string eBayUserID, long promotionalSaleID)
         {
             DataTable retTable = new DataTable();
-            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotionalSale) + " WHERE eBayUserID = @p1 AND PromotionalSaleID = @p2";
+            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.Promotions) + " WHERE eBayUserID = @p1 AND PromotionalSaleID = @p2";
             var parms = GetDbParameters(2);
             parms[0].Value = eBayUserID;
             parms[1].Value = promotionalSaleID;
@@ -117,7 +116,7 @@ namespace DatabaseManager
         public DataTable GetAllPromotions(string eBayUserID, bool includeDeleted = true)
         {
             var retTable = new DataTable();
-            string sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotionalSale) + " WHERE";
+            string sql = @"SELECT * FROM " + nameof(TableNamesEnum.Promotions) + " WHERE";
             int numParms = 0;
             if (!string.IsNullOrWhiteSpace(eBayUserID))
             {
@@ -156,7 +155,7 @@ namespace DatabaseManager
             DataTable retTable = new DataTable();
             // Both the user and the sale ID must match, so the same sale ID under another user is
             // not returned.
-            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotionalSaleListing) + " WHERE eBayUserID = @p1 AND PromotionalSaleID = @p2";
+            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotedListings) + " WHERE eBayUserID = @p1 AND PromotionalSaleID = @p2";
             var parms = GetDbParameters(2);
             parms[0].Value = eBayUserID;
             parms[1].Value = promotionalSaleID;
@@ -168,7 +167,7 @@ namespace DatabaseManager
         {
             // Only rows for this user and sale are removed. The return value is what ExecuteSQL
             // returns for the delete.
-            var sql = @"DELETE FROM " + nameof(TableNamesEnum.PromotionalSaleListing) + " WHERE eBayUserID = @p1 AND PromotionalSaleID = @p2";
+            var sql = @"DELETE FROM " + nameof(TableNamesEnum.PromotedListings) + " WHERE eBayUserID = @p1 AND PromotionalSaleID = @p2";
             var parms = GetDbParameters(2);
             parms[0].Value = eBayUserID;
             parms[1].Value = promotionalSaleID;
@@ -179,7 +178,7 @@ namespace DatabaseManager
         public DataTable GetPromotionalSaleForItemID(string eBayItemID)
         {
             DataTable retTable = new DataTable();
-            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotionalSaleListing) + " WHERE eBayItemID = @p1";
+            var sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotedListings) + " WHERE eBayItemID = @p1";
             var parms = GetDbParameters(1);
             parms[0].Value = eBayItemID;
             retTable = ExecuteSelectSQL(sql, parms);
@@ -202,7 +201,7 @@ namespace DatabaseManager
                 parms[i].Value = itemIDList[i];
             }
             var itemIDs = string.Join(",", parmNames);
-            string sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotionalSaleListing) + " WHERE eBayItemID IN (" + itemIDs + @")";
+            string sql = @"SELECT * FROM " + nameof(TableNamesEnum.PromotedListings) + " WHERE eBayItemID IN (" + itemIDs + @")";
             retTable = ExecuteSelectSQL(sql, parms);
 
             return retTable;

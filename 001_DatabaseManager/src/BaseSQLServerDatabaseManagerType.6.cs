@@ -9,8 +9,6 @@ namespace DatabaseManager
 {
     public abstract partial class BaseSQLServerDatabaseManagerType : IDatabaseManager
     {
-        public abstract DbParameter[] GetDbParameters(int numParameters);
-
         /// <summary>
         /// Writes one listing into the List table, matched by eBayItemID. An existing row may be
         /// replaced by the listing whose BaseListingID points at it. When an ended or completed
@@ -19,7 +17,7 @@ namespace DatabaseManager
         /// </summary>
         private bool SaveListing(eBayListingDOType eBayListingDO)
         {
-            string sql = @"SELECT * FROM " + Common.TableNamesEnum.List.ToString() + " WHERE eBayItemID = @p1";
+            string sql = @"SELECT * FROM " + Common.TableNamesEnum.Listing.ToString() + " WHERE eBayItemID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = eBayListingDO.eBayItemID;
@@ -338,17 +336,17 @@ namespace DatabaseManager
                 // DateCreated is set only on insert, in UTC.
                 dr["DateCreated"] = System.DateTime.UtcNow;
                 dt.Rows.Add(dr);
-                IsOK = SaveChanges(dr.Table, Common.TableNamesEnum.List.ToString(), "ListingID");
+                IsOK = SaveChanges(dr.Table, Common.TableNamesEnum.Listing.ToString(), "ListingID");
             }
             else
             {
-                IsOK = SaveChanges(dr.Table, Common.TableNamesEnum.List.ToString(), "");
+                IsOK = SaveChanges(dr.Table, Common.TableNamesEnum.Listing.ToString(), "");
                 if (oldDr != null)
                 {
                     // The earlier row may live in a different DataTable from dr, so it is saved
                     // separately. Its result is ignored, and the method's return value reflects
                     // only dr's save.
-                    var _ = SaveChanges(oldDr.Table, Common.TableNamesEnum.List.ToString(), "");
+                    var _ = SaveChanges(oldDr.Table, Common.TableNamesEnum.Listing.ToString(), "");
                 }
             }
             // This runs after both saves but before IsOK is checked, so the earlier listing's data
@@ -402,7 +400,7 @@ namespace DatabaseManager
             if (eBayListingBRDDO == null)
                 return true;
 
-            string strSQLSelect = @"SELECT * FROM " + Common.TableNamesEnum.ListBRD.ToString() + " WHERE ListingID = @p1";
+            string strSQLSelect = @"SELECT * FROM " + Common.TableNamesEnum.ListingBRD.ToString() + " WHERE ListingID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = listingID;
@@ -448,7 +446,7 @@ namespace DatabaseManager
             if (isNew)
                 dt.Rows.Add(dr);
 
-            bool IsOK = SaveChanges(dt, Common.TableNamesEnum.ListBRD.ToString(), "");
+            bool IsOK = SaveChanges(dt, Common.TableNamesEnum.ListingBRD.ToString(), "");
             return IsOK;
         }
     }

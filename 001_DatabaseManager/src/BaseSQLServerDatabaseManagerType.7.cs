@@ -1,7 +1,6 @@
 using Azure.Core;
 using Azure.Identity;
 using Azure.Security.KeyVault.Secrets;
-using DatabaseManager.ViewModels;
 using Microsoft.Azure.Cosmos;
 using System;
 using System.Collections.Concurrent;
@@ -10,14 +9,12 @@ using System.Data;
 using System.Data.Common;
 using Common;
 using DataObject;
-using DatabaseManager.DataObject;
-using static Common.DataObject;
+using Common.DataObject;
 using static Common.UtilsType;
-using static eBayAPIManager.ebaySvc;
+using eBayAPIManager.ebaySvc;
 using Microsoft.Azure.Cosmos.Linq;
 using System.Text;
 using System.Linq;
-using static Common.SharedDataObject;
 using System.Web;
 
 namespace DatabaseManager
@@ -740,8 +737,8 @@ namespace DatabaseManager
         {
             int listingsCount = 0;
             //This is the same as the GetListingsSQLView where clause, so keep them consistent!
-            string prefix = GetTablePrefix(TableNamesEnum.Listings);
-            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Listings.ToString() + " " + prefix + " " + Common.SharedNonUIConstantsType.WHERE + GetCountOfListingsWhereClause(true);
+            string prefix = GetTablePrefix(TableNamesEnum.Listing);
+            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Listing.ToString() + " " + prefix + " " + Common.SharedNonUIConstantsType.WHERE + GetCountOfListingsWhereClause(true);
             DataTable dataTable = ExecuteSelectSQL(sql);
 
             if (dataTable != null && dataTable.Rows.Count > 0)
@@ -756,8 +753,8 @@ namespace DatabaseManager
         {
             int listingsCount = 0;
             //This is the same as the GetListingsSQLView where clause, so keep them consistent!
-            string prefix = GetTablePrefix(TableNamesEnum.Listings);
-            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Listings.ToString() + " " + prefix + " " + Common.SharedNonUIConstantsType.WHERE + GetCountOfActiveListingsWhereClause();
+            string prefix = GetTablePrefix(TableNamesEnum.Listing);
+            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.Listing.ToString() + " " + prefix + " " + Common.SharedNonUIConstantsType.WHERE + GetCountOfActiveListingsWhereClause();
             DataTable dataTable = ExecuteSelectSQL(sql);
 
             if (dataTable != null && dataTable.Rows.Count > 0)
@@ -817,7 +814,7 @@ namespace DatabaseManager
             ExecuteSQL(sql, parms);
 
             // Also delete the fields in the ViewFields table
-            sql = "DELETE FROM " + TableNamesEnum.ViewDisplayFields.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2";
+            sql = "DELETE FROM " + TableNamesEnum.ViewColumns.ToString() + " WHERE ViewType = @p1 AND ViewName = @p2";
             parms = GetDbParameters(2);
             parms[0].Value = viewType.ToString();
             parms[1].Value = viewName;

@@ -180,11 +180,11 @@ namespace DatabaseManager
             }
 
             RemoveDeletedColumnFromTable(dt, deleteColumn);
-            SaveChanges(dt, TableNamesEnum.ListingShippingServiceCostOverride.ToString(), "");
+            SaveChanges(dt, TableNamesEnum.ListingShippingCostOverride.ToString(), "");
         }
         public DataTable GetListingShippingCostOverride(long listingID)
         {
-            String selectSQL = "SELECT * FROM " + TableNamesEnum.ListingShippingServiceCostOverride.ToString() +
+            String selectSQL = "SELECT * FROM " + TableNamesEnum.ListingShippingCostOverride.ToString() +
                 " WHERE ListingID = @p1 ORDER BY ShippingServiceType, ShippingServicePriority";
 
             DbParameter[] parameters = GetDbParameters(1);
@@ -194,7 +194,7 @@ namespace DatabaseManager
         }
         public DataTable GetListingTemplateShippingCostOverride(long listingTemplateID)
         {
-            String selectSQL = "SELECT * FROM " + TableNamesEnum.ListingTemplatesShippingCharges.ToString() +
+            String selectSQL = "SELECT * FROM " + TableNamesEnum.ListingTemplateShippingCostOverride.ToString() +
                 " WHERE ListingTemplateID = @p1 ORDER BY ShippingServiceType, ShippingServicePriority";
 
             DbParameter[] parameters = GetDbParameters(1);
@@ -238,11 +238,11 @@ namespace DatabaseManager
             RemoveDeletedColumnFromTable(dt, column);
             if (!isTemplate)
             {
-                SaveChanges(dt, TableNamesEnum.ListingShippingServiceCostOverride.ToString(), string.Empty);
+                SaveChanges(dt, TableNamesEnum.ListingShippingCostOverride.ToString(), string.Empty);
             }
             else
             {
-                SaveChanges(dt, TableNamesEnum.ListingTemplatesShippingCharges.ToString(), string.Empty);
+                SaveChanges(dt, TableNamesEnum.ListingTemplateShippingCostOverride.ToString(), string.Empty);
             }
         }
         public DataTable GetPicturesWhoseLocalPathNeedsFixing()
@@ -605,7 +605,7 @@ namespace DatabaseManager
         }
         public DataTable GetListingTemplateByBTItemID(String btItemID)
         {
-            String sqlCommand = "SELECT * FROM " + TableNamesEnum.ListingTemplate.ToString() + " WHERE BTItemID = @p1";
+            String sqlCommand = "SELECT * FROM " + TableNamesEnum.ListingTemplates.ToString() + " WHERE BTItemID = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
             parameters[0].Value = btItemID;
@@ -622,7 +622,7 @@ namespace DatabaseManager
 
             // This filter only serves to load an empty table with the ProductPicture schema.
             String whereClause = "ProductID = -1";
-            DataTable dtSelect = GetEmptyDataTable(TableNamesEnum.ProductPicture, whereClause);
+            DataTable dtSelect = GetEmptyDataTable(TableNamesEnum.ProductPictures, whereClause);
 
             Int32 count = 0;
             foreach (Int64 pictureID in productPictureDO.PictureIDs)
@@ -641,7 +641,7 @@ namespace DatabaseManager
                 }
             }
 
-            SaveChanges(dtSelect, TableNamesEnum.ProductPicture.ToString(), "");
+            SaveChanges(dtSelect, TableNamesEnum.ProductPictures.ToString(), "");
         }
 
         public void MarkItemAsEnded(String itemID, DateTime endTime)
@@ -673,7 +673,7 @@ namespace DatabaseManager
         {
 
             String sqlCommand = "SELECT l.* FROM " + TableNamesEnum.Listing.ToString() + " l INNER JOIN " +
-                TableNamesEnum.Product.ToString() + " p ON p.ProductID = l.ProductID WHERE l.ListingStatus = 'Active'" +
+                TableNamesEnum.Products.ToString() + " p ON p.ProductID = l.ProductID WHERE l.ListingStatus = 'Active'" +
                 " AND ListingType = 'FixedPriceItem' AND l.Site = 'US' AND p.SKU = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
@@ -691,7 +691,7 @@ namespace DatabaseManager
         {
 
             String sqlCommand = "SELECT l.* FROM " + TableNamesEnum.Listing.ToString() + " l INNER JOIN " +
-                TableNamesEnum.Product.ToString() + " p ON p.ProductID = l.ProductID WHERE" +
+                TableNamesEnum.Products.ToString() + " p ON p.ProductID = l.ProductID WHERE" +
                 " l.ListingType = 'FixedPriceItem' AND l.Site = 'US' AND p.SKU = @p1";
 
             DbParameter[] parameters = GetDbParameters(1);
@@ -705,7 +705,7 @@ namespace DatabaseManager
         }
         public DataTable GetAllActiveFixedPriceVariationUSListingsForSku(String sku)
         {
-            String sqlCommand = "SELECT lv.*, l.* FROM " + TableNamesEnum.ListingVariation.ToString() + " lv INNER JOIN " +
+            String sqlCommand = "SELECT lv.*, l.* FROM " + TableNamesEnum.ListingVariations.ToString() + " lv INNER JOIN " +
                 TableNamesEnum.Listing.ToString() + " l ON lv.ListingID = l.ListingID" +
                 " WHERE l.ListingStatus = 'Active' AND ListingType = 'FixedPriceItem' AND l.Site = 'US' AND lv.SKU = @p1";
 
@@ -716,7 +716,7 @@ namespace DatabaseManager
         }
         public DataTable GetAllFixedPriceVariationUSListingsForSku(String sku)
         {
-            String sqlCommand = "SELECT lv.*, l.* FROM " + TableNamesEnum.ListingVariation.ToString() + " lv INNER JOIN " +
+            String sqlCommand = "SELECT lv.*, l.* FROM " + TableNamesEnum.ListingVariations.ToString() + " lv INNER JOIN " +
                 TableNamesEnum.Listing.ToString() + " l ON lv.ListingID = l.ListingID" +
                 " WHERE l.ListingType = 'FixedPriceItem' AND l.Site = 'US' AND lv.SKU = @p1";
 
@@ -772,7 +772,7 @@ namespace DatabaseManager
             String ids = UtilsType.CollectionToCSV(ruleIDs, false, ",");
             // Because this runs before the rule delete, no mapping row is left pointing at a
             // removed rule ID.
-            String sqlCommand = "DELETE FROM " + TableNamesEnum.AutoListRuleMapping.ToString() +
+            String sqlCommand = "DELETE FROM " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() +
                 String.Format(" WHERE RuleID IN ({0})", ids);
             this.ExecuteSQL(sqlCommand, null);
 
@@ -880,7 +880,7 @@ namespace DatabaseManager
         /// </summary>
         public void SetAutoListRuleOnListingTemplates(long ruleID, List<long> listingTemplateIDs)
         {
-            String sqlCommand = "SELECT * FROM " + TableNamesEnum.AutoListRuleMapping.ToString() +
+            String sqlCommand = "SELECT * FROM " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() +
                     " WHERE ListingTemplateID = @p1";
 
             foreach (long listingTemplateID in listingTemplateIDs)
@@ -928,7 +928,7 @@ namespace DatabaseManager
                     dt.Rows.Add(dr);
                 }
 
-                this.SaveChanges(dt, TableNamesEnum.AutoListRuleMapping.ToString(), "");
+                this.SaveChanges(dt, TableNamesEnum.ListingTemplatesWithAutoListRule.ToString(), "");
             }
         }
         #endregion

@@ -25,14 +25,14 @@ namespace DatabaseManager
 
             string strListingTemplateIDs = UtilsType.CollectionToCSV(listingTemplateIDs, false, ",");
 
-            string deleteSQL = string.Format("DELETE FROM {0} WHERE ListingTemplateID IN ({1})", TableNamesEnum.ListingTemplateAutoList.ToString(), strListingTemplateIDs);
+            string deleteSQL = string.Format("DELETE FROM {0} WHERE ListingTemplateID IN ({1})", TableNamesEnum.ListingTemplatesWithAutoListRule.ToString(), strListingTemplateIDs);
 
             ExecuteSQL(deleteSQL);
         }
 
         public DataTable GetAllListingTemplatesWithRuleID(long ruleID)
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.ListingTemplateAutoList.ToString() + " WHERE RuleID = @p1";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() + " WHERE RuleID = @p1";
             DbParameter[] selectSQLParameters = GetDbParameters(1);
             selectSQLParameters[0].Value = ruleID;
 
@@ -55,7 +55,7 @@ namespace DatabaseManager
             {
                 // The match is on both template and rule, so if the template's rule was changed in
                 // the meantime, no row is updated.
-                updateSQL = "UPDATE " + TableNamesEnum.ListingTemplateAutoList.ToString() + " SET LastSuccessfulListingIDCreated = @p1,LastSuccessfulListingIDCreatedOn = @p2,LastDateOfExecution = @p3,LastSubmissionError = null WHERE ListingTemplateID = @p4 AND RuleID = @p5";
+                updateSQL = "UPDATE " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() + " SET LastSuccessfulListingIDCreated = @p1,LastSuccessfulListingIDCreatedOn = @p2,LastDateOfExecution = @p3,LastSubmissionError = null WHERE ListingTemplateID = @p4 AND RuleID = @p5";
                 updateSQLParameters = GetDbParameters(5);
                 updateSQLParameters[0].Value = listingID;
                 updateSQLParameters[1].Value = currentTime;
@@ -65,7 +65,7 @@ namespace DatabaseManager
             }
             else
             {
-                updateSQL = "UPDATE " + TableNamesEnum.ListingTemplateAutoList.ToString() + " SET LastSubmissionError = @p1,LastDateOfExecution = @p2 WHERE ListingTemplateID = @p3 AND RuleID = @p4";
+                updateSQL = "UPDATE " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() + " SET LastSubmissionError = @p1,LastDateOfExecution = @p2 WHERE ListingTemplateID = @p3 AND RuleID = @p4";
                 updateSQLParameters = GetDbParameters(4);
                 updateSQLParameters[0].Value = errorMessage;
                 updateSQLParameters[1].Value = currentTime;
@@ -83,8 +83,8 @@ namespace DatabaseManager
         public DataTable GetAllPicturesUsedInSpecifiedListings(List<long> listingIDs)
         {
             string listingIDList = UtilsType.CollectionToCSV(listingIDs, false, ",");
-            string pictureTablePrefix = GetTablePrefix(TableNamesEnum.Picture);
-            string productPictureTablePrefix = GetTablePrefix(TableNamesEnum.ProductPicture);
+            string pictureTablePrefix = GetTablePrefix(TableNamesEnum.Pictures);
+            string productPictureTablePrefix = GetTablePrefix(TableNamesEnum.ProductPictures);
             string listingTablePrefix = GetTablePrefix(TableNamesEnum.Listing);
 
             string strSql = "SELECT " + pictureTablePrefix + ".* FROM Pictures " + pictureTablePrefix + " INNER JOIN ProductPictures " + productPictureTablePrefix + " ON " + productPictureTablePrefix + ".PictureID = " + pictureTablePrefix + ".PictureID " +
@@ -93,7 +93,7 @@ namespace DatabaseManager
 
             DataTable dtResults = ExecuteSelectSQL(strSql);
             // The table is named after the Picture enum value so callers can find it by that name.
-            dtResults.TableName = TableNamesEnum.Picture.ToString();
+            dtResults.TableName = TableNamesEnum.Pictures.ToString();
             return dtResults;
         }
 
@@ -104,16 +104,16 @@ namespace DatabaseManager
         public DataTable GetAllPicturesUsedInSpecifiedListingTemplates(List<long> listingTemplateIDs)
         {
             string listingTemplateIDList = UtilsType.CollectionToCSV(listingTemplateIDs, false, ",");
-            string pictureTablePrefix = GetTablePrefix(TableNamesEnum.Picture);
-            string productPictureTablePrefix = GetTablePrefix(TableNamesEnum.ProductPicture);
-            string listingTemplateTablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplate);
+            string pictureTablePrefix = GetTablePrefix(TableNamesEnum.Pictures);
+            string productPictureTablePrefix = GetTablePrefix(TableNamesEnum.ProductPictures);
+            string listingTemplateTablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplates);
 
             string strSql = "SELECT " + pictureTablePrefix + ".* FROM Pictures " + pictureTablePrefix + " INNER JOIN ProductPictures " + productPictureTablePrefix + " ON " + productPictureTablePrefix + ".PictureID = " + pictureTablePrefix + ".PictureID " +
                             "INNER JOIN ListingTemplates " + listingTemplateTablePrefix + " ON " + listingTemplateTablePrefix + ".ProductID = " + productPictureTablePrefix + ".ProductID " +
                             "WHERE " + listingTemplateTablePrefix + ".ListingTemplateID IN (" + listingTemplateIDList + ")";
 
             DataTable dtResults = ExecuteSelectSQL(strSql);
-            dtResults.TableName = TableNamesEnum.Picture.ToString();
+            dtResults.TableName = TableNamesEnum.Pictures.ToString();
             return dtResults;
         }
 
@@ -169,7 +169,7 @@ namespace DatabaseManager
         /// </summary>
         public void SetAutoListRuleOnListings(long ruleID, List<long> listingIDs)
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.ListingSpecificAutoList.ToString() + " WHERE ListingID = @p1";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.ListingsWithAutoListRule.ToString() + " WHERE ListingID = @p1";
 
             foreach (long listingID in listingIDs)
             {
@@ -215,7 +215,7 @@ namespace DatabaseManager
                     autoListingTable.Rows.Add(autoListingRow);
                 }
 
-                SaveChanges(autoListingTable, TableNamesEnum.ListingSpecificAutoList.ToString());
+                SaveChanges(autoListingTable, TableNamesEnum.ListingsWithAutoListRule.ToString());
             }
         }
 
@@ -228,14 +228,14 @@ namespace DatabaseManager
             }
 
             string strListingIDs = UtilsType.CollectionToCSV(listingIDs, false, ",");
-            string deleteSQL = string.Format("DELETE FROM {0} WHERE ListingID IN ({1})", TableNamesEnum.ListingSpecificAutoList.ToString(), strListingIDs);
+            string deleteSQL = string.Format("DELETE FROM {0} WHERE ListingID IN ({1})", TableNamesEnum.ListingsWithAutoListRule.ToString(), strListingIDs);
 
             ExecuteSQL(deleteSQL);
         }
 
         public DataTable GetAllListingsWithRuleID(long ruleID)
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.ListingSpecificAutoList.ToString() + " WHERE RuleID = @p1";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.ListingsWithAutoListRule.ToString() + " WHERE RuleID = @p1";
             DbParameter[] selectSQLParameters = GetDbParameters(1);
             selectSQLParameters[0].Value = ruleID;
 
@@ -255,7 +255,7 @@ namespace DatabaseManager
 
             if (string.IsNullOrWhiteSpace(errorMessage))
             {
-                updateSQL = "UPDATE " + TableNamesEnum.ListingSpecificAutoList.ToString() + " SET LastSuccessfulListingIDCreated = @p1,LastSuccessfulListingIDCreatedOn = @p2,LastDateOfExecution = @p3,LastSubmissionError = null WHERE ListingID = @p4 AND RuleID = @p5";
+                updateSQL = "UPDATE " + TableNamesEnum.ListingsWithAutoListRule.ToString() + " SET LastSuccessfulListingIDCreated = @p1,LastSuccessfulListingIDCreatedOn = @p2,LastDateOfExecution = @p3,LastSubmissionError = null WHERE ListingID = @p4 AND RuleID = @p5";
                 updateSQLParameters = GetDbParameters(5);
                 updateSQLParameters[0].Value = newListingID;
                 updateSQLParameters[1].Value = currentTime;
@@ -265,7 +265,7 @@ namespace DatabaseManager
             }
             else 
             {
-                updateSQL = "UPDATE " + TableNamesEnum.ListingSpecificAutoList.ToString() + " SET LastSubmissionError = @p1,LastDateOfExecution = @p2 WHERE ListingID = @p3 AND RuleID = @p4";
+                updateSQL = "UPDATE " + TableNamesEnum.ListingsWithAutoListRule.ToString() + " SET LastSubmissionError = @p1,LastDateOfExecution = @p2 WHERE ListingID = @p3 AND RuleID = @p4";
                 updateSQLParameters = GetDbParameters(4);
                 updateSQLParameters[0].Value = errorMessage;
                 updateSQLParameters[1].Value = currentTime;
@@ -342,13 +342,13 @@ namespace DatabaseManager
         public DataTable GetAllUniqueListingItemSpecificNames()
         {
             // The count column has no name, so callers must read it by position.
-            string strSql = string.Format("SELECT Name, COUNT(*) FROM {0} GROUP BY Name", TableNamesEnum.ListingItemSpecific);
+            string strSql = string.Format("SELECT Name, COUNT(*) FROM {0} GROUP BY Name", TableNamesEnum.ListingItemSpecifics);
             return ExecuteSelectSQL(strSql, null);
         }
 
         public DataTable GetAllUniqueListingTemplateItemSpecificNames()
         {
-            string strSql = "SELECT DISTINCT Name FROM " + TableNamesEnum.ListingTemplateItemSpecific.ToString();
+            string strSql = "SELECT DISTINCT Name FROM " + TableNamesEnum.ListingTemplateItemSpecifics.ToString();
             return ExecuteSelectSQL(strSql, null);
         }
 
@@ -358,7 +358,7 @@ namespace DatabaseManager
 
         public DataTable GetAllCustomFieldGroups()
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.CustomField.ToString() + " ORDER BY CFType, CFGroupName";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.CustomFieldGroups.ToString() + " ORDER BY CFType, CFGroupName";
 
             DataTable dtOut = ExecuteSelectSQL(selectSQL);
 
@@ -367,7 +367,7 @@ namespace DatabaseManager
 
         public DataTable GetAllUniqueCustomFieldGroupNames()
         {
-            string selectSQL = "SELECT DISTINCT CFGroupName FROM " + TableNamesEnum.CustomField.ToString() + " ORDER BY CFGroupName";
+            string selectSQL = "SELECT DISTINCT CFGroupName FROM " + TableNamesEnum.CustomFieldGroups.ToString() + " ORDER BY CFGroupName";
 
             DataTable dtOut = ExecuteSelectSQL(selectSQL);
 
@@ -376,7 +376,7 @@ namespace DatabaseManager
 
         public DataTable GetCustomFieldGroupDetailsByName(string cfGroupName)
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.CustomField.ToString() + " WHERE CFGroupName = @p1 ORDER BY CFName";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.CustomFieldGroups.ToString() + " WHERE CFGroupName = @p1 ORDER BY CFName";
             DbParameter[] selectSQLParameters = GetDbParameters(1);
             selectSQLParameters[0].Value = cfGroupName;
             DataTable dtOut = ExecuteSelectSQL(selectSQL, selectSQLParameters);
@@ -390,7 +390,7 @@ namespace DatabaseManager
         /// </summary>
         public bool SaveCustomFieldGroup(CustomFieldTypeEnum cfType, string groupName, List<string> cfNames, string oldGroupName = null)
         {   
-            string selectSQL = string.Format("SELECT * FROM {0} WHERE CFGroupName = @p1", TableNamesEnum.CustomField.ToString());
+            string selectSQL = string.Format("SELECT * FROM {0} WHERE CFGroupName = @p1", TableNamesEnum.CustomFieldGroups.ToString());
             DbParameter[] selectSQLParameters = GetDbParameters(1);
             selectSQLParameters[0].Value = string.IsNullOrWhiteSpace(oldGroupName) ? groupName : oldGroupName;
             DataTable dtOut = ExecuteSelectSQL(selectSQL, selectSQLParameters);
@@ -433,12 +433,12 @@ namespace DatabaseManager
             // database column.
             RemoveDeletedColumnFromTable(dtOut, markForDeletion);
 
-            return SaveChanges(dtOut, TableNamesEnum.CustomField.ToString());
+            return SaveChanges(dtOut, TableNamesEnum.CustomFieldGroups.ToString());
         }
 
         public void DeleteCustomFieldGroup(string cfGroupName)
         {
-            string selectSQL = "DELETE FROM " + TableNamesEnum.CustomField.ToString() + " WHERE CFGroupName = @p1";
+            string selectSQL = "DELETE FROM " + TableNamesEnum.CustomFieldGroups.ToString() + " WHERE CFGroupName = @p1";
             DbParameter[] selectSQLParameters = GetDbParameters(1);
             selectSQLParameters[0].Value = cfGroupName;
 
@@ -447,7 +447,7 @@ namespace DatabaseManager
 
         public bool RenameCustomFieldGroupName(string cfGroupNameOld, string cfGroupNameNew)
         {
-            string updateSQL = "UPDATE " + TableNamesEnum.CustomField.ToString() + " SET CFGroupName = @p1 WHERE CFGroupName = @p2";
+            string updateSQL = "UPDATE " + TableNamesEnum.CustomFieldGroups.ToString() + " SET CFGroupName = @p1 WHERE CFGroupName = @p2";
             DbParameter[] updateSQLParameters = GetDbParameters(2);
             updateSQLParameters[0].Value = cfGroupNameNew;
             updateSQLParameters[1].Value = cfGroupNameOld;
@@ -572,12 +572,12 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetCompatibilitySetByName(string compatibilitySetName)
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.CompatibilitySet.ToString() + " WHERE Name = @p1";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.CompatibilitySets.ToString() + " WHERE Name = @p1";
             DbParameter[] selectSQLParameters = GetDbParameters(1);
             selectSQLParameters[0].Value = compatibilitySetName;
 
             DataTable dtResult = ExecuteSelectSQL(selectSQL, selectSQLParameters);
-            dtResult.TableName = TableNamesEnum.CompatibilitySet.ToString();
+            dtResult.TableName = TableNamesEnum.CompatibilitySets.ToString();
             return dtResult;
         }
 
@@ -586,7 +586,7 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetAllCompatibilitySets(string compatibleVehicleType)
         {
-            string selectSQL = string.Format("SELECT * FROM {0}", TableNamesEnum.CompatibilitySet.ToString());
+            string selectSQL = string.Format("SELECT * FROM {0}", TableNamesEnum.CompatibilitySets.ToString());
             DbParameter[] selectSQLParameters = null;
             if (!string.IsNullOrWhiteSpace(compatibleVehicleType))
             {
@@ -596,7 +596,7 @@ namespace DatabaseManager
             }
             selectSQL += " ORDER BY Name";
             DataTable dtResult = ExecuteSelectSQL(selectSQL, selectSQLParameters);
-            dtResult.TableName = TableNamesEnum.CompatibilitySet.ToString();
+            dtResult.TableName = TableNamesEnum.CompatibilitySets.ToString();
             return dtResult;
         }
 
@@ -606,13 +606,13 @@ namespace DatabaseManager
         /// </summary>
         public DataTable GetCompatibilitySetByListingId(bool isTemplate, long listingOrTemplateId)
         {
-            string selectSQL = "SELECT * FROM " + TableNamesEnum.CompatibilitySet.ToString() + " WHERE IsTemplate = @p1 AND ListingOrTemplateId = @p2";
+            string selectSQL = "SELECT * FROM " + TableNamesEnum.CompatibilitySets.ToString() + " WHERE IsTemplate = @p1 AND ListingOrTemplateId = @p2";
             DbParameter[] selectSQLParameters = GetDbParameters(2);
             selectSQLParameters[0].Value = isTemplate;
             selectSQLParameters[1].Value = listingOrTemplateId;
 
             DataTable dtResult = ExecuteSelectSQL(selectSQL, selectSQLParameters);
-            dtResult.TableName = TableNamesEnum.CompatibilitySet.ToString();
+            dtResult.TableName = TableNamesEnum.CompatibilitySets.ToString();
             return dtResult;
         }
 
@@ -629,7 +629,7 @@ namespace DatabaseManager
                 // current values to be read.
                 long CSId = Convert.ToInt64(dt.Rows[0]["CSId"]);
                 dt.Rows[0].Delete();
-                SaveChanges(dt, TableNamesEnum.CompatibilitySet.ToString());
+                SaveChanges(dt, TableNamesEnum.CompatibilitySets.ToString());
 
                 //clear the link to this compatibility set from Listing
                 string selectSQL = "UPDATE " + TableNamesEnum.Listing.ToString() + " SET CSId = 0 WHERE CSId = @p1";
@@ -664,64 +664,64 @@ namespace DatabaseManager
             DbParameter[] deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
 
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ItemToPayPalMap.ToString() + " WHERE eBayItemID IN (SELECT DISTINCT eBayItemID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ItemToPayPalMap" + " WHERE eBayItemID IN (SELECT DISTINCT eBayItemID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             // A fresh parameter array is built for each statement, so no parameter object is
             // shared between two commands.
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingCompatibilityItemSpecific.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingCompatibilityItemSpecific" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingCompatibility.ToString() + " WHERE ListingID IN(SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingCompatibilities.ToString() + " WHERE ListingID IN(SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingItemSpecific.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingItemSpecifics.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingPictureSet.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingPictureSet" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingPictureURL.ToString() + " WHERE eBayItemID IN (SELECT DISTINCT eBayItemID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingPictureURL" + " WHERE eBayItemID IN (SELECT DISTINCT eBayItemID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingCharity.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingCharity" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingFeature.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingFeature" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingVariation.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingVariations.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingSpecificAutoList.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingsWithAutoListRule.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingShippingDiscountProfiles.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingShippingDiscountProfiles" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingShippingService.ToString() + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingShippingService" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
@@ -740,37 +740,37 @@ namespace DatabaseManager
             DbParameter[] deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
 
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateFeature.ToString() + " WHERE ListingTemplateID IN(SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingTemplateFeature" + " WHERE ListingTemplateID IN(SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateItemSpecific.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateItemSpecifics.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateCharity.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingTemplateCharity" + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateAutoList.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplatesWithAutoListRule.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateShippingDiscountProfiles.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingTemplateShippingDiscountProfiles" + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplateShippingService.ToString() + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
+            deleteSQL = "DELETE FROM " + "ListingTemplateShippingService" + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
-            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplate.ToString() + " WHERE Site = @p1";
+            deleteSQL = "DELETE FROM " + TableNamesEnum.ListingTemplates.ToString() + " WHERE Site = @p1";
             ExecuteSQL(deleteSQL, deleteSQLParameters);
         }
 

@@ -6,14 +6,9 @@ using System.Data;
 
 using Common;
 using DataObject;
-using DatabaseManager.DataObject;
 using GlobalData;
 
-using static Common.GlobalConstants;
-using static Common.StringUtilities;
-using static DatabaseManager.AzureDatabaseUtilities;
 using static GlobalData.MainWindowViewModel;
-using static GlobalDataFunctions.TransformListingDataFunctions;
 
 #endregion
 
@@ -30,14 +25,14 @@ namespace DatabaseManager
 		public void ComputeCountOfListingsInRuleBasedFolderForSiteAndAccount(FolderDO ruleBasedFolder, String selectedSite, String selectedAccount)
 		{
 			DeleteCountsForFolder(FolderTypeEnum.RuleBased, ruleBasedFolder.FolderId, false, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			String sql2 = GetValue<String>(GetFolderByID(ruleBasedFolder.FolderId).Rows[0], "CountSQLStatement");
 			// The stored statement is extended with AND, so it must end in a condition. Only rows
 			// with a null BaseListingID are counted.
 			sql2 += " AND (BaseListingID IS NULL)";
 
-			String sql3 = TransformSqlConditionForListings(sql2, selectedSite, selectedAccount);
+			String sql3 = TransformSqlConditionForListings(sql2, selectedSite, selectedAccount, null, true);
 
 			DataTable dt2 = ExecuteSelectSQL(sql3);
 			Int32 vpAllersCount = Convert.ToInt32(dt2.Rows[0][0]);
@@ -51,7 +46,7 @@ namespace DatabaseManager
 			SetFieldValue(drCounts, "Count", vpAllersCount);
 			dtFilteredCounts.Rows.Add(drCounts);
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		#endregion

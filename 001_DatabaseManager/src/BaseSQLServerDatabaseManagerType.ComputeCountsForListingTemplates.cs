@@ -8,14 +8,9 @@ using System.Threading;
 
 using Common;
 using DataObject;
-using DatabaseManager.DataObject;
 using GlobalData;
 
-using static Common.GlobalConstants;
-using static Common.StringUtilities;
-using static DatabaseManager.AzureDatabaseUtilities;
 using static GlobalData.MainWindowViewModel;
-using static GlobalDataFunctions.TransformListingDataFunctions;
 
 #endregion
 
@@ -154,7 +149,7 @@ namespace DatabaseManager
 			// Existing rows for this folder are removed first, so the rows saved below replace
 			// them instead of adding duplicates.
 			DeleteCountsForFolder(FolderTypeEnum.ListingTemplate, systemFolder.FolderId, true, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			foreach (String siteCode in sites)
 			{
@@ -175,7 +170,7 @@ namespace DatabaseManager
 						{
 							String sql = systemFolder.CountSQLStatement;
 
-							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId);
+							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 							DataTable dt = ExecuteSelectSQL(sql2);
 							// The count query must return at least one row, and its first column
 							// is taken as the count.
@@ -185,7 +180,7 @@ namespace DatabaseManager
 							{
 								ebayUserId = newEbayUserId;
 
-								sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId);
+								sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 								dt = ExecuteSelectSQL(sql2);
 								filterCount += Convert.ToInt32(dt.Rows[0][0]);
 							}
@@ -204,7 +199,7 @@ namespace DatabaseManager
 			}
 
 			// All rows for this folder are saved in one call, after every query has run.
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>
@@ -214,11 +209,11 @@ namespace DatabaseManager
 		public void ComputeCountOfListingTemplatesInSystemFolderForSiteAndAccount(FolderDO systemFolder, String selectedSite, String selectedAccount)
 		{
 			DeleteCountsForFolder(FolderTypeEnum.ListingTemplate, systemFolder.FolderId, true, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			String sql = systemFolder.CountSQLStatement;
 
-			String sql2 = TransformSqlConditionForListingTemplates(sql, selectedSite, selectedAccount);
+			String sql2 = TransformSqlConditionForListingTemplates(sql, selectedSite, selectedAccount, null, true);
 
 			DataTable dt = ExecuteSelectSQL(sql2);
 			Int32 templatesCount = Convert.ToInt32(dt.Rows[0][0]);
@@ -232,7 +227,7 @@ namespace DatabaseManager
 			SetFieldValue(drCounts, "Count", templatesCount);
 			dtFilteredCounts.Rows.Add(drCounts);
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>
@@ -260,7 +255,7 @@ namespace DatabaseManager
 			if (dtAccounts == null) { dtAccounts = GetAllSellerAccounts(false, false); }
 
 			DeleteCountsForFolder(FolderTypeEnum.ListingTemplate, userManagedFolder.FolderId, false, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			foreach (String siteCode in sites)
 			{
@@ -281,7 +276,7 @@ namespace DatabaseManager
 							// 1 = 1 is an always-true leading term.
 							String sql = $@"1 = 1 AND lt.ListingTemplateID IN (SELECT ContentID FROM {TableNamesEnum.FolderContents} WHERE ContentType = '{ContentTypeEnum.ListingTemplate}' AND FolderID = {userManagedFolder.FolderId} AND IsNumeric(ContentID) = 1)";
 
-							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId);
+							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 
 							DataTable dt = ExecuteSelectSQL(sql2);
 							Int32 filterCount = Convert.ToInt32(dt.Rows[0][0]);
@@ -290,7 +285,7 @@ namespace DatabaseManager
 							{
 								ebayUserId = newEbayUserId;
 
-								sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId);
+								sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 
 								dt = ExecuteSelectSQL(sql2);
 								filterCount += Convert.ToInt32(dt.Rows[0][0]);
@@ -309,7 +304,7 @@ namespace DatabaseManager
 				}
 			}
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>
@@ -318,11 +313,11 @@ namespace DatabaseManager
 		public void ComputeCountOfListingTemplatesInUserManagedFolderForSiteAndAccount(FolderDO userManagedFolder, String selectedSite, String selectedAccount)
 		{
 			DeleteCountsForFolder(FolderTypeEnum.ListingTemplate, userManagedFolder.FolderId, false, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			String sql = $@"lt.IsArchived = 'false' AND lt.ListingTemplateID IN (SELECT ContentID FROM {TableNamesEnum.FolderContents} WHERE ContentType = '{ContentTypeEnum.ListingTemplate}' AND FolderID = {userManagedFolder.FolderId} AND IsNumeric(ContentID) = 1)";
 
-			String sql2 = TransformSqlConditionForListingTemplates(sql, selectedSite, selectedAccount);
+			String sql2 = TransformSqlConditionForListingTemplates(sql, selectedSite, selectedAccount, null, true);
 
 			DataTable dt = ExecuteSelectSQL(sql2);
 			Int32 templatesCount = Convert.ToInt32(dt.Rows[0][0]);
@@ -336,7 +331,7 @@ namespace DatabaseManager
 			SetFieldValue(drCounts, "Count", templatesCount);
 			dtFilteredCounts.Rows.Add(drCounts);
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>
@@ -363,7 +358,7 @@ namespace DatabaseManager
 			if (dtAccounts == null) { dtAccounts = GetAllSellerAccounts(false, false); }
 
 			DeleteCountsForFolder(FolderTypeEnum.ListingTemplate, ruleBasedFolder.FolderId, false, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			foreach (String siteCode in sites)
 			{
@@ -379,7 +374,7 @@ namespace DatabaseManager
 						if (String.IsNullOrWhiteSpace(selectedAccount) || selectedAccount == "All" || selectedAccount == ebayUserId || (!String.IsNullOrWhiteSpace(newEbayUserId) && selectedAccount == newEbayUserId))
 						{
 							String sql = ruleBasedFolder.CountSQLStatement;
-							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId);
+							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 
 							DataTable dt = ExecuteSelectSQL(sql2);
 							Int32 filterCount = Convert.ToInt32(dt.Rows[0][0]);
@@ -388,7 +383,7 @@ namespace DatabaseManager
 							{
 								ebayUserId = newEbayUserId;
 
-								sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId);
+								sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 
 								dt = ExecuteSelectSQL(sql2);
 								filterCount += Convert.ToInt32(dt.Rows[0][0]);
@@ -407,7 +402,7 @@ namespace DatabaseManager
 				}
 			}
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>
@@ -417,11 +412,11 @@ namespace DatabaseManager
 		public void ComputeCountOfListingTemplatesInRuleBasedFolderForSiteAndAccount(FolderDO ruleBasedFolder, String selectedSite, String selectedAccount)
 		{
 			DeleteCountsForFolder(FolderTypeEnum.ListingTemplate, ruleBasedFolder.FolderId, false, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			String sql2 = ruleBasedFolder.CountSQLStatement;
 
-			String sql3 = TransformSqlConditionForListingTemplates(sql2, selectedSite, selectedAccount);
+			String sql3 = TransformSqlConditionForListingTemplates(sql2, selectedSite, selectedAccount, null, true);
 
 			DataTable dt2 = ExecuteSelectSQL(sql3);
 			Int32 lt_Count = Convert.ToInt32(dt2.Rows[0][0]);
@@ -435,7 +430,7 @@ namespace DatabaseManager
 			SetFieldValue(drCounts, "Count", lt_Count);
 			dtFilteredCounts.Rows.Add(drCounts);
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>

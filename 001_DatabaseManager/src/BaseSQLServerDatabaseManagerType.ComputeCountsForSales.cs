@@ -8,14 +8,9 @@ using System.Threading;
 
 using Common;
 using DataObject;
-using DatabaseManager.DataObject;
 using GlobalData;
 
-using static Common.GlobalConstants;
-using static Common.StringUtilities;
-using static DatabaseManager.AzureDatabaseUtilities;
 using static GlobalData.MainWindowViewModel;
-using static GlobalDataFunctions.TransformListingDataFunctions;
 
 #endregion
 
@@ -143,7 +138,7 @@ namespace DatabaseManager
 
 			// Removed first, so the rows saved at the end replace the old ones.
 			DeleteCountsForFolder(FolderTypeEnum.Sales, systemFolder.FolderId, true, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			foreach (String siteCode in sites)
 			{
@@ -160,7 +155,7 @@ namespace DatabaseManager
 						{
 							String sql = systemFolder.CountSQLStatement;
 
-							String sql2 = TransformSqlConditionForSales(sql, siteCode, ebayUserId);
+							String sql2 = TransformSqlConditionForSales(sql, siteCode, ebayUserId, null, true);
 							DataTable dt = ExecuteSelectSQL(sql2);
 							Int32 filterCount = Convert.ToInt32(dt.Rows[0][0]);
 
@@ -171,7 +166,7 @@ namespace DatabaseManager
 							{
 								ebayUserId = newEbayUserId;
 
-								sql2 = TransformSqlConditionForSales(sql, siteCode, ebayUserId);
+								sql2 = TransformSqlConditionForSales(sql, siteCode, ebayUserId, null, true);
 								dt = ExecuteSelectSQL(sql2);
 								filterCount += Convert.ToInt32(dt.Rows[0][0]);
 							}
@@ -190,7 +185,7 @@ namespace DatabaseManager
 			}
 
 			// One save per folder, after all site and account queries.
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		/// <summary>
@@ -200,11 +195,11 @@ namespace DatabaseManager
 		public void ComputeCountOfSalesInSystemFolderForSiteAndAccount(FolderDO systemFolder, String selectedSite, String selectedAccount)
 		{
 			DeleteCountsForFolder(FolderTypeEnum.Sales, systemFolder.FolderId, true, selectedSite, selectedAccount);
-			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FilteredCounts, "1 = 2");
+			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			String sql = systemFolder.CountSQLStatement;
 
-			String sql2 = TransformSqlConditionForSales(sql, selectedSite, selectedAccount);
+			String sql2 = TransformSqlConditionForSales(sql, selectedSite, selectedAccount, null, true);
 			DataTable dt = ExecuteSelectSQL(sql2);
 			Int32 filterCount = Convert.ToInt32(dt.Rows[0][0]);
 
@@ -217,7 +212,7 @@ namespace DatabaseManager
 			SetFieldValue(drCounts, "Count", filterCount);
 			dtFilteredCounts.Rows.Add(drCounts);
 
-			SaveChanges(dtFilteredCounts, TableNamesEnum.FilteredCounts.ToString());
+			SaveChanges(dtFilteredCounts, TableNamesEnum.FolderCounts.ToString());
 		}
 
 		private void ComputeCountOfSalesInSystemSubFolders(FolderDO systemFolder, String[] sites, DataTable dtAccounts, String selectedSite = null, String selectedAccount = null)

@@ -4,7 +4,6 @@ using System.Data;
 using Common;
 using System.Linq;
 using DataObject;
-using DatabaseManager.DataObject;
 
 using eBayAPIManager.ebaySvc;
 
@@ -20,7 +19,7 @@ namespace DatabaseManager
             {
                 return this.GetSiteAndSellerWhereClauseForListingTemplates(selectedSite, selectedSeller);
             }
-            else if (tableName.Equals(TableNamesEnum.Listings))
+            else if (tableName.Equals(TableNamesEnum.Listing))
             {
                 return this.GetSiteAndSellerWhereClauseForListings(selectedSite, selectedSeller);
             }
@@ -28,7 +27,7 @@ namespace DatabaseManager
             {
                 return this.GetSiteAndSellerWhereClauseForOrders(selectedSite, selectedSeller);
             }
-            else if (tableName.Equals(TableNamesEnum.AmazonOrders))
+            else if (tableName.Equals(TableNamesEnum.AmznOrder))
             {
                 return this.GetSiteAndSellerWhereClauseForAmznOrders(selectedSite, selectedSeller);
             }
@@ -41,7 +40,7 @@ namespace DatabaseManager
         private string GetSiteAndSellerWhereClauseForListingTemplates(string selectedSite, string selectedSeller)
         {
             string selectionCriteria = string.Empty;
-            string tablePrefix = this.GetTablePrefix(TableNamesEnum.ListingTemplates);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.ListingTemplates);
             if (selectedSite != "All" && !string.IsNullOrWhiteSpace(selectedSite))
             {
                 selectionCriteria += tablePrefix + ".Site = '" + selectedSite.Replace("'", "''") + "'";
@@ -61,7 +60,7 @@ namespace DatabaseManager
         private string GetSiteAndSellerWhereClauseForListings(string selectedSite, string selectedSeller)
         {
             string selectionCriteria = string.Empty;
-            string tablePrefix = this.GetTablePrefix(TableNamesEnum.Listings);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Listing);
             if (selectedSite != "All" && !string.IsNullOrWhiteSpace(selectedSite))
             {
                 selectionCriteria += tablePrefix + ".Site = '" + selectedSite.Replace("'", "''") + "'";
@@ -81,7 +80,7 @@ namespace DatabaseManager
         private string GetSiteAndSellerWhereClauseForOrders(string selectedSite, string selectedSeller)
         {
             string selectionCriteria = string.Empty;
-            string tablePrefix = this.GetTablePrefix(TableNamesEnum.Orders);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
             if (selectedSite != "All" && !string.IsNullOrWhiteSpace(selectedSite))
             {
                 selectionCriteria += tablePrefix + ".SiteID = '" + selectedSite.Replace("'", "''") + "'";
@@ -153,8 +152,8 @@ namespace DatabaseManager
                 parms[numPrams].Value = selectedAccount;
             }
             DataTable dtFolderCounts = this.ExecuteSelectSQL(cmdText, parms);
-            DataColumn deleteCol = this.AddDeletedColumnToTable(dtFolderCounts);
-            this.RemoveDeletedColumnFromTable(dtFolderCounts, deleteCol);
+            DataColumn deleteCol = AddDeletedColumnToTable(dtFolderCounts);
+            RemoveDeletedColumnFromTable(dtFolderCounts, deleteCol);
             this.SaveChanges(dtFolderCounts, TableNamesEnum.FolderCounts.ToString());
         }
 
@@ -370,9 +369,9 @@ namespace DatabaseManager
                 andOrClauses = new string[] { sqlCondition };                
             }
 
-            string siteSellerWhereClause = this.GetSiteAndSellerWhereClause(TableNamesEnum.Listings, siteCode
+            string siteSellerWhereClause = this.GetSiteAndSellerWhereClause(TableNamesEnum.Listing, siteCode
                 , eBayUserID);
-            string lsTblPrefix = this.GetTablePrefix(TableNamesEnum.Listings);
+            string lsTblPrefix = GetTablePrefix(TableNamesEnum.Listing);
             bool isAccessToListingSpecifics = false;
             if (isRuleBasedFolder)
             {
@@ -578,7 +577,7 @@ namespace DatabaseManager
             string modifiedCondition = string.Empty;
             if (generateCountSQL)
             {
-                modifiedCondition = "SELECT " + lsTblPrefix + ".ListingID " + this.GetListingsViewSQLFromClause(isAccessToListingSpecifics) + " AND " + modifiedSqlCondition;
+                modifiedCondition = "SELECT " + lsTblPrefix + ".ListingID " + GetListingsViewSQLFromClause(isAccessToListingSpecifics) + " AND " + modifiedSqlCondition;
                 if (!string.IsNullOrWhiteSpace(siteSellerWhereClause))
                 {
                     modifiedCondition += " AND " + siteSellerWhereClause;
@@ -615,7 +614,7 @@ namespace DatabaseManager
                 andOrClauses = new string[] { sqlCondition };
             }
             string siteSellerWhereClause = this.GetSiteAndSellerWhereClause(TableNamesEnum.ListingTemplates, siteCode, eBayUserID);
-            string ltpTblPrefix = this.GetTablePrefix(TableNamesEnum.ListingTemplates);
+            string ltpTblPrefix = GetTablePrefix(TableNamesEnum.ListingTemplates);
             bool isAccessToListingSpecifics = false;
             for (int ndx = 0; ndx < andOrClauses.Length; ndx++)
             {
@@ -685,7 +684,7 @@ namespace DatabaseManager
             string modifiedCondition = string.Empty;
             if (generateCountSQL)
             {
-                modifiedCondition = "SELECT " + ltpTblPrefix + ".ListingTemplateID " + this.GetListingTemplatesViewSQLFromClause(isAccessToListingSpecifics) + " AND " + modifiedSqlCondition;
+                modifiedCondition = "SELECT " + ltpTblPrefix + ".ListingTemplateID " + GetListingTemplatesViewSQLFromClause(isAccessToListingSpecifics) + " AND " + modifiedSqlCondition;
                 if (!string.IsNullOrWhiteSpace(siteSellerWhereClause))
                 {
                     modifiedCondition += " AND " + siteSellerWhereClause;
@@ -723,7 +722,7 @@ namespace DatabaseManager
             }
             List<string> selectParms = new List<string>();
             string siteSellerWhereClause = this.GetSiteAndSellerWhereClause(TableNamesEnum.Orders, siteCode, eBayUserID);
-            string lsTblPrefix = this.GetTablePrefix(TableNamesEnum.Listings);
+            string lsTblPrefix = GetTablePrefix(TableNamesEnum.Listing);
             for (int ndx = 0; ndx < andOrClauses.Length; ndx++)
             {
                 string clause = andOrClauses[ndx];
@@ -785,8 +784,8 @@ namespace DatabaseManager
             string modifiedCondition = string.Empty;
             if (generateCountSQL)
             {
-                string orderTransTblPrefix = this.GetTablePrefix(TableNamesEnum.OrderTransLog);
-                string selectClause = "SELECT " + orderTransTblPrefix + ".OrderLineItemID " + this.GetTransactionsViewSQLFromClause();
+                string orderTransTblPrefix = GetTablePrefix(TableNamesEnum.Transactions);
+                string selectClause = "SELECT " + orderTransTblPrefix + ".OrderLineItemID " + GetTransactionsViewSQLFromClause();
                 modifiedCondition = selectClause + " AND " + modifiedSqlCondition; // p.SKU condition
                 if (!string.IsNullOrWhiteSpace(siteSellerWhereClause))
                 {

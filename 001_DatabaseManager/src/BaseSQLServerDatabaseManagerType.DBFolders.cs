@@ -7,8 +7,6 @@ using System.Data.OleDb;
 using Common;
 using DataObject;
 using GlobalData;
-using DatabaseManager.DataObject;
-using DatabaseManager.DataObject.Utilities;
 using eBayAPIManager.ebaySvc;
 
 namespace DatabaseManager
@@ -204,7 +202,7 @@ namespace DatabaseManager
             // The prefix qualifies IsArchived, which is appended after the base clause, so that
             // the column resolves against the sales order table. SQL Server converts the strings
             // 'true' and 'false' to bit when comparing.
-            string tablePrefix = GetTablePrefix(TableNamesEnum.SalesOrder);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
 
             //add folder for Un Archived Orders
             FolderDO unArchivedSales = new FolderDO(FolderTypeEnum.Sales, ViewTypeEnum.Sales)
@@ -243,7 +241,7 @@ namespace DatabaseManager
 
         private void AddSubFoldersOfUnArchivedSales(FolderDO UnArchivedFolderDO)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.SalesOrder);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
 
             FolderDO notPaidNotShippedSales = new FolderDO(FolderTypeEnum.Sales, ViewTypeEnum.Sales)
             {
@@ -309,7 +307,7 @@ namespace DatabaseManager
 
         private void AddSubFoldersOfNotPaidNotShipped(FolderDO NotPaidNotShippedFolderDO)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.SalesOrder);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
 
             // This folder uses exactly the same filter as its parent, so it lists every unarchived
             // unpaid, unshipped order. Its children then split that set by age.
@@ -332,7 +330,7 @@ namespace DatabaseManager
 
         private void AddSubFoldersOfNotPaidNotShippedByAge(FolderDO NotPaidNotShippedByAgeFolderDO)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.SalesOrder);
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
 
             // The last two arguments give the age bands matching the titles: 0-6, 7-13, 14-20,
             // 21-27, and then 28 with no upper bound. Each lower bound is one more than the
@@ -419,11 +417,11 @@ namespace DatabaseManager
         /// </summary>
         private void AddSubFoldersOfNotPaidNotShippedByBuyer(FolderDO NotPaidNotShippedByBuyerFolderDO)
         {
-            string tablePrefix = GetTablePrefix(TableNamesEnum.SalesOrder);
-            // The lookup query is built with ignoreBuyerID set, so it spans unpaid, unshipped
+            string tablePrefix = GetTablePrefix(TableNamesEnum.Orders);
+            // The lookup query is grouped by buyer, so it spans unpaid, unshipped
             // orders of every buyer. Each returned row must carry a BuyerUserID column, and each
             // row becomes one folder.
-            string executableSelectSQL = GetTransactionsViewCountSQL(null, true) + " AND " + GetCountOfAllUnPaidUnShippedOrdersWhereClause(ignoreBuyerID: true);
+            string executableSelectSQL = GetTransactionsViewCountSQL(null, true) + " AND " + GetCountOfAllUnPaidUnShippedOrdersWhereClause(groupByBuyerUserID: true);
 
             // This runs the lookup query against the database.
             DataTable buyerNamesDataTable = ExecuteSelectSQL(executableSelectSQL);
@@ -448,8 +446,8 @@ namespace DatabaseManager
                     FolderType = FolderTypeEnum.Sales,
                     IsSystem = true,
                     DisplayOrder = orderNumber,
-                    SQLStatement = GetCountOfAllUnPaidUnShippedOrdersWhereClause(buyerID: aBuyerID) + " AND " + tablePrefix + ".IsArchived = 'false'",
-                    CountSQLStatement = GetCountOfAllUnPaidUnShippedOrdersWhereClause(buyerID: aBuyerID) + " AND " + tablePrefix + ".IsArchived = 'false'",
+                    SQLStatement = GetCountOfAllUnPaidUnShippedOrdersWhereClause(buyerUserID: aBuyerID) + " AND " + tablePrefix + ".IsArchived = 'false'",
+                    CountSQLStatement = GetCountOfAllUnPaidUnShippedOrdersWhereClause(buyerUserID: aBuyerID) + " AND " + tablePrefix + ".IsArchived = 'false'",
                     DateCreated = DateTime.UtcNow
                 };
                 NotPaidNotShippedByBuyerFolderDO.SubFolders.Add(notPaidNotShippedSales1);

@@ -1,6 +1,5 @@
 using DataObject;
 using eBayAPIManager.ebaySvc;
-using DatabaseManager.DataLayer;
 using Common;
 using System.Data;
 using System.Collections.Generic;
@@ -9,13 +8,7 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading.Tasks;
 using eBayAPIManager;
-using DataObject.Printing;
-using Tweetinvi;
 using Tweetinvi.Models;
-using Common.Data;
-using DatabaseManager.Classes;
-using Common.Sales;
-using Shared;
 
 namespace DatabaseManager
 {
@@ -198,7 +191,7 @@ namespace DatabaseManager
 
         public DataTable GetListOfUniqueSaleStatuses()
         {
-            string sql = "SELECT DISTINCT SaleStatus FROM " + TableNamesEnum.OrderLineItems.ToString() + " WHERE SaleStatus IS NOT NULL";
+            string sql = "SELECT DISTINCT SaleStatus FROM " + TableNamesEnum.Transactions.ToString() + " WHERE SaleStatus IS NOT NULL";
             return ExecuteSelectSQL(sql, (DbParameter[])null);
         }
 
@@ -228,11 +221,11 @@ namespace DatabaseManager
 
         public DataTable GetPickListReport(List<string> orderLineItemIDs)
         {
-            string orderLineItems = GetTablePrefix(TableNamesEnum.OrderLineItems);
+            string orderLineItems = GetTablePrefix(TableNamesEnum.Transactions);
             string orders = GetTablePrefix(TableNamesEnum.Orders);
-            string shippingServicesOptions = GetTablePrefix(TableNamesEnum.ShippingServicesOptions);
+            string shippingServicesOptions = GetTablePrefix(TableNamesEnum.ShippingServiceOptions);
             string addresses = GetTablePrefix(TableNamesEnum.Addresses);
-            string inventoryMappings = GetTablePrefix(TableNamesEnum.InventoryMappings);
+            string inventoryMappings = GetTablePrefix(TableNamesEnum.Listing);
             string inventory = GetTablePrefix(TableNamesEnum.Inventory);
             string productPictures = GetTablePrefix(TableNamesEnum.ProductPictures);
             string pictures = GetTablePrefix(TableNamesEnum.Pictures);
@@ -251,11 +244,11 @@ namespace DatabaseManager
                     + orderLineItems + ".TransactionPrice, " + orderLineItems + ".CMP_ShippingServiceCost, "
                     + addresses + ".Name, " + addresses + ".Street, " + addresses + ".Street1, " + addresses + ".CityName, " + addresses + ".StateOrProvince, " + addresses + ".PostalCode, " + addresses + ".Country, " + addresses + ".CountryName, "
                     + orders + ".SellingManagerSalesrecordNumber, " + shippingServicesOptions + ".Description"
-                    + " FROM " + TableNamesEnum.OrderLineItems.ToString() + " " + orderLineItems
+                    + " FROM " + TableNamesEnum.Transactions.ToString() + " " + orderLineItems
                     + " LEFT OUTER JOIN " + TableNamesEnum.Orders.ToString() + " " + orders + " ON " + orders + ".OrderID = " + orderLineItems + ".OrderID"   // NO-TRANSLATE
-                    + " LEFT OUTER JOIN " + TableNamesEnum.ShippingServicesOptions.ToString() + " " + shippingServicesOptions + " ON " + shippingServicesOptions + ".ShippingService = " + orders + ".ShippingServiceSelected"   // NO-TRANSLATE
+                    + " LEFT OUTER JOIN " + TableNamesEnum.ShippingServiceOptions.ToString() + " " + shippingServicesOptions + " ON " + shippingServicesOptions + ".ShippingService = " + orders + ".ShippingServiceSelected"   // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.Addresses.ToString() + " " + addresses + " ON " + addresses + ".AddressID = " + orders + ".ShippingAddressID" // NO-TRANSLATE
-                    + " LEFT OUTER JOIN " + TableNamesEnum.InventoryMappings.ToString() + " " + inventoryMappings + " ON " + inventoryMappings + ".eBayItemID = " + orderLineItems + ".ItemID" // NO-TRANSLATE
+                    + " LEFT OUTER JOIN " + "InventoryMappings" + " " + inventoryMappings + " ON " + inventoryMappings + ".eBayItemID = " + orderLineItems + ".ItemID" // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.Inventory.ToString() + " " + inventory + " ON " + inventory + ".ProductID = " + inventoryMappings + ".ProductID" // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.ProductPictures.ToString() + " " + productPictures + " ON " + productPictures + ".ProductID = " + inventory + ".ProductID" // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.Pictures.ToString() + " " + pictures + " ON " + pictures + ".PictureID = " + productPictures + ".PictureID ";    // NO-TRANSLATE
@@ -335,7 +328,7 @@ namespace DatabaseManager
             }
 
             string csvListingIDs = listOfListingIDs.CollectionToCSV(false);
-            string sql = "UPDATE " + TableNamesEnum.Listings.ToString() + " SET IsArchived = @p1 WHERE ListingID IN (" + csvListingIDs + ")";  // NO-TRANSLATE
+            string sql = "UPDATE " + TableNamesEnum.Listing.ToString() + " SET IsArchived = @p1 WHERE ListingID IN (" + csvListingIDs + ")";  // NO-TRANSLATE
 
             if (toArchive)
             {
@@ -382,13 +375,13 @@ namespace DatabaseManager
         // CIS = Custom Identifier System
         public DataTable GetAllCISNamesAndValues()
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.CIS.ToString() + " ORDER BY CISName, CISValue";  // NO-TRANSLATE
+            string sql = "SELECT * FROM " + TableNamesEnum.CISNamesAndValues.ToString() + " ORDER BY CISName, CISValue";  // NO-TRANSLATE
             return ExecuteSelectSQL(sql);
         }
 
         public bool SaveCIS(string cisName, string cisValue)
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.CIS.ToString() + " WHERE CISName = @p1 AND CISValue = @p2";   // NO-TRANSLATE
+            string sql = "SELECT * FROM " + TableNamesEnum.CISNamesAndValues.ToString() + " WHERE CISName = @p1 AND CISValue = @p2";   // NO-TRANSLATE
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = cisName;
             parameters[1].Value = cisValue;
@@ -406,7 +399,7 @@ namespace DatabaseManager
             drNewCIS["CISValue"] = cisValue;
 
             dt.Rows.Add(drNewCIS);
-            return SaveChanges(dt, TableNamesEnum.CIS.ToString(), "");
+            return SaveChanges(dt, TableNamesEnum.CISNamesAndValues.ToString(), "");
         }
 
         public DataTable GetAllCustomFields()
@@ -417,7 +410,7 @@ namespace DatabaseManager
 
         public void RemoveCustomFieldFromAllGroups(string cfType, string cfName)
         {
-            string sql = "DELETE FROM " + TableNamesEnum.CustomFieldGroupLines.ToString() + " WHERE CFType = @p1 AND CFName = @p2";   // NO-TRANSLATE
+            string sql = "DELETE FROM " + TableNamesEnum.CustomFieldGroups.ToString() + " WHERE CFType = @p1 AND CFName = @p2";   // NO-TRANSLATE
             DbParameter[] parameters = GetDbParameters(2);
             parameters[0].Value = cfType;
             parameters[1].Value = cfName;
@@ -731,7 +724,7 @@ namespace DatabaseManager
 
         public string GetShippingServiceDescription(string shippingServiceSelected)
         {
-            string sql = "SELECT Description FROM " + TableNamesEnum.ShippingServicesOptions.ToString() + " WHERE ShippingService = @p1";   // NO-TRANSLATE
+            string sql = "SELECT Description FROM " + TableNamesEnum.ShippingServiceOptions.ToString() + " WHERE ShippingService = @p1";   // NO-TRANSLATE
             DbParameter[] prms = GetDbParameters(1);
             prms[0].Value = shippingServiceSelected;
             try
@@ -791,7 +784,7 @@ namespace DatabaseManager
 
         public bool IsListingTweeted(long listingID, string accountName)
         {
-            string sql = "SELECT * FROM " + TableNamesEnum.TwitterListingsTweeted.ToString() + " WHERE ListingID = @p1 AND AccountName = @p2";   // NO-TRANSLATE
+            string sql = "SELECT * FROM " + TableNamesEnum.ListingsTweeted.ToString() + " WHERE ListingID = @p1 AND AccountName = @p2";   // NO-TRANSLATE
             DbParameter[] prms = GetDbParameters(2);
             prms[0].Value = listingID;
             prms[1].Value = accountName;
@@ -812,7 +805,7 @@ namespace DatabaseManager
             UpdateListingTweetedFlag(listingID, accountName);
 
             // First validate if the listing ID and account name combination already exists - that should be considered as duplicates
-            string sql = "SELECT * FROM " + TableNamesEnum.TwitterListingsTweeted.ToString() + " WHERE ListingID = @p1 AND AccountName = @p2";    // NO-TRANSLATE
+            string sql = "SELECT * FROM " + TableNamesEnum.ListingsTweeted.ToString() + " WHERE ListingID = @p1 AND AccountName = @p2";    // NO-TRANSLATE
             DbParameter[] prms = GetDbParameters(2);
             prms[0].Value = listingID;
             prms[1].Value = accountName;
@@ -836,14 +829,14 @@ namespace DatabaseManager
             dr["DateTweeted"] = DateTime.UtcNow;
             dr["TweetID"] = tweetID;
             dt.Rows.Add(dr);
-            return SaveChanges(dt, TableNamesEnum.TwitterListingsTweeted.ToString(), "");
+            return SaveChanges(dt, TableNamesEnum.ListingsTweeted.ToString(), "");
         }
 
         #endregion Twitter credentials
 
         public int GetNumOfTweetsSentInLastOneMonth()
         {
-            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.TwitterListingsTweeted.ToString() + " WHERE DateTweeted >= @p1";   // NO-TRANSLATE
+            string sql = "SELECT COALESCE(COUNT(*),0) FROM " + TableNamesEnum.ListingsTweeted.ToString() + " WHERE DateTweeted >= @p1";   // NO-TRANSLATE
             DbParameter[] prms = GetDbParameters(1);
             // The window goes one calendar month back in UTC, matching DateTweeted, which is saved
             // with DateTime.UtcNow. The bound is inclusive, and AddMonths clamps the day, so from

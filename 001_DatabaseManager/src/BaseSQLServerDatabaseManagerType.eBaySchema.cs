@@ -28,13 +28,13 @@ namespace DatabaseManager
                 if (returnPolicyDetails == null)
                     return true;
 
-                String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBaySiteReturnPolicies.ToString()} WHERE SiteID = @p1";
+                String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnPolicies.ToString()} WHERE SiteID = @p1";
                 DbParameter[] dbParameters = GetDbParameters(1);
                 dbParameters[0].Value = siteCode.ToString();
                 DataTable dataTable = ExecuteSelectSQL(sqlCommandText, dbParameters);
 
                 // The key on SiteID lets the table treat each site as a single row.
-                dataTable.PrimaryKey = new DataColumn[] { dataTable.Columns[nameof(eBaySiteReturnPolicies.SiteID)]! };
+                dataTable.PrimaryKey = new DataColumn[] { dataTable.Columns["SiteID"]! };
 
                 // The IsDeleted helper column exists only between these two calls. It is removed
                 // before SaveChanges, so the saved table has only the stored columns.
@@ -44,7 +44,7 @@ namespace DatabaseManager
 
                 RemoveDeletedColumnFromTable(dataTable, dcDeleted);
 
-                return SaveChanges(dataTable, TableNamesEnum.eBaySiteReturnPolicies.ToString(), string.Empty);
+                return SaveChanges(dataTable, TableNamesEnum.eBayReturnPolicies.ToString(), string.Empty);
             }
             catch (Exception exc)
             {
@@ -84,7 +84,7 @@ namespace DatabaseManager
             if (!isNewRow)
                 dataRow.AcceptChanges();
 
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.SiteID), siteCode.ToString());
+            SetFieldValue(dataRow, "SiteID", siteCode.ToString());
 
             StringBuilder csv = new StringBuilder();
             if (returnPolicyDetails.Refund != null)
@@ -98,7 +98,7 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.RefundDetails), csv.ToString());
+            SetFieldValue(dataRow, "RefundDetails", csv.ToString());
 
             csv = new StringBuilder();
             if (returnPolicyDetails.ReturnsWithin != null)
@@ -109,7 +109,7 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.ReturnsWithinDetails), csv.ToString());
+            SetFieldValue(dataRow, "ReturnsWithinDetails", csv.ToString());
 
             csv = new StringBuilder();
             if (returnPolicyDetails.ReturnsAccepted != null)
@@ -120,11 +120,11 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.ReturnsAcceptedDetails), csv.ToString());
+            SetFieldValue(dataRow, "ReturnsAcceptedDetails", csv.ToString());
 
             // When the flag is not specified, NULL is stored rather than false, so "absent" stays
             // distinct from "false".
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.Description), returnPolicyDetails.DescriptionSpecified ? returnPolicyDetails.Description : (bool?)null);
+            SetFieldValue(dataRow, "Description", returnPolicyDetails.DescriptionSpecified ? returnPolicyDetails.Description : (bool?)null);
 
             csv = new StringBuilder();
             if (returnPolicyDetails.WarrantyOffered != null)
@@ -135,7 +135,7 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.WarrantyOfferedDetails), csv.ToString());
+            SetFieldValue(dataRow, "WarrantyOfferedDetails", csv.ToString());
 
             csv = new StringBuilder();
             if (returnPolicyDetails.WarrantyType != null)
@@ -146,7 +146,7 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.WarrantyTypeDetails), csv.ToString());
+            SetFieldValue(dataRow, "WarrantyTypeDetails", csv.ToString());
 
             csv = new StringBuilder();
             if (returnPolicyDetails.WarrantyDuration != null)
@@ -157,9 +157,9 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.WarrantyDurationDetails), csv.ToString());
+            SetFieldValue(dataRow, "WarrantyDurationDetails", csv.ToString());
 
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.EAN), returnPolicyDetails.EANSpecified ? returnPolicyDetails.EAN : (bool?)null);
+            SetFieldValue(dataRow, "EAN", returnPolicyDetails.EANSpecified ? returnPolicyDetails.EAN : (bool?)null);
 
             csv = new StringBuilder();
             if (returnPolicyDetails.ShippingCostPaidBy != null)
@@ -170,7 +170,7 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.ShippingCostPaidByDetails), csv.ToString());
+            SetFieldValue(dataRow, "ShippingCostPaidByDetails", csv.ToString());
 
             csv = new StringBuilder();
             if (returnPolicyDetails.RestockingFeeValue != null)
@@ -181,7 +181,7 @@ namespace DatabaseManager
                     csv.Append(",");
                 }
             }
-            SetFieldValue(dataRow, nameof(eBaySiteReturnPolicies.RestockingFeeValueDetails), csv.ToString());
+            SetFieldValue(dataRow, "RestockingFeeValueDetails", csv.ToString());
 
             // The row is added only after all fields are set, so it enters the table once as
             // Added.
@@ -200,7 +200,7 @@ namespace DatabaseManager
             if (siteCode == SiteCodeType.eBayMotors)
                 siteCode = SiteCodeType.US;
 
-            String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnProfiles.ToString()} WHERE {nameof(ReturnPolicyProfile.SiteID)} = @p1 AND {nameof(ReturnPolicyProfile.ProfileID)} = @p2 AND {nameof(ReturnPolicyProfile.eBayUserID)} = @p3";
+            String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnPolicyProfiles.ToString()} WHERE {"SiteID"} = @p1 AND {"ProfileID"} = @p2 AND {"eBayUserID"} = @p3";
             DbParameter[] dbParameters = GetDbParameters(3);
             dbParameters[0].Value = siteCode.ToString();
             dbParameters[1].Value = returnProfileID;
@@ -213,7 +213,7 @@ namespace DatabaseManager
             if (siteCode == SiteCodeType.eBayMotors)
                 siteCode = SiteCodeType.US;
 
-            String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnProfiles.ToString()} WHERE {nameof(ReturnPolicyProfile.SiteID)} = @p1 AND {nameof(ReturnPolicyProfile.WLProfileID)} = @p2 AND {nameof(ReturnPolicyProfile.eBayUserID)} = @p3";
+            String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnPolicyProfiles.ToString()} WHERE {"SiteID"} = @p1 AND {"WLProfileID"} = @p2 AND {"eBayUserID"} = @p3";
             DbParameter[] dbParameters = GetDbParameters(3);
             dbParameters[0].Value = siteCode.ToString();
             dbParameters[1].Value = wlReturnProfileID;
@@ -226,7 +226,7 @@ namespace DatabaseManager
             if (siteCode == SiteCodeType.eBayMotors)
                 siteCode = SiteCodeType.US;
 
-            String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnProfiles.ToString()} WHERE {nameof(ReturnPolicyProfile.SiteID)} = @p1 AND {nameof(ReturnPolicyProfile.ProfileName)} = @p2 AND {nameof(ReturnPolicyProfile.eBayUserID)} = @p3";
+            String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnPolicyProfiles.ToString()} WHERE {"SiteID"} = @p1 AND {"ProfileName"} = @p2 AND {"eBayUserID"} = @p3";
             DbParameter[] dbParameters = GetDbParameters(3);
             dbParameters[0].Value = siteCode.ToString();
             dbParameters[1].Value = returnProfileName;
@@ -247,14 +247,14 @@ namespace DatabaseManager
                 // ProfileNameEx yields text such as "Name [Site: US, eBayUserID: x, ID: 5]". In
                 // SQL Server, string + NULL gives NULL under the default setting, so a null part
                 // makes the whole value NULL.
-                sqlCommandText = $"SELECT {nameof(ReturnPolicyProfile.WLProfileID)}, {nameof(ReturnPolicyProfile.eBayUserID)}, {nameof(ReturnPolicyProfile.SiteID)}, {nameof(ReturnPolicyProfile.ProfileID)}, {nameof(ReturnPolicyProfile.ProfileName)}, ({nameof(ReturnPolicyProfile.ProfileName)} + ' [Site: ' + {nameof(ReturnPolicyProfile.SiteID)} + ', eBayUserID: ' + {nameof(ReturnPolicyProfile.eBayUserID)} + ', ID: ' + CONVERT(NVARCHAR(50), {nameof(ReturnPolicyProfile.WLProfileID)}) + ']') AS ProfileNameEx";
+                sqlCommandText = $"SELECT {"WLProfileID"}, {"eBayUserID"}, {"SiteID"}, {"ProfileID"}, {"ProfileName"}, ({"ProfileName"} + ' [Site: ' + {"SiteID"} + ', eBayUserID: ' + {"eBayUserID"} + ', ID: ' + CONVERT(NVARCHAR(50), {"WLProfileID"}) + ']') AS ProfileNameEx";
             }
             else
             {
                 sqlCommandText = "SELECT *";
             }
             // Only profiles whose user has a row in eBaySellerAccounts are returned.
-            sqlCommandText += $" FROM {TableNamesEnum.eBayReturnProfiles.ToString()} WHERE {nameof(ReturnPolicyProfile.eBayUserID)} IN (SELECT UserID FROM eBaySellerAccounts) ";
+            sqlCommandText += $" FROM {TableNamesEnum.eBayReturnPolicyProfiles.ToString()} WHERE {"eBayUserID"} IN (SELECT UserID FROM eBaySellerAccounts) ";
 
             // Placeholders are numbered in the order the filters are appended, starting at @p1.
             // The values below must be filled in the same order. With both filters the SQL uses
@@ -262,11 +262,11 @@ namespace DatabaseManager
             // stays null.
             int i = 1;
             if (siteCode.HasValue)
-                sqlCommandText += " AND " + nameof(ReturnPolicyProfile.SiteID) + " = @p" + (i++);
+                sqlCommandText += " AND " + "SiteID" + " = @p" + (i++);
             if (!String.IsNullOrWhiteSpace(eBayUserID))
-                sqlCommandText += " AND " + nameof(ReturnPolicyProfile.eBayUserID) + " = @p" + (i++);
+                sqlCommandText += " AND " + "eBayUserID" + " = @p" + (i++);
 
-            sqlCommandText += " ORDER BY " + nameof(ReturnPolicyProfile.ProfileName);
+            sqlCommandText += " ORDER BY " + "ProfileName";
 
             i--;
             DbParameter[] dbParameters = null;
@@ -301,7 +301,7 @@ namespace DatabaseManager
                     // deleteRemaining is true. A null array therefore deletes every stored profile
                     // for the site and user. The lock keeps concurrent saves from deleting each
                     // other's profiles between the read and the delete.
-                    var profileIDsInDB = GetAllProfileIDs(ProfileType.eBayReturnPolicyProfile, siteCode, eBayUserID);
+                    var profileIDsInDB = GetAllProfileIDs(ProfileType.RETURN_POLICY, siteCode, eBayUserID);
 
                     if (returnPolicyProfiles != null)
                         foreach (ReturnPolicyProfile returnPolicyProfile in returnPolicyProfiles)
@@ -317,7 +317,7 @@ namespace DatabaseManager
                         }
 
                     if (deleteRemaining)
-                        DeleteAllProfilesByIDsIn(ProfileType.eBayReturnPolicyProfile, siteCode, eBayUserID, profileIDsInDB);
+                        DeleteAllProfilesByIDsIn(ProfileType.RETURN_POLICY, siteCode, eBayUserID, profileIDsInDB);
                 }
 
                 return retVal;
@@ -343,7 +343,7 @@ namespace DatabaseManager
             DateTime startTime = DateTime.UtcNow;
             try
             {
-                String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnProfiles.ToString()} WHERE {nameof(ReturnPolicyProfile.eBayUserID)} = @p1 AND {nameof(ReturnPolicyProfile.SiteID)} = @p2 AND {nameof(ReturnPolicyProfile.ProfileID)} = @p3";
+                String sqlCommandText = $"SELECT * FROM {TableNamesEnum.eBayReturnPolicyProfiles.ToString()} WHERE {"eBayUserID"} = @p1 AND {"SiteID"} = @p2 AND {"ProfileID"} = @p3";
                 DbParameter[] dbParameters = GetDbParameters(3);
                 dbParameters[0].Value = eBayUserID;
                 dbParameters[1].Value = siteCode.ToString();
@@ -365,15 +365,15 @@ namespace DatabaseManager
                 if (!isNewRow)
                     dataRow.AcceptChanges();
 
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.eBayUserID), eBayUserID);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.SiteID), siteCode.ToString());
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ProfileID), returnPolicyProfile.profileId);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ProfileName), returnPolicyProfile.profileName);
+                SetFieldValue(dataRow, "eBayUserID", eBayUserID);
+                SetFieldValue(dataRow, "SiteID", siteCode.ToString());
+                SetFieldValue(dataRow, "ProfileID", returnPolicyProfile.profileId);
+                SetFieldValue(dataRow, "ProfileName", returnPolicyProfile.profileName);
                 // GivenName is seeded from profileName on every save.
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.GivenName), returnPolicyProfile.profileName);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ProfileVersion), returnPolicyProfile.profileVersionSpecified ? returnPolicyProfile.profileVersion : (long?)null);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ProfileDesc), returnPolicyProfile.profileDesc);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.DeletedDate), returnPolicyProfile.deletedDateSpecified ? returnPolicyProfile.deletedDate : (DateTime?)null);
+                SetFieldValue(dataRow, "GivenName", returnPolicyProfile.profileName);
+                SetFieldValue(dataRow, "ProfileVersion", returnPolicyProfile.profileVersionSpecified ? returnPolicyProfile.profileVersion : (long?)null);
+                SetFieldValue(dataRow, "ProfileDesc", returnPolicyProfile.profileDesc);
+                SetFieldValue(dataRow, "DeletedDate", returnPolicyProfile.deletedDateSpecified ? returnPolicyProfile.deletedDate : (DateTime?)null);
 
                 bool defaultFound = false;
                 StringBuilder sb = new StringBuilder();
@@ -386,44 +386,44 @@ namespace DatabaseManager
                     if (categoryGroup.@default)
                     {
                         defaultFound = true;
-                        SetFieldValue(dataRow, nameof(ReturnPolicyProfile.DefaultCategoryGroupName), categoryGroup.name);
+                        SetFieldValue(dataRow, "DefaultCategoryGroupName", categoryGroup.name);
                     }
                 }
                 if (!defaultFound)
                 {
-                    SetFieldValue(dataRow, nameof(ReturnPolicyProfile.DefaultCategoryGroupName), String.Empty);
+                    SetFieldValue(dataRow, "DefaultCategoryGroupName", String.Empty);
                 }
                 // The trailing comma is removed here, unlike the return-policy options. Groups A
                 // and B are stored as "A,B".
                 if (sb.Length > 0)
                     sb = sb.Remove(sb.Length - 1, 1);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.CategoryGroupNamesAsCSV), sb.ToString());
+                SetFieldValue(dataRow, "CategoryGroupNamesAsCSV", sb.ToString());
 
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.Description), returnPolicyProfile.returnPolicyInfo.description);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ReturnsAcceptedOption), returnPolicyProfile.returnPolicyInfo.returnsAcceptedOption);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.RefundOption), returnPolicyProfile.returnPolicyInfo.refundOption);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ReturnsWithinOption), returnPolicyProfile.returnPolicyInfo.returnsWithinOption);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ShippingCostPaidByOption), returnPolicyProfile.returnPolicyInfo.shippingCostPaidByOption);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.RestockingFeeValueOption), returnPolicyProfile.returnPolicyInfo.restockingFeeValue);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.WarrantyOfferedOption), returnPolicyProfile.returnPolicyInfo.warrantyOfferedOption);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.WarrantyDurationOption), returnPolicyProfile.returnPolicyInfo.warrantyDurationOption);
-                SetFieldValue(dataRow, nameof(ReturnPolicyProfile.WarrantyTypeOption), returnPolicyProfile.returnPolicyInfo.warrantyTypeOption);
+                SetFieldValue(dataRow, "Description", returnPolicyProfile.returnPolicyInfo.description);
+                SetFieldValue(dataRow, "ReturnsAcceptedOption", returnPolicyProfile.returnPolicyInfo.returnsAcceptedOption);
+                SetFieldValue(dataRow, "RefundOption", returnPolicyProfile.returnPolicyInfo.refundOption);
+                SetFieldValue(dataRow, "ReturnsWithinOption", returnPolicyProfile.returnPolicyInfo.returnsWithinOption);
+                SetFieldValue(dataRow, "ShippingCostPaidByOption", returnPolicyProfile.returnPolicyInfo.shippingCostPaidByOption);
+                SetFieldValue(dataRow, "RestockingFeeValueOption", returnPolicyProfile.returnPolicyInfo.restockingFeeValue);
+                SetFieldValue(dataRow, "WarrantyOfferedOption", returnPolicyProfile.returnPolicyInfo.warrantyOfferedOption);
+                SetFieldValue(dataRow, "WarrantyDurationOption", returnPolicyProfile.returnPolicyInfo.warrantyDurationOption);
+                SetFieldValue(dataRow, "WarrantyTypeOption", returnPolicyProfile.returnPolicyInfo.warrantyTypeOption);
                 try
                 {
                     // A blank or whitespace value is stored as false. Convert.ToBoolean accepts
                     // only "True" or "False", ignoring case.
-                    SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ExtendedHolidayReturns), !String.IsNullOrWhiteSpace(returnPolicyProfile.returnPolicyInfo.holidayReturns) ? Convert.ToBoolean(returnPolicyProfile.returnPolicyInfo.holidayReturns) : false);
+                    SetFieldValue(dataRow, "ExtendedHolidayReturns", !String.IsNullOrWhiteSpace(returnPolicyProfile.returnPolicyInfo.holidayReturns) ? Convert.ToBoolean(returnPolicyProfile.returnPolicyInfo.holidayReturns) : false);
                 }
                 catch (Exception)
                 {
                     // This can happen when holidayReturns is not a boolean but a string value
-                    SetFieldValue(dataRow, nameof(ReturnPolicyProfile.ExtendedHolidayReturns), false);
+                    SetFieldValue(dataRow, "ExtendedHolidayReturns", false);
                 }
 
                 if (isNewRow)
                     dataTable.Rows.Add(dataRow);
 
-                return SaveChanges(dataTable, TableNamesEnum.eBayReturnProfiles.ToString(), string.Empty);
+                return SaveChanges(dataTable, TableNamesEnum.eBayReturnPolicyProfiles.ToString(), string.Empty);
             }
             catch (Exception exc)
             {
@@ -470,7 +470,7 @@ namespace DatabaseManager
                     // The second row takes its hard expiration time from the row just stored under
                     // the old ID, not from the caller's argument. That carries over a value kept
                     // earlier when the caller passed null.
-                    hardExpirationTime = Convert.ToDateTime(dataRow[nameof(eBaySellerAccounts.HardExpirationTime)]);
+                    hardExpirationTime = Convert.ToDateTime(dataRow["HardExpirationTime"]);
                     SaveSellerAccount(out mySqlResponse, getUserResponse.User.UserID, isOauth2Token, eBayAuthToken, hardExpirationTime, refreshToken, refreshTokenExpiresAt, getUserResponse, msvm, progressMessageHandler);
                 }
 
@@ -515,44 +515,44 @@ namespace DatabaseManager
                 isNewRow = true;
             }
 
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.UserID), userId);
+            SetFieldValue(dataRow, "UserID", userId);
             // Every save clears the ignored flag, so saving an ignored account brings it back.
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.IsIgnored), false);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.eBayAuthToken), eBayAuthToken);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.Site), getUserResponse.User.Site.ToString());
+            SetFieldValue(dataRow, "IsIgnored", false);
+            SetFieldValue(dataRow, "eBayAuthToken", eBayAuthToken);
+            SetFieldValue(dataRow, "Site", getUserResponse.User.Site.ToString());
             // An existing hard expiration time is kept when the caller passes null.
             if (hardExpirationTime.HasValue)
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.HardExpirationTime), hardExpirationTime);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.RefreshToken), refreshToken);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.RefreshTokenExpiresAt), refreshTokenExpiresAt);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.BillingEmail), getUserResponse.User.BillingEmail);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.Email), getUserResponse.User.Email);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.RegistrationDate), getUserResponse.User.RegistrationDateSpecified ? getUserResponse.User.RegistrationDate : (DateTime?)null);
+                SetFieldValue(dataRow, "HardExpirationTime", hardExpirationTime);
+            SetFieldValue(dataRow, "RefreshToken", refreshToken);
+            SetFieldValue(dataRow, "RefreshTokenExpiresAt", refreshTokenExpiresAt);
+            SetFieldValue(dataRow, "BillingEmail", getUserResponse.User.BillingEmail);
+            SetFieldValue(dataRow, "Email", getUserResponse.User.Email);
+            SetFieldValue(dataRow, "RegistrationDate", getUserResponse.User.RegistrationDateSpecified ? getUserResponse.User.RegistrationDate : (DateTime?)null);
             // Unspecified enum values are stored as an empty string, not NULL.
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.FeedbackRatingStar), getUserResponse.User.FeedbackRatingStarSpecified ? getUserResponse.User.FeedbackRatingStar.ToString() : String.Empty);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.FeedbackScore), getUserResponse.User.FeedbackScoreSpecified ? getUserResponse.User.FeedbackScore : (int?)null);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.PayPalAccountLevel), getUserResponse.User.PayPalAccountLevelSpecified ? getUserResponse.User.PayPalAccountLevel.ToString() : String.Empty);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.PayPalAccountStatus), getUserResponse.User.PayPalAccountStatusSpecified ? getUserResponse.User.PayPalAccountStatus.ToString() : String.Empty);
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.PayPalAccountType), getUserResponse.User.PayPalAccountTypeSpecified ? getUserResponse.User.PayPalAccountType.ToString() : String.Empty);
+            SetFieldValue(dataRow, "FeedbackRatingStar", getUserResponse.User.FeedbackRatingStarSpecified ? getUserResponse.User.FeedbackRatingStar.ToString() : String.Empty);
+            SetFieldValue(dataRow, "FeedbackScore", getUserResponse.User.FeedbackScoreSpecified ? getUserResponse.User.FeedbackScore : (int?)null);
+            SetFieldValue(dataRow, "PayPalAccountLevel", getUserResponse.User.PayPalAccountLevelSpecified ? getUserResponse.User.PayPalAccountLevel.ToString() : String.Empty);
+            SetFieldValue(dataRow, "PayPalAccountStatus", getUserResponse.User.PayPalAccountStatusSpecified ? getUserResponse.User.PayPalAccountStatus.ToString() : String.Empty);
+            SetFieldValue(dataRow, "PayPalAccountType", getUserResponse.User.PayPalAccountTypeSpecified ? getUserResponse.User.PayPalAccountType.ToString() : String.Empty);
 
             if (getUserResponse.User.SellerInfo != null)
             {
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.DomesticRateTable), getUserResponse.User.SellerInfo.DomesticRateTable);
+                SetFieldValue(dataRow, "DomesticRateTable", getUserResponse.User.SellerInfo.DomesticRateTable);
 
                 if (getUserResponse.User.SellerInfo.FeatureEligibility != null)
                 {
-                    SetFieldValue(dataRow, nameof(eBaySellerAccounts.QualifiedForAuctionOneDayDuration), getUserResponse.User.SellerInfo.FeatureEligibility.QualifiedForAuctionOneDayDuration);
-                    SetFieldValue(dataRow, nameof(eBaySellerAccounts.QualifiesForBuyItNow), getUserResponse.User.SellerInfo.FeatureEligibility.QualifiesForBuyItNow);
-                    SetFieldValue(dataRow, nameof(eBaySellerAccounts.QualifiesForBuyItNowMultiple), getUserResponse.User.SellerInfo.FeatureEligibility.QualifiesForBuyItNowMultiple);
-                    SetFieldValue(dataRow, nameof(eBaySellerAccounts.QualifiesForVariations), getUserResponse.User.SellerInfo.FeatureEligibility.QualifiesForVariations);
+                    SetFieldValue(dataRow, "QualifiedForAuctionOneDayDuration", getUserResponse.User.SellerInfo.FeatureEligibility.QualifiedForAuctionOneDayDuration);
+                    SetFieldValue(dataRow, "QualifiesForBuyItNow", getUserResponse.User.SellerInfo.FeatureEligibility.QualifiesForBuyItNow);
+                    SetFieldValue(dataRow, "QualifiesForBuyItNowMultiple", getUserResponse.User.SellerInfo.FeatureEligibility.QualifiesForBuyItNowMultiple);
+                    SetFieldValue(dataRow, "QualifiesForVariations", getUserResponse.User.SellerInfo.FeatureEligibility.QualifiesForVariations);
                 }
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.StoreOwner), getUserResponse.User.SellerInfo.StoreOwner);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.StoreSite), getUserResponse.User.SellerInfo.StoreSiteSpecified ? getUserResponse.User.SellerInfo.StoreSite.ToString() : String.Empty);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.StoreURL), getUserResponse.User.SellerInfo.StoreURL);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.TopRatedSeller), getUserResponse.User.SellerInfo.TopRatedSeller);
+                SetFieldValue(dataRow, "StoreOwner", getUserResponse.User.SellerInfo.StoreOwner);
+                SetFieldValue(dataRow, "StoreSite", getUserResponse.User.SellerInfo.StoreSiteSpecified ? getUserResponse.User.SellerInfo.StoreSite.ToString() : String.Empty);
+                SetFieldValue(dataRow, "StoreURL", getUserResponse.User.SellerInfo.StoreURL);
+                SetFieldValue(dataRow, "TopRatedSeller", getUserResponse.User.SellerInfo.TopRatedSeller);
                 // isOAuth2Token is written only when SellerInfo is present. Otherwise the stored
                 // value is left unchanged.
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.isOAuth2Token), isOauth2Token);
+                SetFieldValue(dataRow, "isOAuth2Token", isOauth2Token);
             }
 
             // SkypeID and UserSubscription keep their stored values when the response omits them.
@@ -567,7 +567,7 @@ namespace DatabaseManager
                         sb.Append(",");
                     sb.Append(skype);
                 }
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.SkypeID), sb.ToString());
+                SetFieldValue(dataRow, "SkypeID", sb.ToString());
             }
 
             if (getUserResponse.User.UserSubscription != null)
@@ -579,26 +579,26 @@ namespace DatabaseManager
                         sb.Append(",");
                     sb.Append(subscription.ToString());
                 }
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.UserSubscription), sb.ToString());
+                SetFieldValue(dataRow, "UserSubscription", sb.ToString());
             }
             // This must match the ID-change condition in SaveSellerAccount. Example: old ID "a",
             // new ID "b". Row "a" gets NewUserID "b", and row "b" gets an empty string.
-            SetFieldValue(dataRow, nameof(eBaySellerAccounts.NewUserID), getUserResponse.User.UserIDChangedSpecified && getUserResponse.User.UserIDChanged == true && userId != getUserResponse.User.UserID ? getUserResponse.User.UserID : string.Empty);
+            SetFieldValue(dataRow, "NewUserID", getUserResponse.User.UserIDChangedSpecified && getUserResponse.User.UserIDChanged == true && userId != getUserResponse.User.UserID ? getUserResponse.User.UserID : string.Empty);
 
             // Address fields are left untouched when the response has no registration address.
             if (getUserResponse.User.RegistrationAddress != null)
             {
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.BusinessName), getUserResponse.User.RegistrationAddress.CompanyName);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.CityName), getUserResponse.User.RegistrationAddress.CityName);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.Country), getUserResponse.User.RegistrationAddress.Country.ToString());
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.CountryName), getUserResponse.User.RegistrationAddress.CountryName);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.Name), getUserResponse.User.RegistrationAddress.Name);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.Phone), getUserResponse.User.RegistrationAddress.Phone);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.PostalCode), getUserResponse.User.RegistrationAddress.PostalCode);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.StateOrProvince), getUserResponse.User.RegistrationAddress.StateOrProvince);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.Street), getUserResponse.User.RegistrationAddress.Street);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.Street1), getUserResponse.User.RegistrationAddress.Street1);
-                SetFieldValue(dataRow, nameof(eBaySellerAccounts.Street2), getUserResponse.User.RegistrationAddress.Street2);
+                SetFieldValue(dataRow, "BusinessName", getUserResponse.User.RegistrationAddress.CompanyName);
+                SetFieldValue(dataRow, "CityName", getUserResponse.User.RegistrationAddress.CityName);
+                SetFieldValue(dataRow, "Country", getUserResponse.User.RegistrationAddress.Country.ToString());
+                SetFieldValue(dataRow, "CountryName", getUserResponse.User.RegistrationAddress.CountryName);
+                SetFieldValue(dataRow, "Name", getUserResponse.User.RegistrationAddress.Name);
+                SetFieldValue(dataRow, "Phone", getUserResponse.User.RegistrationAddress.Phone);
+                SetFieldValue(dataRow, "PostalCode", getUserResponse.User.RegistrationAddress.PostalCode);
+                SetFieldValue(dataRow, "StateOrProvince", getUserResponse.User.RegistrationAddress.StateOrProvince);
+                SetFieldValue(dataRow, "Street", getUserResponse.User.RegistrationAddress.Street);
+                SetFieldValue(dataRow, "Street1", getUserResponse.User.RegistrationAddress.Street1);
+                SetFieldValue(dataRow, "Street2", getUserResponse.User.RegistrationAddress.Street2);
             }
 
             // DateCreated is set only on insert and LastUpdatedOn only on update, so neither

@@ -2,7 +2,7 @@ using eBayAPIManager.ebaySvc;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using DatabaseManager.DataObject;
+using DataObject;
 using Common;
 
 namespace DatabaseManager

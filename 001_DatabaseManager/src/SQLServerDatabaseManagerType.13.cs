@@ -1113,7 +1113,7 @@ namespace DatabaseManager
         public bool DoesAtLeastOneSellerAccountExist()
         {
             int count = 0;
-            string sql = $"SELECT COUNT(*) FROM {TableNamesEnum.SellerAccount.ToString()}";
+            string sql = $"SELECT COUNT(*) FROM {TableNamesEnum.eBaySellerAccounts.ToString()}";
             using (DbConnection conn = this.GetConnection())
             {
                 DbCommand cmd = this.GetDbCommand(sql, conn);

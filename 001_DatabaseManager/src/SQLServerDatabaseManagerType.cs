@@ -4,8 +4,6 @@ using Microsoft.SqlServer.Management.Smo;
 namespace DatabaseManager {
     using Common;
     using System.Data.SqlClient;
-    using DataObjects.Main;
-    using DataObjects;
     using System.ComponentModel;
     using System.Collections.Generic;
     using System;

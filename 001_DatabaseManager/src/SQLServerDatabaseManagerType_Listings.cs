@@ -34,7 +34,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingItemSpecifics PRIMARY KEY (ListingID, Name, Value)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
 
@@ -68,7 +68,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingTemplateItemSpecifics PRIMARY KEY (ListingTemplateID, Name, Value)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 // Unlike ListingItemSpecifics, this table gets no index on Name.
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
@@ -97,7 +97,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingRules PRIMARY KEY (ListingID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
                 exec = "CREATE INDEX IDX_ListingRules_RuleID ON [ListingRules] (RuleID)";
@@ -127,7 +127,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingsWithAutoListRule PRIMARY KEY (ListingID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
                 exec = "CREATE INDEX IDX_ListingsWithAutoListRule_RuleID ON [ListingsWithAutoListRule] (RuleID)";
@@ -156,7 +156,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingTemplatesWithAutoListRule PRIMARY KEY (ListingTemplateID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
                 exec = "CREATE INDEX IDX_ListingTemplatesWithAutoListRule_RuleID ON [ListingTemplatesWithAutoListRule] (RuleID)";
@@ -183,7 +183,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingsPosted PRIMARY KEY (ListingID, AccountName)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -208,7 +208,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingsTweeted PRIMARY KEY (ListingID, AccountName)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -233,7 +233,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingVariationPictures PRIMARY KEY (ListingID, VariationSpecificValue, PictureID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -255,7 +255,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingTemplateVariationPictures PRIMARY KEY (ListingTemplateID, VariationSpecificValue, PictureID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -305,7 +305,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingVariations PRIMARY KEY (VariationID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
 
@@ -346,7 +346,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ListingTemplateVariations PRIMARY KEY (VariationID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
 
@@ -380,7 +380,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_Messages PRIMARY KEY (MessageID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -465,7 +465,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_Orders PRIMARY KEY (OrderID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -494,7 +494,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_PerformanceData PRIMARY KEY (PerformanceDataID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -532,7 +532,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_Pictures PRIMARY KEY (PictureID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
                 // UploadedPath is NVARCHAR(4000), up to 8000 bytes, which is more than SQL
@@ -546,7 +546,7 @@ namespace DatabaseManager
             // fails, the table and IDX_Pictures_UP remain. LocalPath is at most 255 × 2 = 510
             // bytes, so it fits within the key limit.
             exec = "CREATE INDEX IDX_Pictures_LP ON [Pictures] (LocalPath)";
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
             }
@@ -570,7 +570,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_ProductPictures PRIMARY KEY (ProductID, PictureID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
                 // Sno defaults to 0 and this index is unique per product, so only one picture of a
@@ -674,7 +674,7 @@ namespace DatabaseManager
             exec += "CONSTRAINT PK_Products PRIMARY KEY (ProductID)";
             exec += ")";
 
-            using (var conn = GetConnection(true))
+            using (var conn = (System.Data.SqlClient.SqlConnection)GetConnection(true))
             {
                 new System.Data.SqlClient.SqlCommand(exec, conn).ExecuteNonQuery();
 

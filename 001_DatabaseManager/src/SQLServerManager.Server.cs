@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using EtsyAPIManager;
-using Shopify;
 
 namespace DatabaseManager
 {

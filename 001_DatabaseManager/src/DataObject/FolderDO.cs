@@ -7,10 +7,11 @@ using Common;
 using Common.DataObject;
 using Common.MessageTypes;
 using CommunityToolkit.Mvvm.Messaging;
+using DatabaseManager;
 using DataObject;
 using GlobalData;
 
-namespace DatabaseManager.DataObject
+namespace DataObject
 {
     /// <summary>
     /// A folder node in the item tree. Expanded and visible states are saved as settings keyed by
@@ -311,18 +312,18 @@ namespace DatabaseManager.DataObject
             string tablePrefix = string.Empty;
             if (FolderType == FolderTypeEnum.eSeller)
             {
-                tablePrefix = BaseSQLServerDatabaseManagerType.GetTablePrefix(TableNamesEnum.IteBayListingsDbo);
+                tablePrefix = BaseSQLServerDatabaseManagerType.GetTablePrefix(TableNamesEnum.Listing);
             }
             else if (FolderType == FolderTypeEnum.eBuyer)
             {
-                tablePrefix = BaseSQLServerDatabaseManagerType.GetTablePrefix(TableNamesEnum.ItblF_InternalItemsDbo);
+                tablePrefix = string.Empty;
             }
             else if (FolderType == FolderTypeEnum.ePriceResearch)
             {
-                tablePrefix = BaseSQLServerDatabaseManagerType.GetTablePrefix(TableNamesEnum.ItblF_InternalItemsPriceResearchDbo);
+                tablePrefix = string.Empty;
             } else if (FolderType == FolderTypeEnum.Website)
             {
-                tablePrefix = BaseSQLServerDatabaseManagerType.GetTablePrefix(TableNamesEnum.ItblWebsites);
+                tablePrefix = string.Empty;
             }
             if (drFolder["ParentFolderID"] != DBNull.Value)
             {
@@ -359,7 +360,7 @@ namespace DatabaseManager.DataObject
             // For a system folder 42 this gives FolderExpansionState_, then the user name, view
             // type and folder type, then _True_42. The same folder in another view or for another
             // user gets a separate setting.
-            ExpansionSettingName = SettingNameEnum.FolderExpansionState.ToString() + "_" + GlobalData.GlobalData.MainWindowViewModel.WindowsUserName + "_" + viewType.ToString() +
+            ExpansionSettingName = SettingNameEnum.FolderExpansionState.ToString() + "_" + GlobalData.MainWindowViewModel.WindowsUserName + "_" + viewType.ToString() +
                               "_" + FolderType.ToString() + "_" + IsSystem.ToString() + "_" + FolderId.ToString();
         }
 
@@ -393,7 +394,7 @@ namespace DatabaseManager.DataObject
 
         public void SetVisibilitySettingName()
         {
-            visibilitySettingName = SettingNameEnum.FolderVisibilityState.ToString() + "_" + GlobalData.GlobalData.MainWindowViewModel.WindowsUserName + "_" + viewType.ToString() +
+            visibilitySettingName = SettingNameEnum.FolderVisibilityState.ToString() + "_" + GlobalData.MainWindowViewModel.WindowsUserName + "_" + viewType.ToString() +
                                     "_" + FolderType.ToString() + "_" + IsSystem.ToString() + "_" + FolderId.ToString();
         }
 

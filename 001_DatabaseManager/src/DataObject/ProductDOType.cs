@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using Common;
 using Common.DataObject;
+using DatabaseManager;
 using DataObject;
 
-namespace DatabaseManager.DataObject
+namespace DataObject
 {
     /// <summary>
     /// One product as edited and listed. Every notifying setter marks the object dirty. Init loads
@@ -90,8 +91,8 @@ namespace DatabaseManager.DataObject
             {
                 AvailableMeasurementSystems = new List<string>
                 {
-                    Common.MeasurementSystemCodeType.English.ToString(),
-                    Common.MeasurementSystemCodeType.Metric.ToString()
+                    eBayAPIManager.ebaySvc.MeasurementSystemCodeType.English.ToString(),
+                    eBayAPIManager.ebaySvc.MeasurementSystemCodeType.Metric.ToString()
                 };
             }
             // Both consignor collections are filled together, keyed only on AvailableConsignors
@@ -325,6 +326,11 @@ namespace DatabaseManager.DataObject
         #endregion internal methods
 
         #region public API
+
+        /// <summary>
+        /// What the last Validate found wrong; null when it passed.
+        /// </summary>
+        public AbstractMessageType Message { get; private set; }
 
         /// <summary>
         /// Checks stop at the first failure and leave its text in Message. Message is cleared first

@@ -41,7 +41,7 @@ namespace DatabaseManager.Helper
         public static bool HandleException(Exception exception, IProgressMessageHandler progressMessageHandler, string userData = null)
         {
             if (_inExceptionHandler) { return false; }
-            if (GlobalData.GlobalData.MainWindowViewModel.ShutdownInitiated) { return false; }
+            if (GlobalData.MainWindowViewModel.ShutdownInitiated) { return false; }
             _inExceptionHandler = true;
             try
             {
@@ -65,7 +65,7 @@ namespace DatabaseManager.Helper
                 if (_progressMessageHandler != null)
                 {
                     bool showMessage = false;
-                    if (GlobalData.GlobalData.MainWindowViewModel.IsDebugModeEnabled)
+                    if (GlobalData.MainWindowViewModel.IsDebugModeEnabled)
                     {
                         showMessage = true;
                     }
@@ -87,7 +87,7 @@ namespace DatabaseManager.Helper
             {
                 // Placed in finally so a report is still considered when showing or logging
                 // failed; debug mode never sends one.
-                if (!GlobalData.GlobalData.MainWindowViewModel.IsDebugModeEnabled &&
+                if (!GlobalData.MainWindowViewModel.IsDebugModeEnabled &&
                     ShouldSendToCustomerSupport(exception))
                 {
                     // Without a database manager the option stays eDoNotSend.
@@ -97,7 +97,7 @@ namespace DatabaseManager.Helper
                         sendErrorReportsToCSEnum = DbManager.GetSendErrorReportsToCSOption();
                     }
 
-                    CustomerSupportManager.SendExceptionReport(GlobalData.GlobalData.MainWindowViewModel.CustomerEmailAddress, exception, sendErrorReportsToCSEnum, userData);
+                    CustomerSupportManager.SendExceptionReport(GlobalData.MainWindowViewModel.CustomerEmailAddress, exception, sendErrorReportsToCSEnum, userData);
                 }
             }
         }
