@@ -961,9 +961,32 @@ namespace DatabaseManager
 
         #region "Messages"
 
+        /// <summary>
+        /// Adds the message to Messages, stamped in UTC as ClearOldMessages expects. It runs its
+        /// own command, not ExecuteSQL, whose logging would call back here.
+        /// </summary>
         public void SaveMessage(MessageDOType messageDO)
         {
-
+            string sql = "INSERT INTO " + TableNamesEnum.Messages.ToString() + " (MessageType, MessageText, MessageSource, TechMessage, InputData, CreationDate) VALUES (@p1, @p2, @p3, @p4, @p5, @p6)";
+            DbParameter[] parameters = this.GetDbParameters(6);
+            parameters[0].Value = messageDO.MessageType.ToString();
+            parameters[1].Value = (object)messageDO.MessageText ?? DBNull.Value;
+            parameters[2].Value = messageDO.MessageSource.ToString();
+            parameters[3].Value = (object)messageDO.TechMessage ?? DBNull.Value;
+            parameters[4].Value = (object)messageDO.InputData ?? DBNull.Value;
+            parameters[5].Value = DateTime.UtcNow;
+            using (DbConnection conn = GetConnection(false))
+            {
+                if (conn == null)
+                {
+                    return;
+                }
+                using (DbCommand cmd = GetDbCommand(sql, conn))
+                {
+                    cmd.Parameters.AddRange(parameters);
+                    cmd.ExecuteNonQuery();
+                }
+            }
         }
         public void ClearOldMessages()
         {
