@@ -739,7 +739,7 @@ namespace DatabaseManager
             foreach (EtsyAPIManager.Model.Taxonomy taxonomyObj in taxonomyObjs)
             {
                 // get the row data from the database
-                var sqlToExecute = "SELECT * FROM " + "etsy_categories" + " WHERE id = @p1";
+                var sqlToExecute = "SELECT * FROM " + TableNamesEnum.EtsyCategories.ToString() + " WHERE id = @p1";
 
                 var parameters = GetDbParameters(1);
 
@@ -774,7 +774,7 @@ namespace DatabaseManager
                 SetFieldValue(dataRow, "full_path_taxonomy_ids", taxonomyObj.Full_path_taxonomy_ids);
 
                 // save the data
-                SaveChanges(categoryDataTable, "etsy_categories");
+                SaveChanges(categoryDataTable, TableNamesEnum.EtsyCategories.ToString());
 
                 // save the children
                 if (taxonomyObj.Children != null && taxonomyObj.Children.Length > 0)

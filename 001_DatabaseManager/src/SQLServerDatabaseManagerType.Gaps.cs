@@ -20,6 +20,8 @@ namespace DatabaseManager
         {
             switch (tableNameEnum)
             {
+                case TableNamesEnum.EtsyCategories:
+                    return CreateTable_EtsyCategories(tableNames);
                 case TableNamesEnum.EtsyListing:
                     return CreateTable_EtsyListing(tableNames);
                 case TableNamesEnum.EtsyListingImages:
@@ -61,6 +63,18 @@ namespace DatabaseManager
                 new SqlCommand(createString, connection).ExecuteNonQuery();
             }
             return true;
+        }
+
+        /// <summary>
+        /// Etsy's category tree, one row per category, as SaveEtsyCategories writes it.
+        /// </summary>
+        private bool CreateTable_EtsyCategories(string[] tableNames)
+        {
+            return CreateTableIfMissing(TableNamesEnum.EtsyCategories, tableNames,
+                "id INT NOT NULL", "level INT NOT NULL", "name NVARCHAR(255) NULL", "description NVARCHAR(MAX) NULL",
+                "parent NVARCHAR(255) NULL", "parent_id INT NULL", "path NVARCHAR(500) NULL", "category_id INT NOT NULL",
+                "children_ids NVARCHAR(MAX) NULL", "full_path_taxonomy_ids NVARCHAR(500) NULL",
+                "CONSTRAINT PK_EtsyCategories PRIMARY KEY (id)");
         }
 
         public bool CreateTable_Consignors(string[] tableNames)

@@ -122,6 +122,7 @@ namespace Common
         Shopify_ProductVariant,
         Shopify_InventoryLocations,
         Shopify_InventoryLevels,
+        EtsyCategories,
         EtsyListing,
         EtsyListingImages,
         EtsyOfferings,
