@@ -716,7 +716,7 @@ namespace DatabaseManager
         {
             // The join uses sp.Id = spv.ProductId, not SysId, so a variant whose ProductId matches
             // no product Id is not returned.
-            string sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " spv INNER JOIN ShopifyProduct sp ON sp.Id = spv.ProductId WHERE spv.SKU = @p1";
+            string sql = "SELECT * FROM " + Common.TableNamesEnum.Shopify_ProductVariant.ToString() + " spv INNER JOIN " + Common.TableNamesEnum.ShopifyProducts.ToString() + " sp ON sp.Id = spv.ProductId WHERE spv.SKU = @p1";
 
             DbParameter[] joinParams = GetDbParameters(1);
             joinParams[0].Value = sku;

@@ -193,11 +193,11 @@ namespace DatabaseManager
         public void DeleteShopifyProductAndAllSubObjects(long sysId)
         {
             // The product id is read before anything is deleted, because the product row is gone
-            // afterwards. If no row is found it stays 0, and the listing update then matches
-            // ShopifyId = 0.
+            // afterwards. If no row is found, or the product has no store id yet (one made from a
+            // file), it stays 0, and the listing update then matches ShopifyId = 0.
             long shopifyProductId = 0;
             var dtProduct = GetShopifyProductBySysId(sysId);
-            if (dtProduct != null && dtProduct.Rows.Count > 0)
+            if (dtProduct != null && dtProduct.Rows.Count > 0 && dtProduct.Rows[0]["id"] != DBNull.Value)
             {
                 shopifyProductId = Convert.ToInt64(dtProduct.Rows[0]["id"]);
             }
