@@ -278,6 +278,7 @@ namespace eBayAPIManager
                 }
                 apiRequest.Pagination.PageNumberSpecified = true;
                 apiRequest.Sort = 2;
+                apiRequest.SortSpecified = true;
 
                 myApiResponse.ApiRequest = apiRequest;
                 eBayAPIInterfaceServiceEx eBayAPIInterfaceService = PrepareCall(eBayAPICallName.GetSellerList.ToString(), eBaySiteId, 0, null);
