@@ -75,7 +75,14 @@ namespace eBayServer
                 return;
             }
 
-            string token = request.Headers["X-EBAY-API-IAF-TOKEN"] ?? credentials?.eBayAuthToken;
+            call.User = Authenticate(request.Headers["X-EBAY-API-IAF-TOKEN"] ?? credentials?.eBayAuthToken);
+        }
+
+        /// <summary>
+        /// The user whose token it is, while the token lasts.
+        /// </summary>
+        private UserDataType Authenticate(string token)
+        {
             if (string.IsNullOrEmpty(token) || !_tokens.TryGetValue(token, out TokenDataType tokenData))
             {
                 throw new eBayErrorException("931", "Auth token is invalid. Validation of the authentication token in API request failed.");
@@ -86,7 +93,7 @@ namespace eBayServer
                     ? new eBayErrorException("21917053", "The OAuth Token has expired.")
                     : new eBayErrorException("932", "Auth token is hard expired.");
             }
-            call.User = tokenData.User;
+            return tokenData.User;
         }
 
         private GetSessionIDResponseType GetSessionID(GetSessionIDRequestType request, CallContextType call)

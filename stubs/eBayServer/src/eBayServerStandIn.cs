@@ -1,8 +1,9 @@
 // Stand-in for eBay's servers (api.ebay.com, svcs.ebay.com, signin.ebay.com and their sandboxes),
-// which can't be had here: an HttpListener on 127.0.0.1 that answers the Trading API's SOAP calls,
-// the sign-in page and the OAuth token endpoint that eBayAPIManagerType uses, doing the work on
-// in-memory state that starts from a data file (eBayServerDataType). Tests and the example start it
-// in-process and point eBayAPISettingsType at it.
+// which can't be had here: an HttpListener on 127.0.0.1 that answers the Trading API's and the SOA
+// services' SOAP calls, the sign-in page, the OAuth token endpoint and the REST calls that
+// eBayAPIManagerType uses, doing the work on in-memory state that starts from a data file
+// (eBayServerDataType). Tests and the example start it in-process and point eBayAPISettingsType at
+// it.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -159,19 +160,18 @@ namespace eBayServer
             }
 
             (int status, string contentType, string text) answer;
+            _answerHeaders.Clear();
             string callName = request.QueryString["callname"] ?? request.Headers["X-EBAY-API-CALL-NAME"];
             string soaOperationName = request.Headers["X-EBAY-SOA-OPERATION-NAME"];
             try
             {
                 if (callName != null)
                 {
-                    answer = AnswerSoap(callName, body, call => PrepareTradingCall(call, request, callName));
+                    answer = AnswerSoap(callName, body, request, call => PrepareTradingCall(call, request, callName));
                 }
                 else if (soaOperationName != null)
                 {
-                    // The SOA services (ProductService, ProductMetadataService,
-                    // SellerProfilesManagementService) come here; none is answered yet.
-                    answer = SoapFault("Unsupported operation " + request.Headers["X-EBAY-SOA-SERVICE-NAME"] + "." + soaOperationName + ".");
+                    answer = AnswerSoap(soaOperationName, body, request, call => PrepareSoaCall(call, request));
                 }
                 else
                 {
@@ -186,6 +186,7 @@ namespace eBayServer
             byte[] bytes = Encoding.UTF8.GetBytes(answer.text);
             context.Response.StatusCode = answer.status;
             context.Response.ContentType = answer.contentType;
+            context.Response.Headers.Add(_answerHeaders);
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
@@ -194,9 +195,10 @@ namespace eBayServer
         /// <summary>
         /// Reads the SOAP request into the handler's request type, lets prepare check and fill the
         /// call's context, runs the handler and answers its response in the same namespace. An
-        /// eBayErrorException from either answers the handler's response type with Ack Failure.
+        /// eBayErrorException from either answers the handler's response type with Ack Failure (a
+        /// SOA service's with ack Failure and the errorMessage).
         /// </summary>
-        private (int, string, string) AnswerSoap(string operationName, string body, Action<CallContextType> prepare)
+        private (int, string, string) AnswerSoap(string operationName, string body, HttpListenerRequest request, Action<CallContextType> prepare)
         {
             if (!soapHandlers.TryGetValue(operationName, out MethodInfo handler))
             {
@@ -215,8 +217,9 @@ namespace eBayServer
             }
 
             object apiRequest = Deserialize(handler.GetParameters()[0].ParameterType, requestElement);
-            var call = new CallContextType { SoapHeader = header };
+            var call = new CallContextType { SoapHeader = header, Request = request };
             object apiResponse;
+            eBayErrorException failure = null;
             try
             {
                 prepare(call);
@@ -225,14 +228,21 @@ namespace eBayServer
             catch (Exception ex) when (ex.GetBaseException() is eBayErrorException error)
             {
                 apiResponse = Activator.CreateInstance(handler.ReturnType);
-                var tradingResponse = (AbstractResponseType)apiResponse;
-                tradingResponse.Ack = AckCodeType.Failure;
-                tradingResponse.Errors = new[] { error.ToErrorType() };
+                failure = error;
             }
 
-            if (apiResponse is AbstractResponseType response)
+            if (!(apiResponse is AbstractResponseType response))
             {
-                if (response.Errors == null)
+                AcknowledgeSoa(apiResponse, failure);
+            }
+            else
+            {
+                if (failure != null)
+                {
+                    response.Ack = AckCodeType.Failure;
+                    response.Errors = new[] { failure.ToErrorType() };
+                }
+                else if (response.Errors == null)
                 {
                     response.Ack = AckCodeType.Success;
                 }
@@ -253,8 +263,7 @@ namespace eBayServer
         }
 
         /// <summary>
-        /// The REST calls, by method and path. The REST taxonomy calls (/commerce/taxonomy/v1/...)
-        /// belong here too.
+        /// The REST calls, by method and path: sign-in and tokens here, the others in AnswerApiCall.
         /// </summary>
         private (int, string, string) AnswerRest(HttpListenerRequest request, string body)
         {
@@ -268,7 +277,7 @@ namespace eBayServer
                 return AnswerSignIn(request.QueryString);
             }
 
-            return (404, "application/json", "{\"errors\":[{\"errorId\":2002,\"message\":\"Resource not found: " + request.HttpMethod + " " + path + "\"}]}");
+            return AnswerApiCall(request, body);
         }
 
         #region XML
@@ -327,6 +336,11 @@ namespace eBayServer
         /// The site of the call's siteid.
         /// </summary>
         public SiteDataType Site { get; set; }
+
+        /// <summary>
+        /// The HTTP request, for what a handler checks of its headers.
+        /// </summary>
+        public HttpListenerRequest Request { get; set; }
     }
 
     /// <summary>
