@@ -59,7 +59,9 @@ namespace eBayAPIManager
                 apiResponse.ApiRequest = apiRequest;
                 //Set Configurable Request
                 apiRequest.ShowBidderNoticePreferences = true;
+                apiRequest.ShowBidderNoticePreferencesSpecified = true;
                 apiRequest.ShowCombinedPaymentPreferences = true;
+                apiRequest.ShowCombinedPaymentPreferencesSpecified = true;
                 apiRequest.ShowDispatchCutoffTimePreferences = true;
                 // For value-type fields, XmlSerializer writes the field only when its matching
                 // Specified flag is true, so each value is paired with its flag.
@@ -91,6 +93,7 @@ namespace eBayAPIManager
                 apiRequest.ShowSellerFavoriteItemPreferences = true;
                 apiRequest.ShowSellerFavoriteItemPreferencesSpecified = true;
                 apiRequest.ShowSellerPaymentPreferences = true;
+                apiRequest.ShowSellerPaymentPreferencesSpecified = true;
                 apiRequest.ShowSellerProfilePreferences = true;
                 apiRequest.ShowSellerProfilePreferencesSpecified = true;
                 apiRequest.ShowSellerReturnPreferences = true;
