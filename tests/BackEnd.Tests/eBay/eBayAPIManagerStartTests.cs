@@ -15,7 +15,7 @@ namespace BackEnd.Tests.eBay
     /// The settings and the log manager are static, so the eBay tests share one collection and
     /// never run at the same time.
     /// </summary>
-    [Collection("eBay settings")]
+    [Collection("eBayAPISettings")]
     public class eBayAPIManagerStartTests
     {
         private static eBayAPIManagerType StartManager(string logFolder)
