@@ -193,13 +193,17 @@ namespace DatabaseManager
                 "CONSTRAINT PK_eBayCompatibilitySearchNames PRIMARY KEY (SiteID, CompatibleVehicleType, [Name])");
         }
 
+        /// <summary>
+        /// PropertyValues (the site, the vehicle type and the values run together) is the key
+        /// that SaveeBayCompatibilitySearchValues matches rows on.
+        /// </summary>
         public bool CreateTable_eBayCompatibilitySearchValues(string[] tableNames)
         {
             return CreateTableIfMissing(TableNamesEnum.eBayCompatibilitySearchValues, tableNames,
-                "ValueID BIGINT NOT NULL IDENTITY", "SiteID NVARCHAR(15) NOT NULL", "CompatibleVehicleType NVARCHAR(50) NOT NULL",
+                "SiteID NVARCHAR(15) NOT NULL", "CompatibleVehicleType NVARCHAR(50) NOT NULL",
                 "PropertyValue1 NVARCHAR(255) NULL", "PropertyValue2 NVARCHAR(255) NULL", "PropertyValue3 NVARCHAR(255) NULL",
-                "PropertyValue4 NVARCHAR(255) NULL", "PropertyValue5 NVARCHAR(255) NULL", "PropertyValues NVARCHAR(MAX) NULL",
-                "CONSTRAINT PK_eBayCompatibilitySearchValues PRIMARY KEY (ValueID)");
+                "PropertyValue4 NVARCHAR(255) NULL", "PropertyValue5 NVARCHAR(255) NULL", "PropertyValues NVARCHAR(450) NOT NULL",
+                "CONSTRAINT PK_eBayCompatibilitySearchValues PRIMARY KEY (PropertyValues)");
         }
 
         public bool CreateTable_eBayDescTemplateGroups(string[] tableNames)
