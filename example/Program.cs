@@ -5,6 +5,8 @@ using System.Linq;
 using Common;
 using DatabaseManager;
 using DataObject;
+using eBayAPIManager;
+using eBayAPIManager.ebaySvc;
 using EtsyAPIManager.Model;
 using Newtonsoft.Json.Linq;
 using ShopifyShared.Utils;
@@ -12,9 +14,9 @@ using ShopifyShared.Utils;
 namespace Example
 {
     /// <summary>
-    /// The library's one short example: starts the SQL Server stand-in in a temporary folder, runs
-    /// the desktop program's start of the DB part on it, then one job of each part, and prints
-    /// what comes back.
+    /// The library's one short example: starts the SQL Server stand-in in a temporary folder and the
+    /// eBay stand-in on its data file, runs the desktop program's start of the DB part, then one job
+    /// of each part, and prints what comes back.
     /// </summary>
     public static class Program
     {
@@ -24,6 +26,8 @@ namespace Example
             Directory.CreateDirectory(folder);
             var sqlServer = new SqlServer.SqlServerStandIn(folder, 0);
             sqlServer.Start();
+            var eBayServer = new eBayServer.eBayServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eBayServerData.xml"));
+            eBayServer.Start();
             try
             {
                 // 001: the start, as the desktop program makes it, with the server named in the global state.
@@ -46,6 +50,24 @@ namespace Example
                     listing.Title, listing.SKU, listing.GetPictures().Count,
                     string.Join("/", listing.GetItemSpecifics()["Color"]), listing.GetCFNamesAndValues());
 
+                // 003: an auction listed on the eBay stand-in, the endpoints and keys set as the settings.
+                eBayAPISettingsType.TradingApiEndPoint = eBayServer.TradingApiEndPoint;
+                eBayAPISettingsType.RestApiBaseAddress = eBayServer.BaseUrl;
+                eBayAPISettingsType.AppId = "example-app-id";
+                eBayAPISettingsType.DevId = "example-dev-id";
+                eBayAPISettingsType.CertId = "example-cert-id";
+                var eBay = new eBayAPIManagerType(new LogManagerType(new LogConfigType()),
+                    new eBaySellerAccountDO { eBayUserId = "anvil_seller", AccessToken = "AgAAAA-example-seller" });
+                MyApiResponseType added = eBay.AddItem(new ItemType
+                {
+                    Title = "Anvil", UUID = Guid.NewGuid().ToString("N"), PrimaryCategory = new CategoryType { CategoryID = "111" },
+                    ListingType = ListingTypeCodeType.Chinese, ListingTypeSpecified = true, ListingDuration = "Days_7",
+                    StartPrice = new AmountType { currencyID = CurrencyCodeType.USD, Value = 120 }, Quantity = 1, QuantitySpecified = true
+                }, SiteCodeType.US);
+                var listed = (GetItemResponseType)eBay.GetItem(SiteCodeType.US, ((AddItemResponseType)added.ApiResponse).ItemID).ApiResponse;
+                Console.WriteLine("003 eBay listing: item {0} \"{1}\" {2}, ends {3:u}", listed.Item.ItemID, listed.Item.Title,
+                    listed.Item.SellingStatus.ListingStatus, listed.Item.ListingDetails.EndTime);
+
                 // 004: an Etsy shop reply parsed.
                 var shops = EtsyShop.CreateFromApiResponse(JObject.Parse(
                     "{'results':[{'shop_id':11,'shop_name':'Anvils','user_id':7,'creation_tsz':1500000000,'currency_code':'USD','listing_active_count':4,'languages':['en-US','de']}]}"));
@@ -60,10 +82,12 @@ namespace Example
                 Console.WriteLine("005 Shopify product: {0} by {1}, published {2}, variants {3}",
                     product.Title, product.Vendor, product.Published,
                     string.Join(", ", product.Variants.Select(v => v.SKU + " at " + v.Price)));
+
                 return 0;
             }
             finally
             {
+                eBayServer.Stop();
                 SqlConnection.ClearAllPools();
                 sqlServer.Stop();
                 Directory.Delete(folder, true);
