@@ -38,7 +38,11 @@ namespace BackEnd.Tests.Database
             {
                 Assert.Contains(name, tables, StringComparer.OrdinalIgnoreCase);
             }
-            Assert.All(CountDefaultRows(fixture.Db), count => Assert.True(count > 0));
+            // Every default view, ad template tag, invoice template and invoice template tag is
+            // saved; the views' columns, the system tasks and this computer's session are there.
+            int[] counts = CountDefaultRows(fixture.Db);
+            Assert.Equal(new[] { 10, 64, 1, 42 }, new[] { counts[0], counts[2], counts[3], counts[4] });
+            Assert.All(new[] { counts[1], counts[5], counts[6] }, count => Assert.True(count > 0));
             Assert.Single(fixture.Db.GetDefaultInvoiceTemplate().Rows);
             Assert.True(fixture.Db.IsInQueueProcessorRole("session-1", false));
         }
