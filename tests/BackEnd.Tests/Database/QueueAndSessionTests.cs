@@ -114,6 +114,19 @@ namespace BackEnd.Tests.Database
         public void TheQueueProcessorRoleGoesToOneLiveSession()
         {
             var db = fixture.Db;
+            try
+            {
+                RoleMovesBetweenSessions(db);
+            }
+            finally
+            {
+                // The fixture's own session holds the role for the other tests.
+                db.PromoteMeAsQueueProcessor("session-1");
+            }
+        }
+
+        private static void RoleMovesBetweenSessions(DatabaseManager.SQLServerDatabaseManagerType db)
+        {
             db.SaveComputerSession("session-a", true);
             db.SaveComputerSession("session-b", true);
             Assert.True(db.PromoteMeAsQueueProcessor("session-a"));
