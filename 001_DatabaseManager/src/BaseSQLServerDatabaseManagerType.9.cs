@@ -656,7 +656,9 @@ namespace DatabaseManager
         /// <summary>
         /// Child tables are emptied first and Listing last, because every child delete finds its
         /// rows through a subquery on Listing by Site; once the Listing rows are gone those
-        /// subqueries match nothing and the child rows would be left behind.
+        /// subqueries match nothing and the child rows would be left behind. The deletes from
+        /// tables that no creator here makes (ItemToPayPalMap, ListingCharity, ...) pass over a
+        /// database that lacks them.
         /// </summary>
         private void DeleteAllListingsForSite(SiteCodeType siteCode)
         {
@@ -665,14 +667,14 @@ namespace DatabaseManager
             deleteSQLParameters[0].Value = siteCode.ToString();
 
             deleteSQL = "DELETE FROM " + "ItemToPayPalMap" + " WHERE eBayItemID IN (SELECT DISTINCT eBayItemID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             // A fresh parameter array is built for each statement, so no parameter object is
             // shared between two commands.
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingCompatibilityItemSpecific" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
@@ -687,22 +689,22 @@ namespace DatabaseManager
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingPictureSet" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingPictureURL" + " WHERE eBayItemID IN (SELECT DISTINCT eBayItemID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingCharity" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingFeature" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
@@ -717,12 +719,12 @@ namespace DatabaseManager
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingShippingDiscountProfiles" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingShippingService" + " WHERE ListingID IN (SELECT DISTINCT ListingID FROM Listing WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
@@ -732,7 +734,8 @@ namespace DatabaseManager
 
         /// <summary>
         /// Same order as for listings: each child table is cleared through a subquery on
-        /// ListingTemplates by Site before the ListingTemplates rows themselves are deleted.
+        /// ListingTemplates by Site before the ListingTemplates rows themselves are deleted, and
+        /// the template tables that no creator here makes are passed over in the same way.
         /// </summary>
         private void DeleteAllListingTemplatesForSite(SiteCodeType siteCode)
         {
@@ -741,7 +744,7 @@ namespace DatabaseManager
             deleteSQLParameters[0].Value = siteCode.ToString();
 
             deleteSQL = "DELETE FROM " + "ListingTemplateFeature" + " WHERE ListingTemplateID IN(SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
@@ -751,7 +754,7 @@ namespace DatabaseManager
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingTemplateCharity" + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
@@ -761,12 +764,12 @@ namespace DatabaseManager
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingTemplateShippingDiscountProfiles" + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();
             deleteSQL = "DELETE FROM " + "ListingTemplateShippingService" + " WHERE ListingTemplateID IN (SELECT DISTINCT ListingTemplateID FROM ListingTemplates WHERE Site = @p1)";
-            ExecuteSQL(deleteSQL, deleteSQLParameters);
+            ExecuteSQL(deleteSQL, deleteSQLParameters, ignoreExceptionContainingString: "Invalid object name");
 
             deleteSQLParameters = GetDbParameters(1);
             deleteSQLParameters[0].Value = siteCode.ToString();

@@ -1130,7 +1130,7 @@ namespace DatabaseManager
         {
             // Only default constraints on the named column are looked up. The table name comes
             // from the enum value's name.
-            string sql = "SELECT Name FROM sys.default_constraints WHERE parent_object_id = OBJECT_ID('" + tableNamesEnum.ToString() + "') AND object_id = (SELECT default_object_id from sys.columns WHERE name = '" + EscapeSqlLiteral(columnName) + "')";
+            string sql = "SELECT Name FROM sys.default_constraints WHERE parent_object_id = OBJECT_ID('" + tableNamesEnum.ToString() + "') AND object_id = (SELECT default_object_id from sys.columns WHERE name = '" + EscapeSqlLiteral(columnName) + "' AND object_id = OBJECT_ID('" + tableNamesEnum.ToString() + "'))";
             DataTable tableConstraints = base.ExecuteSelectSQL(sql, null);
             if (tableConstraints == null)
             {

@@ -66,7 +66,7 @@ namespace DatabaseManager {
         /// returns true when the table exists or was created, and false only when no creator
         /// handles the value.
         /// </summary>
-        private bool CreateTable(TableNamesEnum tableNameEnum, string[] tableNames)
+        protected bool CreateTable(TableNamesEnum tableNameEnum, string[] tableNames)
         {
             //dbo
             bool retVal = false;

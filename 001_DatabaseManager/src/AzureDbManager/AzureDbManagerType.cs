@@ -33,8 +33,8 @@ namespace AzureDbManager
                 if (dropTableBeforeCreating)
                     DropTable(tableNameEnum.ToString());
 
-                // A member with no case in CreateTable yields false, which fails this check. Each
-                // new TableNamesEnum member therefore needs a matching case in the switch.
+                // A member with no case here and no creator in the SQL Server class yields false,
+                // which fails this check.
                 Common.Ensure.IsTrue(CreateTable(tableNameEnum, tableNames), "Table: " + tableName + " could not be created");
             }
 
@@ -86,8 +86,8 @@ namespace AzureDbManager
             return CreateTable(tableNameEnum, tableNames);
         }
         /// <summary>
-        /// Dispatches to the creator for one table and passes tableNames through unchanged. It
-        /// returns false only for a value with no case. Every creator otherwise returns true or
+        /// Dispatches to the creator for one table and passes tableNames through unchanged; a value
+        /// with no case goes to the SQL Server class's dispatcher. Every creator returns true or
         /// throws.
         /// </summary>
         public bool CreateTable(TableNamesEnum tableNameEnum, string[] tableNames)
@@ -355,6 +355,11 @@ namespace AzureDbManager
                     break;
                 case TableNamesEnum.ViewColumns:
                     success = CreateTable_ViewColumns(tableNames);
+                    break;
+                default:
+                    // The tables this class has no schema of its own for (the Shopify, Etsy and
+                    // Amazon ones, Tasks, ...) are made by the SQL Server class's creators.
+                    success = base.CreateTable(tableNameEnum, tableNames);
                     break;
             }
             return success;

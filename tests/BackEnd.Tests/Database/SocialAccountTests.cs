@@ -21,18 +21,25 @@ namespace BackEnd.Tests.Database
         }
 
         /// <summary>
-        /// Adds a Listing row with the given values and every other required column at 0.
+        /// Adds a row with the given values and every other required column at 0.
         /// </summary>
+        internal static void AddRow(SQLServerDatabaseManagerType db, string table, params (string Column, object Value)[] values)
+        {
+            var given = values.Select(v => v.Column).ToList();
+            var required = db.ExecuteSelectSQL("SELECT name FROM sys.columns WHERE object_id = OBJECT_ID('" + table + "') AND is_nullable = 0 AND is_identity = 0 AND default_object_id = 0")
+                .Rows.Cast<DataRow>().Select(r => (string)r[0]).Where(c => !given.Contains(c)).ToList();
+            var parameters = db.GetDbParameters(values.Length);
+            for (int i = 0; i < values.Length; i++)
+            {
+                parameters[i].Value = values[i].Value;
+            }
+            db.ExecuteSQL("INSERT INTO " + table + " (" + string.Join(", ", given.Concat(required)) + ") VALUES ("
+                + string.Join(", ", values.Select((v, i) => "@p" + (i + 1)).Concat(required.Select(c => "0"))) + ")", parameters);
+        }
+
         internal static long AddListing(SQLServerDatabaseManagerType db, string title, string site, string eBayUserID, string eBayItemID)
         {
-            var required = db.ExecuteSelectSQL("SELECT name FROM sys.columns WHERE object_id = OBJECT_ID('Listing') AND is_nullable = 0 AND is_identity = 0 AND default_object_id = 0 AND name <> 'Title'")
-                .Rows.Cast<DataRow>().Select(r => (string)r[0]).ToList();
-            var parameters = db.GetDbParameters(4);
-            parameters[0].Value = title;
-            parameters[1].Value = site;
-            parameters[2].Value = eBayUserID;
-            parameters[3].Value = eBayItemID;
-            db.ExecuteSQL("INSERT INTO Listing (Title, Site, eBayUserID, eBayItemID" + string.Concat(required.Select(c => ", " + c)) + ") VALUES (@p1, @p2, @p3, @p4" + string.Concat(required.Select(c => ", 0")) + ")", parameters);
+            AddRow(db, "Listing", ("Title", title), ("Site", site), ("eBayUserID", eBayUserID), ("eBayItemID", eBayItemID));
             return db.ExecuteCountSQL("SELECT MAX(ListingID) FROM Listing", null, false);
         }
 
