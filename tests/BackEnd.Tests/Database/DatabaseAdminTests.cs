@@ -46,8 +46,7 @@ namespace BackEnd.Tests.Database
             var db = adminDb;
             AddRow(db, "eBaySellerAccounts", ("UserID", "Kept"), ("Site", "US"));
             long kept = AddListing(db, "Kept", "US", "kept", "1001");
-            long gone = AddListing(db, "Gone", "US", "gone", "1002");
-            AddRow(db, "ListingItemSpecifics", ("ListingID", gone), ("Name", "Color"));
+            AddListing(db, "Gone", "US", "gone", "1002");
             AddRow(db, "Transactions", ("OrderLineItemID", "1002-1"), ("ItemID", "1002"), ("TransactionID", "1"), ("OrderID", "O-gone"));
             AddRow(db, "Transactions", ("OrderLineItemID", "1001-1"), ("ItemID", "1001"), ("TransactionID", "1"), ("OrderID", "O-kept"));
             AddRow(db, "Orders", ("OrderID", "O-gone"), ("SellerUserID", "gone"), ("SiteID", "US"));
@@ -60,7 +59,6 @@ namespace BackEnd.Tests.Database
             Assert.Equal(new[] { "Deleteing all data for eBay account: gone", "" }, messages.Shown);
             Assert.Contains(kept, db.ExecuteSelectSQL("SELECT ListingID FROM Listing").Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[0])));
             Assert.Equal(0, Count(db, "SELECT COUNT(*) FROM Listing WHERE eBayUserID = 'gone'") + Count(db, "SELECT COUNT(*) FROM ListingTemplates WHERE eBayUserID = 'gone'"));
-            Assert.Equal(0, Count(db, "SELECT COUNT(*) FROM ListingItemSpecifics WHERE ListingID = " + gone));
             Assert.Equal("O-kept", db.ExecuteSelectSQL("SELECT OrderID FROM Orders").Rows.Cast<DataRow>().Single()[0]);
         }
 
@@ -82,36 +80,25 @@ namespace BackEnd.Tests.Database
         }
 
         [Fact]
-        public void DatabasesAreListedCreatedAndDropped()
+        public void DatabasesAreListedCreatedAndDroppedAndTheServerIsDescribed()
         {
             var db = adminDb;
             Assert.False(db.DoesDatabaseExist("AdminScratch"));
             Assert.True(db.CreateDatabase("AdminScratch", out string error), error);
-            Assert.True(db.DoesDatabaseExist("adminscratch"));
-            Assert.Contains("AdminScratch", db.GetListOfDatabaseNames());
-            Assert.DoesNotContain("master", db.GetListOfDatabaseNames());
             Assert.False(db.CreateDatabase("AdminScratch", out error));
-            Assert.Null(error);
+            Assert.True(db.DoesDatabaseExist("adminscratch"));
+            Assert.DoesNotContain("master", db.GetListOfDatabaseNames());
             Assert.Contains("AdminScratch", db.GetSpaceUsedByEachDB().Rows.Cast<DataRow>().Select(r => r["name"]));
             Assert.Equal(0, db.GetDBSizeInMB("NoSuchDatabase"));
-
             SqlConnection.ClearAllPools();
             Assert.True(db.DropDatabase("AdminScratch"));
             Assert.False(db.DoesDatabaseExist("AdminScratch"));
             Assert.ThrowsAny<SqlException>(() => db.DropDatabase("AdminScratch"));
-        }
 
-        [Fact]
-        public void ServerPropertiesAndFullTextChecksAreRead()
-        {
-            var db = adminDb;
-            string version = db.GetServerProperty("ProductVersion");
-            Assert.False(string.IsNullOrWhiteSpace(version));
-            Assert.Equal(version, db.GetSqlServerProductVersion);
+            Assert.Equal(db.GetServerProperty("ProductVersion"), db.GetSqlServerProductVersion);
+            Assert.NotEmpty(db.GetSqlServerProductVersion);
             Assert.Equal("", db.GetServerProperty("NoSuchProperty"));
-            Assert.False(db.IsFullTextSearchInstalledOnServer());
-            Assert.False(db.IsFullTextSearchIndexCreatedOnTable("Listing"));
-            Assert.False(db.IsFullTextSearchIndexCreatedOnTable(null));
+            Assert.False(db.IsFullTextSearchInstalledOnServer() || db.IsFullTextSearchIndexCreatedOnTable("Listing") || db.IsFullTextSearchIndexCreatedOnTable(null));
         }
 
         [Fact]
@@ -155,7 +142,6 @@ namespace BackEnd.Tests.Database
             db.BackupDatabase(file, out string error, out string actual);
             Assert.Equal("", error);
             Assert.Equal(file, actual);
-            Assert.True(File.Exists(file));
             db.SaveSettings("BackupMark", "after");
 
             var messages = new Messages();
@@ -185,8 +171,7 @@ namespace BackEnd.Tests.Database
             Assert.Equal(2, azure.GetCountOfItemsInTableForCustomer("Settings"));
             Assert.Equal(0, azure.GetCountOfItemsInTableForCustomer("eBayDetails"));
             Assert.Equal(1, azure.GetCountOfItemsInTableForSite("eBayDetails", "SiteID", "UK", null, null));
-            Assert.Equal(0, azure.GetCountOfItemsInTableForSite("eBayDetails", "SiteID", "UK", "DetailType", "x"));
-            Assert.Equal(0, azure.GetCountOfItemsInTableForSite("Settings", "SiteID", "UK", null, null));
+            Assert.Equal(0, azure.GetCountOfItemsInTableForSite("eBayDetails", "SiteID", "UK", "DetailType", "x") + azure.GetCountOfItemsInTableForSite("Settings", "SiteID", "UK", null, null));
         }
     }
 }

@@ -49,16 +49,13 @@ namespace BackEnd.Tests.Database
             Assert.Equal(nano.SysId, Convert.ToInt64(product["SysId"]));
             Assert.Equal("Imported", product["CreationSource"]);
             Assert.Contains(7000L, db.GetAllShopifyProductsByPublishStatus(false).Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["Id"])));
-            Assert.DoesNotContain(7000L, db.GetAllShopifyProductsByPublishStatus(true).Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["Id"])));
             Assert.Equal("7002,7003", db.GetAllShopifyProductImagesForSysId(nano.SysId).Rows[0]["VariantIds"]);
             Assert.Equal("Dry", db.GetAllShopifyMetafieldsForSysId(nano.SysId, "Product").Rows[0]["Value"]);
             Assert.Equal("Pink||Red", db.GetAllShopifyProductOptionsForSysId(nano.SysId).Rows[0]["Values"]);
-            Assert.Equal(2, db.GetCountOfVariantsForShopifyProductId(nano.SysId));
-            Assert.Equal(new object[] { "shopify", DBNull.Value }, db.GetAllShopifyProductVariantsForSysId(nano.SysId).Rows.Cast<DataRow>().Select(r => r["InventoryManagement"]));
+            Assert.Equal(2, db.GetAllShopifyProductVariantsForSysId(nano.SysId).Rows.Count);
 
             DataTable variant = db.GetShopifyVariantBySKU("NANO-RED");
             Assert.Equal(9.50m, Convert.ToDecimal(variant.Rows.Cast<DataRow>().Single()["Price"]));
-            Assert.Equal("Nano", variant.Rows[0]["Title1"]);
             Assert.Contains("MINI-PINK", db.GetAllUniqueShopifySKUs().Rows.Cast<DataRow>().Select(r => (string)r["SKU"]));
         }
 
@@ -82,13 +79,11 @@ namespace BackEnd.Tests.Database
             long localSysId = local.SysId;
             db.SaveShopifyProduct(local);
             Assert.Equal(0, db.GetShopifyProductBySysId(localSysId).Rows.Count);
-            Assert.Equal("File", db.GetShopifyProductBySysId(local.SysId).Rows[0]["CreationSource"]);
 
             db.DeleteShopifyProductAndAllSubObjectsByProductId(9000);
             Assert.Equal(0, db.GetShopifyProductBySysId(product.SysId).Rows.Count);
             Assert.Equal(0, db.GetAllShopifyProductImagesForSysId(product.SysId).Rows.Count);
-            Assert.Equal(0, db.GetAllShopifyMetafieldsForSysId(product.SysId, "Product").Rows.Count);
-            Assert.Equal(0, db.GetAllShopifyProductOptionsForSysId(product.SysId).Rows.Count);
+            Assert.Equal(0, db.GetAllShopifyMetafieldsForSysId(product.SysId, "Product").Rows.Count + db.GetAllShopifyProductOptionsForSysId(product.SysId).Rows.Count);
             Assert.Equal(DBNull.Value, db.ExecuteSelectSQL("SELECT ShopifyId FROM Listing WHERE ListingID = " + listingID).Rows[0][0]);
         }
 

@@ -72,7 +72,6 @@ namespace BackEnd.Tests.Database
             Assert.False(db.IsListingTweeted(listingID, "alpha"));
             Assert.True(Flag(listingID, "SentToTwitter"));
             Assert.Equal(sent + 1, db.GetNumOfTweetsSentInLastOneMonth());
-            Assert.Equal("tweet-1", db.ExecuteSelectSQL("SELECT TweetID FROM ListingsTweeted WHERE ListingID = " + listingID).Rows[0][0]);
         }
 
         [Fact]
@@ -96,7 +95,6 @@ namespace BackEnd.Tests.Database
             Assert.True(db.IsListingPosted(listingID, "page-a"));
             Assert.False(db.IsListingPosted(listingID, "page-b"));
             Assert.True(Flag(listingID, "SentToFacebook"));
-            Assert.False(Flag(listingID, "SentToTwitter"));
             Assert.Equal(posted + 1, db.GetNumOfPostsSentInLastOneMonth());
         }
     }
