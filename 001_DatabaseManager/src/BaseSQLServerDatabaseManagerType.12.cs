@@ -472,6 +472,27 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.ListingVariationPictures:
                     prefix = "lvp";
                     break;
+                case Common.TableNamesEnum.Inventory:
+                    prefix = "inv";
+                    break;
+                case Common.TableNamesEnum.Pictures:
+                    prefix = "pic";
+                    break;
+                case Common.TableNamesEnum.ProductPictures:
+                    prefix = "pp";
+                    break;
+                case Common.TableNamesEnum.ListingTemplates:
+                    prefix = "lt";
+                    break;
+                case Common.TableNamesEnum.ListingTemplateItemSpecifics:
+                    prefix = "ltis";
+                    break;
+                case Common.TableNamesEnum.ListingTemplatesWithAutoListRule:
+                    prefix = "ltalr";
+                    break;
+                case Common.TableNamesEnum.AutoListRule:
+                    prefix = "alr";
+                    break;
 
                 default:
                     break;

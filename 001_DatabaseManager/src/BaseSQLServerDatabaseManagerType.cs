@@ -287,7 +287,7 @@ namespace DatabaseManager
         public void MarkObsoleteStatus(List<long> productIDsToUpdate, bool markObsolete)
         {
             string csvProductIDs = productIDsToUpdate.CollectionToCSV(false);
-            string sql = "UPDATE " + TableNamesEnum.Inventory.ToString() + " SET IsObsolete = @p1 WHERE ProductID IN (" + csvProductIDs + ")";  // NO-TRANSLATE
+            string sql = "UPDATE " + TableNamesEnum.Products.ToString() + " SET IsObsolete = @p1 WHERE ProductID IN (" + csvProductIDs + ")";  // NO-TRANSLATE
 
             DbParameter[] prms = GetDbParameters(1);
             prms[0].Value = markObsolete;
@@ -297,7 +297,7 @@ namespace DatabaseManager
         public void SetInventoryTrackingStatus(List<long> productIDsToUpdate, bool setTrackingOn)
         {
             string csvProductIDs = productIDsToUpdate.CollectionToCSV(false);
-            string sql = "UPDATE " + TableNamesEnum.Inventory.ToString() + " SET TrackInventory = @p1 WHERE ProductID IN (" + csvProductIDs + ")";  // NO-TRANSLATE
+            string sql = "UPDATE " + TableNamesEnum.Products.ToString() + " SET TrackInventory = @p1 WHERE ProductID IN (" + csvProductIDs + ")";  // NO-TRANSLATE
 
             DbParameter[] prms = GetDbParameters(1);
             prms[0].Value = setTrackingOn;
