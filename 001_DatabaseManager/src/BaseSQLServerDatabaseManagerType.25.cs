@@ -620,7 +620,11 @@ namespace DatabaseManager
             }
             else
             {
-                return this.CreateDO<PictureDOType>(dt.Rows[0]);
+                // InitializeFromDataRow reads the Title column into PictureTitle, which copying by
+                // name would leave empty.
+                PictureDOType pictureDO = new PictureDOType();
+                pictureDO.InitializeFromDataRow(dt.Rows[0]);
+                return pictureDO;
             }
         }
 
