@@ -27,7 +27,7 @@ namespace DatabaseManager
 
         public bool IsUsingConsignor()
         {
-            var sql = @"SELECT COALESCE(COUNT(*),0) FROM " + nameof(TableNamesEnum.CharityProfiles);
+            var sql = @"SELECT COALESCE(COUNT(*),0) FROM " + nameof(TableNamesEnum.Consignors);
             int recordCounts = ExecuteCountSQL(sql);
             return (recordCounts > 0);
         }
