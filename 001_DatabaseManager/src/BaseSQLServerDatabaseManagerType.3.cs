@@ -228,15 +228,17 @@ namespace DatabaseManager
             string SQLCommand;
             DbParameter[] DbParameters;
 
+            // TemplateDescriptions, TemplateImages, TemplateShippingDetails, TemplateReturnPolicies and
+            // PrintHistory are tables of older databases that no creator makes any more.
             SQLCommand = "DELETE FROM " + "TemplateDescriptions" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: "Invalid object name");
 
             SQLCommand = "DELETE FROM " + "TemplateImages" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: "Invalid object name");
 
             SQLCommand = "DELETE FROM " + TableNamesEnum.ListingTemplateShippingCostOverride + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
@@ -246,18 +248,18 @@ namespace DatabaseManager
             SQLCommand = "DELETE FROM " + "TemplateShippingDetails" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: "Invalid object name");
 
             SQLCommand = "DELETE FROM " + "TemplateReturnPolicies" + " WHERE ListingTemplateID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingTemplateID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: "Invalid object name");
 
             SQLCommand = "DELETE FROM " + "PrintHistory" + " WHERE ContentID = @p1 AND ContentType = @p2";
             DbParameters = GetDbParameters(2);
             DbParameters[0].Value = listingTemplateID;
             DbParameters[1].Value = ContentTypeEnum.ListingTemplate.ToString();
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: "Invalid object name");
 
             DataTable dt = GetListingTemplateByListingTemplateID(listingTemplateID, null, false);
             if ((dt != null) && (dt.Rows.Count > 0))

@@ -279,12 +279,16 @@ namespace DatabaseManager
         #endregion
         #region Listing Template
 
-        private bool SaveListingTemplate(eBayListingDOType eBayListingDO, ProductDOType productDO)
+        /// <summary>
+        /// Adds the template row, or updates the one whose id the DO carries in ListingID; the
+        /// template editor calls it, then the item-specifics and variations saves beside it.
+        /// </summary>
+        public bool SaveListingTemplate(eBayListingDOType eBayListingDO, ProductDOType productDO)
         {
 
             string sql = "SELECT * FROM " + TableNamesEnum.ListingTemplates.ToString() + " WHERE ListingTemplateID = @p1";
             var parms = GetDbParameters(1);
-            parms[0].Value = eBayListingDO.eBayItemID;
+            parms[0].Value = eBayListingDO.ListingID;
             DataTable dataTable = ExecuteSelectSQL(sql, parms);
 
             bool isNew = false;
@@ -362,8 +366,8 @@ namespace DatabaseManager
             SetFieldValue(row, "ReturnProfileID", eBayListingDO.ReturnProfileID);
             SetFieldValue(row, "ShippingProfileID", eBayListingDO.ShippingProfileID);
             // A storage location is kept only when a shipping profile id above 0 is set. Otherwise
-            // NULL clears any earlier value.
-            SetFieldValue(row, "StorageLocationID", (eBayListingDO.ShippingProfileID > 0) ? eBayListingDO.StorageLocationID : (long?)null);
+            // 0, the column's "no location" (it takes no NULL), clears any earlier value.
+            SetFieldValue(row, "StorageLocationID", (eBayListingDO.ShippingProfileID > 0) ? eBayListingDO.StorageLocationID : 0L);
 
             // Consignor ids of 0 or less are stored as NULL, so 0 and -1 both clear the column.
             SetFieldValue(row, "ConsignorID", eBayListingDO.ConsignorID == null || eBayListingDO.ConsignorID <= 0 ? (long?)null : eBayListingDO.ConsignorID);
