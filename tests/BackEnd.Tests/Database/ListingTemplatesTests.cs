@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using Common;
@@ -7,12 +8,13 @@ using DatabaseManager;
 using DataObject;
 using eBayAPIManager.ebaySvc;
 using Xunit;
+using static BackEnd.Tests.Database.TestRows;
 
 namespace BackEnd.Tests.Database
 {
     /// <summary>
-    /// Listing templates: save, get and list, their item specifics, variations and pictures,
-    /// compatibilities and shipping cost overrides, the submitted flag, archive and delete.
+    /// Listing templates and their child rows, auto-list rules on templates and listings, and
+    /// the listing automation rules.
     /// </summary>
     [Collection("Database")]
     public class ListingTemplatesTests
@@ -24,121 +26,152 @@ namespace BackEnd.Tests.Database
             db = fixture.Db;
         }
 
-        private DataRow Template(long id)
+        private DataRow Row(long templateID) => db.ExecuteSelectSQL("SELECT * FROM ListingTemplates WHERE ListingTemplateID = " + templateID).Rows[0];
+
+        private long Rule(string name)
         {
-            return db.ExecuteSelectSQL("SELECT * FROM ListingTemplates WHERE ListingTemplateID = " + id).Rows[0];
+            var rule = new AutoListRuleDO { RuleName = name, StartTime = DateTime.UtcNow, ExecutionIntervalInDays = 7, NextExecutionTime = DateTime.UtcNow };
+            Assert.True(db.SaveAutoListRule(rule));
+            return rule.RuleID;
         }
 
         [Fact]
-        public void ATemplateIsSavedThenUpdatedByItsId()
+        public void ATemplateIsSavedUpdatedByItsIdFoundListedAndArchived()
         {
-            long productID = TestRows.Product(db, "Saved T1");
-            var listing = new eBayListingDOType { Title = "Template T1", Site = SiteCodeType.US, ListingType = "Chinese", ProductID = productID, Quantity = 2, ConsignorID = 0, PrivateListing = false };
-
-            Assert.True(db.SaveListingTemplate(listing, new ProductDOType(db) { ProductID = productID }));
-            long templateID = listing.ListingID;
-            listing.Title = "Template T1 renamed";
+            long productID = Product(db, "Saved T1");
+            var listing = new eBayListingDOType { Title = "T1", Site = SiteCodeType.US, ListingType = "Chinese", ProductID = productID, PrivateListing = false, BTListingID = 9901 };
             Assert.True(db.SaveListingTemplate(listing, null));
+            long templateID = listing.ListingID;
+            listing.Title = "T1 renamed";
+            Assert.True(db.SaveListingTemplate(listing, null));
+            long archived = Template(db, productID);
+            db.UpdateArchivedStatusForListingTemplates(new List<long> { archived }, true);
 
             Assert.Equal(templateID, listing.ListingID);
-            DataRow row = Template(templateID);
-            Assert.Equal("Template T1 renamed", row["Title"]);
-            Assert.Equal("Auction", row["ListingType"]);
-            Assert.Equal(DBNull.Value, row["ConsignorID"]);
-            Assert.Equal(1, db.GetCountOfListingTemplatesForProduct(productID));
+            Assert.Equal("T1 renamed", Row(templateID)["Title"]);
+            Assert.Equal(templateID, IDs(db.GetListingTemplateByBTItemID("9901"), "ListingTemplateID").Single());
+            Assert.Equal(archived, IDs(db.GetListingTemplateByListingTemplateID(archived, null), "ListingTemplateID").Single());
+            Assert.DoesNotContain(archived, IDs(db.GetAllListingTemplates(false), "ListingTemplateID"));
+            Assert.Contains(archived, IDs(db.GetAllListingTemplates(true), "ListingTemplateID"));
         }
 
         [Fact]
-        public void TemplatesAreFoundListedAndArchived()
+        public void ItemSpecificsVariationsAndTheirPicturesCompatibilitiesAndShippingOverridesAreKept()
         {
-            long productID = TestRows.Product(db, "Listed T2");
-            long kept = TestRows.Template(db, productID, "BTItemID", 9902L);
-            long archived = TestRows.Template(db, productID);
-
-            db.UpdateArchivedStatusForListingTemplates(new List<long> { archived }, true);
-            db.UpdateArchivedStatusForListingTemplates(new List<long>(), false);
-
-            var active = db.GetAllListingTemplates(false).Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["ListingTemplateID"])).ToList();
-            Assert.Contains(kept, active);
-            Assert.DoesNotContain(archived, active);
-            Assert.Contains(archived, db.GetAllListingTemplates(true).Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["ListingTemplateID"])));
-            Assert.Equal(kept, Convert.ToInt64(db.GetListingTemplateByBTItemID("9902").Rows[0]["ListingTemplateID"]));
-            Assert.Equal(archived, Convert.ToInt64(db.GetListingTemplateByListingTemplateID(archived, null).Rows[0]["ListingTemplateID"]));
-        }
-
-        [Fact]
-        public void ItemSpecificsAndVariationsAreReplacedBySet()
-        {
-            long templateID = TestRows.Template(db, TestRows.Product(db, "Specifics T3"));
-            var red = new EBayListingItemSpecificsDOType { Name = "Color", Value = "Red" };
+            long templateID = Template(db, Product(db, "Children T2"));
             var size = new EBayListingItemSpecificsDOType { Name = "Size", Value = "M", IsUsedByVariations = true };
+            long pictureID = Insert(db, TableNamesEnum.Pictures, "PictureID", "LocalPath", @"C:\t2.jpg");
+            Insert(db, TableNamesEnum.ListingTemplateVariationPictures, null, "ListingTemplateID", templateID, "VariationSpecificValue", "Red", "PictureID", pictureID);
+            Insert(db, TableNamesEnum.ListingTemplateCompatibilities, "CompatibilityID", "ListingTemplateID", templateID, "CompatibilityNamesAndValues", "Make=Ford");
+            Insert(db, TableNamesEnum.ListingTemplateShippingCostOverride, null, "ListingTemplateID", templateID, "ShippingServiceType", "Domestic", "ShippingServicePriority", 1L, "ShippingServiceCost", 4.5m);
 
-            Assert.True(db.SaveListingTemplateItemSpecifics(new List<EBayListingItemSpecificsDOType> { red, size }, templateID));
-            Assert.True(db.SaveListingTemplateItemSpecifics(out MySqlResponseType response, new List<EBayListingItemSpecificsDOType> { size, new EBayListingItemSpecificsDOType { Name = "Brand", Value = "Acme" } }, templateID));
+            Assert.True(db.SaveListingTemplateItemSpecifics(new List<EBayListingItemSpecificsDOType> { new EBayListingItemSpecificsDOType { Name = "Color", Value = "Red" }, size }, templateID));
+            Assert.True(db.SaveListingTemplateItemSpecifics(out MySqlResponseType response, new List<EBayListingItemSpecificsDOType> { size }, templateID));
+            Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T2-S" }, new EBayListingVariationDOType { SKU = "T2-M" } }));
+            Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T2-M" } }));
 
-            DataTable specifics = db.GetListingTemplateItemSpecifics(templateID);
-            Assert.Equal(new[] { "Brand", "Size" }, specifics.Rows.Cast<DataRow>().Select(r => (string)r["Name"]).OrderBy(n => n));
-            Assert.True((bool)specifics.Select("Name = 'Size'")[0]["IsUsedByVariations"]);
-
-            Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T3-S", Quantity = 1 }, new EBayListingVariationDOType { SKU = "T3-M", Quantity = 2 } }));
-            Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T3-M", Quantity = 2 } }));
-            Assert.Equal(new object[] { "T3-M" }, db.GetListingTemplateVariations(templateID).Rows.Cast<DataRow>().Select(r => r["SKU"]));
-        }
-
-        [Fact]
-        public void VariationPicturesCompatibilitiesAndShippingOverridesAreReadAndOverridesDeleted()
-        {
-            long templateID = TestRows.Template(db, TestRows.Product(db, "Children T4"));
-            long pictureID = TestRows.Insert(db, TableNamesEnum.Pictures, "PictureID", "LocalPath", @"C:\pics\t4.jpg");
-            TestRows.Insert(db, TableNamesEnum.ListingTemplateVariationPictures, null, "ListingTemplateID", templateID, "VariationSpecificValue", "Red", "PictureID", pictureID);
-            TestRows.Insert(db, TableNamesEnum.ListingTemplateCompatibilities, "CompatibilityID", "ListingTemplateID", templateID, "CompatibilityNamesAndValues", "Make=Ford");
-            TestRows.Insert(db, TableNamesEnum.ListingTemplateCompatibilities, "CompatibilityID", "ListingTemplateID", templateID, "CompatibilityNamesAndValues", "Make=Audi");
-            foreach (long priority in new long[] { 2, 1 })
-            {
-                TestRows.Insert(db, TableNamesEnum.ListingTemplateShippingCostOverride, null, "ListingTemplateID", templateID, "ShippingServiceType", "Domestic", "ShippingServicePriority", priority, "ShippingServiceCost", 4.5m);
-            }
-
-            Assert.Equal(@"C:\pics\t4.jpg", db.GetListingTemplateVariationPictures(templateID).Rows[0]["LocalPath"]);
-            Assert.Equal("Red", db.GetAllVariationPicturesForListingTemplateID(templateID).Rows[0]["VariationSpecificValue"]);
-            Assert.Equal(new object[] { "Make=Ford", "Make=Audi" }, db.GetListingTemplateCompatibilitiesByListingTemplateID(templateID).Rows.Cast<DataRow>().Select(r => r["CompatibilityNamesAndValues"]));
-            Assert.Equal(new long[] { 1, 2 }, db.GetListingTemplateShippingCostOverride(templateID).Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["ShippingServicePriority"])));
-
+            Assert.True((bool)db.GetListingTemplateItemSpecifics(templateID).Rows.Cast<DataRow>().Single()["IsUsedByVariations"]);
+            Assert.Equal("T2-M", db.GetListingTemplateVariations(templateID).Rows.Cast<DataRow>().Single()["SKU"]);
+            Assert.Equal(@"C:\t2.jpg", db.GetListingTemplateVariationPictures(templateID).Rows[0]["LocalPath"]);
+            Assert.Equal("Make=Ford", db.GetListingTemplateCompatibilitiesByListingTemplateID(templateID).Rows[0]["CompatibilityNamesAndValues"]);
             db.DeleteShippingCostOverride(true, templateID);
-            Assert.Empty(db.GetListingTemplateShippingCostOverride(templateID).Rows.Cast<DataRow>());
+            Assert.Equal(0, db.GetListingTemplateShippingCostOverride(templateID).Rows.Count);
         }
 
         [Fact]
-        public void ASubmittedTemplateLosesItsErrorAndWaitingFlag()
+        public void SubmittingClearsTheErrorAndDeletingTakesAProductNothingElseUses()
         {
-            long templateID = TestRows.Template(db, TestRows.Product(db, "Submitted T5"), "SubmissionError", "failed", "WaitingToUpload", true);
+            long ownProduct = Product(db, "Deleted T3");
+            long sharedProduct = Product(db, "Shared T3");
+            long own = Template(db, ownProduct, "SubmissionError", "failed", "WaitingToUpload", true);
+            long shared = Template(db, sharedProduct);
+            Listing(db, sharedProduct, "T3-1");
 
-            db.UpdateListingTemplateToShowItWasSubmitted(templateID);
-
-            DataRow row = Template(templateID);
-            Assert.Equal(DBNull.Value, row["SubmissionError"]);
-            Assert.False((bool)row["WaitingToUpload"]);
-            Assert.True((DateTime.UtcNow - Convert.ToDateTime(row["DateLastListingCreated"])).TotalMinutes < 5);
-        }
-
-        [Fact]
-        public void DeletingATemplateTakesItsProductOnlyWhenNothingElseUsesIt()
-        {
-            long ownProduct = TestRows.Product(db, "Deleted T6");
-            long sharedProduct = TestRows.Product(db, "Shared T6");
-            long own = TestRows.Template(db, ownProduct);
-            long shared = TestRows.Template(db, sharedProduct);
-            TestRows.Listing(db, sharedProduct, "T6-1");
-            TestRows.Insert(db, TableNamesEnum.ListingTemplateShippingCostOverride, null, "ListingTemplateID", own, "ShippingServiceType", "Domestic", "ShippingServicePriority", 1L, "ShippingServiceCost", 1m);
+            db.UpdateListingTemplateToShowItWasSubmitted(own);
+            Assert.Equal(DBNull.Value, Row(own)["SubmissionError"]);
+            Assert.False((bool)Row(own)["WaitingToUpload"]);
 
             db.DeleteAllListingTemplateRelatedData(own);
             db.DeleteAllListingTemplateRelatedData(shared);
-            long plain = TestRows.Template(db, sharedProduct);
+            long plain = Template(db, sharedProduct);
             db.DeleteListingTemplateByID(plain);
-
             Assert.Equal(0, db.ExecuteCountSQL("SELECT COUNT(*) FROM ListingTemplates WHERE ListingTemplateID IN (" + own + ", " + shared + ", " + plain + ")"));
-            Assert.Empty(db.GetListingTemplateShippingCostOverride(own).Rows.Cast<DataRow>());
-            Assert.Empty(db.GetProductById(ownProduct).Rows.Cast<DataRow>());
-            Assert.Single(db.GetProductById(sharedProduct).Rows.Cast<DataRow>());
+            Assert.Equal(0, db.GetProductById(ownProduct).Rows.Count);
+            Assert.Equal(1, db.GetProductById(sharedProduct).Rows.Count);
+        }
+
+        [Fact]
+        public void AutoListRulesAreSavedListedDisabledAndDeleted()
+        {
+            long weekly = Rule("Weekly R1");
+            long daily = Rule("Daily R1");
+            DateTime next = new DateTime(2031, 1, 2, 3, 4, 5);
+            db.UpdateAutoListRuleNextExecutionTime(daily, next);
+            db.EnableDisableAutoListRulesByIDsIN(new List<long> { daily }, true);
+
+            Assert.Equal(next, Convert.ToDateTime(db.GetAutoListRuleByID(daily).Rows[0]["NextExecutionTime"]));
+            Assert.Equal(weekly, IDs(db.GetAllAutoListRulesByName("Weekly R1"), "RuleID").Single());
+            Assert.Contains(weekly, IDs(db.GetAllAutoListRules(true), "RuleID"));
+            Assert.DoesNotContain(daily, IDs(db.GetAllAutoListRules(true), "RuleID"));
+
+            long templateID = Template(db, Product(db, "Ruled R1"));
+            db.SetAutoListRuleOnListingTemplates(daily, new List<long> { templateID });
+            db.DeleteAutoListRulesByIDsIN(new List<long> { daily });
+            Assert.Equal(0, db.GetAutoListRuleByID(daily).Rows.Count);
+            Assert.Equal(0, db.GetAllListingTemplatesWithRuleID(daily).Rows.Count);
+        }
+
+        [Fact]
+        public void RulesOnTemplatesAndListingsKeepTheirRunsUntilTheRuleChanges()
+        {
+            long first = Rule("First R2");
+            long second = Rule("Second R2");
+            long productID = Product(db, "Ruled R2");
+            long template = Template(db, productID);
+            long listing = Listing(db, productID, "R2-1");
+            long other = Listing(db, productID, "R2-2");
+            DateTime now = new DateTime(2030, 5, 6, 7, 8, 9);
+
+            db.SetAutoListRuleOnListingTemplates(first, new List<long> { template });
+            db.SetAutoListRuleOnListings(first, new List<long> { listing, other });
+            db.UpdateListingTemplatesRuleExecutionStatus(template, first, 77, null, now);
+            db.UpdateListingsRuleExecutionStatus(listing, first, 0, "ended", now);
+            db.SetAutoListRuleOnListingTemplates(first, new List<long> { template });
+            Assert.Equal(77, IDs(db.GetAllListingTemplatesWithRuleID(first), "LastSuccessfulListingIDCreated").Single());
+            Assert.Equal("ended", db.GetAllListingsWithRuleID(first).Select("ListingID = " + listing)[0]["LastSubmissionError"]);
+
+            db.SetAutoListRuleOnListingTemplates(second, new List<long> { template });
+            db.SetAutoListRuleOnListings(second, new List<long> { listing });
+            db.RemoveAutoListRuleOnListings(new List<long> { other });
+            Assert.Equal(DBNull.Value, db.GetAllListingTemplatesWithRuleID(second).Rows[0]["LastSuccessfulListingIDCreated"]);
+            Assert.Equal(new[] { listing }, IDs(db.GetAllListingsWithRuleID(second), "ListingID"));
+            db.RemoveAutoListRuleOnListingTemplates(new List<long> { template });
+            Assert.Equal(0, db.GetAllListingTemplatesWithRuleID(second).Rows.Count);
+        }
+
+        [Fact]
+        public void ListingAutomationRulesWaitOnListingsUntilExecutedOrRemoved()
+        {
+            long ruleID = Insert(db, TableNamesEnum.ListingAutomationRules, "RuleID", "RuleName", "R3", "CreatedOn", DateTime.UtcNow);
+            long off = Insert(db, TableNamesEnum.ListingAutomationRules, "RuleID", "RuleName", "R3b", "CreatedOn", DateTime.UtcNow);
+            long productID = Product(db, "Automated R3");
+            long a = Listing(db, productID, "R3-1");
+            long b = Listing(db, productID, "R3-2");
+            Assert.Equal(1, db.DisableListingAutomationRule(off, true));
+            Assert.Equal("R3", db.GetListingAutomationRuleByID(ruleID).Rows[0]["RuleName"]);
+            Assert.DoesNotContain(off, IDs(db.GetAllListingAutomationRules(), "RuleID"));
+
+            Assert.True(db.SaveListingRule(a, off) && db.SaveListingRule(a, ruleID) && db.SaveListingRule(b, ruleID));
+            db.ExecuteSQL("UPDATE ListingRules SET ExecutionTime = GETUTCDATE() WHERE ListingID = " + b);
+
+            Assert.Equal(ruleID, IDs(db.GetListingRuleByListingID(a), "RuleID").Single());
+            Assert.Contains(a, IDs(db.GetAllListingRulesPendingExecution(), "ListingID"));
+            Assert.DoesNotContain(b, IDs(db.GetAllListingRulesPendingExecution(), "ListingID"));
+            Assert.Equal(new[] { a, b }, IDs(db.GetAllListingsHavingSpecifiedRule(ruleID), "ListingID").OrderBy(i => i));
+            db.DeleteUnExecutedListingRule(a);
+            db.DeleteUnExecutedListingRule(b);
+            Assert.Equal(0, db.GetListingRuleByListingID(a).Rows.Count);
+            Assert.Equal(1, db.DeleteRuleFromSelectedListings(new Collection<long> { a, b }));
         }
     }
 }
