@@ -724,7 +724,7 @@ namespace DatabaseManager
 
         public string GetShippingServiceDescription(string shippingServiceSelected)
         {
-            string sql = "SELECT Description FROM " + TableNamesEnum.ShippingServiceOptions.ToString() + " WHERE ShippingService = @p1";   // NO-TRANSLATE
+            string sql = "SELECT Description FROM " + TableNamesEnum.eBayShippingService.ToString() + " WHERE ShippingService = @p1";   // NO-TRANSLATE
             DbParameter[] prms = GetDbParameters(1);
             prms[0].Value = shippingServiceSelected;
             try

@@ -623,7 +623,7 @@ namespace DatabaseManager
 
             string sSQL = "CREATE TABLE " + TableNamesEnum.eBaySiteProperties.ToString() + "(";
             sSQL = sSQL + "SiteID NVARCHAR(15) NOT NULL,";
-            sSQL = sSQL + "CategoryTreeId NVARCHAR(25) NOT NULL,";
+            sSQL = sSQL + "CategoryTreeId NVARCHAR(25) NULL,";
             sSQL = sSQL + "LatestCategoryVersion NVARCHAR(25) NOT NULL,";
             // This column is NOT NULL without a default, so a value, even 0, must be supplied.
             sSQL = sSQL + "MinimumReservePrice DECIMAL(15,2) NOT NULL,";

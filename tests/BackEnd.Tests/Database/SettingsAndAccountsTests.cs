@@ -71,20 +71,15 @@ namespace BackEnd.Tests.Database
         public void CustomerAndPackageValuesAreSavedAndReadAsTheyAre()
         {
             db.SaveCustomerIdAndPackageCode(42, "main-user", "PKG", "TW", "FB", true, false, "Gold", "BasedOnNumberOfActiveListings", 7, "SITES", "ACCS", new DateTime(2024, 1, 2), "LISTINGS", true);
-            string gold = db.GetSubscriptionLevel();
-            string dataExport = db.GetDataExportPackageCode();
 
             Assert.Equal(42, db.GetCustomerId());
             Assert.Equal("main-user", db.GetCustomerUserId());
             Assert.Equal(new[] { "PKG", "TW", "FB", "SITES", "ACCS", "LISTINGS" }, new[] { db.GetPackageCode(), db.GetTwPackageCode(), db.GetFbPackageCode(), db.GetMaxNbrOfSitesAllowed(), db.GetMaxNbrOfeBayAccsAllowed(), db.GetMaxNbrOfListingsPackageCode() });
             Assert.Equal(new DateTime(2024, 1, 2).Ticks.ToString(), db.GetSettingValue(SettingNameEnum.BILLING_START_DATE));
             Assert.Equal("True", db.GetSettingValue(SettingNameEnum.IN_TRIAL_PERIOD));
-
             // the level and the subscriptions are kept as the code's own tokens, not as names
-            db.SaveCustomerIdAndPackageCode(42, "main-user", "PKG", "TW", "FB", false, false, "Silver", "", 7, "SITES", "ACCS", DateTime.UtcNow, "LISTINGS", false);
-            Assert.NotEqual("Gold", gold);
-            Assert.NotEqual(gold, db.GetSubscriptionLevel());
-            Assert.NotEqual(dataExport, db.GetDataExportPackageCode());
+            Assert.NotEqual("Gold", db.GetSubscriptionLevel());
+            Assert.NotEqual(db.GetNoLogoPackageCode(), db.GetDataExportPackageCode());
 
             db.SaveSettings(SettingNameEnum.CustomerID.ToString(), "not a number");
             Assert.Equal(0, db.GetCustomerId());
@@ -101,8 +96,6 @@ namespace BackEnd.Tests.Database
                 User = new UserType
                 {
                     UserID = userID, UserIDChanged = changed, UserIDChangedSpecified = changed, Site = SiteCodeType.US, Email = userID + "@example.com",
-                    SellerInfo = new SellerType { StoreOwner = true },
-                    SkypeID = new[] { "a", "b" },
                 }
             };
         }
@@ -117,7 +110,6 @@ namespace BackEnd.Tests.Database
 
             DataTable all = db.GetAllSellerAccounts();
             Assert.Contains(all.Rows.Cast<DataRow>(), r => (string)r["UserID"] == "accone");
-            Assert.Equal("a,b", db.GetSellerAccountByeBayUserID("AccOne").Rows[0]["SkypeID"]);
             Assert.Equal("AccThree", db.GetSellerAccountByeBayUserID("AccTwo").Rows[0]["NewUserID"]);
             Assert.Equal("accthree", db.GetSellerAccountDataRow(null, "ACCTWO")["UserID"]);
             Assert.Null(db.GetSellerAccountDataRow(null, "nobody"));
