@@ -826,15 +826,16 @@ namespace DatabaseManager
         }
         /// <summary>
         /// Returns products that no listing and no listing template refers to. UNION merges the two
-        /// ID lists before the NOT IN check.
+        /// ID lists before the NOT IN check; rows without a ProductID are left out of them, as a NULL
+        /// in the list would make NOT IN match no product.
         /// </summary>
         public DataTable GetAllUnusedProducts()
         {
             string sql = "SELECT * FROM " + Common.TableNamesEnum.Products + " WHERE ProductID"
                 + " NOT IN (SELECT ProductID"
-                + " FROM " + Common.TableNamesEnum.Listing
+                + " FROM " + Common.TableNamesEnum.Listing + " WHERE ProductID IS NOT NULL"
                 + " UNION SELECT ProductID"
-                + " FROM " + Common.TableNamesEnum.ListingTemplates + ")";
+                + " FROM " + Common.TableNamesEnum.ListingTemplates + " WHERE ProductID IS NOT NULL)";
             return ExecuteSelectSQL(sql);
         }
         public int GetCountOfListingsForProduct(long productID)

@@ -33,6 +33,7 @@ namespace BackEnd.Tests.Database
             Listing(db, first, "P1-1");
             Listing(db, first, "P1-2");
             Template(db, first);
+            Insert(db, TableNamesEnum.Listing, "ListingID", "Title", "no product", "eBayItemID", "P1-0");
 
             Assert.Equal("Lamp P1", db.GetProductById(first).Rows[0]["Title"]);
             Assert.Equal(0, db.GetProductById(-1).Rows.Count);
