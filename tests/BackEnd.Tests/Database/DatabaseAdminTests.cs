@@ -51,7 +51,7 @@ namespace BackEnd.Tests.Database
             AddRow(db, "Transactions", ("OrderLineItemID", "1001-1"), ("ItemID", "1001"), ("TransactionID", "1"), ("OrderID", "O-kept"));
             AddRow(db, "Orders", ("OrderID", "O-gone"), ("SellerUserID", "gone"), ("SiteID", "US"));
             AddRow(db, "Orders", ("OrderID", "O-kept"), ("SellerUserID", "kept"), ("SiteID", "US"));
-            AddRow(db, "ListingTemplates", ("Title", "Gone template"), ("eBayUserID", "gone"), ("Site", "US"));
+            TestRows.Template(db, TestRows.Product(db, "Gone template"), "eBayUserID", "gone", "Site", "US");
 
             var messages = new Messages();
             db.RemoveAllDataForInvalidUserIds(messages);
@@ -69,8 +69,8 @@ namespace BackEnd.Tests.Database
             long uk = AddListing(db, "UK listing", "UK", "kept", "1003");
             AddListing(db, "DE listing", "Germany", "kept", "1004");
             AddRow(db, "ListingVariations", ("ListingID", uk), ("SKU", "UK-1"));
-            AddRow(db, "ListingTemplates", ("Title", "UK template"), ("eBayUserID", "kept"), ("Site", "UK"));
-            AddRow(db, "ListingTemplates", ("Title", "DE template"), ("eBayUserID", "kept"), ("Site", "Germany"));
+            TestRows.Template(db, 0, "Site", "UK");
+            TestRows.Template(db, 0, "Site", "Germany");
 
             db.DeleteAllDataForSite(SiteCodeType.UK);
 

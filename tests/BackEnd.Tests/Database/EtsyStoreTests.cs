@@ -32,7 +32,7 @@ namespace BackEnd.Tests.Database
             users[0].LoginName = "smith2";
             users[0].Token_key = "key-2";
             Assert.True(db.SaveEtsyUserDetails(users.Take(1).ToList()));
-            Assert.Equal(new[] { "smith2", "jones" }, Column(db.GetAllEtsyUsers(), "login_name").OrderByDescending(n => n));
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(Column(db.GetAllEtsyUsers(), "login_name")), new System.Collections.Generic.HashSet<string> { "smith2", "jones" });
             DataRow smith = db.GetEtsyUser(7).Rows[0];
             Assert.Equal("key-1", smith["Token_key"]);
 

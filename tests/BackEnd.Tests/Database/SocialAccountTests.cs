@@ -39,8 +39,7 @@ namespace BackEnd.Tests.Database
 
         internal static long AddListing(SQLServerDatabaseManagerType db, string title, string site, string eBayUserID, string eBayItemID)
         {
-            AddRow(db, "Listing", ("Title", title), ("Site", site), ("eBayUserID", eBayUserID), ("eBayItemID", eBayItemID));
-            return db.ExecuteCountSQL("SELECT MAX(ListingID) FROM Listing", null, false);
+            return TestRows.Listing(db, TestRows.Product(db, title), eBayItemID, "Site", site, "eBayUserID", eBayUserID);
         }
 
         private sealed class Credentials : ITwitterCredentials
