@@ -249,7 +249,7 @@ namespace DatabaseManager
 
         public DataTable GetAllUserDefinedInvoiceTemplateTags()
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTags + " WHERE IsSystem = 'false' ORDER BY TagName";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.InvoiceTemplateTags + " WHERE IsSystem = 'false' ORDER BY TagName";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
             return dt;
         }
@@ -262,7 +262,7 @@ namespace DatabaseManager
                 errorMessage = "Saving of a System tag is not supported";
                 return false;
             }
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTags + " WHERE TagName = @p1";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.InvoiceTemplateTags + " WHERE TagName = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = invoiceTemplateTagDO.TagName;
             DataTable dt = this.ExecuteSelectSQL(strSQL, parameters);
@@ -288,12 +288,12 @@ namespace DatabaseManager
             this.SetFieldValue(dr, "Description", invoiceTemplateTagDO.Description);
             // HTMLContent must not be null, because Trim is called on it.
             this.SetFieldValue(dr, "HTMLContent", invoiceTemplateTagDO.HTMLContent.Trim());
-            return this.SaveChanges(dt, TableNamesEnum.AdTemplateTags.ToString(), "");
+            return this.SaveChanges(dt, TableNamesEnum.InvoiceTemplateTags.ToString(), "");
         }
 
         public DataTable GetAllInvoiceTemplateTags(bool onlyUserDefined = false)
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplateTags.ToString();
+            string strSQL = "SELECT * FROM " + TableNamesEnum.InvoiceTemplateTags.ToString();
             if (onlyUserDefined) strSQL += " WHERE IsSystem = 'false'";
             strSQL += " ORDER BY TagName";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
@@ -303,7 +303,7 @@ namespace DatabaseManager
         public bool SaveInvoiceTemplate(long templateID, string title, string htmlContent, bool isDefault, out AbstractMessageType errorMessage)
         {
             errorMessage = null;
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplates + " WHERE TemplateID = @p1";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.InvoiceTemplates + " WHERE TemplateID = @p1";
             System.Data.Common.DbParameter[] parameters = this.GetDbParameters(1);
             parameters[0].Value = templateID;
             DataTable dt = this.ExecuteSelectSQL(strSQL, parameters);
@@ -333,10 +333,10 @@ namespace DatabaseManager
             // flagged as default when the save succeeds.
             if (isDefault)
             {
-                string strSQLSetDefault = "UPDATE " + TableNamesEnum.AdTemplates + " SET IsDefault = 'false' WHERE IsDefault = 'true' AND TemplateID != " + templateID;
+                string strSQLSetDefault = "UPDATE " + TableNamesEnum.InvoiceTemplates + " SET IsDefault = 'false' WHERE IsDefault = 'true' AND TemplateID != " + templateID;
                 this.ExecuteSQL(strSQLSetDefault);
             }
-            bool result = this.SaveChanges(dt, TableNamesEnum.AdTemplates.ToString(), "");
+            bool result = this.SaveChanges(dt, TableNamesEnum.InvoiceTemplates.ToString(), "");
             // After a non-default save, the lowest-ID system template becomes the default if no
             // default is left.
             if (!isDefault)
@@ -349,18 +349,18 @@ namespace DatabaseManager
 
         public void SetDefaultInvoiceTemplateIfNoneExists()
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplates + " WHERE IsDefault = 'true'";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.InvoiceTemplates + " WHERE IsDefault = 'true'";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
             if (dt.Rows.Count > 0)
                 return;
             // If there is no system template, no row matches and no template is default.
-            strSQL = "UPDATE " + TableNamesEnum.AdTemplates + " SET IsDefault = 'true' WHERE IsSystem = 'true' AND TemplateID = (SELECT MIN(TemplateID) FROM " + TableNamesEnum.AdTemplates + " WHERE IsSystem = 'true')";
+            strSQL = "UPDATE " + TableNamesEnum.InvoiceTemplates + " SET IsDefault = 'true' WHERE IsSystem = 'true' AND TemplateID = (SELECT MIN(TemplateID) FROM " + TableNamesEnum.InvoiceTemplates + " WHERE IsSystem = 'true')";
             this.ExecuteSQL(strSQL);
         }
 
         public DataTable GetDefaultInvoiceTemplate()
         {
-            string strSQL = "SELECT * FROM " + TableNamesEnum.AdTemplates + " WHERE IsDefault = 'true'";
+            string strSQL = "SELECT * FROM " + TableNamesEnum.InvoiceTemplates + " WHERE IsDefault = 'true'";
             DataTable dt = this.ExecuteSelectSQL(strSQL);
             return dt;
         }
