@@ -433,7 +433,7 @@ namespace DatabaseManager
 
         /// <summary>
         /// ContentID is stored as text, so the numeric ProductID is converted to NVARCHAR(50) for
-        /// the join. ContentType 'PR' limits the rows to product entries. The inner join to Folders
+        /// the join. ContentType 'Product' limits the rows to product entries. The inner join to Folders
         /// drops entries whose folder row does not exist. A product in no folder gets no key in the
         /// map.
         /// </summary>
@@ -444,7 +444,7 @@ namespace DatabaseManager
             string SQL = "SELECT p.ProductID, fc.FolderID FROM FolderContents fc " +
                         " INNER JOIN Folders f ON f.FolderID = fc.FolderID " +
                         " INNER JOIN Products p ON fc.ContentID = CONVERT(NVARCHAR(50), p.ProductID)" +
-                        " WHERE fc.ContentType = 'PR' AND p.ProductID IN (" + commaSeparatedListOfProductIDs + ")";
+                        " WHERE fc.ContentType = 'Product' AND p.ProductID IN (" + commaSeparatedListOfProductIDs + ")";
 
             DataTable dt = ExecuteSelectSQL(SQL);
 
@@ -474,7 +474,7 @@ namespace DatabaseManager
             string SQL = "SELECT l.ListingID, fc.FolderID FROM FolderContents fc " +
                         " INNER JOIN Folders f ON f.FolderID = fc.FolderID " +
                         " INNER JOIN Listing l ON fc.ContentID = CONVERT(NVARCHAR(50), l.ListingID)" +
-                        " WHERE fc.ContentType = 'LI' AND l.ListingID IN (" + commaSeparatedListOfListingIDs + ")";
+                        " WHERE fc.ContentType = 'Listing' AND l.ListingID IN (" + commaSeparatedListOfListingIDs + ")";
 
             DataTable dt = ExecuteSelectSQL(SQL, null);
 
@@ -511,7 +511,7 @@ namespace DatabaseManager
 
             string SQL = "SELECT DISTINCT fc.FolderID FROM FolderContents fc " +
                         " INNER JOIN Listing l ON fc.ContentID = CONVERT(NVARCHAR(50), l.ListingID)" +
-                        " WHERE fc.ContentType = 'LI' AND l.ListingID IN (" + commaSeparatedListOfListingIDs + ")";
+                        " WHERE fc.ContentType = 'Listing' AND l.ListingID IN (" + commaSeparatedListOfListingIDs + ")";
 
             DataTable dt = ExecuteSelectSQL(SQL, null);
             foreach (DataRow row in dt.Rows)
@@ -534,7 +534,7 @@ namespace DatabaseManager
             string SQL = "SELECT lt.ListingTemplateID, fc.FolderID FROM FolderContents fc " +
                         " INNER JOIN Folders f ON f.FolderID = fc.FolderID " +
                         " INNER JOIN ListingTemplates lt ON fc.ContentID = CONVERT(NVARCHAR(50), lt.ListingTemplateID)" +
-                        " WHERE fc.ContentType = 'LT' AND lt.ListingTemplateID IN (" + commaSeparatedListOfListingTemplateIDs + ") ORDER BY lt.ListingTemplateID, fc.FolderID";
+                        " WHERE fc.ContentType = 'ListingTemplate' AND lt.ListingTemplateID IN (" + commaSeparatedListOfListingTemplateIDs + ") ORDER BY lt.ListingTemplateID, fc.FolderID";
 
             DataTable dt = ExecuteSelectSQL(SQL, null);
 

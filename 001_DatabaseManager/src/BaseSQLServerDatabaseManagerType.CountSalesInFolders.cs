@@ -537,7 +537,7 @@ namespace DatabaseManager
                         clause = clause.TrimStart("(".ToCharArray());
                         clause = clause.TrimEnd(")".ToCharArray());
                         string folderClause = clause.Replace("l.FolderCount", "");
-                        folderClause = "((SELECT COALESCE(COUNT(*),0) FROM FolderContents WHERE ContentType = 'LI' AND ContentID = l.ListingID) " + folderClause + ")";
+                        folderClause = "((SELECT COALESCE(COUNT(*),0) FROM FolderContents WHERE ContentType = 'Listing' AND ContentID = l.ListingID) " + folderClause + ")";
                         if (isStartParenthesisPresent)
                         {
                             folderClause = "(" + folderClause;
