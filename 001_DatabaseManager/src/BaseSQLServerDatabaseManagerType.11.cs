@@ -366,14 +366,14 @@ namespace DatabaseManager
                             if (string.IsNullOrWhiteSpace(selectedAccount) || (selectedAccount == "All") || (selectedAccount == account) || (!string.IsNullOrWhiteSpace(newAccount) && selectedAccount == newAccount))
                             {
                                 string strSql = systemFolder.CountSQLStatement;
-                                strSql = TransformSqlConditionForListings(strSql, site, account, null, true);
+                                strSql = TransformSqlConditionForListings(strSql, site, account, null, true, false);
                                 DataTable dtCountOfListingsPerSiteAndUser = ExecuteSelectSQL(strSql);
                                 int count = Convert.ToInt32(dtCountOfListingsPerSiteAndUser.Rows[0][0]);
                                 if (!string.IsNullOrWhiteSpace(newAccount))
                                 {
                                     account = newAccount;
                                     strSql = systemFolder.CountSQLStatement;
-                                    strSql = TransformSqlConditionForListings(strSql, site, account, null, true);
+                                    strSql = TransformSqlConditionForListings(strSql, site, account, null, true, false);
                                     dtCountOfListingsPerSiteAndUser = ExecuteSelectSQL(strSql);
                                     count += Convert.ToInt32(dtCountOfListingsPerSiteAndUser.Rows[0][0]);
                                 }
@@ -402,7 +402,7 @@ namespace DatabaseManager
             DataTable dt = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
             string strSql = systemFolder.CountSQLStatement;
             strSql += " AND (BaseListingID IS NULL)";
-            strSql = TransformSqlConditionForListings(strSql, selectedSite, selectedAccount, null, true);
+            strSql = TransformSqlConditionForListings(strSql, selectedSite, selectedAccount, null, true, false);
             DataTable dtCountOfListingsPerSiteAndUser = ExecuteSelectSQL(strSql);
             int count = Convert.ToInt32(dtCountOfListingsPerSiteAndUser.Rows[0][0]);
             DataRow drNewRow = dt.NewRow();

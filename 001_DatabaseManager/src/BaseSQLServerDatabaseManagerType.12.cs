@@ -472,6 +472,45 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.ListingVariationPictures:
                     prefix = "lvp";
                     break;
+                case Common.TableNamesEnum.ListingTemplates:
+                    prefix = "lt";
+                    break;
+                case Common.TableNamesEnum.ListingTemplateItemSpecifics:
+                    prefix = "ltis";
+                    break;
+                case Common.TableNamesEnum.ListingTemplateVariationPictures:
+                    prefix = "ltvp";
+                    break;
+                case Common.TableNamesEnum.ListingTemplatesWithAutoListRule:
+                    prefix = "ltwalr";
+                    break;
+                case Common.TableNamesEnum.ListingsWithAutoListRule:
+                    prefix = "lwalr";
+                    break;
+                case Common.TableNamesEnum.AutoListRule:
+                    prefix = "alr";
+                    break;
+                case Common.TableNamesEnum.ListingRules:
+                    prefix = "lr";
+                    break;
+                case Common.TableNamesEnum.ProductPictures:
+                    prefix = "pp";
+                    break;
+                case Common.TableNamesEnum.Pictures:
+                    prefix = "pi";
+                    break;
+                case Common.TableNamesEnum.ProductsDescription:
+                    prefix = "pd";
+                    break;
+                case Common.TableNamesEnum.Inventory:
+                    prefix = "i";
+                    break;
+                case Common.TableNamesEnum.ShopifyProducts:
+                    prefix = "sp";
+                    break;
+                case Common.TableNamesEnum.Shopify_ProductVariant:
+                    prefix = "spv";
+                    break;
 
                 default:
                     break;

@@ -205,7 +205,7 @@ namespace DatabaseManager
         public string GetListingTemplatesViewSQL(string viewName, bool generateColumnListOnlyForPrimaryTable = false, bool includeItemSpecificsTable = false)
         {
             //Get a CSV of columns in this view
-            string columnListText = GetViewColumnsAsCSV(ViewTypeEnum.ListingTemplatesViews, viewName, generateColumnListOnlyForPrimaryTable);
+            string columnListText = GetViewColumnsAsCSV(ViewTypeEnum.ListingTemplate, viewName, generateColumnListOnlyForPrimaryTable);
             // An empty or whitespace column list falls back to "*". That matches none of the
             // replacements below and also skips the CFNamesAndValues append.
             if (string.IsNullOrWhiteSpace(columnListText)) columnListText = "*";

@@ -20,7 +20,7 @@ namespace DatabaseManager
         {
             // Returns the view's columns as one comma-separated string of prefixed names.
             // Everything below edits this string in place.
-            String listOfColumnsToDisplay = GetViewColumnsAsCSV(DataObject.ViewTypeEnum.ListingDetails, viewName, generateColumnListOnlyForPrimaryTable);
+            String listOfColumnsToDisplay = GetViewColumnsAsCSV(DataObject.ViewTypeEnum.Listing, viewName, generateColumnListOnlyForPrimaryTable);
 
             #region InternationalSiteVisibilityNA
             String listingTableName = GetTablePrefix(TableNamesEnum.Listing);

@@ -629,7 +629,7 @@ namespace DatabaseManager
         {
             string columnsAsCSV = "";
 
-            columnsAsCSV += GetViewColumnsAsCSV(ViewTypeEnum.TransactionsView, viewName);
+            columnsAsCSV += GetViewColumnsAsCSV(ViewTypeEnum.Transaction, viewName);
 
             string transactionTableName = GetTablePrefix(TableNamesEnum.Transactions);
             string listingsTableName = GetTablePrefix(TableNamesEnum.Listing);

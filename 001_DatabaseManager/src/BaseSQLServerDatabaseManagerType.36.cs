@@ -18,7 +18,7 @@ namespace DatabaseManager
         /// </summary>
         public string GetCountOfAllUnPaidUnShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false, int? unpaidDaysStart = null, int? unpaidDaysEnd = null, string buyerUserID = null, bool groupByBuyerUserID = false)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
+            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
             string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             // 'true' and 'false' are string literals that SQL Server converts to bit when they are
@@ -51,7 +51,7 @@ namespace DatabaseManager
 
         public string GetCountOfAllPaidUnShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false, int? paidDaysStart = null, int? paidDaysEnd = null)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
+            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
             string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             // Archived rows are excluded in this clause and in the two that follow.
@@ -72,7 +72,7 @@ namespace DatabaseManager
 
         public string GetCountOfAllPaidAndShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
+            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
             string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
@@ -85,7 +85,7 @@ namespace DatabaseManager
 
         public string GetCountOfReimbursedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Transactions);
+            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
             string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
