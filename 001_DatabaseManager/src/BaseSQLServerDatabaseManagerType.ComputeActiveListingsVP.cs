@@ -24,7 +24,7 @@ namespace DatabaseManager
 		/// </summary>
 		public void ComputeCountOfListingsInRuleBasedFolderForSiteAndAccount(FolderDO ruleBasedFolder, String selectedSite, String selectedAccount)
 		{
-			DeleteCountsForFolder(FolderTypeEnum.RuleBased, ruleBasedFolder.FolderId, false, selectedSite, selectedAccount);
+			DeleteCountsForFolder(FolderTypeEnum.MIXED, ruleBasedFolder.FolderId, false, selectedSite, selectedAccount);
 			DataTable dtFilteredCounts = GetEmptyDataTable(TableNamesEnum.FolderCounts, "1 = 2");
 
 			String sql2 = GetValue<String>(GetFolderByID(ruleBasedFolder.FolderId).Rows[0], "CountSQLStatement");
@@ -40,7 +40,7 @@ namespace DatabaseManager
 			DataRow drCounts = dtFilteredCounts.NewRow();
 			SetFieldValue(drCounts, "SiteCode", selectedSite);
 			SetFieldValue(drCounts, "eBayUserID", selectedAccount);
-			SetFieldValue(drCounts, "FolderType", FolderTypeEnum.RuleBased.ToString());
+			SetFieldValue(drCounts, "FolderType", FolderTypeEnum.MIXED.ToString());
 			SetFieldValue(drCounts, "FolderID", ruleBasedFolder.FolderId);
 			SetFieldValue(drCounts, "IsSystem", false);
 			SetFieldValue(drCounts, "Count", vpAllersCount);

@@ -103,7 +103,7 @@ namespace DatabaseManager
 			}
 
 			// Update the counts for parent folders
-			UpdateCountsForParentFolders(FolderTypeEnum.Sales, allFolders, sites, dtAccounts, selectedSite, selectedAccount);
+			UpdateCountsForParentFolders(FolderTypeEnum.Order, allFolders, sites, dtAccounts, selectedSite, selectedAccount);
 
 			// Compute counts for rule based folders for Sales Management e.g. All, Removed From Ebay, Child Listing Templates etc.
 			userManagedFolderList = GetAllRuleBasedFolders(FolderTypeEnum.Sales, ViewTypeEnum.Sales);
