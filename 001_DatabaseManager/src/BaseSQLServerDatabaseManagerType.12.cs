@@ -484,9 +484,6 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.ListingTemplatesWithAutoListRule:
                     prefix = "ltwalr";
                     break;
-                case Common.TableNamesEnum.ListingsWithAutoListRule:
-                    prefix = "lwalr";
-                    break;
                 case Common.TableNamesEnum.AutoListRule:
                     prefix = "alr";
                     break;

@@ -425,19 +425,19 @@ namespace DatabaseManager
             //Thumbnail
             ViewColumnDO vcThumbnail = new()
             {
-                TableName = Common.TableNamesEnum.ProductPictures,
+                TableName = Common.TableNamesEnum.Pictures,
                 ColumnName = "Thumbnail",
                 DisplayIndex = displayIndex++
             };
 
-            // The thumbnail columns are tagged ProductPicture, not Product, even though they sit
+            // The thumbnail columns are tagged Pictures, not Products, even though they sit
             // in the product part of the list.
             retVal.Add(vcThumbnail);
 
             //Thumbnail_From_LocalPath
             ViewColumnDO vcThumbnailFromLocalPath = new()
             {
-                TableName = Common.TableNamesEnum.ProductPictures,
+                TableName = Common.TableNamesEnum.Pictures,
                 ColumnName = "Thumbnail_From_LocalPath",
                 DisplayIndex = displayIndex++
             };
@@ -453,7 +453,7 @@ namespace DatabaseManager
             {
                 vcDO2 = new()
                 {
-                    TableName = Common.TableNamesEnum.ProductPictures,
+                    TableName = Common.TableNamesEnum.Pictures,
                     ColumnName = "PictureLoc" + (incr + 1).ToString(),
                     DisplayIndex = displayIndex++
                 };
@@ -465,8 +465,8 @@ namespace DatabaseManager
 
             //Template
             strListingFilter = "ListingID = -1";
-            // The template table is read with a ListingID filter, and only its column set is used.
-            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ListingTemplates, strListingFilter);
+            // Only the column set of the rules table is used.
+            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ListingRules, strListingFilter);
             string listingTemplatePrefix = GetTablePrefix(Common.TableNamesEnum.ListingTemplates);
 
             // Again a new list, so nothing from the Product hide list carries over. Only
@@ -486,7 +486,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.ListingTemplates,
+                    TableName = Common.TableNamesEnum.ListingRules,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };
@@ -588,7 +588,7 @@ namespace DatabaseManager
             strListingFilter = "TemplateID = -1";
             // This reads the Template table, not ListingTemplate as the grid does, so the template
             // column set differs between the two lists.
-            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.ListingTemplates, strListingFilter);
+            DataTable emptyListingTemplateTable = GetEmptyDataTable(Common.TableNamesEnum.AdTemplates, strListingFilter);
 
             // Each table gets its own numbered hide list, so a name hidden for one table, such as
             // Title here, does not hide a column of the same name in another table.
@@ -602,7 +602,7 @@ namespace DatabaseManager
             {
                 ViewColumnDO vcDO = new()
                 {
-                    TableName = Common.TableNamesEnum.ListingTemplates,
+                    TableName = Common.TableNamesEnum.AdTemplates,
                     ColumnName = dc.ColumnName,
                     DisplayIndex = displayIndex++
                 };

@@ -179,13 +179,13 @@ namespace DatabaseManager
             // Template columns follow directly after the product columns, so their indexes depend
             // on how many columns the product table has.
             filter = "TemplateID = -1";
-            tempDataTable = GetEmptyDataTable(TableNamesEnum.ListingTemplates, filter);
+            tempDataTable = GetEmptyDataTable(TableNamesEnum.AdTemplates, filter);
             foreach (DataColumn dataColumn in tempDataTable.Columns)
             {
 
                 ViewColumnDO viewColumnDO = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ListingTemplates,
+                    TableName = TableNamesEnum.AdTemplates,
                     ColumnName = dataColumn.ColumnName,
                     DisplayIndex = displayIndex++
                 };

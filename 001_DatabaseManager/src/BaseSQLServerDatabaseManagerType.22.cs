@@ -166,7 +166,7 @@ namespace DatabaseManager
             }
 
             whereClause = "TemplateID = -1";
-            DataTable listingTemplateTable = GetEmptyDataTable(TableNamesEnum.ListingTemplates, whereClause);
+            DataTable listingTemplateTable = GetEmptyDataTable(TableNamesEnum.AdTemplates, whereClause);
             List<string> templateColumnNamesToIgnore = new List<string>
             {
                 ListingTemplateFieldsEnum.TemplateID.ToString().ToLower(),
@@ -177,7 +177,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ListingTemplates,
+                    TableName = TableNamesEnum.AdTemplates,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };

@@ -554,6 +554,7 @@ namespace DatabaseManager
                 ViewName = viewName,
                 IsSystem = isSystem,
                 IsPublic = isPublic,
+                CreatedBy = createdBy,
                 ViewColumns = selectedColumns,
                 NumOfFrozenColumns = numOfFrozenColumns,
             };

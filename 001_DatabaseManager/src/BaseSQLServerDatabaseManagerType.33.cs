@@ -166,7 +166,7 @@ namespace DatabaseManager
         {
             string listingsTablePrefix = GetTablePrefix(TableNamesEnum.Listing);
             string itemsTablePrefix = GetTablePrefix(TableNamesEnum.Products);
-            string profilesTablePrefix = GetTablePrefix(TableNamesEnum.ListingsWithAutoListRule);
+            string profilesTablePrefix = GetTablePrefix(TableNamesEnum.ListingRules);
             string itemPicturesTablePrefix = GetTablePrefix(TableNamesEnum.ProductPictures);
             string picturesTablePrefix = GetTablePrefix(TableNamesEnum.Pictures);
             string itemSpecificsTablePrefix = GetTablePrefix(TableNamesEnum.ListingItemSpecifics);
@@ -178,7 +178,7 @@ namespace DatabaseManager
                 $"LEFT JOIN {TableNamesEnum.Products.ToString()} {itemsTablePrefix} ON {itemsTablePrefix}.ProductID = {listingsTablePrefix}.ProductID " +
                 $"LEFT JOIN {TableNamesEnum.ProductPictures.ToString()} {itemPicturesTablePrefix} ON {itemPicturesTablePrefix}.ProductID = {itemsTablePrefix}.ProductID AND {itemPicturesTablePrefix}.Sno = 1 " +
                 $"LEFT JOIN {TableNamesEnum.Pictures.ToString()} {picturesTablePrefix} ON {picturesTablePrefix}.PictureID = {itemPicturesTablePrefix}.PictureID " +
-                $"LEFT JOIN {TableNamesEnum.ListingsWithAutoListRule.ToString()} {profilesTablePrefix} ON {profilesTablePrefix}.ListingID = {listingsTablePrefix}.ListingID" +
+                $"LEFT JOIN {TableNamesEnum.ListingRules.ToString()} {profilesTablePrefix} ON {profilesTablePrefix}.ListingID = {listingsTablePrefix}.ListingID" +
                 (includeItemSpecificsTable
                     ? $" INNER JOIN {TableNamesEnum.ListingItemSpecifics.ToString()} {itemSpecificsTablePrefix} ON {itemSpecificsTablePrefix}.ListingID = {listingsTablePrefix}.ListingID"
                     : "") +
