@@ -484,7 +484,7 @@ namespace DatabaseManager
             // combined result by the first SELECT's column name.
             string sql = "SELECT TagName FROM " + TableNamesEnum.AdTemplateTags.ToString() + " " +
                          "UNION " +
-                         "SELECT (CFName + ' (Custom Field)') FROM " + TableNamesEnum.CustomFields.ToString() + " WHERE CFType = 'Products' " +
+                         "SELECT (CFName + ' (Custom Field)') FROM " + TableNamesEnum.CustomFields.ToString() + " WHERE CFType = 'Product' " +
                          "ORDER BY TagName";
 
             return ExecuteSelectSQL(sql, null);
