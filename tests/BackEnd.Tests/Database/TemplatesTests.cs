@@ -13,7 +13,12 @@ namespace BackEnd.Tests.Database
     {
         private readonly DatabaseFixture fixture;
 
+        /// <summary>These tests add default-kind rows (views, tags, templates), so they use a database of their own.</summary>
+        private static DatabaseManager.SQLServerDatabaseManagerType own;
+
         public TemplatesTests(DatabaseFixture fixture) => this.fixture = fixture;
+
+        private DatabaseManager.SQLServerDatabaseManagerType Db => own ??= fixture.Start("Issue12Templates");
 
         private static AdTemplateTagDOType Tag(string name, string html, bool isSystem = false)
         {
@@ -23,7 +28,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void AdTemplatesAreSavedFoundAndListed()
         {
-            var db = fixture.Db;
+            var db = Db;
             Assert.True(db.SaveAdTemplate(0, "AdT Blue", "<b>[[Title]]</b>"));
             Assert.True(db.SaveAdTemplate(0, "AdT Red", "<i>[[AdTPrice]]</i>"));
             long blue = Convert.ToInt64(db.GetAdTemplateByTitle("AdT Blue").Rows[0]["TemplateID"]);
@@ -40,7 +45,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void UserAdTemplateTagsAreSavedAndSystemTagsProtected()
         {
-            var db = fixture.Db;
+            var db = Db;
             Assert.True(db.SaveUserDefinedAdTemplateTag(Tag("AdTagShip", "ships"), out string error), error);
             Assert.True(db.SaveUserDefinedAdTemplateTag(Tag("AdTagShip", " ships today "), out error), error);
             Assert.False(db.SaveUserDefinedAdTemplateTag(Tag("AdTagSys", "x", true), out error));
@@ -57,7 +62,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void InvoiceTemplatesKeepOneDefault()
         {
-            var db = fixture.Db;
+            var db = Db;
             Assert.True(db.SaveInvoiceTemplate(0, "InvT One", "<p>1</p>", true, out var message));
             Assert.True(db.SaveInvoiceTemplate(0, "InvT Two", "<p>2</p>", true, out message));
             DataRow two = db.GetDefaultInvoiceTemplate().Rows.Cast<DataRow>().Single();
@@ -75,7 +80,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void UserInvoiceTemplateTagsAreSavedAndSystemTagsProtected()
         {
-            var db = fixture.Db;
+            var db = Db;
             Assert.True(db.SaveUserDefinedInvoiceTemplateTag(Tag("InvTagThanks", " Thank you "), out string error), error);
             Assert.True(db.SaveUserDefinedInvoiceTemplateTag(Tag("InvTagNote", "Note"), out error), error);
             Assert.False(db.SaveUserDefinedInvoiceTemplateTag(Tag("Currency", "x"), out error));

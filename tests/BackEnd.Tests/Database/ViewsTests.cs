@@ -18,7 +18,12 @@ namespace BackEnd.Tests.Database
     {
         private readonly DatabaseFixture fixture;
 
+        /// <summary>These tests add default-kind rows (views, tags, templates), so they use a database of their own.</summary>
+        private static DatabaseManager.SQLServerDatabaseManagerType own;
+
         public ViewsTests(DatabaseFixture fixture) => this.fixture = fixture;
+
+        private DatabaseManager.SQLServerDatabaseManagerType Db => own ??= fixture.Start("Issue12Views");
 
         private static List<string> Names(DataTable dt, string column, string prefix = "")
         {
@@ -30,7 +35,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void ViewsAreSavedListedReadAndDeleted()
         {
-            var db = fixture.Db;
+            var db = Db;
             db.SaveView(ViewTypeEnum.Listing, "Vw mine", false, true, false, "ann", new List<ViewColumnDO> { Column(TableNamesEnum.Listing, "Title"), Column(TableNamesEnum.Listing, "Site") });
             db.SaveView(ViewTypeEnum.Listing, "Vw mine", false, true, false, "ann", new List<ViewColumnDO> { Column(TableNamesEnum.Products, "SKU"), Column(TableNamesEnum.Listing, "Title") });
 
@@ -53,7 +58,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void EveryColumnTheGridsOfferBindsInTheirSQLAndExportsListTheirTables()
         {
-            var db = fixture.Db;
+            var db = Db;
             var grids = new (ViewTypeEnum Type, List<ViewColumnDO> Columns, Func<string, string> Sql)[]
             {
                 (ViewTypeEnum.Listing, db.GetListOfAvailableColumnsForListingView(), n => db.GetListingsViewSQL(n)),
@@ -74,7 +79,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void UsersAreFoundByNameAndOtherAdminsListed()
         {
-            var db = fixture.Db;
+            var db = Db;
             foreach (var (name, admin) in new[] { ("usr-ann", true), ("usr-bob", true), ("usr-cy", false) })
             {
                 NewRow(db, TableNamesEnum.Users, null, ("UserName", name), ("Password", "pw"), ("IsAdmin", admin));
@@ -87,7 +92,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void CustomFieldsAndCISValuesAreSavedAndListed()
         {
-            var db = fixture.Db;
+            var db = Db;
             Assert.True(db.SaveCustomField("Cf Color", CustomFieldTypeEnum.Product, "Red"));
             Assert.True(db.SaveCustomField("Cf Size", CustomFieldTypeEnum.Product, "M"));
             Assert.True(db.SaveCustomField("Cf Note", CustomFieldTypeEnum.ListingTemplateCF, null));
@@ -106,7 +111,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void CustomFieldGroupsAreSavedRenamedAndDeleted()
         {
-            var db = fixture.Db;
+            var db = Db;
             Assert.True(db.SaveCustomFieldGroup(CustomFieldTypeEnum.Product, "Grp shoes", new List<string> { "Size", "Color", "Width" }));
             Assert.True(db.SaveCustomFieldGroup(CustomFieldTypeEnum.Product, "Grp boots", new List<string> { "Size", "Color" }, "Grp shoes"));
             Assert.Equal(new[] { "Color", "Size" }, Names(db.GetCustomFieldGroupDetailsByName("Grp boots"), "CFName"));
@@ -124,7 +129,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void CSVMapsAndTheirColumnsAreListedAndDeleted()
         {
-            var db = fixture.Db;
+            var db = Db;
             foreach (var (map, usage) in new[] { ("Map create", "Create"), ("Map edit", "Edit") })
             {
                 NewRow(db, TableNamesEnum.CSVMap, null, ("MapName", map), ("Usage", usage), ("DateCreated", DateTime.UtcNow), ("DateLastUpdated", DateTime.UtcNow));
