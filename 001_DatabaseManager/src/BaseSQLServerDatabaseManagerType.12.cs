@@ -454,6 +454,12 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.Listing:
                     prefix = "l";
                     break;
+                case Common.TableNamesEnum.ListingsWithAutoListRule:
+                    prefix = "lalr";
+                    break;
+                case Common.TableNamesEnum.eBayShippingService:
+                    prefix = "ss";
+                    break;
                 case Common.TableNamesEnum.ListingItemSpecifics:
                     prefix = "lis";
                     break;

@@ -93,9 +93,12 @@ namespace DatabaseManager
 
         public DataTable GetListingByBaseListingIDsIn(List<long> baseListingIDs)
         {
-            string cmdText = "SELECT * FROM " + TableNamesEnum.Listing.ToString() + " WHERE BaseListingID IN ( @p1 )";
-            DbParameter[] parameters = GetDbParameters(1);
-            parameters[0].Value = UtilsType.CollectionToCSV(baseListingIDs, addQuotes: false);
+            DbParameter[] parameters = GetDbParameters(baseListingIDs.Count);
+            string cmdText = "SELECT * FROM " + TableNamesEnum.Listing.ToString() + " WHERE BaseListingID IN ( " + GetParameterNames(1, baseListingIDs.Count) + " )";
+            for (int i = 0; i < baseListingIDs.Count; i++)
+            {
+                parameters[i].Value = baseListingIDs[i];
+            }
 
             var dataTable = ExecuteSelectSQL(cmdText, parameters);
             if (dataTable != null)

@@ -995,7 +995,7 @@ namespace DatabaseManager
             string sql = "SELECT " + max + " eBayItemID, eBayUserID, ProductID"
                 + " FROM " + TableNamesEnum.Listing + " " + l + " " + Common.SharedNonUIConstantsType.WHERE
                 + l + ".EndTime < @p1"
-                + " AND " + l + ".ListingStatus = '" + eBayAPIManager.ebaySvc.ListingStatusCodeType.Active.ToString() + "' AND eBayUserID IN (SELECT UserID FROM " + TableNamesEnum.Users + ")"
+                + " AND " + l + ".ListingStatus = '" + eBayAPIManager.ebaySvc.ListingStatusCodeType.Active.ToString() + "' AND eBayUserID IN (SELECT UserID FROM " + TableNamesEnum.eBaySellerAccounts + ")"
                 + " AND " + l + ".BaseListingID IS NULL ORDER BY " + l + ".EndTime";
 
             DbParameter[] parameters = GetDbParameters(1);

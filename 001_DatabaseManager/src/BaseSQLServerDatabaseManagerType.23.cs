@@ -750,11 +750,10 @@ namespace DatabaseManager
 
                 if (!foundPictureInDataTable)
                 {
-                    // Element 0 of the result is read as the picture ID and element 1 as the eBay
-                    // path.
+                    // Element 0 of the result is the picture ID; the eBay path is left on pictureDO.
                     object[] retValues = InsertPictureAsync(pictureDO, listingID, this);
                     pictureID = Convert.ToInt64(retValues[0]);
-                    ebayUploadedPath = (string)retValues[1];
+                    ebayUploadedPath = pictureDO.eBayUploadedPath;
 
                     // A non-positive picture ID is treated as a failed insert. The loop stops and
                     // the method returns false before SaveChanges, so no variation picture rows

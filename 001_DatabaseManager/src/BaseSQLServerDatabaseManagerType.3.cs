@@ -14,6 +14,12 @@ namespace DatabaseManager
     public abstract partial class BaseSQLServerDatabaseManagerType : IDatabaseManager
     {
         /// <summary>
+        /// The error text of a statement on a table that no creator makes (ListingsOptions,
+        /// ListingRevisions, PrintHistory and the like): older databases may hold them, new ones do not.
+        /// </summary>
+        private const string LegacyTableMissing = "Invalid object name";
+
+        /// <summary>
         /// Removes a listing and its child rows. When isReversingEdit is set, it instead restores
         /// the listing from its base copy, the Listings row whose BaseListingID is this listingID,
         /// and keeps the listing row, its options, shipping costs and variations.
@@ -32,7 +38,7 @@ namespace DatabaseManager
                 SQLCommand = "DELETE FROM " + "ListingsOptions" + " WHERE eBayItemID = @p1";
                 DbParameters = GetDbParameters(1);
                 DbParameters[0].Value = eBayItemID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
                 SQLCommand = "DELETE FROM " + TableNamesEnum.ListingShippingCostOverride + " WHERE ListingID = @p1";
                 DbParameters = GetDbParameters(1);
@@ -43,12 +49,12 @@ namespace DatabaseManager
             SQLCommand = "DELETE FROM " + "ListingShippingDetails" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
             SQLCommand = "DELETE FROM " + "ListingReturnPolicies" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
             SQLCommand = "DELETE FROM " + TableNamesEnum.ListingItemSpecifics + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
@@ -71,17 +77,17 @@ namespace DatabaseManager
             SQLCommand = "DELETE FROM " + "ListingRevisions" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
             SQLCommand = "DELETE FROM " + "ListingRevisionErrors" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
             SQLCommand = "DELETE FROM " + "ListingStatusChanges" + " WHERE ListingID = @p1";
             DbParameters = GetDbParameters(1);
             DbParameters[0].Value = listingID;
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
             // For listings, ContentID is matched as the id's string form and ContentType as the
             // enum name.
@@ -89,7 +95,7 @@ namespace DatabaseManager
             DbParameters = GetDbParameters(2);
             DbParameters[0].Value = listingID.ToString();
             DbParameters[1].Value = ContentTypeEnum.Listing.ToString();
-            ExecuteSQL(SQLCommand, DbParameters);
+            ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
             // This is the row pointing back at this listing through BaseListingID; baseListingID
             // stays 0 when there is none.
@@ -169,31 +175,31 @@ namespace DatabaseManager
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
                 SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingShippingDetails");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
                 SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingReturnPolicies");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
                 SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingRevisionErrors");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
                 SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", "ListingRevisions");
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
 
                 SQLCommand = string.Format("UPDATE {0} SET ListingID = @p1 WHERE ListingID = @p2", TableNamesEnum.ListingItemSpecifics);
                 DbParameters = GetDbParameters(2);
@@ -205,7 +211,7 @@ namespace DatabaseManager
                 DbParameters = GetDbParameters(2);
                 DbParameters[0].Value = listingID;
                 DbParameters[1].Value = baseListingID;
-                ExecuteSQL(SQLCommand, DbParameters);
+                ExecuteSQL(SQLCommand, DbParameters, ignoreExceptionContainingString: LegacyTableMissing);
             }
         }
 

@@ -137,6 +137,13 @@ namespace DatabaseManager
                     sql = sql + " eBayUserID = @p" + (count + 1);
                     parms[count++].Value = eBayUserID;
                 }
+                // The parameter counted for !includeDeleted: eBay marks a deleted sale with the
+                // status Deleted.
+                if (!includeDeleted)
+                {
+                    sql = sql + (count > 0 ? " AND" : "") + " (Status IS NULL OR Status <> @p" + (count + 1) + ")";
+                    parms[count++].Value = "Deleted";
+                }
             }
             else
             {

@@ -223,10 +223,10 @@ namespace DatabaseManager
         {
             string orderLineItems = GetTablePrefix(TableNamesEnum.Transactions);
             string orders = GetTablePrefix(TableNamesEnum.Orders);
-            string shippingServicesOptions = GetTablePrefix(TableNamesEnum.ShippingServiceOptions);
+            string shippingServicesOptions = GetTablePrefix(TableNamesEnum.eBayShippingService);
             string addresses = GetTablePrefix(TableNamesEnum.Addresses);
             string inventoryMappings = GetTablePrefix(TableNamesEnum.Listing);
-            string inventory = GetTablePrefix(TableNamesEnum.Inventory);
+            string inventory = GetTablePrefix(TableNamesEnum.Products);
             string productPictures = GetTablePrefix(TableNamesEnum.ProductPictures);
             string pictures = GetTablePrefix(TableNamesEnum.Pictures);
 
@@ -246,10 +246,10 @@ namespace DatabaseManager
                     + orders + ".SellingManagerSalesrecordNumber, " + shippingServicesOptions + ".Description"
                     + " FROM " + TableNamesEnum.Transactions.ToString() + " " + orderLineItems
                     + " LEFT OUTER JOIN " + TableNamesEnum.Orders.ToString() + " " + orders + " ON " + orders + ".OrderID = " + orderLineItems + ".OrderID"   // NO-TRANSLATE
-                    + " LEFT OUTER JOIN " + TableNamesEnum.ShippingServiceOptions.ToString() + " " + shippingServicesOptions + " ON " + shippingServicesOptions + ".ShippingService = " + orders + ".ShippingServiceSelected"   // NO-TRANSLATE
+                    + " LEFT OUTER JOIN " + TableNamesEnum.eBayShippingService.ToString() + " " + shippingServicesOptions + " ON " + shippingServicesOptions + ".ShippingService = " + orders + ".ShippingServiceSelected"   // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.Addresses.ToString() + " " + addresses + " ON " + addresses + ".AddressID = " + orders + ".ShippingAddressID" // NO-TRANSLATE
-                    + " LEFT OUTER JOIN " + "InventoryMappings" + " " + inventoryMappings + " ON " + inventoryMappings + ".eBayItemID = " + orderLineItems + ".ItemID" // NO-TRANSLATE
-                    + " LEFT OUTER JOIN " + TableNamesEnum.Inventory.ToString() + " " + inventory + " ON " + inventory + ".ProductID = " + inventoryMappings + ".ProductID" // NO-TRANSLATE
+                    + " LEFT OUTER JOIN " + TableNamesEnum.Listing.ToString() + " " + inventoryMappings + " ON " + inventoryMappings + ".eBayItemID = " + orderLineItems + ".ItemID" // NO-TRANSLATE
+                    + " LEFT OUTER JOIN " + TableNamesEnum.Products.ToString() + " " + inventory + " ON " + inventory + ".ProductID = " + inventoryMappings + ".ProductID" // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.ProductPictures.ToString() + " " + productPictures + " ON " + productPictures + ".ProductID = " + inventory + ".ProductID" // NO-TRANSLATE
                     + " LEFT OUTER JOIN " + TableNamesEnum.Pictures.ToString() + " " + pictures + " ON " + pictures + ".PictureID = " + productPictures + ".PictureID ";    // NO-TRANSLATE
 
