@@ -717,8 +717,8 @@ namespace DatabaseManager
                     try
                     {
                         // The rewritten URL is tried first. The original URL is retried only after
-                        // a WebException and only when the two differ. A second failure goes to
-                        // the outer catch.
+                        // a WebException and only when the two differ. A second failure, or a
+                        // first one with nothing to retry, goes to the outer catch.
                         pictureData = webClient.DownloadData(pictureURL);
                     }
                     catch (WebException)
@@ -727,6 +727,10 @@ namespace DatabaseManager
                         {
                             //try eBayPictureURL
                             pictureData = webClient.DownloadData(eBayPictureURL);
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
                 }

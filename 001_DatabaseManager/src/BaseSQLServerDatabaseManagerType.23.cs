@@ -138,7 +138,7 @@ namespace DatabaseManager
             mySqlResponse = new MySqlResponseType();
             mySqlResponse.PerformanceDataObject.EntityName = Common.DataObject.EntityNameEnum.Listing;
             mySqlResponse.PerformanceDataObject.AddInput("ItemID", eBayItemID);
-            mySqlResponse.PerformanceDataObject.AddInput("Number of Offers to save", getBestOffersResponse.BestOfferArray.Length.ToString());
+            mySqlResponse.PerformanceDataObject.AddInput("Number of Offers to save", (getBestOffersResponse.BestOfferArray?.Length ?? 0).ToString());
             DateTime startTime = DateTime.UtcNow;
             Int32 totalOffers = 0;
             Double highBidValue = 0;
