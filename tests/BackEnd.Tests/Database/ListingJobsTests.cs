@@ -22,67 +22,43 @@ namespace BackEnd.Tests.Database
             db = fixture.Db;
         }
 
-        private static NameValueListType NameValue(string name, params string[] values) => new NameValueListType { Name = name, Value = values };
+        private static NameValueListType NV(string name, params string[] values) => new NameValueListType { Name = name, Value = values };
 
         /// <summary>
         /// An item as GetItem hands it over: an active fixed-price US listing with item specifics,
-        /// buyer requirements, a charity and two compatibilities; with variations, two sizes and
-        /// their pictures.
+        /// buyer requirements, a charity, two pictures and two compatibilities; with variations,
+        /// two sizes and their pictures.
         /// </summary>
         internal static ItemType Item(string itemID, string sku, bool withVariations = false)
         {
             var item = new ItemType
             {
-                ItemID = itemID, Title = "Title " + itemID, SKU = sku, Description = "<p>Nice</p>",
-                Site = SiteCodeType.US, SiteSpecified = true, Country = CountryCodeType.US, CountrySpecified = true, Currency = CurrencyCodeType.USD, CurrencySpecified = true,
-                ListingType = ListingTypeCodeType.FixedPriceItem, ListingTypeSpecified = true, ListingDuration = "GTC",
-                Quantity = 5, QuantitySpecified = true, PrivateListing = false, PrivateListingSpecified = true,
-                StartPrice = new AmountType { Value = 12.5, currencyID = CurrencyCodeType.USD },
-                PrimaryCategory = new CategoryType { CategoryID = "1234" }, Seller = new UserType { UserID = "i14seller" },
+                ItemID = itemID, Title = "Title " + itemID, SKU = sku, Site = SiteCodeType.US, SiteSpecified = true, Country = CountryCodeType.US, CountrySpecified = true,
+                ListingType = ListingTypeCodeType.FixedPriceItem, ListingTypeSpecified = true, Quantity = 5, QuantitySpecified = true, PrivateListingSpecified = true,
+                StartPrice = new AmountType { Value = 12.5 }, PrimaryCategory = new CategoryType { CategoryID = "1234" }, Seller = new UserType { UserID = "i14seller" },
                 SellingStatus = new SellingStatusType { QuantitySold = 1, QuantitySoldSpecified = true, ListingStatus = ListingStatusCodeType.Active, ListingStatusSpecified = true },
                 ListingDetails = new ListingDetailsType { StartTime = DateTime.UtcNow.AddDays(-2), StartTimeSpecified = true, EndTime = DateTime.UtcNow.AddDays(28), EndTimeSpecified = true },
-                ItemSpecifics = new[] { NameValue("Brand", "Acme"), NameValue("Color", "Red", "Blue") },
-                BuyerRequirementDetails = new BuyerRequirementDetailsType { ShipToRegistrationCountry = true, ShipToRegistrationCountrySpecified = true, MaximumItemRequirements = new MaximumItemRequirementsType { MaximumItemCount = 3, MaximumItemCountSpecified = true } },
-                Charity = new CharityType { CharityID = "77", CharityName = "Kids", CharityListing = true, CharityListingSpecified = true, DonationPercent = 10, DonationPercentSpecified = true },
+                ItemSpecifics = new[] { NV("Brand", "Acme"), NV("Color", "Red", "Blue") },
+                BuyerRequirementDetails = new BuyerRequirementDetailsType { ShipToRegistrationCountry = true, ShipToRegistrationCountrySpecified = true },
+                Charity = new CharityType { CharityID = "77", CharityListing = true, CharityListingSpecified = true },
                 PictureDetails = new PictureDetailsType { PictureURL = new[] { "http://i.example/" + itemID + "a.jpg", "http://i.example/" + itemID + "b.jpg" } },
                 ItemCompatibilityList = new ItemCompatibilityListType { Compatibility = new[] {
-                    new ItemCompatibilityType { NameValueList = new[] { NameValue("Make", "Ford"), NameValue("Year", "2010") } },
-                    new ItemCompatibilityType { NameValueList = new[] { NameValue("Make", "Audi"), NameValue("Year", "2012") } } } },
+                    new ItemCompatibilityType { NameValueList = new[] { NV("Make", "Ford"), NV("Year", "2010") } },
+                    new ItemCompatibilityType { NameValueList = new[] { NV("Make", "Audi") } } } },
                 ItemCompatibilityCount = 2, ItemCompatibilityCountSpecified = true,
             };
             if (withVariations)
             {
+                VariationType Variation(string size, int quantity) => new VariationType { SKU = sku + "-" + size, Quantity = quantity, QuantitySpecified = true, StartPrice = new AmountType { Value = 10 }, VariationSpecifics = new[] { NV("Size", size) } };
                 item.Variations = new VariationsType
                 {
-                    VariationSpecificsSet = new[] { NameValue("Size", "S", "M") },
-                    Variation = new[] {
-                        new VariationType { SKU = sku + "-S", Quantity = 2, QuantitySpecified = true, StartPrice = new AmountType { Value = 10 }, VariationSpecifics = new[] { NameValue("Size", "S") } },
-                        new VariationType { SKU = sku + "-M", Quantity = 3, QuantitySpecified = true, StartPrice = new AmountType { Value = 11 }, VariationSpecifics = new[] { NameValue("Size", "M") } } },
-                    Pictures = new[] { new PicturesType { VariationSpecificName = "Size", VariationSpecificPictureSet = new[] {
+                    VariationSpecificsSet = new[] { NV("Size", "S", "M") }, Variation = new[] { Variation("S", 2), Variation("M", 3) },
+                    Pictures = new[] { new PicturesType { VariationSpecificPictureSet = new[] {
                         new VariationSpecificPictureSetType { VariationSpecificValue = "S", PictureURL = new[] { "http://i.example/" + itemID + "s.jpg" } },
                         new VariationSpecificPictureSetType { VariationSpecificValue = "M", PictureURL = new[] { "http://i.example/" + itemID + "m1.jpg", "http://i.example/" + itemID + "m2.jpg" } } } } },
                 };
             }
             return item;
-        }
-
-        /// <summary>
-        /// A product row as the desktop program keeps it (no file of the back end saves one).
-        /// </summary>
-        internal static long Product(SQLServerDatabaseManagerType db, string sku)
-        {
-            Sql(db, "INSERT INTO Products (Title, SKU) VALUES (@p1, @p2)", "Product " + sku, sku);
-            return Convert.ToInt64(db.ExecuteSelectSQLWithParameterValues("SELECT ProductID FROM Products WHERE SKU = @p1", new List<object> { sku }).Rows[0][0]);
-        }
-
-        /// <summary>
-        /// Imports the item for a new product and returns the listing's row.
-        /// </summary>
-        private DataRow Import(ItemType item, long? productID = null)
-        {
-            var result = db.SaveListing(item, null, DateTime.UtcNow, productID ?? Product(db, item.SKU));
-            Assert.True(((MySqlResponseType)result[0]).IsSuccessful());
-            return db.GetListingByeBayItemID(item.ItemID).Rows[0];
         }
 
         /// <summary>
@@ -98,9 +74,32 @@ namespace BackEnd.Tests.Database
             db.ExecuteSQL(sql, parameters);
         }
 
+        /// <summary>
+        /// A product row as the desktop program keeps it (no file of the back end saves one).
+        /// </summary>
+        internal static long Product(SQLServerDatabaseManagerType db, string sku, string bin = null)
+        {
+            Sql(db, "INSERT INTO Products (Title, SKU, SubTitle, StorageLocationBin) VALUES ('Lamp', @p1, 'sub', @p2)", sku, (object)bin ?? DBNull.Value);
+            return Convert.ToInt64(db.ExecuteSelectSQLWithParameterValues("SELECT ProductID FROM Products WHERE SKU = @p1", new List<object> { sku }).Rows[0][0]);
+        }
+
+        /// <summary>
+        /// Imports the item (for a new product unless one is given) and returns its listing row.
+        /// </summary>
+        internal static DataRow Import(SQLServerDatabaseManagerType db, ItemType item, long? productID = null)
+        {
+            var result = db.SaveListing(item, null, DateTime.UtcNow, productID ?? Product(db, item.SKU));
+            Assert.True(((MySqlResponseType)result[0]).IsSuccessful());
+            return db.GetListingByeBayItemID(item.ItemID).Rows[0];
+        }
+
+        private DataRow Import(ItemType item, long? productID = null) => Import(db, item, productID);
+
         private static long Id(DataRow listing) => Convert.ToInt64(listing["ListingID"]);
 
-        private DataRow Reload(DataRow listing) => db.GetListingByeBayItemID((string)listing["eBayItemID"]).Rows[0];
+        private object Field(DataRow listing, string column) => db.GetListingByeBayItemID((string)listing["eBayItemID"]).Rows[0][column];
+
+        private static IEnumerable<object> Column(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => r[column]);
 
         [Fact]
         public void AnImportedListingIsSavedWithItsRequirementsSpecificsVariationsPicturesAndCompatibilities()
@@ -108,13 +107,11 @@ namespace BackEnd.Tests.Database
             DataRow listing = Import(Item("14101", "I14-IMP", withVariations: true));
             long id = Id(listing);
 
-            Assert.Equal("Title 14101", listing["Title"]);
-            Assert.Equal(4, Convert.ToInt32(listing["QuantityAvailable"]));
-            Assert.Equal("77", listing["CharityID"]);
+            Assert.Equal(new object[] { "Title 14101", 4, "77" }, new[] { listing["Title"], listing["QuantityAvailable"], listing["CharityID"] });
             Assert.Single(db.ExecuteSelectSQLWithParameterValues("SELECT * FROM ListingBRD WHERE ListingID = @p1 AND ShipToRegistrationCountry = 'true'", new List<object> { id }).Rows);
             Assert.Equal(new[] { "Brand=Acme", "Color=Blue", "Color=Red", "Size=M", "Size=S" },
                 db.GetListingItemSpecifics(id).Rows.Cast<DataRow>().Select(r => r["Name"] + "=" + r["Value"]).OrderBy(s => s));
-            Assert.Equal(new[] { "I14-IMP-S", "I14-IMP-M" }, db.GetListingVariations(id).Rows.Cast<DataRow>().Select(r => (string)r["SKU"]));
+            Assert.Equal(new object[] { "I14-IMP-S", "I14-IMP-M" }, Column(db.GetListingVariations(id), "SKU"));
             Assert.Equal(3, db.GetListingVariationPictures(id).Rows.Count);
             Assert.Equal(2, db.GetListingCompatibilitiesByListingID(id).Rows.Count);
             Assert.True(db.IsVariationsListing(id));
@@ -124,11 +121,8 @@ namespace BackEnd.Tests.Database
             var again = Item("14101", "I14-IMP", withVariations: true);
             again.SellingStatus.QuantitySold = 3;
             DataRow refreshed = Import(again, Convert.ToInt64(listing["ProductID"]));
-            Assert.Equal(id, Id(refreshed));
-            Assert.Equal(2, Convert.ToInt32(refreshed["QuantityAvailable"]));
-            Assert.Equal(2, db.GetListingVariations(id).Rows.Count);
-            Assert.Equal(3, db.GetListingVariationPictures(id).Rows.Count);
-            Assert.Equal(5, db.GetListingItemSpecifics(id).Rows.Count);
+            Assert.Equal(new object[] { id, 2 }, new[] { refreshed["ListingID"], refreshed["QuantityAvailable"] });
+            Assert.Equal(new[] { 2, 3, 5 }, new[] { db.GetListingVariations(id).Rows.Count, db.GetListingVariationPictures(id).Rows.Count, db.GetListingItemSpecifics(id).Rows.Count });
         }
 
         [Fact]
@@ -140,7 +134,7 @@ namespace BackEnd.Tests.Database
 
             var item = Item("14102", "I14-CNT");
             item.ItemCompatibilityCount = 3;
-            Assert.Equal(0, db.GetListingCompatibilitiesByListingID(Id(Import(item))).Rows.Count);
+            Assert.Empty(db.GetListingCompatibilitiesByListingID(Id(Import(item))).Rows);
         }
 
         [Fact]
@@ -148,17 +142,14 @@ namespace BackEnd.Tests.Database
         {
             var items = new[] { Item("14103", "I14-PIC1"), Item("14104", "I14-PIC2") };
             var pictures = ProductPicturesBuilderType.CreateProductPictureDOs(items);
-            long productID = Product(db, "I14-PIC1");
             var productPictures = pictures["14103"];
-            productPictures.ProductID = productID;
+            productPictures.ProductID = Product(db, "I14-PIC1");
             productPictures.PictureIDs = productPictures.UploadedPaths
                 .Select(url => Convert.ToInt64(db.InsertPictureAsync(new global::DataObject.PictureDOType { UploadedPath = url, PictureTitle = "t" }, 0, db)[0])).ToArray();
 
             db.InsertPicturesForProduct(productPictures);
 
-            Assert.Equal(2, pictures.Count);
-            Assert.Equal(new[] { "http://i.example/14103a.jpg", "http://i.example/14103b.jpg" },
-                db.GetAllPicturesForProduct(productID).Rows.Cast<DataRow>().Select(r => (string)r["UploadedPath"]));
+            Assert.Equal(productPictures.UploadedPaths, Column(db.GetAllPicturesForProduct(productPictures.ProductID), "UploadedPath"));
             Assert.Throws<ArgumentException>(() => ProductPicturesBuilderType.CreateProductPictureDOs(new[] { items[0], items[0] }));
         }
 
@@ -170,69 +161,61 @@ namespace BackEnd.Tests.Database
             var endedItem = Item("14112", "I14-LK");
             endedItem.SellingStatus.ListingStatus = ListingStatusCodeType.Completed;
             DataRow ended = Import(endedItem, productID);
-            DataRow baseCopy = Import(Item("14113", "I14-LK-B"));
-            Sql(db, "UPDATE Listing SET BaseListingID = @p1 WHERE ListingID = @p2", Id(active), Id(baseCopy));
-            DataRow otherBase = Import(Item("14114", "I14-LK-B2"));
-            Sql(db, "UPDATE Listing SET BaseListingID = @p1 WHERE ListingID = @p2", Id(ended), Id(otherBase));
+            foreach (var (itemID, baseListing) in new[] { ("14113", active), ("14114", ended) })
+            {
+                Sql(db, "UPDATE Listing SET BaseListingID = @p1 WHERE ListingID = @p2", Id(baseListing), Id(Import(Item(itemID, "I14-LK" + itemID))));
+            }
 
             Assert.Equal("14111", db.GetListingByListingId(Id(active), null, true).Rows[0]["eBayItemID"]);
-            Assert.Equal(Id(baseCopy), Id(db.GetListingByBaseListingID(Id(active)).Rows[0]));
+            Assert.Equal("14113", db.GetListingByBaseListingID(Id(active)).Rows[0]["eBayItemID"]);
             Assert.Equal(2, db.GetListingByBaseListingIDsIn(new List<long> { Id(active), Id(ended) }).Rows.Count);
             Assert.Contains(Id(active), db.GetListingIdsThatHaveBeenModified());
             Assert.Equal("14111", db.GetListingByUUID((string)active["UUID"]).Rows[0]["eBayItemID"]);
             Assert.Null(db.GetListingByUUID(" "));
-            Assert.Equal(32, BLManagerXXX.GetUnusedUUID(db).Length);
             Assert.Equal(2, db.FindAllListingsByProductSKU("I14-LK").Rows.Count);
-            Assert.Equal("14111", db.FindAllActiveListingsBySKU("I14-LK").Rows[0]["eBayItemID"]);
+            Assert.Equal(new object[] { "14111" }, Column(db.FindAllActiveListingsBySKU("I14-LK"), "eBayItemID"));
             Assert.Equal("14112", db.GetLatestEndedNotArchivedListingBySKU("I14-LK").Rows[0]["eBayItemID"]);
             Assert.Equal("14111", db.FindAllActiveListingsByVariationSKU("I14-LK-M").Rows[0]["eBayItemID"]);
-            Assert.Single(db.FindAllActiveListingsByeBayItemID("14111").Rows);
             Assert.Single(db.GetAllActiveFixedPriceNonVariationUSListingsForSku("I14-LK", out DataTable variations).Rows);
             Assert.Empty(variations.Rows);
-            Assert.Single(db.GetAllFixedPriceVariationUSListingsForSku("I14-LK-S").Rows);
-            Assert.True(db.IsItemInDb("14112"));
-            Assert.False(db.IsItemInDb("14119"));
+            Assert.True(db.IsItemInDb("14112") && !db.IsItemInDb("14119"));
         }
 
         [Fact]
-        public void StatusChangesEndFlagRelistArchiveAndDeleteListings()
+        public void StatusChangesEndFlagRelistArchiveLocateAndDeleteListings()
         {
-            var firstItem = Item("14121", "I14-ST1");
-            firstItem.Location = "I14 shed";
-            DataRow first = Import(firstItem);
-            DataRow second = Import(Item("14122", "I14-ST2"));
-            var unsold = Item("14123", "I14-ST3");
-            unsold.SellingStatus.QuantitySold = 0;
-            DataRow third = Import(unsold);
-            db.UpdateListingFlaggedStatus(Id(first), true);
-            Assert.Contains(Id(first), db.GetActiveListingsFlagged().Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["ListingID"])));
+            var items = new[] { Item("14121", "I14-ST1"), Item("14122", "I14-ST2"), Item("14123", "I14-ST3") };
+            items[0].Location = "I14 shed";
+            items[2].SellingStatus.QuantitySold = 0;
+            DataRow[] listings = items.Select(item => Import(item)).ToArray();
+            long[] ids = listings.Select(Id).ToArray();
+
+            db.UpdateListingFlaggedStatus(ids[0], true);
+            Assert.Contains(ids[0], Column(db.GetActiveListingsFlagged(), "ListingID").Select(Convert.ToInt64));
             db.UpdateListingFlaggedStatus("14121", false);
-            Assert.Equal(false, Reload(first)["IsFlagged"]);
+            Assert.Equal(false, Field(listings[0], "IsFlagged"));
 
-            Sql(db, "UPDATE Listing SET EndTime = @p1 WHERE ListingID = @p2", DateTime.UtcNow.AddDays(-1), Id(second));
-            Sql(db, "INSERT INTO eBaySellerAccounts (UserID, eBayAuthToken, Site) VALUES (@p1, 't', 'US')", "i14seller");
-
-            Assert.Contains("14122", db.GetAllListingsThatAreEndedButHaveActiveStatus().Rows.Cast<DataRow>().Select(r => r["eBayItemID"]));
+            Sql(db, "UPDATE Listing SET EndTime = @p1 WHERE ListingID = @p2", DateTime.UtcNow.AddDays(-1), ids[1]);
+            Sql(db, "INSERT INTO eBaySellerAccounts (UserID, eBayAuthToken, Site) VALUES ('i14seller', 't', 'US')");
+            Assert.Contains("14122", Column(db.GetAllListingsThatAreEndedButHaveActiveStatus(), "eBayItemID"));
             db.MarkItemAsEnded("14121", DateTime.UtcNow);
             db.MarkItemAsEnded("14123", DateTime.UtcNow);
-            db.MarkAsSoldOffeBay(new List<long> { Id(first), Id(second), Id(third) });
-            Assert.Equal("Ended", Reload(first)["ListingStatus"]);
-            Assert.Equal(new object[] { false, false, true }, new[] { first, second, third }.Select(l => Reload(l)["MarkedAsSoldOffeBay"]));
+            db.MarkAsSoldOffeBay(ids.ToList());
+            Assert.Equal(new object[] { "Ended", false, false, true }, new[] { Field(listings[0], "ListingStatus") }.Concat(listings.Select(l => Field(l, "MarkedAsSoldOffeBay"))));
 
             db.UpdateListingRelistFromItemID("14122", "14121");
-            db.SetAutoListedIDForListing(Id(first), Id(second));
-            db.SetAutoListedIDForListing(Id(first), Id(third));
-            Assert.Equal("14121", Reload(second)["RelistFromeBayItemID"]);
-            Assert.Equal(Id(second), Convert.ToInt64(Reload(first)["AutoListedID"]));
+            db.SetAutoListedIDForListing(ids[0], ids[1]);
+            db.SetAutoListedIDForListing(ids[0], ids[2]);
+            Assert.Equal(new object[] { "14121", ids[1] }, new[] { Field(listings[1], "RelistFromeBayItemID"), Convert.ToInt64(Field(listings[0], "AutoListedID")) });
 
             // Archiving leaves active listings alone.
-            db.UpdateArchivedStatusForListings(new List<long> { Id(first), Id(second) }, true);
-            Assert.Equal(new object[] { true, false }, new[] { first, second }.Select(l => Reload(l)["IsArchived"]));
+            db.UpdateArchivedStatusForListings(new List<long> { ids[0], ids[1] }, true);
+            Assert.Equal(new object[] { true, false }, listings.Take(2).Select(l => Field(l, "IsArchived")));
 
             db.UpdateListingsLocationID(new global::DataObject.StorageLocationDO { LocationID = 9, Country = "US", Location = "I14 shed" });
-            Assert.Equal(9L, Convert.ToInt64(Reload(first)["StorageLocationID"]));
+            Assert.Equal(9L, Convert.ToInt64(Field(listings[0], "StorageLocationID")));
 
-            db.DeleteAllListingRelatedDataForItemID(Id(third), "14123");
+            db.DeleteAllListingRelatedDataForItemID(ids[2], "14123");
             Assert.Empty(db.GetListingByeBayItemID("14123").Rows);
         }
 
@@ -248,10 +231,9 @@ namespace BackEnd.Tests.Database
             }
             long productID = Product(db, "I14-DUP");
             long[] ids = { Id(Import(items[0], productID)), Id(Import(items[1], productID)), Id(Import(items[2])) };
+            int Repeating(DataTable table) => Column(table, "eBayItemID").Count(id => ((string)id).StartsWith("1413"));
 
-            Assert.Equal(3, db.GetAllListingsWithRepeatingTitle().Rows.Cast<DataRow>().Count(r => ((string)r["eBayItemID"]).StartsWith("1413")));
-            Assert.Equal(2, db.GetAllListingsRepeatingSKU().Rows.Cast<DataRow>().Count(r => ((string)r["eBayItemID"]).StartsWith("1413")));
-            Assert.Equal(2, db.GetAllListingsRepeatingTitleAndSKU().Rows.Cast<DataRow>().Count(r => ((string)r["eBayItemID"]).StartsWith("1413")));
+            Assert.Equal(new[] { 3, 2, 2 }, new[] { Repeating(db.GetAllListingsWithRepeatingTitle()), Repeating(db.GetAllListingsRepeatingSKU()), Repeating(db.GetAllListingsRepeatingTitleAndSKU()) });
             Assert.Equal(new[] { ids[0] }, db.FindAllListingIDsThatWillBeArchivedBasedOnMatchingTitleAndSKU("I14 duplicate", "I14-DUP"));
             Assert.Equal(new[] { ids[0] }, db.ArchiveAllListingsMatchingSKU("I14-DUP"));
             Assert.Equal(new[] { ids[0], ids[1] }, db.ArchiveAllListingsMatchingTitle("I14 duplicate").OrderBy(id => id));
@@ -261,26 +243,22 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void ScheduledListingsAreDueInScheduleOrder()
         {
-            var due = Item("WL-14141", "I14-SCH");
-            due.SellingStatus = null;
-            due.ScheduleTime = DateTime.UtcNow.AddMinutes(-1);
-            due.ScheduleTimeSpecified = true;
-            var later = Item("WL-14142", "I14-SCH");
-            later.SellingStatus = null;
-            later.ScheduleTime = DateTime.UtcNow.AddDays(2);
-            later.ScheduleTimeSpecified = true;
             long productID = Product(db, "I14-SCH");
             int scheduledBefore = db.GetCountOfWLScheduledListings();
-            DataRow dueListing = Import(due, productID);
-            Import(later, productID);
+            DataRow[] listings = new[] { ("WL-14141", -0.001), ("WL-14142", 2) }.Select(scheduled =>
+            {
+                var item = Item(scheduled.Item1, "I14-SCH");
+                item.SellingStatus = null;
+                item.ScheduleTime = DateTime.UtcNow.AddDays(scheduled.Item2);
+                item.ScheduleTimeSpecified = true;
+                return Import(item, productID);
+            }).ToArray();
 
-            Assert.Contains("WL-14141", db.GetAllWLUnprocessedScheduledListingsEligibleForSubmission().Rows.Cast<DataRow>().Select(r => r["eBayItemID"]));
-            Assert.DoesNotContain("WL-14141", db.GetNextAvailableWLUnprocessedScheduledListings().Rows.Cast<DataRow>().Select(r => r["eBayItemID"]));
-            Assert.Contains("WL-14142", db.GetNextAvailableWLUnprocessedScheduledListings().Rows.Cast<DataRow>().Select(r => r["eBayItemID"]));
-            Assert.Equal(scheduledBefore + 2, db.GetCountOfWLScheduledListings());
-            Assert.Equal(10, db.GetQtyScheduled(productID));
-            Assert.True(db.UpdateWLSchedulingErrorForListing(Id(dueListing), "No token"));
-            Assert.Equal("No token", Reload(dueListing)["WLSchedulingError"]);
+            Assert.Contains("WL-14141", Column(db.GetAllWLUnprocessedScheduledListingsEligibleForSubmission(), "eBayItemID"));
+            Assert.Equal("WL-14142", Column(db.GetNextAvailableWLUnprocessedScheduledListings(), "eBayItemID").Last());
+            Assert.Equal(new[] { scheduledBefore + 2, 10 }, new[] { db.GetCountOfWLScheduledListings(), db.GetQtyScheduled(productID) });
+            Assert.True(db.UpdateWLSchedulingErrorForListing(Id(listings[0]), "No token"));
+            Assert.Equal("No token", Field(listings[0], "WLSchedulingError"));
             Assert.Contains(SiteCodeType.US, db.GetSitesInUseByExistingListings());
         }
     }

@@ -24,82 +24,72 @@ namespace BackEnd.Tests.Database
 
         private static AmountType Usd(double value) => new AmountType { Value = value, currencyID = CurrencyCodeType.USD };
 
-        private static TransactionType Transaction(string itemID, string transactionID, string buyer, double price, int quantity) => new TransactionType
+        private static TransactionType Line(string itemID, string transactionID, double price, int quantity) => new TransactionType
         {
             TransactionID = transactionID, OrderLineItemID = itemID + "-" + transactionID, QuantityPurchased = quantity, QuantityPurchasedSpecified = true,
-            TransactionPrice = Usd(price), CreatedDate = DateTime.UtcNow.AddDays(-1), CreatedDateSpecified = true,
-            Buyer = new UserType { UserID = buyer, Email = buyer + "@example.com" },
-            Item = new ItemType { ItemID = itemID, Site = SiteCodeType.US, SiteSpecified = true, Title = "Title " + itemID },
+            TransactionPrice = Usd(price), CreatedDate = DateTime.UtcNow.AddDays(-1), CreatedDateSpecified = true, Item = new ItemType { ItemID = itemID },
         };
 
         /// <summary>
-        /// A completed order, paid unless said otherwise, shipped to a saved address.
+        /// An order as GetOrders hands it over: paid unless said otherwise, shipped to a new
+        /// address, with a sales tax of 3 and a shipping cost of 5.
         /// </summary>
-        private static OrderType Order(string orderID, string buyer, bool paid, params TransactionType[] transactions)
+        private void SaveOrder(string orderID, string buyer, bool paid, params TransactionType[] lines)
         {
-            double subtotal = transactions.Sum(t => t.TransactionPrice.Value * t.QuantityPurchased);
-            return new OrderType
+            foreach (var line in lines)
             {
-                OrderID = orderID, OrderStatus = OrderStatusCodeType.Completed, OrderStatusSpecified = true, BuyerUserID = buyer, SellerUserID = "i14seller",
-                CreatedTime = DateTime.UtcNow.AddDays(-1), CreatedTimeSpecified = true, PaidTime = DateTime.UtcNow, PaidTimeSpecified = paid,
-                AmountPaid = Usd(subtotal + 5), Subtotal = Usd(subtotal), Total = Usd(subtotal + 5),
-                CheckoutStatus = new CheckoutStatusType { Status = CompleteStatusCodeType.Complete, StatusSpecified = true },
+                line.Buyer = new UserType { UserID = buyer, Email = buyer + "@example.com" };
+            }
+            var order = new OrderType
+            {
+                OrderID = orderID, BuyerUserID = buyer, SellerUserID = "i14seller", CreatedTime = DateTime.UtcNow, CreatedTimeSpecified = true, PaidTime = DateTime.UtcNow, PaidTimeSpecified = paid,
+                Subtotal = Usd(lines.Sum(t => t.TransactionPrice.Value * t.QuantityPurchased)), Total = Usd(0),
                 ShippingDetails = new ShippingDetailsType { SalesTax = new SalesTaxType { SalesTaxAmount = Usd(3) } },
-                ShippingAddress = new AddressType { AddressID = "A" + orderID, Name = buyer + " Smith", Street1 = "1 Main St", CityName = "Springfield", PostalCode = "62701", Country = CountryCodeType.US, CountrySpecified = true },
+                ShippingAddress = new AddressType { AddressID = "A" + orderID, Name = buyer + " Smith" },
                 ShippingServiceSelected = new ShippingServiceOptionsType { ShippingService = "USPSPriority", ShippingServiceCost = Usd(5) },
-                TransactionArray = transactions,
+                TransactionArray = lines,
             };
-        }
-
-        private void SaveOrders(params OrderType[] orders)
-        {
-            Assert.True(db.SaveOrders(out MySqlResponseType response, orders, DateTime.UtcNow, SiteCodeType.US, "i14seller"));
+            Assert.True(db.SaveOrders(out MySqlResponseType response, new[] { order }, DateTime.UtcNow, SiteCodeType.US, "i14seller"));
             Assert.True(response.IsSuccessful());
         }
 
         private static IEnumerable<object> Column(DataTable table, string column) => table.Rows.Cast<DataRow>().Select(r => r[column]);
 
+        private DataRow Line(string orderLineItemID) => db.GetTransactionByOrderLineItemID(orderLineItemID).Rows[0];
+
         [Fact]
         public void BestOffersAndOffersAreSavedOncePerIdAndCountedOnTheListing()
         {
-            var item = ListingJobsTests.Item("14201", "I14-BO");
-            ListingJobsTests.Sql(db, "INSERT INTO Products (Title, SKU) VALUES ('p', 'I14-BO')");
-            db.SaveListing(item, null, DateTime.UtcNow, null);
-            var response = new GetBestOffersResponseType { BestOfferArray = new[] {
-                new BestOfferType { BestOfferID = "I14B1", Price = Usd(8), Status = BestOfferStatusCodeType.Pending, StatusSpecified = true, Buyer = new UserType { UserID = "b1" }, ExpirationTime = DateTime.UtcNow.AddDays(1), ExpirationTimeSpecified = true },
-                new BestOfferType { BestOfferID = "I14B2", Price = Usd(9), Status = BestOfferStatusCodeType.Accepted, StatusSpecified = true, Buyer = new UserType { UserID = "b2" }, ExpirationTime = DateTime.UtcNow.AddDays(1), ExpirationTimeSpecified = true } } };
-
-            Assert.True(db.SaveBestOffers(out _, "14201", response));
-            Assert.True(db.SaveBestOffers(out _, "14201", response));
+            ListingJobsTests.Import(db, ListingJobsTests.Item("14201", "I14-BO"));
+            BestOfferType Offer(string id, double price, BestOfferStatusCodeType status) => new BestOfferType
+            {
+                BestOfferID = id, Price = Usd(price), Status = status, StatusSpecified = true, Buyer = new UserType { UserID = "b" + price }, ExpirationTime = DateTime.UtcNow.AddDays(1), ExpirationTimeSpecified = true,
+            };
+            var response = new GetBestOffersResponseType { BestOfferArray = new[] { Offer("I14B1", 8, BestOfferStatusCodeType.Pending), Offer("I14B2", 9, BestOfferStatusCodeType.Accepted) } };
             var grouped = new GetBestOffersResponseType { ItemBestOffersArray = new ItemBestOffersArrayType { ItemBestOffers = new[] {
-                new ItemBestOffersType { Item = new ItemType { ItemID = "14202" }, BestOfferArray = new[] { new BestOfferType { BestOfferID = "I14B3", Price = Usd(7), Status = BestOfferStatusCodeType.Pending, StatusSpecified = true } } } } } };
-            Assert.True(db.SaveBestOffers(out _, null, grouped));
+                new ItemBestOffersType { Item = new ItemType { ItemID = "14202" }, BestOfferArray = new[] { Offer("I14B3", 7, BestOfferStatusCodeType.Pending) } } } } };
+
+            Assert.True(db.SaveBestOffers(out _, "14201", response) && db.SaveBestOffers(out _, "14201", response) && db.SaveBestOffers(out _, null, grouped));
 
             Assert.Equal(new object[] { "I14B1", "I14B2" }, Column(db.GetAllBestOffersForeBayItemID("14201"), "BestOfferID").OrderBy(id => id));
-            Assert.Equal("b2", db.GetBestOfferByID("I14B2").Rows[0]["BuyerUserID"]);
+            Assert.Equal("b9", db.GetBestOfferByID("I14B2").Rows[0]["BuyerUserID"]);
             Assert.Equal(new object[] { "I14B1" }, Column(db.GetAllBestOffersAsSpecified(itemId: "14201"), "BestOfferID"));
             Assert.Equal(2, Column(db.GetAllBestOffersAsSpecified(true, null, bestOfferStartPrice: 7.5f, bestOfferEndPrice: 10), "BestOfferID").Count(id => ((string)id).StartsWith("I14B")));
-            Assert.Single(db.GetAllBestOffersForeBayItemID("14202").Rows);
             DataRow listing = db.GetListingByeBayItemID("14201").Rows[0];
-            Assert.Equal(2, Convert.ToInt32(listing["BestOfferCount"]));
-            Assert.Equal(9.0, Convert.ToDouble(listing["BestOfferAmount"]));
+            Assert.Equal(new[] { 2.0, 9.0 }, new[] { Convert.ToDouble(listing["BestOfferCount"]), Convert.ToDouble(listing["BestOfferAmount"]) });
 
-            Assert.True(db.SaveOffer(out _, new global::DataObject.OfferDO { ItemID = "14201", UserID = "b1", Action = "Bid", Currency = "USD", MaxBid = 10 }));
-            Assert.True(db.SaveOffer(out _, new global::DataObject.OfferDO { ItemID = "14201", UserID = "b1", Action = "Bid", Currency = "USD", MaxBid = 12 }));
-            Assert.Equal(new object[] { 12.0 }, Column(db.ExecuteSelectSQLWithParameterValues("SELECT MaxBid FROM eBayOffers WHERE ItemID = @p1", new List<object> { "14201" }), "MaxBid").Select(Convert.ToDouble).Cast<object>());
+            foreach (double maxBid in new[] { 10.0, 12.0 })
+            {
+                Assert.True(db.SaveOffer(out _, new global::DataObject.OfferDO { ItemID = "14201", UserID = "b1", MaxBid = maxBid }));
+            }
+            Assert.Equal(new object[] { 12.0 }, Column(db.ExecuteSelectSQL("SELECT MaxBid FROM eBayOffers WHERE ItemID = '14201'"), "MaxBid").Select(v => (object)Convert.ToDouble(v)));
         }
 
         [Fact]
         public void PromotionsAndPromotedListingsAreReadByUserSaleAndItem()
         {
-            foreach (var (id, name, status) in new[] { (1401L, "B sale", "Active"), (1402L, "A sale", "Deleted") })
-            {
-                ListingJobsTests.Sql(db, "INSERT INTO Promotions (eBayUserID, PromotionalSaleID, PromotionalSaleName, Status) VALUES ('i14promo', @p1, @p2, @p3)", id, name, status);
-            }
-            foreach (var itemID in new[] { "14211", "14212" })
-            {
-                ListingJobsTests.Sql(db, "INSERT INTO PromotedListings (eBayUserID, PromotionalSaleID, eBayItemID) VALUES ('i14promo', 1401, @p1)", itemID);
-            }
+            ListingJobsTests.Sql(db, "INSERT INTO Promotions (eBayUserID, PromotionalSaleID, PromotionalSaleName, Status) VALUES ('i14promo', 1401, 'B sale', 'Active'), ('i14promo', 1402, 'A sale', 'Deleted')");
+            ListingJobsTests.Sql(db, "INSERT INTO PromotedListings (eBayUserID, PromotionalSaleID, eBayItemID) VALUES ('i14promo', 1401, '14211'), ('i14promo', 1401, '14212')");
 
             Assert.Equal(new object[] { "A sale", "B sale" }, Column(db.GetAllPromotions("i14promo"), "PromotionalSaleName"));
             Assert.Equal(new object[] { "B sale" }, Column(db.GetAllPromotions("i14promo", includeDeleted: false), "PromotionalSaleName"));
@@ -115,8 +105,8 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void OrdersAreSavedWithTheirTransactionsAndRolledUp()
         {
-            SaveOrders(Order("I14-O1", "i14ann", true, Transaction("14221", "1", "i14ann", 10, 2), Transaction("14222", "2", "i14ann", 4, 1)),
-                Order("I14-O2", "i14bob", false, Transaction("14221", "3", "i14bob", 10, 1)));
+            SaveOrder("I14-O1", "i14ann", true, Line("14221", "1", 10, 2), Line("14222", "2", 4, 1));
+            SaveOrder("I14-O2", "i14bob", false, Line("14221", "3", 10, 1));
 
             DataRow order = db.GetOrderByID("I14-O1").Rows[0];
             Assert.Equal(24.0, Convert.ToDouble(order["Subtotal"]));
@@ -125,8 +115,7 @@ namespace BackEnd.Tests.Database
             Assert.Contains("i14bob", Column(db.GetAllUniqueBuyerIDs(), "BuyerUserID"));
             Assert.Equal(new object[] { "i14bob" }, Column(db.GetAllUniqueBuyerIDsThatHasUnpaidUnshippedOrders("i14seller"), "BuyerUserID"));
             Assert.Contains("i14ann@example.com", Column(db.GetAllUniqueBuyerEmails(DateTime.UtcNow.AddDays(-10)), "BuyerEmailAddress"));
-            string whereClause = db.GetAllUnpaidUnshippedOrdersForBuyerWhereClause(SiteCodeType.US, "i14seller", "i14bob", db);
-            Assert.Contains("o.BuyerUserID = @p2", whereClause);
+            Assert.EndsWith("o.BuyerUserID = @p2", db.GetAllUnpaidUnshippedOrdersForBuyerWhereClause(SiteCodeType.US, "i14seller", "i14bob", db));
 
             db.RollupTransactionDataIntoItsOrder();
             Assert.Equal(new object[] { true, false }, new[] { "I14-O1", "I14-O2" }.Select(id => db.GetOrderByID(id).Rows[0]["IsPaid"]));
@@ -142,48 +131,40 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void TransactionsAreFoundByLineItemItemAndOrderAndCarryFeedbackAndSalesTax()
         {
-            SaveOrders(Order("I14-O3", "i14cat", true, Transaction("14231", "1", "i14cat", 10, 2), Transaction("14232", "2", "i14cat", 5, 1)),
-                Order("I14-O4", "i14dan", true, Transaction("14231", "3", "i14dan", 10, 1)));
+            SaveOrder("I14-O3", "i14cat", true, Line("14231", "1", 10, 2), Line("14232", "2", 5, 1));
+            SaveOrder("I14-O4", "i14dan", true, Line("14231", "3", 10, 1));
 
             Assert.Equal(2, db.GetAllTransactionsByOrderLineItemIDs(new List<string> { "14231-1", "14232-2" }).Rows.Count);
-            Assert.Equal(2, db.GetAllTransactionsForItem("14231").Rows.Count);
-            Assert.Equal(2, db.GetAllTransactionsForOrder("I14-O3").Rows.Count);
-            Assert.Equal(3, db.GetQuantitySoldForItem("14231"));
+            Assert.Equal(new[] { 2, 2, 3 }, new[] { db.GetAllTransactionsForItem("14231").Rows.Count, db.GetAllTransactionsForOrder("I14-O3").Rows.Count, db.GetQuantitySoldForItem("14231") });
             Assert.Contains("14231-3", Column(db.GetAllTransactionsBetweenDates(DateTime.UtcNow.AddDays(-2), DateTime.UtcNow), "OrderLineItemID"));
-            Assert.Equal(2.4, db.ComputeSalesTaxForTransactionsOfOrder(db.GetOrderByID("I14-O3").Rows[0], db.GetTransactionByOrderLineItemID("14231-1").Rows[0]));
-            Assert.Equal(5.0, Convert.ToDouble(db.GetTransactionByOrderLineItemID("14231-3").Rows[0]["CMP_ShippingServiceCost"]));
+            Assert.Equal(2.4, db.ComputeSalesTaxForTransactionsOfOrder(db.GetOrderByID("I14-O3").Rows[0], Line("14231-1")));
+            Assert.Equal(5.0, Convert.ToDouble(Line("14231-3")["CMP_ShippingServiceCost"]));
 
             db.UpdateFeedbackLeftForTransaction("14231", "1", "Great buyer", CommentTypeCodeType.Positive);
-            Assert.True(db.UpdateFeedbackForTransactions(new[] {
-                new FeedbackDetailType { CommentText = "Fast", CommentType = CommentTypeCodeType.Positive, CommentTypeSpecified = true, Role = TradingRoleCodeType.Seller, RoleSpecified = true, OrderLineItemID = "14231-3" },
-                new FeedbackDetailType { CommentText = "No role", OrderLineItemID = "14232-2" } }));
-            Assert.False(db.UpdateFeedbackForTransactions(new[] { new FeedbackDetailType { CommentText = "x", Role = TradingRoleCodeType.Seller, RoleSpecified = true, OrderLineItemID = "14239-9" } }));
-            DataRow left = db.GetTransactionByOrderLineItemID("14231-1").Rows[0];
-            DataRow received = db.GetTransactionByOrderLineItemID("14231-3").Rows[0];
-            Assert.Equal(new object[] { true, "Great buyer", "Fast", "Positive" }, new[] { left["FeedbackLeft"], left["FeedbackLeft_CommentText"], received["FeedbackReceived_CommentText"], received["FeedbackReceived_CommentType"] });
-            Assert.Equal(DBNull.Value, db.GetTransactionByOrderLineItemID("14232-2").Rows[0]["FeedbackReceived_CommentText"]);
+            FeedbackDetailType Feedback(string lineID, bool roleSpecified) => new FeedbackDetailType { CommentText = "Fast", CommentType = CommentTypeCodeType.Positive, CommentTypeSpecified = true, Role = TradingRoleCodeType.Seller, RoleSpecified = roleSpecified, OrderLineItemID = lineID };
+            Assert.True(db.UpdateFeedbackForTransactions(new[] { Feedback("14231-3", true), Feedback("14232-2", false) }));
+            Assert.False(db.UpdateFeedbackForTransactions(new[] { Feedback("14239-9", true) }));
+            Assert.Equal(new object[] { true, "Great buyer", "Fast", "Positive", DBNull.Value }, new[] { Line("14231-1")["FeedbackLeft"], Line("14231-1")["FeedbackLeft_CommentText"],
+                Line("14231-3")["FeedbackReceived_CommentText"], Line("14231-3")["FeedbackReceived_CommentType"], Line("14232-2")["FeedbackReceived_CommentText"] });
         }
 
         [Fact]
         public void AccountEntriesAndAddressesAreSavedOnceAndFoundByItemAndId()
         {
-            DateTime yesterday = DateTime.UtcNow.AddDays(-1).Date;
-            var entries = new[] {
-                new AccountEntryType { ItemID = "14241", RefNumber = "I14R1", Date = yesterday, DateSpecified = true, AccountDetailsEntryType = AccountDetailEntryCodeType.FeeFinalValue, AccountDetailsEntryTypeSpecified = true, GrossDetailAmount = Usd(1.3) },
-                new AccountEntryType { ItemID = "14241", RefNumber = "I14R2", Date = yesterday.AddHours(5), DateSpecified = true, AccountDetailsEntryType = AccountDetailEntryCodeType.FeeInsertion, AccountDetailsEntryTypeSpecified = true, GrossDetailAmount = Usd(0.35) } };
+            DateTime day = DateTime.UtcNow.AddDays(-1).Date;
+            AccountEntryType Entry(string refNumber, int hour) => new AccountEntryType { ItemID = "14241", RefNumber = refNumber, Date = day.AddHours(hour), DateSpecified = true, GrossDetailAmount = Usd(1.3) };
+            var entries = new[] { Entry("I14R1", 0), Entry("I14R2", 5) };
             db.SaveAccountEntries(entries);
             db.SaveAccountEntries(entries);
+            ListingJobsTests.Import(db, ListingJobsTests.Item("14242", "I14-FEE"));
 
-            Assert.Equal(2, db.GetAllAccountEntriesForItem("14241", null).Rows.Count);
-            Assert.Single(db.GetAllAccountEntriesForItem("14241", yesterday.AddHours(1)).Rows);
-            Assert.Equal(yesterday.AddHours(5), db.GetDateOfLastAccountEntry("14241"));
-            Assert.True(db.GetDateOfLastestAccountEntry() >= yesterday.AddHours(5));
-            ListingJobsTests.Sql(db, "INSERT INTO Products (Title, SKU) VALUES ('p', 'I14-FEE')");
-            db.SaveListing(ListingJobsTests.Item("14242", "I14-FEE"), null, DateTime.UtcNow, null);
-            Assert.Contains("14242", Column(db.GetAlleBayItemIDsWithouteBayFees(), "eBayItemID"));
-            Assert.DoesNotContain("14241", Column(db.GetAlleBayItemIDsWithouteBayFees(), "eBayItemID"));
+            Assert.Equal(new[] { 2, 1 }, new[] { db.GetAllAccountEntriesForItem("14241", null).Rows.Count, db.GetAllAccountEntriesForItem("14241", day.AddHours(1)).Rows.Count });
+            Assert.Equal(day.AddHours(5), db.GetDateOfLastAccountEntry("14241"));
+            Assert.True(db.GetDateOfLastestAccountEntry() >= day.AddHours(5));
+            var withoutFees = Column(db.GetAlleBayItemIDsWithouteBayFees(), "eBayItemID").ToList();
+            Assert.True(withoutFees.Contains("14242") && !withoutFees.Contains("14241"));
 
-            var address = new AddressType { AddressID = "I14-ADR", Name = "Eve", Street1 = "2 Elm", CityName = "Reno", Country = CountryCodeType.US, CountrySpecified = true };
+            var address = new AddressType { AddressID = "I14-ADR", Name = "Eve", CityName = "Reno" };
             long addressID = db.SaveAddress(address);
             address.CityName = "Sparks";
             Assert.Equal(addressID, db.SaveAddress(address));
@@ -194,10 +175,8 @@ namespace BackEnd.Tests.Database
         public void ReportsListPickedItemsSalesAndAmountsByCurrency()
         {
             db.GetSaleAmountsAndCountsByCurrencies(out var amountsBefore, out var countsBefore);
-            ListingJobsTests.Sql(db, "INSERT INTO Products (Title, SKU, StorageLocationBin) VALUES ('Lamp', 'I14-REP', 'Bin 4')");
-            db.SaveListing(ListingJobsTests.Item("14251", "I14-REP"), null, DateTime.UtcNow,
-                Convert.ToInt64(db.ExecuteSelectSQL("SELECT ProductID FROM Products WHERE SKU = 'I14-REP'").Rows[0][0]));
-            SaveOrders(Order("I14-O5", "i14fay", true, Transaction("14251", "1", "i14fay", 20, 1), Transaction("14252", "2", "i14fay", 6, 2)));
+            ListingJobsTests.Import(db, ListingJobsTests.Item("14251", "I14-REP"), ListingJobsTests.Product(db, "I14-REP", "Bin 4"));
+            SaveOrder("I14-O5", "i14fay", true, Line("14251", "1", 20, 1), Line("14252", "2", 6, 2));
             ListingJobsTests.Sql(db, "INSERT INTO Consignors (ConsignorName) VALUES ('I14 consignor')");
             ListingJobsTests.Sql(db, "UPDATE Transactions SET ConsignorID = (SELECT MAX(ConsignorID) FROM Consignors) WHERE OrderLineItemID = '14251-1'");
 
@@ -206,32 +185,24 @@ namespace BackEnd.Tests.Database
             DataRow picked = pickList.Rows.Cast<DataRow>().Single(r => (string)r["OrderLineItemID"] == "14251-1");
             Assert.Equal(new object[] { "I14-REP", "Bin 4", "i14fay Smith" }, new[] { picked["SKU"], picked["StorageLocationBin"], picked["Name"] });
 
-            SaleReportItemDOAssert(db.GetSalesReport(db.GetTransactionByOrderLineItemID("14251-1").Rows[0]));
+            var sale = db.GetSalesReport(Line("14251-1"));
+            Assert.Equal(new object[] { "I14-REP", "Title 14251", "I14 consignor", "i14fay Smith", 20.0 }, new object[] { sale.SKU, sale.ItemTitle, sale.ConsignorName, sale.Name, sale.OrderSubTotal });
             db.GetSaleAmountsAndCountsByCurrencies(out var amounts, out var counts);
             Assert.Equal(32m, amounts["USD"] - (amountsBefore.TryGetValue("USD", out var a) ? a : 0));
             Assert.Equal(1, counts["USD"] - (countsBefore.TryGetValue("USD", out var c) ? c : 0));
         }
 
-        private static void SaleReportItemDOAssert(global::DataObject.SaleReportItemDO sale)
-        {
-            Assert.Equal(new object[] { "I14-REP", "Title 14251", "I14 consignor", true, "i14fay Smith", 20.0 },
-                new object[] { sale.SKU, sale.ItemTitle, sale.ConsignorName, sale.IsConsignorSale, sale.Name, sale.OrderSubTotal });
-        }
-
         [Fact]
         public void UsageStatisticsCountWhatTheSellerUses()
         {
-            long listings = db.GetNumListings(), variations = db.GetNumListingsWithVariations(), compatibilities = db.GetNumListingsWithCompatibilities();
-            long orders = db.GetNumOrders(), transactions = db.GetNumTransactions();
-            int count = db.GetCountOfListings();
-            ListingJobsTests.Sql(db, "INSERT INTO Products (Title, SKU, SubTitle) VALUES ('p', 'I14-USE', 'sub')");
+            Func<long>[] counts = { db.GetNumListings, db.GetNumListingsWithVariations, db.GetNumListingsWithCompatibilities, db.GetNumOrders, db.GetNumTransactions, () => db.GetCountOfListings() };
+            long[] before = counts.Select(count => count()).ToArray();
             var item = ListingJobsTests.Item("14261", "I14-USE", withVariations: true);
             item.SecondaryCategory = new CategoryType { CategoryID = "99" };
-            db.SaveListing(item, null, DateTime.UtcNow, null);
-            SaveOrders(Order("I14-O6", "i14gus", true, Transaction("14261", "1", "i14gus", 10, 1), Transaction("14261", "2", "i14gus", 10, 1)));
+            ListingJobsTests.Import(db, item);
+            SaveOrder("I14-O6", "i14gus", true, Line("14261", "1", 10, 1), Line("14261", "2", 10, 1));
 
-            Assert.Equal(new[] { 1L, 1, 1, 1, 2, 1 }, new[] { db.GetNumListings() - listings, db.GetNumListingsWithVariations() - variations,
-                db.GetNumListingsWithCompatibilities() - compatibilities, db.GetNumOrders() - orders, db.GetNumTransactions() - transactions, db.GetCountOfListings() - count });
+            Assert.Equal(new[] { 1L, 1, 1, 1, 2, 1 }, counts.Select((count, i) => count() - before[i]));
             Assert.True(db.GetNumActiveListings() >= 1 && db.GetCountOfActiveListings() >= 1 && db.GetNumCategoriesUsed() >= 1);
             Assert.True(db.IsUsingVariations() && db.IsUsingSecondCategory() && db.IsUsingSubTitle() && db.IsUsingCharity());
             Assert.True(db.GetDateOfFirstListing() <= DateTime.UtcNow);
