@@ -454,9 +454,6 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.Listing:
                     prefix = "l";
                     break;
-                case Common.TableNamesEnum.ListingsWithAutoListRule:
-                    prefix = "lalr";
-                    break;
                 case Common.TableNamesEnum.eBayShippingService:
                     prefix = "ss";
                     break;
