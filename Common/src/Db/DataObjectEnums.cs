@@ -8,17 +8,14 @@ namespace DataObject
         AmznListing,
         LISTINGS,
         Listing,
-        ListingDetails,
         ListingTemplate,
         ListingTemplates,
         ListingTemplatesSummary,
-        ListingTemplatesViews,
         ORDERS,
         ProductsView,
         Sales,
         SutoSaveFolder,
-        Transaction,
-        TransactionsView
+        Transaction
     }
 
     /// <summary>
