@@ -454,6 +454,9 @@ namespace DatabaseManager
                 case Common.TableNamesEnum.Listing:
                     prefix = "l";
                     break;
+                case Common.TableNamesEnum.eBayShippingService:
+                    prefix = "ss";
+                    break;
                 case Common.TableNamesEnum.ListingItemSpecifics:
                     prefix = "lis";
                     break;
@@ -483,9 +486,6 @@ namespace DatabaseManager
                     break;
                 case Common.TableNamesEnum.ListingTemplatesWithAutoListRule:
                     prefix = "ltwalr";
-                    break;
-                case Common.TableNamesEnum.ListingsWithAutoListRule:
-                    prefix = "lwalr";
                     break;
                 case Common.TableNamesEnum.AutoListRule:
                     prefix = "alr";

@@ -166,7 +166,7 @@ namespace DatabaseManager
             }
 
             whereClause = "TemplateID = -1";
-            DataTable listingTemplateTable = GetEmptyDataTable(TableNamesEnum.ListingTemplates, whereClause);
+            DataTable listingTemplateTable = GetEmptyDataTable(TableNamesEnum.AdTemplates, whereClause);
             List<string> templateColumnNamesToIgnore = new List<string>
             {
                 ListingTemplateFieldsEnum.TemplateID.ToString().ToLower(),
@@ -177,7 +177,7 @@ namespace DatabaseManager
             {
                 viewColumn = new ViewColumnDO
                 {
-                    TableName = TableNamesEnum.ListingTemplates,
+                    TableName = TableNamesEnum.AdTemplates,
                     ColumnName = col.ColumnName,
                     DisplayIndex = colIndex++
                 };
@@ -996,7 +996,7 @@ namespace DatabaseManager
             string sql = "SELECT " + max + " eBayItemID, eBayUserID, ProductID"
                 + " FROM " + TableNamesEnum.Listing + " " + l + " " + Common.SharedNonUIConstantsType.WHERE
                 + l + ".EndTime < @p1"
-                + " AND " + l + ".ListingStatus = '" + eBayAPIManager.ebaySvc.ListingStatusCodeType.Active.ToString() + "' AND eBayUserID IN (SELECT UserID FROM " + TableNamesEnum.Users + ")"
+                + " AND " + l + ".ListingStatus = '" + eBayAPIManager.ebaySvc.ListingStatusCodeType.Active.ToString() + "' AND eBayUserID IN (SELECT UserID FROM " + TableNamesEnum.eBaySellerAccounts + ")"
                 + " AND " + l + ".BaseListingID IS NULL ORDER BY " + l + ".EndTime";
 
             DbParameter[] parameters = GetDbParameters(1);

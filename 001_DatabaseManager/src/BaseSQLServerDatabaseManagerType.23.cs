@@ -138,7 +138,7 @@ namespace DatabaseManager
             mySqlResponse = new MySqlResponseType();
             mySqlResponse.PerformanceDataObject.EntityName = Common.DataObject.EntityNameEnum.Listing;
             mySqlResponse.PerformanceDataObject.AddInput("ItemID", eBayItemID);
-            mySqlResponse.PerformanceDataObject.AddInput("Number of Offers to save", getBestOffersResponse.BestOfferArray.Length.ToString());
+            mySqlResponse.PerformanceDataObject.AddInput("Number of Offers to save", (getBestOffersResponse.BestOfferArray?.Length ?? 0).ToString());
             DateTime startTime = DateTime.UtcNow;
             Int32 totalOffers = 0;
             Double highBidValue = 0;
@@ -750,11 +750,10 @@ namespace DatabaseManager
 
                 if (!foundPictureInDataTable)
                 {
-                    // Element 0 of the result is read as the picture ID and element 1 as the eBay
-                    // path.
+                    // Element 0 of the result is the picture ID; the eBay path is left on pictureDO.
                     object[] retValues = InsertPictureAsync(pictureDO, listingID, this);
                     pictureID = Convert.ToInt64(retValues[0]);
-                    ebayUploadedPath = (string)retValues[1];
+                    ebayUploadedPath = pictureDO.eBayUploadedPath;
 
                     // A non-positive picture ID is treated as a failed insert. The loop stops and
                     // the method returns false before SaveChanges, so no variation picture rows
