@@ -228,7 +228,7 @@ namespace DatabaseManager
 
             // The subquery names spv directly, so the outer query must alias the variant table as
             // spv. A SKU matches when any other variant holds it. A NULL SKU never matches IN.
-            string where = spvTableAndPrefix + ".SKU IN (select SKU from ShopifyProductVariant where VariantId != spv.VariantId)";
+            string where = spvTableAndPrefix + ".SKU IN (select SKU from Shopify_ProductVariant where VariantId != spv.VariantId)";
 
             return where;
         }
@@ -683,8 +683,8 @@ namespace DatabaseManager
             // The LEFT joins keep variants that have no listing or listing variation. For those
             // rows the l columns are NULL, so l.BaseListingID IS NULL keeps them too. Listings
             // that carry a BaseListingID are dropped.
-            string from = "FROM ShopifyProductVariant " + productVariantsTableNameAndPrefix + " INNER JOIN " +
-                "ShopifyProduct " + spTableNameAndPrefix + " ON " + spTableNameAndPrefix + ".SysId = " + productVariantsTableNameAndPrefix + ".SP_SysId LEFT OUTER JOIN ListingVariations lv ON lv.ShopifyVariantId = spv.Id LEFT OUTER JOIN Listing " + listingTableNameAndPrefix + " ON " + listingTableNameAndPrefix + ".ShopifyId = " + spTableNameAndPrefix + ".Id " +
+            string from = "FROM Shopify_ProductVariant " + productVariantsTableNameAndPrefix + " INNER JOIN " +
+                "ShopifyProducts " + spTableNameAndPrefix + " ON " + spTableNameAndPrefix + ".SysId = " + productVariantsTableNameAndPrefix + ".SP_SysId LEFT OUTER JOIN ListingVariations lv ON lv.ShopifyVariantId = spv.Id LEFT OUTER JOIN Listing " + listingTableNameAndPrefix + " ON " + listingTableNameAndPrefix + ".ShopifyId = " + spTableNameAndPrefix + ".Id " +
                     "WHERE l.BaseListingID IS NULL";
 
             return from;

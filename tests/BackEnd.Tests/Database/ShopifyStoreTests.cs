@@ -57,6 +57,14 @@ namespace BackEnd.Tests.Database
             DataTable variant = db.GetShopifyVariantBySKU("NANO-RED");
             Assert.Equal(9.50m, Convert.ToDecimal(variant.Rows.Cast<DataRow>().Single()["Price"]));
             Assert.Contains("MINI-PINK", db.GetAllUniqueShopifySKUs().Rows.Cast<DataRow>().Select(r => (string)r["SKU"]));
+
+            // The Shopify grid and its duplicate-SKU folder run on the created tables.
+            db.SaveShopifyProduct(Product(9000, "NANO", true));
+            string grid = "SELECT spv.SKU " + DatabaseManager.BaseSQLServerDatabaseManagerType.GetShopifyListingsDefaultViewSQLFromClause();
+            Assert.Contains("MINI-RED", db.ExecuteSelectSQL(grid).Rows.Cast<DataRow>().Select(r => (string)r["SKU"]));
+            var duplicates = db.ExecuteSelectSQL(grid + " AND " + db.GetCountOfAllShopifyProductsHavingDuplicateSKUWhereClause()).Rows.Cast<DataRow>().Select(r => (string)r["SKU"]).ToList();
+            Assert.Contains("NANO-PINK", duplicates);
+            Assert.DoesNotContain("MINI-PINK", duplicates);
         }
 
         [Fact]
