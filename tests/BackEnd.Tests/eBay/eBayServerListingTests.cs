@@ -26,39 +26,8 @@ namespace BackEnd.Tests.eBay
     /// stand-in server started on the data file eBay/Data/eBayServerData.xml.
     /// </summary>
     [Collection("eBayAPISettings")]
-    public class eBayServerListingTests : IDisposable
+    public class eBayServerListingTests : eBayServerTestBase
     {
-        private const string SellerToken = "AgAAAA-anvil-seller";
-
-        private readonly eBayServerStandIn server;
-
-        public eBayServerListingTests()
-        {
-            server = new eBayServerStandIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eBay", "Data", "eBayServerData.xml"));
-            server.Start();
-        }
-
-        public void Dispose()
-        {
-            server.Stop();
-        }
-
-        private eBayAPIManagerType StartManager(eBaySellerAccountDO sellerAccount)
-        {
-            eBayAPISettingsType.TradingApiEndPoint = server.TradingApiEndPoint;
-            eBayAPISettingsType.RestApiBaseAddress = server.BaseUrl;
-            eBayAPISettingsType.AppId = "test-app-id";
-            eBayAPISettingsType.DevId = "test-dev-id";
-            eBayAPISettingsType.CertId = "test-cert-id";
-            eBayAPISettingsType.RuName = "test-ru-name";
-            return new eBayAPIManagerType(new LogManagerType(new LogConfigType()), sellerAccount);
-        }
-
-        private eBayAPIManagerType StartSellersManager(string token = SellerToken)
-        {
-            return StartManager(new eBaySellerAccountDO { eBayUserId = "anvil_seller", AccessToken = token });
-        }
-
         private static ItemType NewItem(string title, ListingTypeCodeType listingType = ListingTypeCodeType.Chinese, string categoryID = "111")
         {
             return new ItemType
@@ -74,11 +43,6 @@ namespace BackEnd.Tests.eBay
                 QuantitySpecified = true,
                 PostalCode = "95125"
             };
-        }
-
-        private static void AssertSuccessful(MyApiResponseType result)
-        {
-            Assert.True(result.IsSuccessful(), string.Join("; ", result.ErrorMessages));
         }
 
         private static string Add(eBayAPIManagerType manager, ItemType item)

@@ -42,9 +42,9 @@ namespace BackEnd.Tests.eBay
             return new eBayAPIManagerType(new LogManagerType(new LogConfigType()), sellerAccount);
         }
 
-        protected eBayAPIManagerType StartSellersManager()
+        protected eBayAPIManagerType StartSellersManager(string token = SellerToken)
         {
-            return StartManager(new eBaySellerAccountDO { eBayUserId = "anvil_seller", AccessToken = SellerToken });
+            return StartManager(new eBaySellerAccountDO { eBayUserId = "anvil_seller", AccessToken = token });
         }
 
         protected static void AssertSuccessful(MyAbstractResponseType result)
