@@ -21,12 +21,7 @@ namespace Common
             }
 
             IEnumerable<string> selected = skipBlankValues ? values.Where(value => !string.IsNullOrWhiteSpace(value)) : values;
-            if (addQuotes)
-            {
-                selected = selected.Select(value => "'" + (value ?? string.Empty).Replace("'", "''") + "'");
-            }
-
-            return string.Join(separator, selected);
+            return selected.CollectionToCSV(addQuotes, separator);
         }
 
         /// <summary>
@@ -34,7 +29,7 @@ namespace Common
         /// </summary>
         public static string StringCollectionToCSV(IList<string> values, bool addQuotes = false)
         {
-            return StringArrayToCSV(values?.ToArray(), addQuotes);
+            return values.CollectionToCSV(addQuotes);
         }
     }
 }
