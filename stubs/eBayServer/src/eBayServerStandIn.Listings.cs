@@ -1,5 +1,5 @@
 // Stand-in for the Trading API's listing calls: verify, add (auction and fixed price), get, revise,
-// relist, end, add to the description, and the seller's lists (GetSellerList, GetSellerEvents,
+// verify a relisting, relist, end, add to the description, and the seller's lists (GetSellerList, GetSellerEvents,
 // GetMyeBaySelling, GetAllBidders), on the listings held in memory. GetMyeBaySelling and
 // GetAllBidders check their input only: their proxy response types carry no payload.
 using System;
@@ -79,6 +79,15 @@ namespace eBayServer
         private ReviseFixedPriceItemResponseType ReviseFixedPriceItem(ReviseFixedPriceItemRequestType request, CallContextType call)
         {
             return new ReviseFixedPriceItemResponseType { ItemID = Revise(request.Item, request.DeletedField, call, true) };
+        }
+
+        /// <summary>
+        /// Checks a relisting as RelistItem does and lists nothing: the item id answered is always 0.
+        /// </summary>
+        private VerifyRelistItemResponseType VerifyRelistItem(VerifyRelistItemRequestType request, CallContextType call)
+        {
+            Validate(RelistedItem(request.Item, null, call), call.Site, false);
+            return new VerifyRelistItemResponseType { ItemID = "0" };
         }
 
         private RelistItemResponseType RelistItem(RelistItemRequestType request, CallContextType call)
@@ -317,6 +326,15 @@ namespace eBayServer
         /// </summary>
         private string Relist(ItemType item, string[] deletedFields, CallContextType call, bool isFixedPriceCall)
         {
+            return List(RelistedItem(item, deletedFields, call), call, isFixedPriceCall);
+        }
+
+        /// <summary>
+        /// The caller's ended listing as the request changes it, naming the old one as its
+        /// RelistParentID; a running listing is refused.
+        /// </summary>
+        private ItemType RelistedItem(ItemType item, string[] deletedFields, CallContextType call)
+        {
             ListingStateType listing = FindListing(item?.ItemID, call.User);
             if (!listing.IsEnded)
             {
@@ -328,7 +346,7 @@ namespace eBayServer
             Delete(relisted, deletedFields);
             relisted.RelistParentID = long.Parse(listing.Item.ItemID);
             relisted.RelistParentIDSpecified = true;
-            return List(relisted, call, isFixedPriceCall);
+            return relisted;
         }
 
         /// <summary>

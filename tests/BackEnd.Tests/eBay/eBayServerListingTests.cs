@@ -288,6 +288,24 @@ namespace BackEnd.Tests.eBay
         }
 
         [Fact]
+        public void VerifyingARelistingChecksTheEndedItemAndListsNothing()
+        {
+            eBayAPIManagerType manager = StartSellersManager();
+            string itemID = Add(manager, NewItem("Anvil"));
+            MyApiResponseType running = manager.VerifyRelistItem(new ItemType { ItemID = itemID, UUID = Guid.NewGuid().ToString("N") }, SiteCodeType.US);
+            manager.EndItem(itemID, EndReasonCodeType.NotAvailable, SiteCodeType.US);
+
+            MyApiResponseType verified = manager.VerifyRelistItem(new ItemType { ItemID = itemID, UUID = Guid.NewGuid().ToString("N"), Title = "Anvil, relisted" }, SiteCodeType.US);
+
+            Assert.False(running.IsSuccessful());
+            Assert.Contains(running.ErrorMessages, message => message.Contains("has not ended"));
+            AssertSuccessful(verified);
+            Assert.Equal("0", ((VerifyRelistItemResponseType)verified.ApiResponse).ItemID);
+            MyApiResponseType sellerList = manager.GetSellerList(SiteCodeType.US, DateTime.UtcNow.AddDays(-1));
+            Assert.Equal(new[] { itemID }, ((GetSellerListResponseType)sellerList.ApiResponse).ItemArray.Select(item => item.ItemID));
+        }
+
+        [Fact]
         public void AddingToTheDescriptionNeedsARunningListing()
         {
             eBayAPIManagerType manager = StartSellersManager();
