@@ -22,10 +22,10 @@ namespace EtsyAPIManager.Model
         private long? _categoryId;
         private string _title;
         private string _description;
-        private float? _creationTsz;
-        private float? _endingTsz;
-        private float? _originalCreationTsz;
-        private float? _lastModifiedTsz;
+        private double? _creationTsz;
+        private double? _endingTsz;
+        private double? _originalCreationTsz;
+        private double? _lastModifiedTsz;
         private double? _price;
         private string _currencyCode;
         private long? _quantity;
@@ -37,7 +37,7 @@ namespace EtsyAPIManager.Model
         private string _taxonomyPath;
         private string _materials;
         private long? _shopSectionId;
-        private float? _stateTsz;
+        private double? _stateTsz;
         private string _url;
         private long? _views;
         private long? _numFavorers;
@@ -105,22 +105,22 @@ namespace EtsyAPIManager.Model
             get { return _description; }
             set { SetNotifyingProperty(ref _description, value); }
         }
-        public float? CreationTsz
+        public double? CreationTsz
         {
             get { return _creationTsz; }
             set { SetNotifyingProperty(ref _creationTsz, value); }
         }
-        public float? EndingTsz
+        public double? EndingTsz
         {
             get { return _endingTsz; }
             set { SetNotifyingProperty(ref _endingTsz, value); }
         }
-        public float? OriginalCreationTsz
+        public double? OriginalCreationTsz
         {
             get { return _originalCreationTsz; }
             set { SetNotifyingProperty(ref _originalCreationTsz, value); }
         }
-        public float? LastModifiedTsz
+        public double? LastModifiedTsz
         {
             get { return _lastModifiedTsz; }
             set { SetNotifyingProperty(ref _lastModifiedTsz, value); }
@@ -180,7 +180,7 @@ namespace EtsyAPIManager.Model
             get { return _shopSectionId; }
             set { SetNotifyingProperty(ref _shopSectionId, value); }
         }
-        public float? StateTsz
+        public double? StateTsz
         {
             get { return _stateTsz; }
             set { SetNotifyingProperty(ref _stateTsz, value); }
@@ -373,17 +373,17 @@ namespace EtsyAPIManager.Model
                     CategoryId = (long?)item["category_id"],
                     Title = (string)item["title"],
                     Description = (string)item["description"],
-                    CreationTsz = (float?)item["creation_tsz"],
-                    EndingTsz = (float?)item["ending_tsz"],
-                    OriginalCreationTsz = (float?)item["original_creation_tsz"],
-                    LastModifiedTsz = (float?)item["last_modified_tsz"],
+                    CreationTsz = (double?)item["creation_tsz"],
+                    EndingTsz = (double?)item["ending_tsz"],
+                    OriginalCreationTsz = (double?)item["original_creation_tsz"],
+                    LastModifiedTsz = (double?)item["last_modified_tsz"],
                     Price = (double?)item["price"],
                     CurrencyCode = (string)item["currency_code"],
                     Quantity = (long?)item["quantity"],
                     TaxonomyId = (long?)item["taxonomy_id"],
                     SuggestedTaxonomyId = (long?)item["suggested_taxonomy_id"],
                     ShopSectionId = (long?)item["shop_section_id"],
-                    StateTsz = (float?)item["state_tsz"],
+                    StateTsz = (double?)item["state_tsz"],
                     Url = (string)item["url"],
                     Views = (long?)item["views"],
                     NumFavorers = (long?)item["num_favorers"],

@@ -22,7 +22,7 @@ namespace EtsyAPIManager.Model
         private int? _saturation;
         private int? _brightness;
         private bool? _isBlackAndWhite;
-        private float? _creationTsz;
+        private double? _creationTsz;
         private long? _listingId;
         private int? _rank;
         private string _url75x75;
@@ -80,7 +80,7 @@ namespace EtsyAPIManager.Model
             get { return _isBlackAndWhite; }
             set { SetNotifyingProperty(ref _isBlackAndWhite, value); }
         }
-        public float? CreationTsz
+        public double? CreationTsz
         {
             get { return _creationTsz; }
             set { SetNotifyingProperty(ref _creationTsz, value); }
@@ -146,7 +146,7 @@ namespace EtsyAPIManager.Model
                     Saturation = (int?)item["saturation"],
                     Brightness = (int?)item["brightness"],
                     IsBlackAndWhite = (bool?)item["is_black_and_white"],
-                    CreationTsz = (float?)item["creation_tsz"],
+                    CreationTsz = (double?)item["creation_tsz"],
                     ListingId = (long?)item["listing_id"],
                     Rank = (int?)item["rank"],
                     Url75x75 = (string)item["url_75x75"],

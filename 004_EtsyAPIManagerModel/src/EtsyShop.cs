@@ -47,15 +47,11 @@ namespace EtsyAPIManager.Model
       set { this.SetNotifyingProperty(ref _userId, value, "UserId"); }
     }
 
-    /// <summary>
-    /// The epoch timestamps are stored as float, so second-level precision is lost. For example,
-    /// 1500000001 and 1500000000 round to the same float value.
-    /// </summary>
-    public float _creationTsz;
+    public double _creationTsz;
     /// <summary>
     /// Unix epoch timestamp of when shop was created.
     /// </summary>
-    public float CreationTsz
+    public double CreationTsz
     {
       get { return _creationTsz; }
       set { this.SetNotifyingProperty(ref _creationTsz, value, "CreationTsz"); }
@@ -137,13 +133,13 @@ namespace EtsyAPIManager.Model
       set { this.SetNotifyingProperty(ref _digitalSaleMessage, value, "DigitalSaleMessage"); }
     }
 
-    public float? _lastUpdatedTsz;
+    public double? _lastUpdatedTsz;
     /// <summary>
     /// Unix epoch timestamp for the last time the Shop was updated.
     /// 
     /// This may be omitted if association is not appropriate to the associated API method.
     /// </summary>
-    public float? LastUpdatedTsz
+    public double? LastUpdatedTsz
     {
       get { return _lastUpdatedTsz; }
       set { this.SetNotifyingProperty(ref _lastUpdatedTsz, value, "LastUpdatedTsz"); }
@@ -265,13 +261,13 @@ namespace EtsyAPIManager.Model
       set { this.SetNotifyingProperty(ref _policySellerInfo, value, "PolicySellerInfo"); }
     }
 
-    public float? _policyUpdatedTsz;
+    public double? _policyUpdatedTsz;
     /// <summary>
     /// Unix epoch timestamp of when policies were last updated.
     /// 
     /// This may be omitted if association is not appropriate to the associated API method.
     /// </summary>
-    public float? PolicyUpdatedTsz
+    public double? PolicyUpdatedTsz
     {
       get { return _policyUpdatedTsz; }
       set { this.SetNotifyingProperty(ref _policyUpdatedTsz, value, "PolicyUpdatedTsz"); }
@@ -455,7 +451,7 @@ namespace EtsyAPIManager.Model
           ShopId = (int)shop["shop_id"],
           ShopName = (string)shop["shop_name"],
           UserId = (int)shop["user_id"],
-          CreationTsz = (float)shop["creation_tsz"],
+          CreationTsz = (double)shop["creation_tsz"],
           Title = (string)shop["title"],
           Announcement = (string)shop["announcement"],
           CurrencyCode = (string)shop["currency_code"],
@@ -463,7 +459,7 @@ namespace EtsyAPIManager.Model
           VacationMessage = (string)shop["vacation_message"],
           SaleMessage = (string)shop["sale_message"],
           DigitalSaleMessage = (string)shop["digital_sale_message"],
-          LastUpdatedTsz = (float?)shop["last_updated_tsz"],
+          LastUpdatedTsz = (double?)shop["last_updated_tsz"],
           ListingActiveCount = (int?)shop["listing_active_count"],
           DigitalListingCount = (int?)shop["digital_listing_count"],
           LoginName = (string)shop["login_name"],
@@ -474,7 +470,7 @@ namespace EtsyAPIManager.Model
           PolicyRefunds = (string)shop["policy_refunds"],
           PolicyAdditional = (string)shop["policy_additional"],
           PolicySellerInfo = (string)shop["policy_seller_info"],
-          PolicyUpdatedTsz = (float?)shop["policy_updated_tsz"],
+          PolicyUpdatedTsz = (double?)shop["policy_updated_tsz"],
           PolicyHasPrivateReceiptInfo = (bool?)shop["policy_has_private_receipt_info"] == true,
           VacationAutoreply = (string)shop["vacation_autoreply"],
           GaCode = (string)shop["ga_code"],

@@ -22,8 +22,8 @@ namespace EtsyAPIManager.Model
         public string _primaryEmail;
         public string PrimaryEmail { get { return _primaryEmail; } set { SetNotifyingProperty(ref _primaryEmail, value); } }
 
-        public float _creationTsz;
-        public float CreationTsz { get { return _creationTsz; } set { SetNotifyingProperty(ref _creationTsz, value); } }
+        public double _creationTsz;
+        public double CreationTsz { get { return _creationTsz; } set { SetNotifyingProperty(ref _creationTsz, value); } }
 
         public int _awaitingFeedbackCount;
         public int AwaitingFeedbackCount { get { return _awaitingFeedbackCount; } set { SetNotifyingProperty(ref _awaitingFeedbackCount, value); } }
@@ -58,7 +58,7 @@ namespace EtsyAPIManager.Model
                     UserId = (int)user["user_id"],
                     LoginName = (string)user["login_name"],
                     PrimaryEmail = (string)user["primary_email"],
-                    CreationTsz = (float)user["creation_tsz"],
+                    CreationTsz = (double)user["creation_tsz"],
                     AwaitingFeedbackCount = (int)user["awaiting_feedback_count"]
                 };
                 // The "Shops" key must be present, because a missing key gives a null token and

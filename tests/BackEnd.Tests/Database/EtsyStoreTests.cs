@@ -36,11 +36,12 @@ namespace BackEnd.Tests.Database
             DataRow smith = db.GetEtsyUser(7).Rows[0];
             Assert.Equal("key-1", smith["Token_key"]);
 
-            var shops = EtsyShop.CreateFromApiResponse(JObject.Parse("{'results':[{'shop_id':11,'shop_name':'Anvil','user_id':7,'creation_tsz':1500000000,'title':'Tools','currency_code':'USD','is_vacation':true,'languages':['en-US','de']},{'shop_id':12,'shop_name':'Bench','user_id':8,'creation_tsz':1,'title':'Benches','languages':[]}]}"));
+            var shops = EtsyShop.CreateFromApiResponse(JObject.Parse("{'results':[{'shop_id':11,'shop_name':'Anvil','user_id':7,'creation_tsz':1571234567,'title':'Tools','currency_code':'USD','is_vacation':true,'languages':['en-US','de']},{'shop_id':12,'shop_name':'Bench','user_id':8,'creation_tsz':1,'title':'Benches','languages':[]}]}"));
             Assert.True(db.SaveEtsyShops(shops));
             DataTable savedShops = db.GetAllEtsyShops();
             Assert.Equal(new[] { "Benches", "Tools" }, Column(savedShops, "title"));
             Assert.Equal("en-US,de", savedShops.Rows[1]["languages"]);
+            Assert.Equal(1571234567d, savedShops.Rows[1]["creation_tsz"]);
 
             var sections = EtsyShopSection.CreateFromApiResponse(11, JObject.Parse("{'results':[{'shop_section_id':1,'title':'Hammers','rank':2,'user_id':7,'active_listing_count':5},{'shop_section_id':2,'title':'Tongs','user_id':7}]}"));
             Assert.True(db.SaveEtsyShopSections(sections));

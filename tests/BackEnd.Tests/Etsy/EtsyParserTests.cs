@@ -27,6 +27,14 @@ namespace BackEnd.Tests.Etsy
         }
 
         [Fact]
+        public void ShopTimestampsAreReadToTheSecond()
+        {
+            var shop = EtsyShop.CreateFromApiResponse(JObject.Parse("{'results':[{'shop_id':13,'user_id':7,'creation_tsz':1571234567,'last_updated_tsz':1450000999,'languages':[]}]}")).Single();
+
+            Assert.Equal((1571234567d, 1450000999d), (shop.CreationTsz, shop.LastUpdatedTsz.Value));
+        }
+
+        [Fact]
         public void UsersAreReadWithTheirShopsAndANullShopsStaysNull()
         {
             var users = EtsyUser.CreateFromApiResponse(JObject.Parse("{'results':[{'user_id':7,'login_name':'smith','primary_email':'s@x.org','creation_tsz':1,'awaiting_feedback_count':2,'Shops':[" + ShopJson + "]},{'user_id':8,'creation_tsz':1,'awaiting_feedback_count':0,'Shops':null}]}"));
