@@ -730,14 +730,14 @@ namespace DatabaseManager
                         }
                         SetFieldValue(paymentProfileRow, "AcceptedPaymentMethodsAsCSV", categoryGroupNamesAsCSV.ToString());
                     }
-                    SetFieldValue(paymentProfileRow, "ImmediatePay", paymentProfile.paymentInfo.immediatePaySpecified ? (bool?)paymentProfile.paymentInfo.immediatePay : null);
+                    SetFieldValue(paymentProfileRow, "ImmediatePay", paymentProfile.paymentInfo.immediatePaySpecified && paymentProfile.paymentInfo.immediatePay);
                     SetFieldValue(paymentProfileRow, "PaymentInstructions", paymentProfile.paymentInfo.paymentInstructions);
                     SetFieldValue(paymentProfileRow, "PaypalEmailAddress", paymentProfile.paymentInfo.paypalEmailAddress);
                 }
                 else
                 {
                     SetFieldValue(paymentProfileRow, "AcceptedPaymentMethodsAsCSV", string.Empty);
-                    SetFieldValue(paymentProfileRow, "ImmediatePay", (bool?)null);
+                    SetFieldValue(paymentProfileRow, "ImmediatePay", false);
                     SetFieldValue(paymentProfileRow, "PaymentInstructions", string.Empty);
                     SetFieldValue(paymentProfileRow, "PaypalEmailAddress", string.Empty);
                 }

@@ -515,7 +515,7 @@ namespace DatabaseManager
 
 				SetFieldValue(dataRow, "SiteID", sitePropertiesDO.SiteCode.ToString());
 				SetFieldValue(dataRow, "LatestCategoryVersion", sitePropertiesDO.LatestCategoryVersion);
-				SetFieldValue(dataRow, "MinimumReservePrice", sitePropertiesDO.MinimumReservePrice);
+				SetFieldValue(dataRow, "MinimumReservePrice", sitePropertiesDO.MinimumReservePrice ?? 0);
 				SetFieldValue(dataRow, "ReduceReserveAllowed", sitePropertiesDO.ReduceReserveAllowed);
 				SetFieldValue(dataRow, "ReservePriceAllowed", sitePropertiesDO.ReservePriceAllowed);
 				SetFieldValue(dataRow, "LastUpdatedOn", sitePropertiesDO.LastUpdatedOn);

@@ -691,7 +691,7 @@ namespace DatabaseManager
 
         public void AddPrimaryKey(TableNamesEnum tne, List<string> pkColumnNames)
         {
-            string listOfPKColumnsInCSV = UtilsType.CollectionToCSV(pkColumnNames, true, ",");
+            string listOfPKColumnsInCSV = UtilsType.CollectionToCSV(pkColumnNames, false, ",");
             // The key is always named PK_ followed by the table name. If the table already has a
             // primary key, the failure is swallowed and the existing key stays.
             string sql = "ALTER TABLE " + tne.ToString() + " ADD CONSTRAINT PK_" + tne.ToString() + " PRIMARY KEY (" + listOfPKColumnsInCSV + ")";
@@ -707,7 +707,7 @@ namespace DatabaseManager
 
         public void AddIndex(TableNamesEnum tne, string indexName, List<string> listOfColumnNamesInIndex, bool isUnique)
         {
-            string listOfIndexColumnsInCSV = UtilsType.CollectionToCSV(listOfColumnNamesInIndex, true, ",");
+            string listOfIndexColumnsInCSV = UtilsType.CollectionToCSV(listOfColumnNamesInIndex, false, ",");
             // With isUnique false the SQL reads "CREATE  INDEX" with two spaces, which SQL Server
             // accepts. Creating an index name that already exists fails silently.
             string sql = "CREATE " + (isUnique ? "UNIQUE" : "") + " INDEX " + indexName + " ON " + tne.ToString() + " (" + listOfIndexColumnsInCSV + ")";

@@ -184,7 +184,7 @@ namespace DatabaseManager
             SetFieldValue(dr, "GetItFast", eBayListingDO.GetItFast);
             SetFieldValue(dr, "IntegratedMerchantCreditCardEnabled", eBayListingDO.IntegratedMerchantCreditCardEnabled);
             SetFieldValue(dr, "ListingDesigner_OptimalPictureSize", eBayListingDO.ListingDesigner_OptimalPictureSize);
-            SetFieldValue(dr, "PrivateListing", eBayListingDO.PrivateListing);
+            SetFieldValue(dr, "PrivateListing", eBayListingDO.PrivateListing ?? false);
             SetFieldValue(dr, "ThirdPartyCheckoutIntegration", false);
             SetFieldValue(dr, "Adult", eBayListingDO.Adult);
             SetFieldValue(dr, "BindingAuction", eBayListingDO.BindingAuction);

@@ -335,7 +335,7 @@ namespace DatabaseManager
             SetFieldValue(row, "BestOfferAutoAcceptPrice", eBayListingDO.BestOfferAutoAcceptPrice);
             SetFieldValue(row, "MinimumBestOfferPrice", eBayListingDO.MinimumBestOfferPrice);
             SetFieldValue(row, "BestOfferEnabled", eBayListingDO.BestOfferEnabled);
-            SetFieldValue(row, "PrivateListing", eBayListingDO.PrivateListing);
+            SetFieldValue(row, "PrivateListing", eBayListingDO.PrivateListing ?? false);
             SetFieldValue(row, "Adult", eBayListingDO.Adult);
 
             SetFieldValue(row, "BindingAuction", eBayListingDO.BindingAuction);

@@ -463,8 +463,9 @@ namespace SqlServer
         }
 
         /// <summary>
-        /// ALTER TABLE: ADD column, DROP COLUMN, and ADD and DROP of DEFAULT constraints (written
-        /// into the table's stored definition).
+        /// ALTER TABLE: ADD column, DROP COLUMN, ADD and DROP of DEFAULT constraints (written
+        /// into the table's stored definition) and of PRIMARY KEY constraints (the table rebuilt
+        /// with its rows).
         /// </summary>
         private void AlterTable(List<Token> s)
         {
@@ -493,16 +494,42 @@ namespace SqlServer
                     def.InsertRange(at, SqlTranslator.Tokenize("CONSTRAINT " + new Token(TokenKind.Name, s[5].Value) + " DEFAULT (" + SqlTranslator.Translate(value, this.Context()) + ")"));
                 });
             }
-            else if (add && s[4].IsWord("CONSTRAINT") && s[6].IsWord("PRIMARY") && this.Constraints(table).Any(c => c.Kind == "PK"))
+            else if (add && s[4].IsWord("CONSTRAINT") && s[6].IsWord("PRIMARY"))
             {
-                throw new SqlError(1779, 16, "Table '" + table + "' already has a primary key defined on it.");
+                if (this.Constraints(table).Any(c => c.Kind == "PK"))
+                {
+                    throw new SqlError(1779, 16, "Table '" + table + "' already has a primary key defined on it.");
+                }
+
+                int open = s.FindIndex(x => x.IsSymbol("("));
+                IEnumerable<Token> columns = SqlTranslator.SplitCommas(s, open + 1, SqlTranslator.Close(s, open)).Select(SqlTranslator.KeyColumn).ToList();
+                string key = "CONSTRAINT " + new Token(TokenKind.Name, s[5].Value) + " PRIMARY KEY (" + string.Join(", ", columns) + ")";
+                this.RebuildTable(table, defs => defs.Add(SqlTranslator.Tokenize(key)));
             }
             else if (drop && s[4].IsWord("CONSTRAINT"))
             {
                 string name = s[5].Value;
-                if (!this.Constraints(table).Any(c => c.Kind == "D" && c.Name.Equals(name, StringComparison.OrdinalIgnoreCase)))
+                var constraint = this.Constraints(table).Find(c => (c.Kind == "D" || c.Kind == "PK") && c.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+                if (constraint.Name == null)
                 {
                     throw new SqlError(3728, 16, "'" + name + "' is not a constraint.");
+                }
+
+                if (constraint.Kind == "PK")
+                {
+                    this.RebuildTable(table, defs =>
+                    {
+                        defs.RemoveAll(d => d[0].IsWord("CONSTRAINT") && d[1].Value.Equals(name, StringComparison.OrdinalIgnoreCase));
+                        foreach (List<Token> def in defs)
+                        {
+                            int at = def.FindIndex(x => x.IsWord("CONSTRAINT"));
+                            if (at > 0 && def[at + 1].Value.Equals(name, StringComparison.OrdinalIgnoreCase) && def[at + 2].IsWord("PRIMARY"))
+                            {
+                                def.RemoveRange(at, 4);
+                            }
+                        }
+                    });
+                    return;
                 }
 
                 this.EditTable(table, defs =>
@@ -556,6 +583,40 @@ namespace SqlServer
             this.db.Execute("UPDATE sqlite_master SET sql = ? WHERE type = 'table' AND name = ? COLLATE NOCASE", changed, table);
             this.db.Execute("PRAGMA schema_version = " + (version + 1));
             this.db.Execute("PRAGMA writable_schema = OFF");
+        }
+
+        /// <summary>
+        /// Changes a table's definition where SQLite can't alter it in place (a primary key added
+        /// or dropped): a new table of the edited definition takes the rows, the old one goes, and
+        /// the new one takes its name, indexes and triggers. Nothing changes when a row breaks the
+        /// new definition.
+        /// </summary>
+        private void RebuildTable(string table, Action<List<List<Token>>> edit)
+        {
+            string sql = (string)this.db.Query("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = ? COLLATE NOCASE", table)[0][0];
+            List<Token> t = SqlTranslator.Tokenize(sql);
+            int open = t.FindIndex(x => x.IsSymbol("("));
+            List<List<Token>> defs = SqlTranslator.SplitCommas(t, open + 1, SqlTranslator.Close(t, open));
+            edit(defs);
+            List<string> dependents = this.db.Query("SELECT sql FROM sqlite_master WHERE type IN ('index', 'trigger') AND tbl_name = ? COLLATE NOCASE AND sql IS NOT NULL", table).Select(r => (string)r[0]).ToList();
+            string rebuilt = "__rebuild_" + table;
+            this.db.Execute("SAVEPOINT rebuild");
+            try
+            {
+                this.db.Execute("CREATE TABLE " + Quote(rebuilt) + " (" + string.Join(", ", defs.Select(SqlTranslator.Join)) + ")");
+                string columns = string.Join(", ", this.db.Query("SELECT name FROM pragma_table_xinfo(?) WHERE hidden = 0", table).Select(r => Quote((string)r[0])));
+                this.db.Execute("INSERT INTO " + Quote(rebuilt) + " (" + columns + ") SELECT " + columns + " FROM " + Quote(table));
+                this.db.Execute("DROP TABLE " + Quote(table));
+                this.db.Execute("ALTER TABLE " + Quote(rebuilt) + " RENAME TO " + Quote(table));
+                dependents.ForEach(dependent => this.db.Execute(dependent));
+                this.db.Execute("RELEASE rebuild");
+            }
+            catch (Exception)
+            {
+                this.db.Execute("ROLLBACK TO rebuild");
+                this.db.Execute("RELEASE rebuild");
+                throw;
+            }
         }
 
         /// <summary>

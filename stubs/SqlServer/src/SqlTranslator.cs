@@ -990,11 +990,25 @@ namespace SqlServer
             var columns = new List<string>();
             foreach (List<Token> c in SplitCommas(t, open + 1, Close(t, open)))
             {
-                string column = new Token(TokenKind.Name, c[0].Value).ToString();
+                string column = KeyColumn(c).ToString();
                 columns.Add((unique ? "ifnull(" + column + ", X'00') COLLATE NOCASE" : column) + (c.Count > 1 && c[1].IsWord("DESC") ? " DESC" : string.Empty));
             }
 
             return "CREATE " + (unique ? "UNIQUE " : string.Empty) + "INDEX " + new Token(TokenKind.Name, t[on - 1].Value) + " ON " + new Token(TokenKind.Name, t[open - 1].Value) + " (" + string.Join(", ", columns) + ")";
+        }
+
+        /// <summary>
+        /// A column of an index's or key's list as a quoted name; anything but a name (a string
+        /// literal, say) is refused as SQL Server does.
+        /// </summary>
+        public static Token KeyColumn(List<Token> c)
+        {
+            if (c.Count == 0 || (c[0].Kind != TokenKind.Word && c[0].Kind != TokenKind.Name))
+            {
+                throw new SqlError(102, 15, "Incorrect syntax near '" + (c.Count == 0 ? ")" : c[0].Value) + "'.");
+            }
+
+            return new Token(TokenKind.Name, c[0].Value);
         }
 
         /// <summary>

@@ -106,10 +106,17 @@ namespace BackEnd.Tests.Database
         {
             var db = adminDb;
             string[] Names(DataTable dt, string column) => dt.Rows.Cast<DataRow>().Select(r => (string)r[column]).ToArray();
+            AddRow(db, "Purchases", ("SupplierID", 5L), ("PurchaseDate", DateTime.Today), ("TotalAmount", 9.5m));
+            db.DropIndexOrConstraint("PK_Purchases", TableNamesEnum.Purchases);
+            Assert.Empty(db.GetIndexesOnTable(TableNamesEnum.Purchases).Rows);
             db.AddIndex(TableNamesEnum.Purchases, "IDX_Purchases_Supplier", new List<string> { "SupplierID", "InvoiceNbr" }, false);
             db.AddIndex(TableNamesEnum.Purchases, "IDX_Purchases_Supplier", new List<string> { "TotalAmount" }, true);
-            db.AddPrimaryKey(TableNamesEnum.Purchases, new List<string> { "SupplierID" });
-            Assert.Equal(new[] { "PurchaseID", "SupplierID", "InvoiceNbr" }, Names(db.GetIndexesOnTable(TableNamesEnum.Purchases), "COLUMN_NAME"));
+            db.AddPrimaryKey(TableNamesEnum.Purchases, new List<string> { "PurchaseID" });
+            db.AddPrimaryKey(TableNamesEnum.Purchases, new List<string> { "TotalAmount" });
+            DataTable indexes = db.GetIndexesOnTable(TableNamesEnum.Purchases);
+            Assert.Equal(new[] { "PK_Purchases", "IDX_Purchases_Supplier", "IDX_Purchases_Supplier" }, Names(indexes, "INDEX_NAME"));
+            Assert.Equal(new[] { "PurchaseID", "SupplierID", "InvoiceNbr" }, Names(indexes, "COLUMN_NAME"));
+            Assert.Equal(1, Count(db, "SELECT COUNT(*) FROM Purchases WHERE SupplierID = 5 AND TotalAmount = 9.5"));
             Assert.Equal(new[] { "IDX_Purchases_Supplier" }, Names(db.GetIndexesOnTable(TableNamesEnum.Purchases, "SupplierID"), "INDEX_NAME"));
 
             // Another table, created earlier, has a MessageSource column too.

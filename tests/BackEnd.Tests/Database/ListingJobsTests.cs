@@ -34,7 +34,7 @@ namespace BackEnd.Tests.Database
             var item = new ItemType
             {
                 ItemID = itemID, Title = "Title " + itemID, SKU = sku, Site = SiteCodeType.US, SiteSpecified = true, Country = CountryCodeType.US, CountrySpecified = true,
-                ListingType = ListingTypeCodeType.FixedPriceItem, ListingTypeSpecified = true, Quantity = 5, QuantitySpecified = true, PrivateListingSpecified = true,
+                ListingType = ListingTypeCodeType.FixedPriceItem, ListingTypeSpecified = true, Quantity = 5, QuantitySpecified = true,
                 StartPrice = new AmountType { Value = 12.5 }, PrimaryCategory = new CategoryType { CategoryID = "1234" }, Seller = new UserType { UserID = "i14seller" },
                 SellingStatus = new SellingStatusType { QuantitySold = 1, QuantitySoldSpecified = true, ListingStatus = ListingStatusCodeType.Active, ListingStatusSpecified = true },
                 ListingDetails = new ListingDetailsType { StartTime = DateTime.UtcNow.AddDays(-2), StartTimeSpecified = true, EndTime = DateTime.UtcNow.AddDays(28), EndTimeSpecified = true },

@@ -39,7 +39,7 @@ namespace BackEnd.Tests.Database
         public void ATemplateIsSavedUpdatedByItsIdFoundListedAndArchived()
         {
             long productID = Product(db, "Saved T1");
-            var listing = new eBayListingDOType { Title = "T1", Site = SiteCodeType.US, ListingType = "Chinese", ProductID = productID, PrivateListing = false, BTListingID = 9901 };
+            var listing = new eBayListingDOType { Title = "T1", Site = SiteCodeType.US, ListingType = "Chinese", ProductID = productID, BTListingID = 9901 };
             Assert.True(db.SaveListingTemplate(listing, null));
             long templateID = listing.ListingID;
             listing.Title = "T1 renamed";

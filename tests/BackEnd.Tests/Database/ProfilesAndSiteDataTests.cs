@@ -68,8 +68,8 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void PaymentProfilesAreSavedReadAndTheOthersDeleted()
         {
-            var pay1 = new PaymentProfile { profileId = 11, profileName = "Pay B", categoryGroups = Groups("ALL", "MOTORS"), paymentInfo = new PaymentInfo { acceptedPaymentMethod = new[] { "PayPal", "Card" }, immediatePaySpecified = true } };
-            var pay2 = new PaymentProfile { profileId = 12, profileName = "Pay A", categoryGroups = Groups(), paymentInfo = new PaymentInfo { immediatePaySpecified = true } };
+            var pay1 = new PaymentProfile { profileId = 11, profileName = "Pay B", categoryGroups = Groups("ALL", "MOTORS"), paymentInfo = new PaymentInfo { acceptedPaymentMethod = new[] { "PayPal", "Card" } } };
+            var pay2 = new PaymentProfile { profileId = 12, profileName = "Pay A", categoryGroups = Groups() };
             Assert.True(db.SavePaymentProfiles(out _, SiteCodeType.eBayMotors, Seller, new[] { pay1, pay2 }, true));
 
             Assert.Equal(new[] { "Pay A", "Pay B" }, Col(db.GetAllPaymentProfiles(US, Seller), "ProfileName"));
@@ -180,7 +180,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void SitePropertiesDurationsAndReturnPoliciesAreSavedAndRead()
         {
-            db.SaveSiteProperties(out _, new SitePropertiesDOType { SiteCode = US, LatestCategoryVersion = "117", MinimumReservePrice = 1.5m });
+            db.SaveSiteProperties(out _, new SitePropertiesDOType { SiteCode = US, LatestCategoryVersion = "117" });
             Assert.Equal(new[] { "117", "-1" }, new[] { db.GetCategoriesVersion(out _, US), db.GetCategoriesVersion(out _, SiteCodeType.Austria) });
 
             var durations = new ListingDurationDefinitionsType { ListingDuration = new[]
