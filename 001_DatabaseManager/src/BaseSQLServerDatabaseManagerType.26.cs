@@ -96,7 +96,7 @@ namespace DatabaseManager
         /// zero rows change and this returns false. The caller must treat false as "not yours", not
         /// as an error. StartTime is stamped in UTC.
         /// </summary>
-        private Boolean UpdateQueueEntryStatusToInProgress(QueueEntryDOType queueEntryDO)
+        public Boolean UpdateQueueEntryStatusToInProgress(QueueEntryDOType queueEntryDO)
         {
             String MethodName = MethodBase.GetCurrentMethod().Name;
             int StopWatchID = StopWatchType.Start();

@@ -595,6 +595,13 @@ namespace DatabaseManager
                 bool success = true;
                 if (success)
                 {
+                    success = this.SaveProduct(productDO);
+                    if (!success)
+                    {
+                        response.AddErrorMessage("Could not save product. ItemID: " + eBayListingDO.eBayItemID);
+                        return response;
+                    }
+
                     // The product ID must be on the listing before it is saved.
                     SetProductID(eBayListingDO, productDO);
 
@@ -613,6 +620,15 @@ namespace DatabaseManager
                 {
                     success = this.SaveListingBRD(out var brdMessage, eBayListingBRDDO, listingID);
                     response.MergeResponse(brdMessage);
+                }
+
+                if (success)
+                {
+                    success = this.SaveCharityProfile(eBayCharityProfileDO);
+                    if (!success)
+                    {
+                        response.AddErrorMessage("Could not save charity profile. CharityID: " + eBayCharityProfileDO.CharityID);
+                    }
                 }
 
                 if (success)
@@ -667,6 +683,138 @@ namespace DatabaseManager
         private void SetProductID(eBayListingDOType eBayListingDO, ProductDOType productDO)
         {
             eBayListingDO.ProductID = productDO.ProductID;
+        }
+
+        /// <summary>
+        /// Saves the product a listing is built from: a product without a row gets one and takes
+        /// its new ProductID, an existing one is updated. Its description goes to
+        /// ProductsDescription. Custom fields are cleared only when the product allows it.
+        /// </summary>
+        private bool SaveProduct(ProductDOType productDO)
+        {
+            string sql = "SELECT * FROM " + TableNamesEnum.Products.ToString() + " WHERE ProductID = @p1";
+            DbParameter[] parameters = GetDbParameters(1);
+            parameters[0].Value = productDO.ProductID;
+            DataTable dt = ExecuteSelectSQL(sql, parameters);
+
+            bool isNew = dt.Rows.Count == 0;
+            DataRow dr = isNew ? dt.NewRow() : dt.Rows[0];
+            if (!isNew)
+            {
+                dr.AcceptChanges();
+            }
+
+            SetFieldValue(dr, "Title", productDO.Title);
+            SetFieldValue(dr, "SubTitle", productDO.SubTitle);
+            SetFieldValue(dr, "ConditionDescription", productDO.ConditionDescription);
+            SetFieldValue(dr, "LotSize", productDO.LotSize);
+            SetFieldValue(dr, "MeasurementSystem", productDO.MeasurementSystem);
+            SetFieldValue(dr, "PackageLength", productDO.PackageLength);
+            SetFieldValue(dr, "PackageWidth", productDO.PackageWidth);
+            SetFieldValue(dr, "PackageHeight", productDO.PackageHeight);
+            SetFieldValue(dr, "WeightMajor", productDO.WeightMajor);
+            SetFieldValue(dr, "WeightMinor", productDO.WeightMinor);
+            SetFieldValue(dr, "MetricPackageLength", productDO.MetricPackageLength);
+            SetFieldValue(dr, "MetricPackageWidth", productDO.MetricPackageWidth);
+            SetFieldValue(dr, "MetricPackageHeight", productDO.MetricPackageHeight);
+            SetFieldValue(dr, "MetricWeightMajor", productDO.MetricWeightMajor);
+            SetFieldValue(dr, "MetricWeightMinor", productDO.MetricWeightMinor);
+            SetFieldValue(dr, "UPC", productDO.UPC);
+            SetFieldValue(dr, "ISBN", productDO.ISBN);
+            SetFieldValue(dr, "ISBN_13", productDO.ISBN_13);
+            SetFieldValue(dr, "EAN", productDO.EAN);
+            SetFieldValue(dr, "ASIN", productDO.ASIN);
+            SetFieldValue(dr, "Brand", productDO.Brand);
+            SetFieldValue(dr, "MPN", productDO.MPN);
+            SetFieldValue(dr, "eBayProductReferenceID", productDO.eBayProductReferenceID);
+            SetFieldValue(dr, "eBayProductID", productDO.eBayProductID);
+            SetFieldValue(dr, "eBayProductDetailsURL", productDO.eBayProductDetailsURL);
+            SetFieldValue(dr, "TrackInventory", productDO.TrackInventory);
+            SetFieldValue(dr, "SKU", productDO.SKU);
+            SetFieldValue(dr, "AverageUnitCost", productDO.AverageUnitCost);
+            SetFieldValue(dr, "IsObsolete", productDO.IsObsolete);
+            SetFieldValue(dr, "AdTemplateID", productDO.AdTemplateID);
+            SetFieldValue(dr, "StorageLocationBin", productDO.StorageLocationBin);
+            SetFieldValue(dr, "InventoryID", productDO.InventoryID);
+            SetFieldValue(dr, "IncludeStockPhotoURL", productDO.IncludeStockPhotoURL);
+            SetFieldValue(dr, "UseStockPhotoURLAsGallery", productDO.UseStockPhotoURLAsGallery);
+            SetFieldValue(dr, "StockPhotoURL", productDO.StockPhotoURL);
+            SetFieldValue(dr, "IncludeeBayProductDetails", productDO.IncludeeBayProductDetails);
+            string customFields = productDO.GetCustomFieldNamesAndValuesAsString();
+            if (!string.IsNullOrEmpty(customFields) || productDO.CanClearCustomFields)
+            {
+                SetFieldValue(dr, "CFNamesAndValues", customFields);
+            }
+
+            if (isNew)
+            {
+                dt.Rows.Add(dr);
+            }
+            if (!SaveChanges(dt, TableNamesEnum.Products.ToString(), "ProductID"))
+            {
+                return false;
+            }
+            productDO.ProductID = Convert.ToInt64(dr["ProductID"]);
+
+            sql = "SELECT * FROM " + TableNamesEnum.ProductsDescription.ToString() + " WHERE ProductID = @p1";
+            parameters = GetDbParameters(1);
+            parameters[0].Value = productDO.ProductID;
+            dt = ExecuteSelectSQL(sql, parameters);
+            isNew = dt.Rows.Count == 0;
+            dr = isNew ? dt.NewRow() : dt.Rows[0];
+            if (!isNew)
+            {
+                dr.AcceptChanges();
+            }
+
+            SetFieldValue(dr, "ProductID", productDO.ProductID);
+            SetFieldValue(dr, "Description", productDO.Description);
+            if (isNew)
+            {
+                dt.Rows.Add(dr);
+            }
+            return SaveChanges(dt, TableNamesEnum.ProductsDescription.ToString(), "");
+        }
+
+        /// <summary>
+        /// Saves a listing's charity under its CharityID: a new charity gets a row, a known one is
+        /// updated. A listing without a charity has nothing to save.
+        /// </summary>
+        private bool SaveCharityProfile(ng.eBayCharityProfileDOType charityProfileDO)
+        {
+            if (charityProfileDO == null)
+            {
+                return true;
+            }
+
+            string sql = "SELECT * FROM " + TableNamesEnum.CharityProfiles.ToString() + " WHERE CharityID = @p1";
+            DbParameter[] parameters = GetDbParameters(1);
+            parameters[0].Value = (object)charityProfileDO.CharityID ?? DBNull.Value;
+            DataTable dt = ExecuteSelectSQL(sql, parameters);
+
+            bool isNew = dt.Rows.Count == 0;
+            DataRow dr = isNew ? dt.NewRow() : dt.Rows[0];
+            if (!isNew)
+            {
+                dr.AcceptChanges();
+            }
+
+            SetFieldValue(dr, "CharityID", charityProfileDO.CharityID);
+            SetFieldValue(dr, "CharityName", charityProfileDO.CharityName);
+            SetFieldValue(dr, "CharityNumber", charityProfileDO.CharityNumber);
+            SetFieldValue(dr, "DonationPercent", charityProfileDO.DonationPercent);
+            SetFieldValue(dr, "LogoURL", charityProfileDO.LogoURL);
+            SetFieldValue(dr, "Status", charityProfileDO.Status);
+            if (isNew)
+            {
+                dt.Rows.Add(dr);
+            }
+            if (!SaveChanges(dt, TableNamesEnum.CharityProfiles.ToString(), "CharityProfileID"))
+            {
+                return false;
+            }
+            charityProfileDO.CharityProfileID = Convert.ToInt64(dr["CharityProfileID"]);
+            return true;
         }
     }     
 }

@@ -522,7 +522,7 @@ namespace DatabaseManager
 
         }
 
-        private bool SaveListingTemplateCompatibilities(out MySqlResponseType mySqlResponse, List<EBayListingCompatibilityDOType> eBayListingCompatibilityDOs, long listingTemplateID)
+        public bool SaveListingTemplateCompatibilities(out MySqlResponseType mySqlResponse, List<EBayListingCompatibilityDOType> eBayListingCompatibilityDOs, long listingTemplateID)
         {
             mySqlResponse = new MySqlResponseType();
 
@@ -550,7 +550,7 @@ namespace DatabaseManager
 
         }
 
-        private bool SaveListingTemplateCompatibilities(List<EBayListingCompatibilityDOType> eBayListingCompatibilityDOs, long listingTemplateID)
+        public bool SaveListingTemplateCompatibilities(List<EBayListingCompatibilityDOType> eBayListingCompatibilityDOs, long listingTemplateID)
         {
             string sql = "SELECT * FROM " + TableNamesEnum.ListingTemplateCompatibilities.ToString() + " WHERE ListingTemplateID = @p1";
             var parms = GetDbParameters(1);

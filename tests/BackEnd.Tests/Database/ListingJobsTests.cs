@@ -75,7 +75,7 @@ namespace BackEnd.Tests.Database
         }
 
         /// <summary>
-        /// A product row as the desktop program keeps it (no file of the back end saves one).
+        /// A product row as the desktop program keeps it.
         /// </summary>
         internal static long Product(SQLServerDatabaseManagerType db, string sku, string bin = null)
         {
@@ -123,6 +123,20 @@ namespace BackEnd.Tests.Database
             DataRow refreshed = Import(again, Convert.ToInt64(listing["ProductID"]));
             Assert.Equal(new object[] { id, 2 }, new[] { refreshed["ListingID"], refreshed["QuantityAvailable"] });
             Assert.Equal(new[] { 2, 3, 5 }, new[] { db.GetListingVariations(id).Rows.Count, db.GetListingVariationPictures(id).Rows.Count, db.GetListingItemSpecifics(id).Rows.Count });
+        }
+
+        [Fact]
+        public void AnItemWithoutAProductIsImportedWithANewProductAndItsCharity()
+        {
+            ItemType item = Item("14120", "LAMP-NEW");
+            item.Description = "Brass lamp";
+            Assert.True(((MySqlResponseType)db.SaveListing(item, null, DateTime.UtcNow, null)[0]).IsSuccessful());
+
+            DataRow listing = db.FindAllListingsBySKU("LAMP-NEW").Rows.Cast<DataRow>().Single();
+            DataRow product = db.GetProductById(Convert.ToInt64(listing["ProductID"])).Rows[0];
+            Assert.Equal(new object[] { "Title 14120", "LAMP-NEW", false }, new[] { product["Title"], product["SKU"], product["TrackInventory"] });
+            Assert.Equal("Brass lamp", db.ExecuteSelectSQLWithParameterValues("SELECT Description FROM ProductsDescription WHERE ProductID = @p1", new List<object> { product["ProductID"] }).Rows[0][0]);
+            Assert.Equal(1, db.ExecuteCountSQL("SELECT COUNT(*) FROM CharityProfiles WHERE CharityID = '77'"));
         }
 
         [Fact]

@@ -62,18 +62,20 @@ namespace BackEnd.Tests.Database
             var size = new EBayListingItemSpecificsDOType { Name = "Size", Value = "M", IsUsedByVariations = true };
             long pictureID = Insert(db, TableNamesEnum.Pictures, "PictureID", "LocalPath", @"C:\t2.jpg");
             Insert(db, TableNamesEnum.ListingTemplateVariationPictures, null, "ListingTemplateID", templateID, "VariationSpecificValue", "Red", "PictureID", pictureID);
-            Insert(db, TableNamesEnum.ListingTemplateCompatibilities, "CompatibilityID", "ListingTemplateID", templateID, "CompatibilityNamesAndValues", "Make=Ford");
             Insert(db, TableNamesEnum.ListingTemplateShippingCostOverride, null, "ListingTemplateID", templateID, "ShippingServiceType", "Domestic", "ShippingServicePriority", 1L, "ShippingServiceCost", 4.5m);
 
             Assert.True(db.SaveListingTemplateItemSpecifics(new List<EBayListingItemSpecificsDOType> { new EBayListingItemSpecificsDOType { Name = "Color", Value = "Red" }, size }, templateID));
             Assert.True(db.SaveListingTemplateItemSpecifics(out MySqlResponseType response, new List<EBayListingItemSpecificsDOType> { size }, templateID));
             Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T2-S" }, new EBayListingVariationDOType { SKU = "T2-M" } }));
             Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T2-M" } }));
+            Assert.True(db.SaveListingTemplateCompatibilities(new List<EBayListingCompatibilityDOType> { new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Audi" }, new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Ford" } }, templateID));
+            Assert.True(db.SaveListingTemplateCompatibilities(out response, new List<EBayListingCompatibilityDOType> { new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Ford", CompatibilityNotes = "All trims" } }, templateID));
 
             Assert.True((bool)db.GetListingTemplateItemSpecifics(templateID).Rows.Cast<DataRow>().Single()["IsUsedByVariations"]);
             Assert.Equal("T2-M", db.GetListingTemplateVariations(templateID).Rows.Cast<DataRow>().Single()["SKU"]);
             Assert.Equal(@"C:\t2.jpg", db.GetListingTemplateVariationPictures(templateID).Rows[0]["LocalPath"]);
-            Assert.Equal("Make=Ford", db.GetListingTemplateCompatibilitiesByListingTemplateID(templateID).Rows[0]["CompatibilityNamesAndValues"]);
+            DataRow compatibility = db.GetListingTemplateCompatibilitiesByListingTemplateID(templateID).Rows.Cast<DataRow>().Single();
+            Assert.Equal(("Make=Ford", "All trims"), ((string)compatibility["CompatibilityNamesAndValues"], (string)compatibility["CompatibilityNotes"]));
             db.DeleteShippingCostOverride(true, templateID);
             Assert.Equal(0, db.GetListingTemplateShippingCostOverride(templateID).Rows.Count);
         }

@@ -48,7 +48,9 @@ namespace BackEnd.Tests.Database
             Assert.True(db.InsertQueueEntry(entry, true));
             entry.EntryID = Convert.ToInt64(Rows(db.GetAllQueueEntries()).Single(r => r["OrderLineItemID"] as string == "q-1")["EntryID"]);
             Assert.True(db.UpdateQueueEntryStartAndEndDatesAndeBayUserID(entry));
-            db.ExecuteSQL("UPDATE Queue SET CurrentStatus = 'InProgress' WHERE EntryID = " + entry.EntryID);
+            Assert.True(db.UpdateQueueEntryStatusToInProgress(entry));
+            Assert.False(db.UpdateQueueEntryStatusToInProgress(entry));
+            Assert.Equal("InProgress", Rows(db.GetAllQueueEntries(CurrentStatusCodeType.InProgress)).Single(r => Convert.ToInt64(r["EntryID"]) == entry.EntryID)["CurrentStatus"]);
             Assert.True(db.UpdateInProgressQueueEntriesToReady());
             Assert.False(db.UpdateInProgressQueueEntriesToReady());
             DataRow row = Rows(db.GetAllQueueEntries()).Single(r => Convert.ToInt64(r["EntryID"]) == entry.EntryID);
