@@ -733,11 +733,38 @@ namespace DatabaseManager
             return viewColumns;
         }
         /// <summary>
-        /// Always returns an empty list; no sales columns are offered.
+        /// Builds the columns offered for a sales export from the tables that the sales grid reads
+        /// (GetTransactionsViewSQLFromClause), in its join order: line item, order, listing,
+        /// product, listing rule and shipping address. Every column of each table is listed in
+        /// table order, none hidden, and one running counter gives every column its DisplayIndex.
         /// </summary>
         public List<ViewColumnDO> GetListOfAvailableColumnsForExportOfSales()
         {
             List<ViewColumnDO> viewColumns = new List<ViewColumnDO>();
+
+            int colIndex = 0;
+            // Each filter is on the table's key and matches no row, so only the columns are read.
+            var tablesAndWhereClauses = new (TableNamesEnum Table, string WhereClause)[]
+            {
+                (TableNamesEnum.Transactions, "OrderLineItemID IS NULL"),
+                (TableNamesEnum.Orders, "OrderID IS NULL"),
+                (TableNamesEnum.Listing, "ListingID = -1"),
+                (TableNamesEnum.Products, "ProductID = -1"),
+                (TableNamesEnum.ListingRules, "ListingID = -1"),
+                (TableNamesEnum.Addresses, "AddressID IS NULL")
+            };
+            foreach (var (table, whereClause) in tablesAndWhereClauses)
+            {
+                foreach (DataColumn col in GetEmptyDataTable(table, whereClause).Columns)
+                {
+                    viewColumns.Add(new ViewColumnDO
+                    {
+                        TableName = table,
+                        ColumnName = col.ColumnName,
+                        DisplayIndex = colIndex++
+                    });
+                }
+            }
 
             return viewColumns;
         }

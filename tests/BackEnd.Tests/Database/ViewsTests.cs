@@ -73,7 +73,14 @@ namespace BackEnd.Tests.Database
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfProducts(), c => c.TableName == TableNamesEnum.AdTemplates && c.ColumnName == "HTMLContent");
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfListingTemplates(), c => c.TableName == TableNamesEnum.AdTemplates && c.IsHidden);
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfListings(), c => c.TableName == TableNamesEnum.AdTemplates);
-            Assert.Empty(db.GetListOfAvailableColumnsForExportOfSales());
+            db.SaveView(ViewTypeEnum.Transaction, "Vw sales export", false, false, true, "ann", db.GetListOfAvailableColumnsForExportOfSales());
+            long product = NewRow(db, TableNamesEnum.Products, "ProductID", ("Title", "Exp product"));
+            NewRow(db, TableNamesEnum.Listing, "ListingID", ("Title", "Exp 1"), ("eBayItemID", "Exp 1"), ("ProductID", product));
+            NewRow(db, TableNamesEnum.Orders, null, ("OrderID", "Exp-O"), ("SellerUserID", "exp-seller"), ("SiteID", "US"), ("CreatedTime", DateTime.UtcNow));
+            NewRow(db, TableNamesEnum.Transactions, null, ("OrderLineItemID", "Exp-1"), ("ItemID", "Exp 1"), ("TransactionID", "Exp-1"), ("OrderID", "Exp-O"));
+            DataTable sale = db.ExecuteSelectSQL(db.GetTransactionsViewSQL("Vw sales export") + " AND t.OrderLineItemID = 'Exp-1'");
+            Assert.Equal("Exp-O", sale.Rows.Cast<DataRow>().Single()["OrderID"]);
+            Assert.Contains("Exp product", sale.Rows[0].ItemArray);
         }
 
         [Fact]
