@@ -1,8 +1,11 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Linq;
 using System.Text;
 
+using Common;
+using Common.DataObject;
 using eBayAPIManager;
 using eBayAPIManager.ebaySvc;
 
@@ -13,6 +16,54 @@ namespace DatabaseManager
     /// </summary>
     public abstract partial class BaseSQLServerDatabaseManagerType : IDatabaseManager
     {
+        /// <summary>
+        /// Saves a GetCategoryFeatures reply for the site: its SiteDefaults as the row of category
+        /// "0" and a row for each Category. The site's rows that the reply does not hold are
+        /// deleted.
+        /// </summary>
+        /// <param name="siteCode">The site code of the data.</param>
+        /// <param name="apiResponse">The GetCategoryFeatures reply.</param>
+        public MySqlResponseType SaveCategoryFeatures(SiteCodeType siteCode, GetCategoryFeaturesResponseType apiResponse)
+        {
+            MySqlResponseType mySqlResponse = new MySqlResponseType();
+            mySqlResponse.PerformanceDataObject.EntityName = EntityNameEnum.EBayCategoryFeatures;
+            mySqlResponse.PerformanceDataObject.AddInput("Site", siteCode.ToString());
+            var start = DateTime.UtcNow;
+            try
+            {
+                string sqlQuery = $"SELECT * FROM {TableNamesEnum.eBayCategoryFeatures} WHERE SiteID = @p1";
+
+                DbParameter[] parameters = GetDbParameters(1);
+                parameters[0].Value = siteCode.ToString();
+
+                DataTable dtCategoryFeatures = ExecuteSelectSQL(sqlQuery, parameters);
+                DataColumn isDeletedColumn = AddDeletedColumnToTable(dtCategoryFeatures);
+
+                if (apiResponse.SiteDefaults is object)
+                {
+                    UpdateCategoryFeatureData(siteCode, dtCategoryFeatures, apiResponse.SiteDefaults);
+                }
+                foreach (CategoryFeatureType categoryFeature in apiResponse.Category ?? new CategoryFeatureType[0])
+                {
+                    UpdateCategoryFeatureData(siteCode, dtCategoryFeatures, categoryFeature);
+                }
+
+                RemoveDeletedColumnFromTable(dtCategoryFeatures, isDeletedColumn);
+                SaveChanges(dtCategoryFeatures, TableNamesEnum.eBayCategoryFeatures.ToString());
+            }
+            catch (Exception ex)
+            {
+                mySqlResponse.AddExceptionMessage(ex);
+                HandleException(ex);
+            }
+            finally
+            {
+                mySqlResponse.PerformanceDataObject.TotalExecutionTimeInMS = (DateTime.UtcNow - start).TotalMilliseconds;
+            }
+
+            return mySqlResponse;
+        }
+
         /// <summary>
         /// This method updates the specifed data table with specified category feature data.
         /// </summary>

@@ -152,10 +152,60 @@ namespace DatabaseManager
                 "CONSTRAINT PK_eBayCategories PRIMARY KEY (SiteID, CategoryID)");
         }
 
+        /// <summary>
+        /// One row per site and category, as SaveCategoryFeatures writes it; the site's defaults
+        /// are the row of category "0".
+        /// </summary>
         public bool CreateTable_eBayCategoryFeatures(string[] tableNames)
         {
             return CreateTableIfMissing(TableNamesEnum.eBayCategoryFeatures, tableNames,
                 "SiteID NVARCHAR(15) NOT NULL", "CategoryID NVARCHAR(10) NOT NULL", "ConditionValues NVARCHAR(MAX) NULL",
+                "AdFormatEnabled NVARCHAR(50) NULL", "AttributeConversionEnabled NVARCHAR(50) NULL", "BestOfferAutoAcceptEnabled BIT NULL",
+                "BestOfferAutoDeclineEnabled BIT NULL", "BestOfferCounterEnabled BIT NULL", "BestOfferEnabled BIT NULL",
+                "BuyerGuaranteeEnabled BIT NULL", "ClassifiedAdAutoAcceptEnabled BIT NULL", "ClassifiedAdAutoDeclineEnabled BIT NULL",
+                "ClassifiedAdBestOfferEnabled NVARCHAR(50) NULL", "ClassifiedAdCompanyNameEnabled BIT NULL",
+                "ClassifiedAdContactByAddressEnabled BIT NULL", "ClassifiedAdContactByEmailEnabled BIT NULL",
+                "ClassifiedAdContactByPhoneEnabled BIT NULL", "ClassifiedAdCounterOfferEnabled BIT NULL",
+                "ClassifiedAdPaymentMethodEnabled NVARCHAR(50) NULL", "ClassifiedAdPayPerLeadEnabled BIT NULL", "ClassifiedAdPhoneCount INT NULL",
+                "ClassifiedAdShippingMethodEnabled BIT NULL", "ClassifiedAdStreetCount INT NULL", "CombinedFixedPriceTreatmentEnabled BIT NULL",
+                "CompatibleVehicleType NVARCHAR(50) NULL", "ConditionEnabled NVARCHAR(50) NULL", "CrossBorderTradeAustraliaEnabled BIT NULL",
+                "CrossBorderTradeGBEnabled BIT NULL", "CrossBorderTradeNorthAmericaEnabled BIT NULL", "DepositSupported BIT NULL",
+                "DutchBINEnabled BIT NULL", "eBayMotorsProAdFormatEnabled NVARCHAR(50) NULL", "eBayMotorsProAutoAcceptEnabled BIT NULL",
+                "eBayMotorsProAutoDeclineEnabled BIT NULL", "eBayMotorsProBestOfferEnabled NVARCHAR(50) NULL",
+                "eBayMotorsProCompanyNameEnabled BIT NULL", "eBayMotorsProContactByAddressEnabled BIT NULL",
+                "eBayMotorsProContactByEmailEnabled BIT NULL", "eBayMotorsProContactByPhoneEnabled BIT NULL",
+                "eBayMotorsProCounterOfferEnabled BIT NULL", "eBayMotorsProPaymentMethodCheckOutEnabled NVARCHAR(50) NULL",
+                "eBayMotorsProPhoneCount INT NULL", "eBayMotorsProSellerContactDetailsEnabled BIT NULL",
+                "eBayMotorsProShippingMethodEnabled BIT NULL", "eBayMotorsProStreetCount INT NULL", "ExpressConditionRequired BIT NULL",
+                "ExpressEnabled BIT NULL", "ExpressPicturesRequired BIT NULL", "FreeGalleryPlusEnabled BIT NULL", "FreePicturePackEnabled BIT NULL",
+                "GalleryFeaturedDurations NVARCHAR(MAX) NULL", "GlobalShippingEnabled BIT NULL", "Group1MaxFlatShippingCost FLOAT NULL",
+                "Group1MaxFlatShippingCostCurrency NVARCHAR(25) NULL", "Group2MaxFlatShippingCost FLOAT NULL",
+                "Group2MaxFlatShippingCostCurrency NVARCHAR(25) NULL", "Group3MaxFlatShippingCost FLOAT NULL",
+                "Group3MaxFlatShippingCostCurrency NVARCHAR(25) NULL", "HandlingTimeEnabled BIT NULL", "HomePageFeaturedEnabled BIT NULL",
+                "INEscrowWorkflowTimeline NVARCHAR(50) NULL", "ItemCompatibilityEnabled NVARCHAR(50) NULL", "ItemSpecificsEnabled NVARCHAR(50) NULL",
+                "ListingDuration NVARCHAR(MAX) NULL", "LocalMarketAdFormatEnabled NVARCHAR(50) NULL", "LocalMarketAutoAcceptEnabled BIT NULL",
+                "LocalMarketAutoDeclineEnabled BIT NULL", "LocalMarketBestOfferEnabled NVARCHAR(50) NULL", "LocalMarketCompanyNameEnabled BIT NULL",
+                "LocalMarketContactByAddressEnabled BIT NULL", "LocalMarketContactByEmailEnabled BIT NULL",
+                "LocalMarketContactByPhoneEnabled BIT NULL", "LocalMarketCounterOfferEnabled BIT NULL", "LocalMarketNonSubscription BIT NULL",
+                "LocalMarketPaymentMethodCheckOutEnabled NVARCHAR(50) NULL", "LocalMarketPhoneCount INT NULL",
+                "LocalMarketPremiumSubscription BIT NULL", "LocalMarketRegularSubscription BIT NULL",
+                "LocalMarketSellerContactDetailsEnabled BIT NULL", "LocalMarketShippingMethodEnabled BIT NULL",
+                "LocalMarketSpecialitySubscription BIT NULL", "LocalMarketStreetCount INT NULL", "MaxFlatShippingCost FLOAT NULL",
+                "MaxFlatShippingCostCurrency NVARCHAR(25) NULL", "MaxGranularFitmentCount INT NULL", "MaxItemCompatibility INT NULL",
+                "MinimumReservePrice FLOAT NULL", "MinItemCompatibility INT NULL", "NonSubscription NVARCHAR(50) NULL",
+                "PaisaPayFullEscrowEnabled BIT NULL", "PaymentMethod NVARCHAR(MAX) NULL", "PaymentOptionsGroup NVARCHAR(50) NULL",
+                "PaymentProfileCategoryGroup NVARCHAR(50) NULL", "PayPalBuyerProtectionEnabled BIT NULL", "PayPalRequired BIT NULL",
+                "PayPalRequiredForStoreOwner BIT NULL", "PremiumSubscription NVARCHAR(50) NULL", "ProductCreationEnabled NVARCHAR(50) NULL",
+                "ProPackEnabled BIT NULL", "ProPackPlusEnabled BIT NULL", "RegularSubscription NVARCHAR(50) NULL", "ReturnPolicyEnabled BIT NULL",
+                "ReturnPolicyProfileCategoryGroup NVARCHAR(50) NULL", "RevisePriceAllowed BIT NULL", "ReviseQuantityAllowed BIT NULL",
+                "SafePaymentRequired BIT NULL", "SellerContactDetailsEnabled BIT NULL", "ShippingProfileCategoryGroup NVARCHAR(50) NULL",
+                "ShippingTermsRequired BIT NULL", "SkypeMeNonTransactionalEnabled BIT NULL", "SkypeMeTransactionalEnabled BIT NULL",
+                "SpecialitySubscription NVARCHAR(50) NULL", "StoreInventoryEnabled BIT NULL", "StoreOwnerExtendedListingDurations NVARCHAR(MAX) NULL",
+                "TransactionConfirmationRequestEnabled BIT NULL", "UserConsentRequired BIT NULL", "ValueCategory BIT NULL",
+                "VariationsEnabled BIT NULL", "VINSupported BIT NULL", "VRMSupported BIT NULL", "ValuePackEnabled BIT NULL",
+                "AdditionalCompatibilityEnabled BIT NULL", "BrandMPNIdentifierEnabled BIT NULL", "EANEnabled NVARCHAR(50) NULL",
+                "ISBNEnabled NVARCHAR(50) NULL", "PickupDropOffEnabled BIT NULL", "SellerProvidedTitleSupported BIT NULL",
+                "StoreOwnerExtendedListingDurationsEnabled BIT NULL", "UPCEnabled NVARCHAR(50) NULL",
                 "CONSTRAINT PK_eBayCategoryFeatures PRIMARY KEY (SiteID, CategoryID)");
         }
 

@@ -200,7 +200,7 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void CategoriesGiveTheirPathConditionsAndLatestMapping()
         {
-            // nothing in the code writes these two tables
+            // nothing in the code writes eBayCategories; these feature rows hold only their condition values
             foreach (var (id, name, parent, leaf) in new[] { ("1", "Motors", "1", false), ("2", "Cars", "1", false), ("3", "Sedans", "2", true), ("4", "Boats", "1", true) })
             {
                 Sql("INSERT INTO eBayCategories (SiteID, CategoryID, CategoryName, CategoryParentID, LeafCategory) VALUES (@p1, @p2, @p3, @p4, @p5)", "Australia", id, name, parent, leaf);
@@ -219,6 +219,30 @@ namespace BackEnd.Tests.Database
             var mappings = new[] { ("100", "200"), ("200", "300") }.Select(m => new eBayCategoryMappingsDOType { OldCategoryID = m.Item1, NewCategoryID = m.Item2 }).ToList();
             Assert.True(db.SaveCategoryMappings(AU, mappings).IsSuccessful());
             Assert.Equal(new[] { "300", "5" }, new[] { db.GetLatestMappedCategory(AU, "100"), db.GetLatestMappedCategory(AU, "5") });
+        }
+
+        [Fact]
+        public void CategoryFeaturesAreSavedForTheSiteDefaultsAndEachCategory()
+        {
+            ConditionValuesType Conditions(params string[] idsAndNames) => new ConditionValuesType
+            {
+                Condition = idsAndNames.Select(c => c.Split(',')).Select(c => new ConditionType { ID = int.Parse(c[0]), IDSpecified = true, DisplayName = c[1] }).ToArray(),
+            };
+            var response = new GetCategoryFeaturesResponseType
+            {
+                SiteDefaults = new SiteDefaultsType { ConditionValues = Conditions("1000,New"), VariationsEnabled = true, VariationsEnabledSpecified = true },
+                Category = new[]
+                {
+                    new CategoryFeatureType { CategoryID = "10", ConditionValues = Conditions("1000,New", "3000,Used") },
+                    new CategoryFeatureType { CategoryID = "11", VariationsEnabled = false, VariationsEnabledSpecified = true },
+                },
+            };
+            Assert.True(db.SaveCategoryFeatures(SiteCodeType.Germany, response).IsSuccessful());
+
+            Assert.Equal(new[] { "New [1000]" }, db.GetConditionValues(SiteCodeType.Germany, "0").Select(c => c.Name));
+            Assert.Equal(new[] { "New [1000]", "Used [3000]" }, db.GetConditionValues(SiteCodeType.Germany, "10").Select(c => c.Name));
+            DataTable features = db.ExecuteSelectSQL("SELECT * FROM eBayCategoryFeatures WHERE SiteID = 'Germany' ORDER BY CategoryID");
+            Assert.Equal(new[] { "True", "", "False" }, Col(features, "VariationsEnabled"));
         }
 
         [Fact]
