@@ -8,7 +8,7 @@ using eBayAPIManager.ebaySvc;
 namespace DatabaseManager
 {
     /// <summary>
-    /// Members that the other files call and that no file held, written from their callers.
+    /// Product, consignor and category lookups, the picture save and the queue entry insert.
     /// </summary>
     public abstract partial class BaseSQLServerDatabaseManagerType : IDatabaseManager
     {

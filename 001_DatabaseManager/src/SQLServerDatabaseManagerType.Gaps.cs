@@ -4,9 +4,9 @@ using Common;
 namespace DatabaseManager
 {
     /// <summary>
-    /// The table creators that CreateTable calls and that no file held, written from the columns
-    /// the other files read and write (the Azure class's creators for the tables only it had,
-    /// without its CustomerID), and the Etsy fallback of CreateTable.
+    /// Table creators that CreateTable calls, with the columns the data store reads and writes
+    /// (the tables the Azure manager also creates have the same columns, without its CustomerID),
+    /// and the Etsy fallback of CreateTable.
     /// </summary>
     public partial class SQLServerDatabaseManagerType : BaseSQLServerDatabaseManagerType
     {
@@ -97,7 +97,7 @@ namespace DatabaseManager
         }
 
         /// <summary>
-        /// No file reads or writes this log; it gets an id and the custom field it names.
+        /// A log of recovered custom fields: an id and the custom field it names.
         /// </summary>
         public bool CreateTable_CustomFieldsRecoveredLog(string[] tableNames)
         {
@@ -306,8 +306,8 @@ namespace DatabaseManager
                 "CONSTRAINT PK_ViewColumns PRIMARY KEY (ViewType, ViewName, TableName, ColumnName)");
         }
 
-        // The Amazon tables: the files name only their seller and marketplace columns and the order
-        // item a listing row points at, so each holds its key and those.
+        // The Amazon tables: each holds its key, its seller and marketplace columns and, for a
+        // listing, the order item it points at.
 
         public bool CreateTable_AmznCategories(string[] tableNames)
         {

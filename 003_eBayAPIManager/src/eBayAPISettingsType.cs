@@ -3,8 +3,8 @@ namespace eBayAPIManager
     /// <summary>
     /// Where the eBay calls go and the application keys they carry. The desktop program sets these
     /// before it creates an eBayAPIManagerType (production or sandbox addresses from
-    /// ApiNonUIConstants, and its own keys); tests and the example point them at the local
-    /// stand-in server. Nothing has a default, so nothing is called until the caller says where.
+    /// ApiNonUIConstants, and its own keys). Nothing has a default, so nothing is called until the
+    /// caller says where.
     /// </summary>
     public static class eBayAPISettingsType
     {

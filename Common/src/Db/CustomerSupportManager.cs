@@ -1,3 +1,5 @@
+// Stand-in for the customer-support service, which can't be had here: SendExceptionReport writes
+// the report to the trace listeners instead of sending it.
 using System;
 using System.Diagnostics;
 using DataObject;

@@ -1,7 +1,7 @@
 namespace Common
 {
     /// <summary>
-    /// The level of a customer's subscription. No value is named in the code, so none is listed here.
+    /// The level of a customer's subscription, as CustomerDOType carries it; the back end names no level.
     /// </summary>
     public enum SubscriptionLevelEnum
     {

@@ -1,8 +1,8 @@
 namespace GlobalData
 {
     /// <summary>
-    /// The desktop program's state that the back end reads. The caller (the desktop program, a
-    /// test or the example) sets these before it uses the database manager.
+    /// The desktop program's state that the back end reads. The desktop program sets these before
+    /// it uses the database manager.
     /// </summary>
     public static class MainWindowViewModel
     {

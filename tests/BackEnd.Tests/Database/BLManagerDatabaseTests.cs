@@ -25,31 +25,31 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void TheAdTemplateNamedInTheDescriptionIsFoundByTitle()
         {
-            Assert.True(db.SaveAdTemplate(0, "I14 frame", "<div>[[Description]]</div>"));
-            long templateID = Convert.ToInt64(db.GetAdTemplateByTitle("I14 frame").Rows[0]["TemplateID"]);
+            Assert.True(db.SaveAdTemplate(0, "Oak frame", "<div>[[Description]]</div>"));
+            long templateID = Convert.ToInt64(db.GetAdTemplateByTitle("Oak frame").Rows[0]["TemplateID"]);
 
-            Assert.Equal(templateID, BLManagerXXX.ExtractADTemplateID("<p>x</p><!-- AdTemplate: I14 frame --><p>y</p>", db));
-            Assert.Null(BLManagerXXX.ExtractADTemplateID("<!-- AdTemplate: I14 none -->", db));
-            Assert.Null(BLManagerXXX.ExtractADTemplateID("<!-- AdTemplate: I14 frame", db));
+            Assert.Equal(templateID, BLManagerXXX.ExtractADTemplateID("<p>x</p><!-- AdTemplate: Oak frame --><p>y</p>", db));
+            Assert.Null(BLManagerXXX.ExtractADTemplateID("<!-- AdTemplate: Oak none -->", db));
+            Assert.Null(BLManagerXXX.ExtractADTemplateID("<!-- AdTemplate: Oak frame", db));
         }
 
         [Fact]
         public void ARenamedSellerAccountBringsItsOldAndNewIDs()
         {
-            foreach (var (userID, newUserID) in new[] { ("i14old", "i14mid"), ("i14mid", "i14new"), ("i14new", null) })
+            foreach (var (userID, newUserID) in new[] { ("acme_old", "acme_mid"), ("acme_mid", "acme_new"), ("acme_new", null) })
             {
                 ListingJobsTests.Sql(db, "INSERT INTO eBaySellerAccounts (UserID, NewUserID, eBayAuthToken, Site) VALUES (@p1, @p2, 't', 'US')", userID, (object)newUserID ?? DBNull.Value);
             }
 
-            Assert.Equal(new[] { "i14new", "i14mid", "i14old" }, BLManagerXXX.GetAllSellerAccountsOldOrNew("i14new", db));
-            Assert.Equal(new[] { "i14old", "i14mid", "i14new" }, db.GetAllSellerAccountsOldOrNew("i14old"));
-            Assert.Equal(new[] { "i14other" }, db.GetAllSellerAccountsOldOrNew("i14other"));
+            Assert.Equal(new[] { "acme_new", "acme_mid", "acme_old" }, BLManagerXXX.GetAllSellerAccountsOldOrNew("acme_new", db));
+            Assert.Equal(new[] { "acme_old", "acme_mid", "acme_new" }, db.GetAllSellerAccountsOldOrNew("acme_old"));
+            Assert.Equal(new[] { "acme_other" }, db.GetAllSellerAccountsOldOrNew("acme_other"));
         }
 
         [Fact]
         public void PicturesGoToTheConfiguredFolder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "i14-pictures-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "backend-pictures-" + Guid.NewGuid().ToString("N"));
             db.SaveSettings(global::DataObject.SettingNameEnum.ImportedPicturesDirectory.ToString(), folder);
 
             Assert.Equal(folder, BLManagerXXX.GetPicturesDirectory(db));
@@ -62,7 +62,7 @@ namespace BackEnd.Tests.Database
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            string folder = Path.Combine(Path.GetTempPath(), "i14-download-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "backend-download-" + Guid.NewGuid().ToString("N"));
             string requested = null;
             using (var listener = new HttpListener())
             {

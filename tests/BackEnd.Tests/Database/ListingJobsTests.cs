@@ -35,7 +35,7 @@ namespace BackEnd.Tests.Database
             {
                 ItemID = itemID, Title = "Title " + itemID, SKU = sku, Site = SiteCodeType.US, SiteSpecified = true, Country = CountryCodeType.US, CountrySpecified = true,
                 ListingType = ListingTypeCodeType.FixedPriceItem, ListingTypeSpecified = true, Quantity = 5, QuantitySpecified = true,
-                StartPrice = new AmountType { Value = 12.5 }, PrimaryCategory = new CategoryType { CategoryID = "1234" }, Seller = new UserType { UserID = "i14seller" },
+                StartPrice = new AmountType { Value = 12.5 }, PrimaryCategory = new CategoryType { CategoryID = "1234" }, Seller = new UserType { UserID = "acme_seller" },
                 SellingStatus = new SellingStatusType { QuantitySold = 1, QuantitySoldSpecified = true, ListingStatus = ListingStatusCodeType.Active, ListingStatusSpecified = true },
                 ListingDetails = new ListingDetailsType { StartTime = DateTime.UtcNow.AddDays(-2), StartTimeSpecified = true, EndTime = DateTime.UtcNow.AddDays(28), EndTimeSpecified = true },
                 ItemSpecifics = new[] { NV("Brand", "Acme"), NV("Color", "Red", "Blue") },
@@ -104,21 +104,21 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void AnImportedListingIsSavedWithItsRequirementsSpecificsVariationsPicturesAndCompatibilities()
         {
-            DataRow listing = Import(Item("14101", "I14-IMP", withVariations: true));
+            DataRow listing = Import(Item("14101", "LAMP-IMP", withVariations: true));
             long id = Id(listing);
 
             Assert.Equal(new object[] { "Title 14101", 4, "77" }, new[] { listing["Title"], listing["QuantityAvailable"], listing["CharityID"] });
             Assert.Single(db.ExecuteSelectSQLWithParameterValues("SELECT * FROM ListingBRD WHERE ListingID = @p1 AND ShipToRegistrationCountry = 'true'", new List<object> { id }).Rows);
             Assert.Equal(new[] { "Brand=Acme", "Color=Blue", "Color=Red", "Size=M", "Size=S" },
                 db.GetListingItemSpecifics(id).Rows.Cast<DataRow>().Select(r => r["Name"] + "=" + r["Value"]).OrderBy(s => s));
-            Assert.Equal(new object[] { "I14-IMP-S", "I14-IMP-M" }, Column(db.GetListingVariations(id), "SKU"));
+            Assert.Equal(new object[] { "LAMP-IMP-S", "LAMP-IMP-M" }, Column(db.GetListingVariations(id), "SKU"));
             Assert.Equal(3, db.GetListingVariationPictures(id).Rows.Count);
             Assert.Equal(2, db.GetListingCompatibilitiesByListingID(id).Rows.Count);
             Assert.True(db.IsVariationsListing(id));
             Assert.Equal(5, BLManagerXXX.GetQuantityListedForallVariations(id, db));
 
             // A refresh of the same item updates the rows in place.
-            var again = Item("14101", "I14-IMP", withVariations: true);
+            var again = Item("14101", "LAMP-IMP", withVariations: true);
             again.SellingStatus.QuantitySold = 3;
             DataRow refreshed = Import(again, Convert.ToInt64(listing["ProductID"]));
             Assert.Equal(new object[] { id, 2 }, new[] { refreshed["ListingID"], refreshed["QuantityAvailable"] });
@@ -146,7 +146,7 @@ namespace BackEnd.Tests.Database
             Assert.True(((MySqlResponseType)result[0]).IsSuccessful());
             Assert.Equal(0, result[1]);
 
-            var item = Item("14102", "I14-CNT");
+            var item = Item("14102", "LAMP-CNT");
             item.ItemCompatibilityCount = 3;
             Assert.Empty(db.GetListingCompatibilitiesByListingID(Id(Import(item))).Rows);
         }
@@ -154,10 +154,10 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void TheProductPicturesOfImportedItemsAreSavedForTheProduct()
         {
-            var items = new[] { Item("14103", "I14-PIC1"), Item("14104", "I14-PIC2") };
+            var items = new[] { Item("14103", "LAMP-PIC1"), Item("14104", "LAMP-PIC2") };
             var pictures = ProductPicturesBuilderType.CreateProductPictureDOs(items);
             var productPictures = pictures["14103"];
-            productPictures.ProductID = Product(db, "I14-PIC1");
+            productPictures.ProductID = Product(db, "LAMP-PIC1");
             productPictures.PictureIDs = productPictures.UploadedPaths
                 .Select(url => Convert.ToInt64(db.InsertPictureAsync(new global::DataObject.PictureDOType { UploadedPath = url, PictureTitle = "t" }, 0, db)[0])).ToArray();
 
@@ -170,14 +170,14 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void ListingsAreFoundByIdsUuidSkusAndStatus()
         {
-            long productID = Product(db, "I14-LK");
-            DataRow active = Import(Item("14111", "I14-LK", withVariations: true), productID);
-            var endedItem = Item("14112", "I14-LK");
+            long productID = Product(db, "LAMP-LK");
+            DataRow active = Import(Item("14111", "LAMP-LK", withVariations: true), productID);
+            var endedItem = Item("14112", "LAMP-LK");
             endedItem.SellingStatus.ListingStatus = ListingStatusCodeType.Completed;
             DataRow ended = Import(endedItem, productID);
             foreach (var (itemID, baseListing) in new[] { ("14113", active), ("14114", ended) })
             {
-                Sql(db, "UPDATE Listing SET BaseListingID = @p1 WHERE ListingID = @p2", Id(baseListing), Id(Import(Item(itemID, "I14-LK" + itemID))));
+                Sql(db, "UPDATE Listing SET BaseListingID = @p1 WHERE ListingID = @p2", Id(baseListing), Id(Import(Item(itemID, "LAMP-LK" + itemID))));
             }
 
             Assert.Equal("14111", db.GetListingByListingId(Id(active), null, true).Rows[0]["eBayItemID"]);
@@ -186,11 +186,11 @@ namespace BackEnd.Tests.Database
             Assert.Contains(Id(active), db.GetListingIdsThatHaveBeenModified());
             Assert.Equal("14111", db.GetListingByUUID((string)active["UUID"]).Rows[0]["eBayItemID"]);
             Assert.Null(db.GetListingByUUID(" "));
-            Assert.Equal(2, db.FindAllListingsByProductSKU("I14-LK").Rows.Count);
-            Assert.Equal(new object[] { "14111" }, Column(db.FindAllActiveListingsBySKU("I14-LK"), "eBayItemID"));
-            Assert.Equal("14112", db.GetLatestEndedNotArchivedListingBySKU("I14-LK").Rows[0]["eBayItemID"]);
-            Assert.Equal("14111", db.FindAllActiveListingsByVariationSKU("I14-LK-M").Rows[0]["eBayItemID"]);
-            Assert.Single(db.GetAllActiveFixedPriceNonVariationUSListingsForSku("I14-LK", out DataTable variations).Rows);
+            Assert.Equal(2, db.FindAllListingsByProductSKU("LAMP-LK").Rows.Count);
+            Assert.Equal(new object[] { "14111" }, Column(db.FindAllActiveListingsBySKU("LAMP-LK"), "eBayItemID"));
+            Assert.Equal("14112", db.GetLatestEndedNotArchivedListingBySKU("LAMP-LK").Rows[0]["eBayItemID"]);
+            Assert.Equal("14111", db.FindAllActiveListingsByVariationSKU("LAMP-LK-M").Rows[0]["eBayItemID"]);
+            Assert.Single(db.GetAllActiveFixedPriceNonVariationUSListingsForSku("LAMP-LK", out DataTable variations).Rows);
             Assert.Empty(variations.Rows);
             Assert.True(db.IsItemInDb("14112") && !db.IsItemInDb("14119"));
         }
@@ -198,8 +198,8 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void StatusChangesEndFlagRelistArchiveLocateAndDeleteListings()
         {
-            var items = new[] { Item("14121", "I14-ST1"), Item("14122", "I14-ST2"), Item("14123", "I14-ST3") };
-            items[0].Location = "I14 shed";
+            var items = new[] { Item("14121", "LAMP-ST1"), Item("14122", "LAMP-ST2"), Item("14123", "LAMP-ST3") };
+            items[0].Location = "Oak shed";
             items[2].SellingStatus.QuantitySold = 0;
             DataRow[] listings = items.Select(item => Import(item)).ToArray();
             long[] ids = listings.Select(Id).ToArray();
@@ -210,7 +210,7 @@ namespace BackEnd.Tests.Database
             Assert.Equal(false, Field(listings[0], "IsFlagged"));
 
             Sql(db, "UPDATE Listing SET EndTime = @p1 WHERE ListingID = @p2", DateTime.UtcNow.AddDays(-1), ids[1]);
-            Sql(db, "INSERT INTO eBaySellerAccounts (UserID, eBayAuthToken, Site) VALUES ('i14seller', 't', 'US')");
+            Sql(db, "INSERT INTO eBaySellerAccounts (UserID, eBayAuthToken, Site) VALUES ('acme_seller', 't', 'US')");
             Assert.Contains("14122", Column(db.GetAllListingsThatAreEndedButHaveActiveStatus(), "eBayItemID"));
             db.MarkItemAsEnded("14121", DateTime.UtcNow);
             db.MarkItemAsEnded("14123", DateTime.UtcNow);
@@ -226,7 +226,7 @@ namespace BackEnd.Tests.Database
             db.UpdateArchivedStatusForListings(new List<long> { ids[0], ids[1] }, true);
             Assert.Equal(new object[] { true, false }, listings.Take(2).Select(l => Field(l, "IsArchived")));
 
-            db.UpdateListingsLocationID(new global::DataObject.StorageLocationDO { LocationID = 9, Country = "US", Location = "I14 shed" });
+            db.UpdateListingsLocationID(new global::DataObject.StorageLocationDO { LocationID = 9, Country = "US", Location = "Oak shed" });
             Assert.Equal(9L, Convert.ToInt64(Field(listings[0], "StorageLocationID")));
 
             db.DeleteAllListingRelatedDataForItemID(ids[2], "14123");
@@ -236,32 +236,32 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void ListingsAreArchivedAndDuplicatesFoundByTitleAndSku()
         {
-            var items = new[] { Item("14131", "I14-DUP"), Item("14132", "I14-DUP"), Item("14133", "I14-DUP2") };
+            var items = new[] { Item("14131", "LAMP-DUP"), Item("14132", "LAMP-DUP"), Item("14133", "LAMP-DUP2") };
             for (int i = 0; i < items.Length; i++)
             {
-                items[i].Title = "I14 duplicate";
+                items[i].Title = "Oak duplicate";
                 items[i].SellingStatus.ListingStatus = i < 2 ? ListingStatusCodeType.Ended : ListingStatusCodeType.Active;
                 items[i].ListingDetails.EndTime = DateTime.UtcNow.AddDays(10 * i - 10);
             }
-            long productID = Product(db, "I14-DUP");
+            long productID = Product(db, "LAMP-DUP");
             long[] ids = { Id(Import(items[0], productID)), Id(Import(items[1], productID)), Id(Import(items[2])) };
             int Repeating(DataTable table) => Column(table, "eBayItemID").Count(id => ((string)id).StartsWith("1413"));
 
             Assert.Equal(new[] { 3, 2, 2 }, new[] { Repeating(db.GetAllListingsWithRepeatingTitle()), Repeating(db.GetAllListingsRepeatingSKU()), Repeating(db.GetAllListingsRepeatingTitleAndSKU()) });
-            Assert.Equal(new[] { ids[0] }, db.FindAllListingIDsThatWillBeArchivedBasedOnMatchingTitleAndSKU("I14 duplicate", "I14-DUP"));
-            Assert.Equal(new[] { ids[0] }, db.ArchiveAllListingsMatchingSKU("I14-DUP"));
-            Assert.Equal(new[] { ids[0], ids[1] }, db.ArchiveAllListingsMatchingTitle("I14 duplicate").OrderBy(id => id));
+            Assert.Equal(new[] { ids[0] }, db.FindAllListingIDsThatWillBeArchivedBasedOnMatchingTitleAndSKU("Oak duplicate", "LAMP-DUP"));
+            Assert.Equal(new[] { ids[0] }, db.ArchiveAllListingsMatchingSKU("LAMP-DUP"));
+            Assert.Equal(new[] { ids[0], ids[1] }, db.ArchiveAllListingsMatchingTitle("Oak duplicate").OrderBy(id => id));
             Assert.Equal(true, db.GetListingByeBayItemID("14132").Rows[0]["IsArchived"]);
         }
 
         [Fact]
         public void ScheduledListingsAreDueInScheduleOrder()
         {
-            long productID = Product(db, "I14-SCH");
+            long productID = Product(db, "LAMP-SCH");
             int scheduledBefore = db.GetCountOfWLScheduledListings();
             DataRow[] listings = new[] { ("WL-14141", -0.001), ("WL-14142", 2) }.Select(scheduled =>
             {
-                var item = Item(scheduled.Item1, "I14-SCH");
+                var item = Item(scheduled.Item1, "LAMP-SCH");
                 item.SellingStatus = null;
                 item.ScheduleTime = DateTime.UtcNow.AddDays(scheduled.Item2);
                 item.ScheduleTimeSpecified = true;

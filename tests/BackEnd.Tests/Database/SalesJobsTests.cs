@@ -42,14 +42,14 @@ namespace BackEnd.Tests.Database
             }
             var order = new OrderType
             {
-                OrderID = orderID, BuyerUserID = buyer, SellerUserID = "i14seller", CreatedTime = DateTime.UtcNow, CreatedTimeSpecified = true, PaidTime = DateTime.UtcNow, PaidTimeSpecified = paid,
+                OrderID = orderID, BuyerUserID = buyer, SellerUserID = "acme_seller", CreatedTime = DateTime.UtcNow, CreatedTimeSpecified = true, PaidTime = DateTime.UtcNow, PaidTimeSpecified = paid,
                 Subtotal = Usd(lines.Sum(t => t.TransactionPrice.Value * t.QuantityPurchased)), Total = Usd(0),
                 ShippingDetails = new ShippingDetailsType { SalesTax = new SalesTaxType { SalesTaxAmount = Usd(3) } },
                 ShippingAddress = new AddressType { AddressID = "A" + orderID, Name = buyer + " Smith" },
                 ShippingServiceSelected = new ShippingServiceOptionsType { ShippingService = "USPSPriority", ShippingServiceCost = Usd(5) },
                 TransactionArray = lines,
             };
-            Assert.True(db.SaveOrders(out MySqlResponseType response, new[] { order }, DateTime.UtcNow, SiteCodeType.US, "i14seller"));
+            Assert.True(db.SaveOrders(out MySqlResponseType response, new[] { order }, DateTime.UtcNow, SiteCodeType.US, "acme_seller"));
             Assert.True(response.IsSuccessful());
         }
 
@@ -60,21 +60,21 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void BestOffersAndOffersAreSavedOncePerIdAndCountedOnTheListing()
         {
-            ListingJobsTests.Import(db, ListingJobsTests.Item("14201", "I14-BO"));
+            ListingJobsTests.Import(db, ListingJobsTests.Item("14201", "LAMP-BO"));
             BestOfferType Offer(string id, double price, BestOfferStatusCodeType status) => new BestOfferType
             {
                 BestOfferID = id, Price = Usd(price), Status = status, StatusSpecified = true, Buyer = new UserType { UserID = "b" + price }, ExpirationTime = DateTime.UtcNow.AddDays(1), ExpirationTimeSpecified = true,
             };
-            var response = new GetBestOffersResponseType { BestOfferArray = new[] { Offer("I14B1", 8, BestOfferStatusCodeType.Pending), Offer("I14B2", 9, BestOfferStatusCodeType.Accepted) } };
+            var response = new GetBestOffersResponseType { BestOfferArray = new[] { Offer("OFFER-1", 8, BestOfferStatusCodeType.Pending), Offer("OFFER-2", 9, BestOfferStatusCodeType.Accepted) } };
             var grouped = new GetBestOffersResponseType { ItemBestOffersArray = new ItemBestOffersArrayType { ItemBestOffers = new[] {
-                new ItemBestOffersType { Item = new ItemType { ItemID = "14202" }, BestOfferArray = new[] { Offer("I14B3", 7, BestOfferStatusCodeType.Pending) } } } } };
+                new ItemBestOffersType { Item = new ItemType { ItemID = "14202" }, BestOfferArray = new[] { Offer("OFFER-3", 7, BestOfferStatusCodeType.Pending) } } } } };
 
             Assert.True(db.SaveBestOffers(out _, "14201", response) && db.SaveBestOffers(out _, "14201", response) && db.SaveBestOffers(out _, null, grouped));
 
-            Assert.Equal(new object[] { "I14B1", "I14B2" }, Column(db.GetAllBestOffersForeBayItemID("14201"), "BestOfferID").OrderBy(id => id));
-            Assert.Equal("b9", db.GetBestOfferByID("I14B2").Rows[0]["BuyerUserID"]);
-            Assert.Equal(new object[] { "I14B1" }, Column(db.GetAllBestOffersAsSpecified(itemId: "14201"), "BestOfferID"));
-            Assert.Equal(2, Column(db.GetAllBestOffersAsSpecified(true, null, bestOfferStartPrice: 7.5f, bestOfferEndPrice: 10), "BestOfferID").Count(id => ((string)id).StartsWith("I14B")));
+            Assert.Equal(new object[] { "OFFER-1", "OFFER-2" }, Column(db.GetAllBestOffersForeBayItemID("14201"), "BestOfferID").OrderBy(id => id));
+            Assert.Equal("b9", db.GetBestOfferByID("OFFER-2").Rows[0]["BuyerUserID"]);
+            Assert.Equal(new object[] { "OFFER-1" }, Column(db.GetAllBestOffersAsSpecified(itemId: "14201"), "BestOfferID"));
+            Assert.Equal(2, Column(db.GetAllBestOffersAsSpecified(true, null, bestOfferStartPrice: 7.5f, bestOfferEndPrice: 10), "BestOfferID").Count(id => ((string)id).StartsWith("OFFER-")));
             DataRow listing = db.GetListingByeBayItemID("14201").Rows[0];
             Assert.Equal(new[] { 2.0, 9.0 }, new[] { Convert.ToDouble(listing["BestOfferCount"]), Convert.ToDouble(listing["BestOfferAmount"]) });
 
@@ -88,56 +88,56 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void PromotionsAndPromotedListingsAreReadByUserSaleAndItem()
         {
-            ListingJobsTests.Sql(db, "INSERT INTO Promotions (eBayUserID, PromotionalSaleID, PromotionalSaleName, Status) VALUES ('i14promo', 1401, 'B sale', 'Active'), ('i14promo', 1402, 'A sale', 'Deleted')");
-            ListingJobsTests.Sql(db, "INSERT INTO PromotedListings (eBayUserID, PromotionalSaleID, eBayItemID) VALUES ('i14promo', 1401, '14211'), ('i14promo', 1401, '14212')");
+            ListingJobsTests.Sql(db, "INSERT INTO Promotions (eBayUserID, PromotionalSaleID, PromotionalSaleName, Status) VALUES ('acme_promo', 1401, 'B sale', 'Active'), ('acme_promo', 1402, 'A sale', 'Deleted')");
+            ListingJobsTests.Sql(db, "INSERT INTO PromotedListings (eBayUserID, PromotionalSaleID, eBayItemID) VALUES ('acme_promo', 1401, '14211'), ('acme_promo', 1401, '14212')");
 
-            Assert.Equal(new object[] { "A sale", "B sale" }, Column(db.GetAllPromotions("i14promo"), "PromotionalSaleName"));
-            Assert.Equal(new object[] { "B sale" }, Column(db.GetAllPromotions("i14promo", includeDeleted: false), "PromotionalSaleName"));
+            Assert.Equal(new object[] { "A sale", "B sale" }, Column(db.GetAllPromotions("acme_promo"), "PromotionalSaleName"));
+            Assert.Equal(new object[] { "B sale" }, Column(db.GetAllPromotions("acme_promo", includeDeleted: false), "PromotionalSaleName"));
             Assert.DoesNotContain("A sale", Column(db.GetAllPromotions(null, includeDeleted: false), "PromotionalSaleName"));
-            Assert.Equal("A sale", db.GetPromotionsByID("i14promo", 1402).Rows[0]["PromotionalSaleName"]);
-            Assert.Equal(2, db.GetAllPromotedListingsByID("i14promo", 1401).Rows.Count);
+            Assert.Equal("A sale", db.GetPromotionsByID("acme_promo", 1402).Rows[0]["PromotionalSaleName"]);
+            Assert.Equal(2, db.GetAllPromotedListingsByID("acme_promo", 1401).Rows.Count);
             Assert.Single(db.GetPromotionalSaleForItemID("14211").Rows);
             Assert.Equal(2, db.GetPromotionalSaleForItemIDs(new List<string> { "14211", "14212", "14219" }).Rows.Count);
-            Assert.Equal(2, db.DeleteAllPromotedListingsByID("i14promo", 1401));
+            Assert.Equal(2, db.DeleteAllPromotedListingsByID("acme_promo", 1401));
             Assert.Empty(db.GetPromotionalSaleForItemIDs(new List<string> { "14211" }).Rows);
         }
 
         [Fact]
         public void OrdersAreSavedWithTheirTransactionsAndRolledUp()
         {
-            SaveOrder("I14-O1", "i14ann", true, Line("14221", "1", 10, 2), Line("14222", "2", 4, 1));
-            SaveOrder("I14-O2", "i14bob", false, Line("14221", "3", 10, 1));
+            SaveOrder("ORDER-1", "acme_ann", true, Line("14221", "1", 10, 2), Line("14222", "2", 4, 1));
+            SaveOrder("ORDER-2", "acme_bob", false, Line("14221", "3", 10, 1));
 
-            DataRow order = db.GetOrderByID("I14-O1").Rows[0];
+            DataRow order = db.GetOrderByID("ORDER-1").Rows[0];
             Assert.Equal(24.0, Convert.ToDouble(order["Subtotal"]));
-            Assert.Equal("i14ann Smith", db.GetAddressByAddressID(Convert.ToInt64(order["ShippingAddressID"])).Rows[0]["Name"]);
-            Assert.Single(db.GetOrdersForBuyer("i14bob").Rows);
-            Assert.Contains("i14bob", Column(db.GetAllUniqueBuyerIDs(), "BuyerUserID"));
-            Assert.Equal(new object[] { "i14bob" }, Column(db.GetAllUniqueBuyerIDsThatHasUnpaidUnshippedOrders("i14seller"), "BuyerUserID"));
-            Assert.Contains("i14ann@example.com", Column(db.GetAllUniqueBuyerEmails(DateTime.UtcNow.AddDays(-10)), "BuyerEmailAddress"));
-            Assert.EndsWith("o.BuyerUserID = @p2", db.GetAllUnpaidUnshippedOrdersForBuyerWhereClause(SiteCodeType.US, "i14seller", "i14bob", db));
+            Assert.Equal("acme_ann Smith", db.GetAddressByAddressID(Convert.ToInt64(order["ShippingAddressID"])).Rows[0]["Name"]);
+            Assert.Single(db.GetOrdersForBuyer("acme_bob").Rows);
+            Assert.Contains("acme_bob", Column(db.GetAllUniqueBuyerIDs(), "BuyerUserID"));
+            Assert.Equal(new object[] { "acme_bob" }, Column(db.GetAllUniqueBuyerIDsThatHasUnpaidUnshippedOrders("acme_seller"), "BuyerUserID"));
+            Assert.Contains("acme_ann@example.com", Column(db.GetAllUniqueBuyerEmails(DateTime.UtcNow.AddDays(-10)), "BuyerEmailAddress"));
+            Assert.EndsWith("o.BuyerUserID = @p2", db.GetAllUnpaidUnshippedOrdersForBuyerWhereClause(SiteCodeType.US, "acme_seller", "acme_bob", db));
 
             db.RollupTransactionDataIntoItsOrder();
-            Assert.Equal(new object[] { true, false }, new[] { "I14-O1", "I14-O2" }.Select(id => db.GetOrderByID(id).Rows[0]["IsPaid"]));
-            db.UpdateArchivedStatusForOrders(new List<string> { "I14-O1", "I14-O2" }, true);
-            Assert.Equal(true, db.GetOrderByID("I14-O2").Rows[0]["IsArchived"]);
+            Assert.Equal(new object[] { true, false }, new[] { "ORDER-1", "ORDER-2" }.Select(id => db.GetOrderByID(id).Rows[0]["IsPaid"]));
+            db.UpdateArchivedStatusForOrders(new List<string> { "ORDER-1", "ORDER-2" }, true);
+            Assert.Equal(true, db.GetOrderByID("ORDER-2").Rows[0]["IsArchived"]);
 
-            Assert.Equal(1, db.DeleteAllTransactionsForOrder("I14-O2"));
-            Assert.Contains("I14-O2", Column(db.GetOrderIDsForOrdersWithNoTransaction(), "OrderID"));
-            Assert.Equal(1, db.DeleteOrder("I14-O2"));
-            Assert.Empty(db.GetOrderByID("I14-O2").Rows);
+            Assert.Equal(1, db.DeleteAllTransactionsForOrder("ORDER-2"));
+            Assert.Contains("ORDER-2", Column(db.GetOrderIDsForOrdersWithNoTransaction(), "OrderID"));
+            Assert.Equal(1, db.DeleteOrder("ORDER-2"));
+            Assert.Empty(db.GetOrderByID("ORDER-2").Rows);
         }
 
         [Fact]
         public void TransactionsAreFoundByLineItemItemAndOrderAndCarryFeedbackAndSalesTax()
         {
-            SaveOrder("I14-O3", "i14cat", true, Line("14231", "1", 10, 2), Line("14232", "2", 5, 1));
-            SaveOrder("I14-O4", "i14dan", true, Line("14231", "3", 10, 1));
+            SaveOrder("ORDER-3", "acme_cat", true, Line("14231", "1", 10, 2), Line("14232", "2", 5, 1));
+            SaveOrder("ORDER-4", "acme_dan", true, Line("14231", "3", 10, 1));
 
             Assert.Equal(2, db.GetAllTransactionsByOrderLineItemIDs(new List<string> { "14231-1", "14232-2" }).Rows.Count);
-            Assert.Equal(new[] { 2, 2, 3 }, new[] { db.GetAllTransactionsForItem("14231").Rows.Count, db.GetAllTransactionsForOrder("I14-O3").Rows.Count, db.GetQuantitySoldForItem("14231") });
+            Assert.Equal(new[] { 2, 2, 3 }, new[] { db.GetAllTransactionsForItem("14231").Rows.Count, db.GetAllTransactionsForOrder("ORDER-3").Rows.Count, db.GetQuantitySoldForItem("14231") });
             Assert.Contains("14231-3", Column(db.GetAllTransactionsBetweenDates(DateTime.UtcNow.AddDays(-2), DateTime.UtcNow), "OrderLineItemID"));
-            Assert.Equal(2.4, db.ComputeSalesTaxForTransactionsOfOrder(db.GetOrderByID("I14-O3").Rows[0], Line("14231-1")));
+            Assert.Equal(2.4, db.ComputeSalesTaxForTransactionsOfOrder(db.GetOrderByID("ORDER-3").Rows[0], Line("14231-1")));
             Assert.Equal(5.0, Convert.ToDouble(Line("14231-3")["CMP_ShippingServiceCost"]));
 
             db.UpdateFeedbackLeftForTransaction("14231", "1", "Great buyer", CommentTypeCodeType.Positive);
@@ -153,10 +153,10 @@ namespace BackEnd.Tests.Database
         {
             DateTime day = DateTime.UtcNow.AddDays(-1).Date;
             AccountEntryType Entry(string refNumber, int hour) => new AccountEntryType { ItemID = "14241", RefNumber = refNumber, Date = day.AddHours(hour), DateSpecified = true, GrossDetailAmount = Usd(1.3) };
-            var entries = new[] { Entry("I14R1", 0), Entry("I14R2", 5) };
+            var entries = new[] { Entry("ENTRY-1", 0), Entry("ENTRY-2", 5) };
             db.SaveAccountEntries(entries);
             db.SaveAccountEntries(entries);
-            ListingJobsTests.Import(db, ListingJobsTests.Item("14242", "I14-FEE"));
+            ListingJobsTests.Import(db, ListingJobsTests.Item("14242", "LAMP-FEE"));
 
             Assert.Equal(new[] { 2, 1 }, new[] { db.GetAllAccountEntriesForItem("14241", null).Rows.Count, db.GetAllAccountEntriesForItem("14241", day.AddHours(1)).Rows.Count });
             Assert.Equal(day.AddHours(5), db.GetDateOfLastAccountEntry("14241"));
@@ -164,7 +164,7 @@ namespace BackEnd.Tests.Database
             var withoutFees = Column(db.GetAlleBayItemIDsWithouteBayFees(), "eBayItemID").ToList();
             Assert.True(withoutFees.Contains("14242") && !withoutFees.Contains("14241"));
 
-            var address = new AddressType { AddressID = "I14-ADR", Name = "Eve", CityName = "Reno" };
+            var address = new AddressType { AddressID = "LAMP-ADR", Name = "Eve", CityName = "Reno" };
             long addressID = db.SaveAddress(address);
             address.CityName = "Sparks";
             Assert.Equal(addressID, db.SaveAddress(address));
@@ -175,18 +175,18 @@ namespace BackEnd.Tests.Database
         public void ReportsListPickedItemsSalesAndAmountsByCurrency()
         {
             db.GetSaleAmountsAndCountsByCurrencies(out var amountsBefore, out var countsBefore);
-            ListingJobsTests.Import(db, ListingJobsTests.Item("14251", "I14-REP"), ListingJobsTests.Product(db, "I14-REP", "Bin 4"));
-            SaveOrder("I14-O5", "i14fay", true, Line("14251", "1", 20, 1), Line("14252", "2", 6, 2));
-            ListingJobsTests.Sql(db, "INSERT INTO Consignors (ConsignorName) VALUES ('I14 consignor')");
+            ListingJobsTests.Import(db, ListingJobsTests.Item("14251", "LAMP-REP"), ListingJobsTests.Product(db, "LAMP-REP", "Bin 4"));
+            SaveOrder("ORDER-5", "acme_fay", true, Line("14251", "1", 20, 1), Line("14252", "2", 6, 2));
+            ListingJobsTests.Sql(db, "INSERT INTO Consignors (ConsignorName) VALUES ('Oak consignor')");
             ListingJobsTests.Sql(db, "UPDATE Transactions SET ConsignorID = (SELECT MAX(ConsignorID) FROM Consignors) WHERE OrderLineItemID = '14251-1'");
 
             DataTable pickList = db.GetPickListReport(new List<string> { "14251-1", "14252-2" });
             Assert.Equal(new object[] { "14251-1", "14252-2" }, Column(pickList, "OrderLineItemID").OrderBy(id => id));
             DataRow picked = pickList.Rows.Cast<DataRow>().Single(r => (string)r["OrderLineItemID"] == "14251-1");
-            Assert.Equal(new object[] { "I14-REP", "Bin 4", "i14fay Smith" }, new[] { picked["SKU"], picked["StorageLocationBin"], picked["Name"] });
+            Assert.Equal(new object[] { "LAMP-REP", "Bin 4", "acme_fay Smith" }, new[] { picked["SKU"], picked["StorageLocationBin"], picked["Name"] });
 
             var sale = db.GetSalesReport(Line("14251-1"));
-            Assert.Equal(new object[] { "I14-REP", "Title 14251", "I14 consignor", "i14fay Smith", 20.0 }, new object[] { sale.SKU, sale.ItemTitle, sale.ConsignorName, sale.Name, sale.OrderSubTotal });
+            Assert.Equal(new object[] { "LAMP-REP", "Title 14251", "Oak consignor", "acme_fay Smith", 20.0 }, new object[] { sale.SKU, sale.ItemTitle, sale.ConsignorName, sale.Name, sale.OrderSubTotal });
             db.GetSaleAmountsAndCountsByCurrencies(out var amounts, out var counts);
             Assert.Equal(32m, amounts["USD"] - (amountsBefore.TryGetValue("USD", out var a) ? a : 0));
             Assert.Equal(1, counts["USD"] - (countsBefore.TryGetValue("USD", out var c) ? c : 0));
@@ -197,10 +197,10 @@ namespace BackEnd.Tests.Database
         {
             Func<long>[] counts = { db.GetNumListings, db.GetNumListingsWithVariations, db.GetNumListingsWithCompatibilities, db.GetNumOrders, db.GetNumTransactions, () => db.GetCountOfListings() };
             long[] before = counts.Select(count => count()).ToArray();
-            var item = ListingJobsTests.Item("14261", "I14-USE", withVariations: true);
+            var item = ListingJobsTests.Item("14261", "LAMP-USE", withVariations: true);
             item.SecondaryCategory = new CategoryType { CategoryID = "99" };
             ListingJobsTests.Import(db, item);
-            SaveOrder("I14-O6", "i14gus", true, Line("14261", "1", 10, 1), Line("14261", "2", 10, 1));
+            SaveOrder("ORDER-6", "acme_gus", true, Line("14261", "1", 10, 1), Line("14261", "2", 10, 1));
 
             Assert.Equal(new[] { 1L, 1, 1, 1, 2, 1 }, counts.Select((count, i) => count() - before[i]));
             Assert.True(db.GetNumActiveListings() >= 1 && db.GetCountOfActiveListings() >= 1 && db.GetNumCategoriesUsed() >= 1);

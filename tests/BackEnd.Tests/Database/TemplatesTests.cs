@@ -18,7 +18,7 @@ namespace BackEnd.Tests.Database
 
         public TemplatesTests(DatabaseFixture fixture) => this.fixture = fixture;
 
-        private DatabaseManager.SQLServerDatabaseManagerType Db => own ??= fixture.Start("Issue12Templates");
+        private DatabaseManager.SQLServerDatabaseManagerType Db => own ??= fixture.Start("AdTemplateCatalog");
 
         private static AdTemplateTagDOType Tag(string name, string html, bool isSystem = false)
         {

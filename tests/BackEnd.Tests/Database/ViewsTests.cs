@@ -23,7 +23,7 @@ namespace BackEnd.Tests.Database
 
         public ViewsTests(DatabaseFixture fixture) => this.fixture = fixture;
 
-        private DatabaseManager.SQLServerDatabaseManagerType Db => own ??= fixture.Start("Issue12Views");
+        private DatabaseManager.SQLServerDatabaseManagerType Db => own ??= fixture.Start("ViewCatalog");
 
         private static List<string> Names(DataTable dt, string column, string prefix = "")
         {
