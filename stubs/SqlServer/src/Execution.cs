@@ -504,7 +504,7 @@ namespace SqlServer
                 int open = s.FindIndex(x => x.IsSymbol("("));
                 IEnumerable<Token> columns = SqlTranslator.SplitCommas(s, open + 1, SqlTranslator.Close(s, open)).Select(SqlTranslator.KeyColumn).ToList();
                 string key = "CONSTRAINT " + new Token(TokenKind.Name, s[5].Value) + " PRIMARY KEY (" + string.Join(", ", columns) + ")";
-                this.RebuildTable(table, defs => defs.Add(SqlTranslator.Tokenize(key)));
+                this.EditTable(table, defs => defs.Add(SqlTranslator.Tokenize(key)), true);
             }
             else if (drop && s[4].IsWord("CONSTRAINT"))
             {
@@ -517,7 +517,7 @@ namespace SqlServer
 
                 if (constraint.Kind == "PK")
                 {
-                    this.RebuildTable(table, defs =>
+                    this.EditTable(table, defs =>
                     {
                         defs.RemoveAll(d => d[0].IsWord("CONSTRAINT") && d[1].Value.Equals(name, StringComparison.OrdinalIgnoreCase));
                         foreach (List<Token> def in defs)
@@ -528,7 +528,7 @@ namespace SqlServer
                                 def.RemoveRange(at, 4);
                             }
                         }
-                    });
+                    }, true);
                     return;
                 }
 
@@ -568,16 +568,24 @@ namespace SqlServer
         }
 
         /// <summary>
-        /// Rewrites a table's stored CREATE TABLE (SQLite's documented way to change a default).
+        /// Rewrites a table's stored CREATE TABLE (SQLite's documented way to change a default);
+        /// with rebuild, a change SQLite can't make in place (a primary key added or dropped).
         /// </summary>
-        private void EditTable(string table, Action<List<List<Token>>> edit)
+        private void EditTable(string table, Action<List<List<Token>>> edit, bool rebuild = false)
         {
             string sql = (string)this.db.Query("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = ? COLLATE NOCASE", table)[0][0];
             List<Token> t = SqlTranslator.Tokenize(sql);
             int open = t.FindIndex(x => x.IsSymbol("("));
             List<List<Token>> defs = SqlTranslator.SplitCommas(t, open + 1, SqlTranslator.Close(t, open));
             edit(defs);
-            string changed = "CREATE TABLE " + Quote(table) + " (" + string.Join(", ", defs.Select(SqlTranslator.Join)) + ")";
+            string definition = " (" + string.Join(", ", defs.Select(SqlTranslator.Join)) + ")";
+            if (rebuild)
+            {
+                this.RebuildTable(table, definition);
+                return;
+            }
+
+            string changed = "CREATE TABLE " + Quote(table) + definition;
             long version = (long)this.db.Query("PRAGMA schema_version")[0][0];
             this.db.Execute("PRAGMA writable_schema = ON");
             this.db.Execute("UPDATE sqlite_master SET sql = ? WHERE type = 'table' AND name = ? COLLATE NOCASE", changed, table);
@@ -586,24 +594,18 @@ namespace SqlServer
         }
 
         /// <summary>
-        /// Changes a table's definition where SQLite can't alter it in place (a primary key added
-        /// or dropped): a new table of the edited definition takes the rows, the old one goes, and
-        /// the new one takes its name, indexes and triggers. Nothing changes when a row breaks the
-        /// new definition.
+        /// Gives a table a new definition: a new table of that definition takes the rows, the old
+        /// one goes, and the new one takes its name, indexes and triggers. Nothing changes when a
+        /// row breaks the new definition.
         /// </summary>
-        private void RebuildTable(string table, Action<List<List<Token>>> edit)
+        private void RebuildTable(string table, string definition)
         {
-            string sql = (string)this.db.Query("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = ? COLLATE NOCASE", table)[0][0];
-            List<Token> t = SqlTranslator.Tokenize(sql);
-            int open = t.FindIndex(x => x.IsSymbol("("));
-            List<List<Token>> defs = SqlTranslator.SplitCommas(t, open + 1, SqlTranslator.Close(t, open));
-            edit(defs);
             List<string> dependents = this.db.Query("SELECT sql FROM sqlite_master WHERE type IN ('index', 'trigger') AND tbl_name = ? COLLATE NOCASE AND sql IS NOT NULL", table).Select(r => (string)r[0]).ToList();
             string rebuilt = "__rebuild_" + table;
             this.db.Execute("SAVEPOINT rebuild");
             try
             {
-                this.db.Execute("CREATE TABLE " + Quote(rebuilt) + " (" + string.Join(", ", defs.Select(SqlTranslator.Join)) + ")");
+                this.db.Execute("CREATE TABLE " + Quote(rebuilt) + definition);
                 string columns = string.Join(", ", this.db.Query("SELECT name FROM pragma_table_xinfo(?) WHERE hidden = 0", table).Select(r => Quote((string)r[0])));
                 this.db.Execute("INSERT INTO " + Quote(rebuilt) + " (" + columns + ") SELECT " + columns + " FROM " + Quote(table));
                 this.db.Execute("DROP TABLE " + Quote(table));
