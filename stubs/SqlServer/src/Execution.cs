@@ -519,11 +519,16 @@ namespace SqlServer
                 {
                     this.EditTable(table, defs =>
                     {
-                        defs.RemoveAll(d => d[0].IsWord("CONSTRAINT") && d[1].Value.Equals(name, StringComparison.OrdinalIgnoreCase));
-                        foreach (List<Token> def in defs)
+                        // A table's key is a definition of its own; a column's is CONSTRAINT name
+                        // PRIMARY KEY among the column's other constraints.
+                        foreach (List<Token> def in defs.ToList())
                         {
-                            int at = def.FindIndex(x => x.IsWord("CONSTRAINT"));
-                            if (at > 0 && def[at + 1].Value.Equals(name, StringComparison.OrdinalIgnoreCase) && def[at + 2].IsWord("PRIMARY"))
+                            int at = Enumerable.Range(0, Math.Max(0, def.Count - 1)).Where(i => def[i].IsWord("CONSTRAINT") && def[i + 1].Value.Equals(name, StringComparison.OrdinalIgnoreCase)).DefaultIfEmpty(-1).First();
+                            if (at == 0)
+                            {
+                                defs.Remove(def);
+                            }
+                            else if (at > 0)
                             {
                                 def.RemoveRange(at, 4);
                             }
