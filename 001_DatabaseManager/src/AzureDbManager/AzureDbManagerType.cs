@@ -21,8 +21,8 @@ namespace AzureDbManager
         /// </summary>
         public override void CreateAllTables(bool dropTableBeforeCreating = false)
         {
-            // The list of existing tables is read once here. The same array goes to every creator
-            // in the loop and is not refreshed after each drop or create.
+            // The list of existing tables is read here and read again after each drop. It is not
+            // refreshed after each create.
             string[] tableNames = GetListOfTableNames();
 
             foreach (string tableName in Enum.GetNames(typeof(TableNamesEnum)))
@@ -31,7 +31,10 @@ namespace AzureDbManager
                 TableNamesEnum tableNameEnum = (TableNamesEnum)Enum.Parse(typeof(TableNamesEnum), tableName);
 
                 if (dropTableBeforeCreating)
+                {
                     DropTable(tableNameEnum.ToString());
+                    tableNames = GetListOfTableNames();
+                }
 
                 // A member with no case here and no creator in the SQL Server class yields false,
                 // which fails this check.
