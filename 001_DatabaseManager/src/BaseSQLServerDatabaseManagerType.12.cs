@@ -649,6 +649,7 @@ namespace DatabaseManager
             }
             catch (Exception)
             {
+                throw;
             }
         }
         private void InsertAccountEntries(List<AccountEntryType> accountEntries)
