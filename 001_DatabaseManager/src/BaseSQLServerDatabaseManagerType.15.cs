@@ -397,7 +397,7 @@ namespace DatabaseManager
                 List<string> values = propertyNameAndValuesFilter[propertyName];
                 if (values.Count == 1)
                     selectSQL += string.Format(" AND {0} = @p{1}", QuoteIdentifier(propertyName), parameterNumber++);
-                else
+                else if (values.Count > 1)
                 {
                     selectSQL += string.Format(" AND {0} IN ({1})", QuoteIdentifier(propertyName), GetParameterNames(parameterNumber, values.Count));
                     parameterNumber += values.Count;
