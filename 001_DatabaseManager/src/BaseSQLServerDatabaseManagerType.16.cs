@@ -597,10 +597,12 @@ namespace DatabaseManager
                     // stored payment profile for this user and site is deleted.
                     if(paymentProfiles is object)
                     {
+                        foreach(var inputProfile in paymentProfiles)
+                        {
+                            _allProfileIDs.Remove(inputProfile.profileId);
+                        }
                         foreach(var paymentProfile in paymentProfiles)
                         {
-                            _allProfileIDs.Remove(paymentProfile.profileId);
-
                             var serviceMySqlResponse = new MySqlResponseType();
                             results = SavePaymentProfile(out serviceMySqlResponse, siteCode, eBayUserID, paymentProfile);
                             mySqlResponse.MergeResponse(serviceMySqlResponse);
