@@ -507,10 +507,15 @@ namespace DatabaseManager
                     // stored shipping profile for this site and account is deleted.
                     if (shippingPolicyProfiles != null)
                     {
+                        // Every sent ID is struck off first, so an early stop below never deletes
+                        // profiles that were sent but not reached.
+                        foreach (ShippingPolicyProfile sentProfile in shippingPolicyProfiles)
+                        {
+                            profileIDsToDelete.Remove(sentProfile.profileId);
+                        }
+
                         foreach (ShippingPolicyProfile shippingPolicyProfile in shippingPolicyProfiles)
                         {
-                            profileIDsToDelete.Remove(shippingPolicyProfile.profileId);
-
                             MySqlResponseType innerMySqlResponse = new MySqlResponseType();
                             returnValue = SaveShippingProfile(out innerMySqlResponse, siteCode, eBayUserID, shippingPolicyProfile);
 
