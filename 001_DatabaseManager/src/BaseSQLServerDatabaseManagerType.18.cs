@@ -242,7 +242,7 @@ namespace DatabaseManager
 			// Worked values: Min and Max both NULL give ''; Min 1 and Max 1 give "(1 business
 			// day)"; Min 3 and Max 3 give "(3 business days)"; Min 2 and Max 5 give "(2 to 5
 			// business days)".
-			string durationText = "CASE WHEN ShippingTimeMin IS NULL AND ShippingTimeMax IS NULL THEN '' WHEN ShippingTimeMax = 1 AND ShippingTimeMax = ShippingTimeMin THEN CONCAT('(', ShippingTimeMax, ' business day)') WHEN ShippingTimeMax = ShippingTimeMin THEN CONCAT('(', ShippingTimeMax, ' business days)') ELSE CONCAT('(', ShippingTimeMin, ' to ', ShippingTimeMax, ' business days)') END";
+			string durationText = "CASE WHEN ShippingTimeMin IS NULL AND ShippingTimeMax IS NULL THEN '' WHEN ShippingTimeMax = 1 AND ShippingTimeMax = ShippingTimeMin THEN '(' + CAST(ShippingTimeMax AS varchar(11)) + ' business day)' WHEN ShippingTimeMax = ShippingTimeMin THEN '(' + CAST(ShippingTimeMax AS varchar(11)) + ' business days)' ELSE '(' + ISNULL(CAST(ShippingTimeMin AS varchar(11)), '') + ' to ' + ISNULL(CAST(ShippingTimeMax AS varchar(11)), '') + ' business days)' END";
 			string selectSql;
 			// Product versions starting "9." or "10." build DescriptionEx with '+', all others
 			// with CONCAT. With '+', a NULL Description or ShippingService makes the whole
@@ -279,7 +279,7 @@ namespace DatabaseManager
 			string productVersion = "SELECT SERVERPROPERTY('ProductVersion')";
 			string productVersionResult = Convert.ToString(this.ExecuteSelectSQL(productVersion).Rows[0][0]);
 
-			string durationText = "CASE WHEN ShippingTimeMin IS NULL AND ShippingTimeMax IS NULL THEN '' WHEN ShippingTimeMax = 1 AND ShippingTimeMax = ShippingTimeMin THEN CONCAT('(', ShippingTimeMax, ' business day)') WHEN ShippingTimeMax = ShippingTimeMin THEN CONCAT('(', ShippingTimeMax, ' business days)') ELSE CONCAT('(', ShippingTimeMin, ' to ', ShippingTimeMax, ' business days)') END";
+			string durationText = "CASE WHEN ShippingTimeMin IS NULL AND ShippingTimeMax IS NULL THEN '' WHEN ShippingTimeMax = 1 AND ShippingTimeMax = ShippingTimeMin THEN '(' + CAST(ShippingTimeMax AS varchar(11)) + ' business day)' WHEN ShippingTimeMax = ShippingTimeMin THEN '(' + CAST(ShippingTimeMax AS varchar(11)) + ' business days)' ELSE '(' + ISNULL(CAST(ShippingTimeMin AS varchar(11)), '') + ' to ' + ISNULL(CAST(ShippingTimeMax AS varchar(11)), '') + ' business days)' END";
 			string selectSql;
 			if (productVersionResult.StartsWith("9.") || productVersionResult.StartsWith("10."))
 			{
