@@ -188,11 +188,14 @@ namespace DatabaseManager
             Dictionary<long, DataRow> dParentFolders = new Dictionary<long, DataRow>();
             foreach (DataRow dr in dtFolders.Rows)
                 dParentFolders.Add(Convert.ToInt64(dr["FolderID"]), dr);
+            Dictionary<long, string> dOriginalTitles = new Dictionary<long, string>();
+            foreach (DataRow dr in dtFolders.Rows)
+                dOriginalTitles.Add(Convert.ToInt64(dr["FolderID"]), Convert.ToString(dr["Title"]));
 
             foreach (DataRow dr in dtFolders.Rows)
             {
-                // Titles are rewritten in place in the same table they are read from, so a parent
-                // visited earlier may already hold a joined title when a child reads it.
+                // Titles are rewritten in place in the same table they are read from, so ancestor
+                // titles are taken from a copy made before any rewrite.
                 if (dr["ParentFolderID"] != DBNull.Value)
                 {
                     long id = Convert.ToInt64(dr["ParentFolderID"]);
@@ -205,7 +208,7 @@ namespace DatabaseManager
                             break;
 
                         DataRow drParent = dParentFolders[id];
-                        string title = Convert.ToString(drParent["Title"]);
+                        string title = dOriginalTitles[id];
                         dr["Title"] = title + " > " + dr["Title"];
                         if (drParent["ParentFolderID"] == DBNull.Value)
                             break;
