@@ -755,8 +755,8 @@ namespace DatabaseManager
                 }
                 else
                 {
-                    // Global settings are written with an empty SiteID, while the lookups above
-                    // match global rows with SiteID IS NULL.
+                    // SetFieldValue writes the empty SiteID of a global setting as NULL, matching
+                    // the lookups above that find global rows with SiteID IS NULL.
                     this.SetFieldValue(dr, "SiteID", String.Empty);   
                 }
 
@@ -771,8 +771,9 @@ namespace DatabaseManager
      
                 return response;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                HandleException(ex);
                 return response;
             }
             finally
