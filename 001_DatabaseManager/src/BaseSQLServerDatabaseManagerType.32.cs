@@ -672,7 +672,7 @@ namespace DatabaseManager
                 SetFieldValue(dataRow, "should_auto_renew", etsyListing.ShouldAutoRenew);
                 SetFieldValue(dataRow, "language", etsyListing.Language);
 
-                if (etsyListing.PaymentInfo != null)
+                if (etsyListing.PaymentInfo != null && etsyListing.PaymentInfo.Count > 0)
                 {
                     // only the first payment template's id goes on the listing row; the whole list
                     // is saved to its own table further down.
