@@ -528,7 +528,7 @@ namespace DatabaseManager
                 columnListText = lhs2 + thumbnail + rhs2;
             }
 
-            for (int i = 1; i <= 24; i++)
+            for (int i = 24; i >= 1; i--)
             {
                 string pictureLocColumnName = picturesTablePrefix + ".PictureLoc" + i;
 
