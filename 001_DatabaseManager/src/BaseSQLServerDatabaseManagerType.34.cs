@@ -275,9 +275,9 @@ namespace DatabaseManager
                 String _w_ThumbnailExpression = "ISNULL(" + pictureTableName + ".eBayUploadedPath," + pictureTableName + ".UploadedPath) AS Thumbnail";
                 listOfColumnsToDisplay = listOfColumnsToDisplay1 + _w_ThumbnailExpression + listOfColumnsToDisplay2;
             }
-            // Slots 1 to 24 are checked in order, and each present slot is replaced by its own
-            // subquery.
-            for (int iCount = 1; iCount <= 24; iCount++)
+            // Slots 24 down to 1 are checked, so a longer slot name is replaced before a shorter
+            // one that it starts with, and each present slot is replaced by its own subquery.
+            for (int iCount = 24; iCount >= 1; iCount--)
             {
                 String pictureLoc = pictureTableName + ".PictureLoc" + iCount;
                 if (listOfColumnsToDisplay.Contains(pictureLoc))
