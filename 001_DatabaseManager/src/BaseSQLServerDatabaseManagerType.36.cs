@@ -23,7 +23,7 @@ namespace DatabaseManager
 
             // 'true' and 'false' are string literals that SQL Server converts to bit when they are
             // compared with the flag columns.
-            string where = GetCountOfTransactionsWhereClause(siteCode);
+            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
 
             //NOT PAID AND NOT SHIPPED along with any given min and max unpaid days
             where += " AND " + listingsTableNameAndPrefix + ".IsPaid = 'false' AND " + listingsTableNameAndPrefix + ".IsShipped = 'false'";
