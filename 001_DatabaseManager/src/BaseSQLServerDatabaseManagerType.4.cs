@@ -439,6 +439,9 @@ namespace DatabaseManager
         /// </summary>
         public Dictionary<long, List<long>> GetFolderIDsForProductIDs(List<long> productIDsToProcess)
         {
+            if (productIDsToProcess == null || productIDsToProcess.Count == 0)
+                return new Dictionary<long, List<long>>();
+
             string commaSeparatedListOfProductIDs = Common.UtilsType.CollectionToCSV(productIDsToProcess);
 
             string SQL = "SELECT p.ProductID, fc.FolderID FROM FolderContents fc " +
@@ -469,6 +472,9 @@ namespace DatabaseManager
 
         public Dictionary<long, List<long>> GetFolderIDsForListingIDs(List<long> listingIDsToProcess)
         {
+            if (listingIDsToProcess == null || listingIDsToProcess.Count == 0)
+                return new Dictionary<long, List<long>>();
+
             string commaSeparatedListOfListingIDs = Common.UtilsType.CollectionToCSV(listingIDsToProcess);
 
             string SQL = "SELECT l.ListingID, fc.FolderID FROM FolderContents fc " +
