@@ -198,6 +198,10 @@ namespace DatabaseManager
             DataTable retTable = new DataTable();
             // A null list is treated as empty.
             var itemIDList = eBayItemIDs ?? new List<string>();
+            if (itemIDList.Count == 0)
+            {
+                return retTable;
+            }
             // One parameter is made per ID, named by position. Three IDs produce "IN
             // (@p1,@p2,@p3)", with @p1 holding the first ID.
             var parms = GetDbParameters(itemIDList.Count);
@@ -560,6 +564,7 @@ namespace DatabaseManager
             }
             catch (Exception exc)
             {
+                response.AddErrorMessage(exc.Message);
                 this.HandleException(exc);
             }
             finally
