@@ -23,6 +23,8 @@ namespace DatabaseManager
             parameters[0].Value = eBayListingDO.eBayItemID;
 
             DataTable dt = ExecuteSelectSQL(sql, parameters);
+            if (dt == null)
+                return false;
 
             DataRow dr = null;
             DataRow oldDr = null;
@@ -349,9 +351,9 @@ namespace DatabaseManager
                     var _ = SaveChanges(oldDr.Table, Common.TableNamesEnum.Listing.ToString(), "");
                 }
             }
-            // This runs after both saves but before IsOK is checked, so the earlier listing's data
-            // is deleted whether or not the save succeeded. The item ID passed is the old row's.
-            if (newBaseListingID > 0)
+            // This runs after both saves, and the earlier listing's data is deleted only when the
+            // save succeeded. The item ID passed is the old row's.
+            if (IsOK && newBaseListingID > 0)
             {
                 DeleteAllListingRelatedDataForItemID(newBaseListingID, oldDr["eBayItemID"] as string, false);
             }
