@@ -273,8 +273,8 @@ namespace DatabaseManager
 							// Folder membership is the FolderContents rows of content type
 							// ListingTemplate for this folder, matched against
 							// lt.ListingTemplateID, counting only rows whose ContentID is numeric.
-							// 1 = 1 is an always-true leading term.
-							String sql = $@"1 = 1 AND lt.ListingTemplateID IN (SELECT ContentID FROM {TableNamesEnum.FolderContents} WHERE ContentType = '{ContentTypeEnum.ListingTemplate}' AND FolderID = {userManagedFolder.FolderId} AND IsNumeric(ContentID) = 1)";
+							// Archived templates are not counted.
+							String sql = $@"lt.IsArchived = 'false' AND lt.ListingTemplateID IN (SELECT ContentID FROM {TableNamesEnum.FolderContents} WHERE ContentType = '{ContentTypeEnum.ListingTemplate}' AND FolderID = {userManagedFolder.FolderId} AND IsNumeric(ContentID) = 1)";
 
 							String sql2 = TransformSqlConditionForListingTemplates(sql, siteCode, ebayUserId, null, true);
 
