@@ -267,7 +267,6 @@ namespace DataObject
             {
                 if(isVisible != value)
                 {
-                    value = true;
                     SetNotifyingProperty(ref isVisible, value);
                     if (visibilityStateInitialized)
                     {
