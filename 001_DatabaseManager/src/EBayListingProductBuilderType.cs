@@ -109,7 +109,11 @@ namespace DatabaseManager
             if (product.AdTemplateID == null)
             {
                 // Then Create the template from the Item Description
-                product.AdTemplateID = CreateAdTemplateFromeBayDescription(item.Description, DbManager, logManager);
+                long createdTemplateId = CreateAdTemplateFromeBayDescription(item.Description, DbManager, logManager);
+                if (createdTemplateId != 0)
+                {
+                    product.AdTemplateID = createdTemplateId;
+                }
             }
 
             // A blank value becomes null and overwrites whatever was stored.
