@@ -135,14 +135,17 @@ namespace DatabaseManager
                 // ToString on an enum yields the member name rather than its numeric value.
                 shippingProfileDOType.ShippingType = item.ShippingDetails.ShippingType.ToString();
                 // Same format as the excluded locations: each entry followed by UtilsType.Comma.
-                stringBuilder = new StringBuilder();
-                foreach (string shipToLocation in item.ShipToLocations)
+                if (item.ShipToLocations != null)
                 {
-                    stringBuilder.Append(shipToLocation);
-                    stringBuilder.Append(UtilsType.Comma);
-                }
+                    stringBuilder = new StringBuilder();
+                    foreach (string shipToLocation in item.ShipToLocations)
+                    {
+                        stringBuilder.Append(shipToLocation);
+                        stringBuilder.Append(UtilsType.Comma);
+                    }
 
-                shippingProfileDOType.ShipToLocation = stringBuilder.ToString();
+                    shippingProfileDOType.ShipToLocation = stringBuilder.ToString();
+                }
                 // Domestic and international options share one list, told apart by IsDomestic;
                 // domestic options are always added first.
                 shippingProfileDOType.ShippingServiceOptions = new List<ShippingServiceOptionDOType>();
