@@ -17,8 +17,7 @@ namespace DatabaseManager
             string[] tableNames = GetListOfTableNames();
 
             // Every member name of TableNamesEnum is visited, and CreateShopifyTable decides which
-            // ones it builds. The tableNames snapshot is taken once, before any table is dropped
-            // or created.
+            // ones it builds. The tableNames snapshot is taken again after each table is dropped.
             foreach (string tableNameString in Enum.GetNames(typeof(TableNamesEnum)))
             {
                 // Parsing the name back gives the enum value that the switch in CreateShopifyTable
@@ -28,7 +27,10 @@ namespace DatabaseManager
                 // Each drop happens just before the matching create call, so tables are dropped
                 // one at a time in the order Enum.GetNames returns them.
                 if (dropTableBeforeCreating)
+                {
                     DropTable(tableName.ToString());
+                    tableNames = GetListOfTableNames();
+                }
 
                 // No try block surrounds this, so an exception from any create stops the remaining
                 // tables.
