@@ -228,10 +228,10 @@ namespace DatabaseManager
 			{
 				new SqlCommand(sql, conn).ExecuteNonQuery();
 
-				// eBayItemID is nullable, but a SQL Server unique index treats NULL as a value. So
-				// at most one Listing row may lack an item ID at a time, and a second such insert
-				// fails with a duplicate-key error. Every non-null item ID can appear only once.
-				sql = "CREATE UNIQUE INDEX UIDX_Listing_eBayItemID ON [Listing] (eBayItemID)";
+				// eBayItemID is nullable, and a SQL Server unique index treats NULL as a value, so
+				// the index is filtered to non-null item IDs. Any number of Listing rows may lack an
+				// item ID. Every non-null item ID can appear only once.
+				sql = "CREATE UNIQUE INDEX UIDX_Listing_eBayItemID ON [Listing] (eBayItemID) WHERE eBayItemID IS NOT NULL";
 				new SqlCommand(sql, conn).ExecuteNonQuery();
 
 				sql = "CREATE INDEX IDX_Listing_ProductID ON [Listing] (ProductID)";
