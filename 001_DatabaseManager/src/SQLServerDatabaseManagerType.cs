@@ -42,8 +42,8 @@ namespace DatabaseManager {
         /// </summary>
         private void CreateAllEbayTables(bool dropTableBeforeCreating = false)
         {
-            // The existing table names are read once, before any drop or create. The same array is
-            // then passed to every CreateTable call in the loop below.
+            // The existing table names are read before any drop or create, and read again after
+            // each drop. The current array is passed to every CreateTable call in the loop below.
             var tableNames = this.GetListOfTableNames();
             // Enum.GetNames returns the names in the order of their underlying values, so tables
             // are dropped and created in that order, one table at a time.
@@ -54,6 +54,7 @@ namespace DatabaseManager {
                 // all at once up front.
                 if (dropTableBeforeCreating) {
                     this.DropTable(tableNameEnum.ToString());
+                    tableNames = this.GetListOfTableNames();
                 }
                 // CreateTable returns false only when neither this class nor the Shopify or Etsy
                 // creators handle the enum value. This check reports that case by table name.
