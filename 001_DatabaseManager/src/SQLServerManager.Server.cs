@@ -63,14 +63,9 @@ namespace DatabaseManager
                 sqlService.Stop();
             }
 
-            if (sqlService.ServiceState == Microsoft.SqlServer.Management.Smo.Wmi.ServiceState.Stopped)
-            {
-                sqlService.Start();
-            }
-
             int maxIterationsAllowed = 15;
             int iteration = 0;
-            while (!IsServerRunning() && iteration < maxIterationsAllowed)
+            while (IsServerRunning() && iteration < maxIterationsAllowed)
             {
                 sqlService.Refresh();
                 iteration++;
