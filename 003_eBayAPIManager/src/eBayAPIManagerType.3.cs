@@ -65,14 +65,14 @@ namespace eBayAPIManager
                         {
                             //This can happen when many users are running the application at the same time and the refresh token is refreshed...for example 
                             //switching between dev, test, and prod.  Take this if we can...
-                            if (isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //Reacquire token and try again
                                 RefreshAccessToken(true);
                                 //The problem is that numberOfTries might be MAX_NUMBER_OF_CALLS...so we decrement it so we can try this again.
                                 //Since isTokenRefreshed is set to "true" this can only happen once before we re-throw the exception
                                 numberOfTries--;
-                                isTokenRefreshed = false;
+                                isTokenRefreshed = true;
                                 continue;
                             }
                             apiErrorStr = ex.Message;
@@ -500,11 +500,11 @@ namespace eBayAPIManager
                         //Else...we bring our dates a bit closer together and resubmit with the MaxNumOfDaysBackAllowed
                         TimeSpan totalTimeSpan = dtTo - dtFrom;
 
-                        // The service refused the window as too far back, so keep dtFrom and halve
-                        // the span. For example, an 8 day window from dtFrom becomes a 4 day
-                        // window, then 2, and so on, until a call succeeds or the service stops
-                        // sending the days-back parameter.
-                        dtTo = dtFrom.AddMilliseconds(totalTimeSpan.TotalMilliseconds / 2);
+                        // The service refused the window as too far back, so keep dtTo and move
+                        // dtFrom halfway towards it. For example, an 8 day window ending at dtTo
+                        // becomes a 4 day window, then 2, and so on, until a call succeeds, the
+                        // service stops sending the days-back parameter, or the window is empty.
+                        dtFrom = dtTo - TimeSpan.FromTicks(totalTimeSpan.Ticks / 2);
                     }
 
                 }
