@@ -34,7 +34,7 @@ namespace eBayAPIManager
         public ProductServiceEx(string endPoint)
         {
             Url = endPoint;
-            // base.GetWebRequest is called explicitly because the override below would return this
+            // base.GetWebRequest is called explicitly because the override below would read this
             // field, which is still null here. Url is assigned first so the proxy and the stored
             // request target the same endpoint.
             webRequest = base.GetWebRequest(new Uri(Url));
@@ -42,14 +42,24 @@ namespace eBayAPIManager
         }
 
         /// <summary>
-        /// Every call made through this proxy gets this one stored request, and the uri argument is
-        /// ignored. Headers set through the SetHeader methods therefore reach the wire only because
-        /// they sit on this instance. Changing Url after construction does not change where
-        /// requests go.
+        /// Every call made through this proxy gets a new request copied from the stored one, and the
+        /// uri argument is ignored. Headers set through the SetHeader methods therefore reach the
+        /// wire only because they sit on this instance. Changing Url after construction does not
+        /// change where requests go.
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            return webRequest;
+            WebRequest request = base.GetWebRequest(webRequest.RequestUri);
+            request.Method = webRequest.Method;
+            request.ContentType = webRequest.ContentType;
+            foreach (string key in webRequest.Headers.AllKeys)
+            {
+                if (!WebHeaderCollection.IsRestricted(key))
+                {
+                    request.Headers[key] = webRequest.Headers[key];
+                }
+            }
+            return request;
         }
 
         public void SetHeaderContentType(string headerValue)
@@ -194,12 +204,22 @@ namespace eBayAPIManager
         }
 
         /// <summary>
-        /// The same stored request is returned for every call, and uri is ignored. Headers set
-        /// earlier on this instance go out with each call.
+        /// A new copy of the stored request is returned for every call, and uri is ignored. Headers
+        /// set earlier on this instance go out with each call.
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            return webRequest;
+            WebRequest request = base.GetWebRequest(webRequest.RequestUri);
+            request.Method = webRequest.Method;
+            request.ContentType = webRequest.ContentType;
+            foreach (string key in webRequest.Headers.AllKeys)
+            {
+                if (!WebHeaderCollection.IsRestricted(key))
+                {
+                    request.Headers[key] = webRequest.Headers[key];
+                }
+            }
+            return request;
         }
 
         public void SetHeaderContentType(string headerValue)
@@ -339,18 +359,28 @@ namespace eBayAPIManager
         public ShoppingEx(string endPoint)
         {
             Url = endPoint;
-            // base.GetWebRequest is used because the override would return the not-yet-assigned
+            // base.GetWebRequest is used because the override would read the not-yet-assigned
             // field. Url must be set before this line so both agree on the endpoint.
             webRequest = base.GetWebRequest(new Uri(Url));
         }
 
         /// <summary>
-        /// Every call reuses this single request and ignores uri, so all headers added on this
-        /// instance apply to it.
+        /// Every call gets a new copy of this single request and ignores uri, so all headers added
+        /// on this instance apply to it.
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            return webRequest;
+            WebRequest request = base.GetWebRequest(webRequest.RequestUri);
+            request.Method = webRequest.Method;
+            request.ContentType = webRequest.ContentType;
+            foreach (string key in webRequest.Headers.AllKeys)
+            {
+                if (!WebHeaderCollection.IsRestricted(key))
+                {
+                    request.Headers[key] = webRequest.Headers[key];
+                }
+            }
+            return request;
         }
         public void SetHeaderContentType(string headerValue)
         {
