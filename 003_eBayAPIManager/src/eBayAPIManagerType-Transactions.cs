@@ -198,7 +198,7 @@ namespace eBayAPIManager
 
                 var tryCount = 0;
                 var errorString = (string)null;
-                var canRefreshIafToken = false;
+                var canRefreshIafToken = true;
 
                 // The proxy is created per call for the named API operation and site, and is
                 // disposed when the using block exits, including when the call throws.
@@ -372,7 +372,7 @@ namespace eBayAPIManager
 
                 var tryCount = 0;
                 var errorString = (string)null;
-                var canRefreshIafToken = false;
+                var canRefreshIafToken = true;
 
                 // The same single-attempt call pattern as GetOrders: one attempt, one token
                 // refresh on an expired-token message, and the last error message kept for the
@@ -528,7 +528,7 @@ namespace eBayAPIManager
 
                 var tryCount = 0;
                 var errorString = (string)null;
-                var canRefreshIafToken = false;
+                var canRefreshIafToken = true;
 
                 using (var service = PrepareCall(eBayAPICallName.CompleteSale.ToString(), eBaySiteId)) {
 
@@ -697,7 +697,7 @@ namespace eBayAPIManager
 
                 var tryCount = 0;
                 var errorString = (string)null;
-                var canRefreshIafToken = false;
+                var canRefreshIafToken = true;
 
                 using (var service = PrepareCall(eBayAPICallName.CompleteSale.ToString(), eBaySiteId)) {
 
@@ -851,7 +851,7 @@ namespace eBayAPIManager
 
                 var tryCount = 0;
                 var errorString = (string)null;
-                var canRefreshIafToken = false;
+                var canRefreshIafToken = true;
 
                 // The call name passed to PrepareCall must match the operation invoked below it.
                 // Here it is LeaveFeedback, and the three order methods above use CompleteSale.

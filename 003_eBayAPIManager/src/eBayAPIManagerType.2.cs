@@ -90,14 +90,14 @@ namespace eBayAPIManager
                         catch (Exception ex)
                         {
                             // The message is compared without regard to case against
-                            // ExpiredIAFToken. Only when hasTryRefreshToken is set does this path
+                            // ExpiredIAFToken. Only while hasTryRefreshToken is unset does this path
                             // refresh the token and run the call again with the attempt not
-                            // counted, and clearing the flag limits that to one refresh.
-                            if (hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
+                            // counted, and setting the flag limits that to one refresh.
+                            if (!hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
                             {
                                 RefreshAccessToken(true);
                                 attempts--;
-                                hasTryRefreshToken = false;
+                                hasTryRefreshToken = true;
                                 continue;
                             }
                             errorString = ex.Message;
@@ -233,11 +233,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
+                            if (!hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
                             {
                                 RefreshAccessToken(true);
                                 attempts--;
-                                hasTryRefreshToken = false;
+                                hasTryRefreshToken = true;
                                 continue;
                             }
                             errorString = ex.Message;
@@ -405,11 +405,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
+                            if (!hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
                             {
                                 RefreshAccessToken(true);
                                 attempts--;
-                                hasTryRefreshToken = false;
+                                hasTryRefreshToken = true;
                                 continue;
                             }
                             errorString = ex.Message;
@@ -529,11 +529,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
+                            if (!hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
                             {
                                 RefreshAccessToken(true);
                                 attempts--;
-                                hasTryRefreshToken = false;
+                                hasTryRefreshToken = true;
                                 continue;
                             }
                             errorString = ex.Message;
@@ -694,11 +694,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
+                            if (!hasTryRefreshToken && (ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())))
                             {
                                 RefreshAccessToken(true);
                                 attempts--;
-                                hasTryRefreshToken = false;
+                                hasTryRefreshToken = true;
                                 continue;
                             }
                             errorString = ex.Message;

@@ -300,14 +300,14 @@ namespace eBayAPIManager
                         {
                             //This can happen when many users are running the application at the same time and the refresh token is refreshed...for example 
                             //switching between dev, test, and prod.  Take this if we can...
-                            if (isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //Reacquire token and try again
                                 RefreshAccessToken(true);
                                 //The problem is that numberOfTries might be MAX_NUMBER_OF_CALLS...so we decrement it so we can try this again.
                                 //Since isTokenRefreshed is set to "true" this can only happen once before we re-throw the exception
                                 numberOfTries--;
-                                isTokenRefreshed = false;
+                                isTokenRefreshed = true;
                                 continue;
                             }
                             apiErrorStr = ex.Message;
@@ -589,14 +589,14 @@ namespace eBayAPIManager
                         {
                             //This can happen when many users are running the application at the same time and the refresh token is refreshed...for example 
                             //switching between dev, test, and prod.  Take this if we can...
-                            if (isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //Reacquire token and try again
                                 RefreshAccessToken(true);
                                 //The problem is that numberOfTries might be MAX_NUMBER_OF_CALLS...so we decrement it so we can try this again.
                                 //Since isTokenRefreshed is set to "true" this can only happen once before we re-throw the exception
                                 numberOfTries--;
-                                isTokenRefreshed = false;
+                                isTokenRefreshed = true;
                                 continue;
                             }
                             apiErrorStr = ex.Message;
@@ -741,14 +741,14 @@ namespace eBayAPIManager
                         {
                             //This can happen when many users are running the application at the same time and the refresh token is refreshed...for example 
                             //switching between dev, test, and prod.  Take this if we can...
-                            if (isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenRefreshed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //Reacquire token and try again
                                 RefreshAccessToken(true);
                                 //The problem is that numberOfTries might be MAX_NUMBER_OF_CALLS...so we decrement it so we can try this again.
                                 //Since isTokenRefreshed is set to "true" this can only happen once before we re-throw the exception
                                 numberOfTries--;
-                                isTokenRefreshed = false;
+                                isTokenRefreshed = true;
                                 continue;
                             }
                             apiErrorStr = ex.Message;

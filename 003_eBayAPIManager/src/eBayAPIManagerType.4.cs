@@ -122,18 +122,18 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            // This branch runs only when bTriedToRefreshAccessToken is already
-                            // true. When it matches an expired-token message, the token is
+                            // This branch runs only while bTriedToRefreshAccessToken is still
+                            // false. When it matches an expired-token message, the token is
                             // refreshed and nTry is decremented so the same attempt is repeated.
-                            // The flag is then cleared, which allows at most one refresh before
+                            // The flag is then set, which allows at most one refresh before
                             // the next failure falls through to the else branch. The message
                             // comparison ignores case and requires an exact match, so extra text
                             // around the message does not count.
-                            if (bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
+                            if (!bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
                                 nTry--;
-                                bTriedToRefreshAccessToken = false;
+                                bTriedToRefreshAccessToken = true;
                             }
                             else
                             {
@@ -293,11 +293,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
+                            if (!bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
                                 nTry--;
-                                bTriedToRefreshAccessToken = false;
+                                bTriedToRefreshAccessToken = true;
                             }
                             else
                             {
@@ -439,11 +439,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
+                            if (!bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
                                 nTry--;
-                                bTriedToRefreshAccessToken = false;
+                                bTriedToRefreshAccessToken = true;
                             }
                             else
                             {
@@ -597,11 +597,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
+                            if (!bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
                                 nTry--;
-                                bTriedToRefreshAccessToken = false;
+                                bTriedToRefreshAccessToken = true;
                             }
                             else
                             {
@@ -743,11 +743,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
+                            if (!bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
                                 nTry--;
-                                bTriedToRefreshAccessToken = false;
+                                bTriedToRefreshAccessToken = true;
                             }
                             else
                             {
@@ -880,11 +880,11 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
+                            if (!bTriedToRefreshAccessToken && ex.Message.ToLower().Equals(eBayAPIManagerType.ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
                                 nTry--;
-                                bTriedToRefreshAccessToken = false;
+                                bTriedToRefreshAccessToken = true;
                             }
                             else
                             {

@@ -65,7 +65,7 @@ namespace eBayAPIManager
 
                 var callCount = 0;
                 string errorMessage = null;
-                var tryRefreshingAccessToken = false;
+                var tryRefreshingAccessToken = true;
 
                 using (proxy)
                 {
@@ -239,7 +239,7 @@ namespace eBayAPIManager
 
                 var callCount = 0;
                 string errorMessage = null;
-                var tryRefreshingAccessToken = false;
+                var tryRefreshingAccessToken = true;
 
                 using (proxy)
                 {
@@ -368,7 +368,7 @@ namespace eBayAPIManager
 
                 var callCount = 0;
                 string errorMessage = null;
-                var tryRefreshingAccessToken = false;
+                var tryRefreshingAccessToken = true;
 
                 using (proxy)
                 {
@@ -533,7 +533,7 @@ namespace eBayAPIManager
 
                 var callCount = 0;
                 string errorMessage = null;
-                var tryRefreshingAccessToken = false;
+                var tryRefreshingAccessToken = true;
 
                 using (proxy)
                 {
@@ -707,7 +707,7 @@ namespace eBayAPIManager
 
                 var callCount = 0;
                 string errorMessage = null;
-                var tryRefreshingAccessToken = false;
+                var tryRefreshingAccessToken = true;
 
                 using (proxy)
                 {

@@ -88,10 +88,10 @@ namespace eBayAPIManager {
                         catch (Exception ex) {
                             // The message comparison ignores case, since both sides are lowered
                             // before Equals.
-                            if (IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
+                            if (!IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
                                 RefreshAccessToken(true);  // i.e. Call API using an updated Token
                                 NumberofRetries--;
-                                IsMaybeIAFExiredTokenprocessed = false;
+                                IsMaybeIAFExiredTokenprocessed = true;
                                 continue;
                             }
 
@@ -212,10 +212,10 @@ namespace eBayAPIManager {
                             break;
                         }
                         catch (Exception ex) {
-                            if (IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
+                            if (!IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
                                 RefreshAccessToken(true);  // i.e. Call API using an updated Token
                                 NumberofRetries--;
-                                IsMaybeIAFExiredTokenprocessed = false;
+                                IsMaybeIAFExiredTokenprocessed = true;
                                 continue;
                             }
 
@@ -355,10 +355,10 @@ namespace eBayAPIManager {
                             break;
                         }
                         catch (Exception ex) {
-                            if (IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
+                            if (!IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
                                 RefreshAccessToken(true);  // i.e. Call API using an updated Token
                                 NumberofRetries--;
-                                IsMaybeIAFExiredTokenprocessed = false;
+                                IsMaybeIAFExiredTokenprocessed = true;
                                 continue;
                             }
 
@@ -455,10 +455,10 @@ namespace eBayAPIManager {
                             break;
                         }
                         catch (Exception ex) {
-                            if (IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
+                            if (!IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
                                 RefreshAccessToken(true);  // i.e. Call API using an updated Token
                                 NumberofRetries--;
-                                IsMaybeIAFExiredTokenprocessed = false;
+                                IsMaybeIAFExiredTokenprocessed = true;
                                 continue;
                             }
 
@@ -548,10 +548,10 @@ namespace eBayAPIManager {
                             // This call also writes each caught exception to the log before
                             // handling it.
                             LogManagerType.LogException(LogManager, ex);
-                            if (IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
+                            if (!IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
                                 RefreshAccessToken(true);  // i.e. Call API using an updated Token
                                 NumberofRetries--;
-                                IsMaybeIAFExiredTokenprocessed = false;
+                                IsMaybeIAFExiredTokenprocessed = true;
                                 continue;
                             }
 
@@ -638,10 +638,10 @@ namespace eBayAPIManager {
                             break;
                         }
                         catch (Exception ex) {
-                            if (IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
+                            if (!IsMaybeIAFExiredTokenprocessed && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower())) {
                                 RefreshAccessToken(true);  // i.e. Call API using an updated Token
                                 NumberofRetries--;
-                                IsMaybeIAFExiredTokenprocessed = false;
+                                IsMaybeIAFExiredTokenprocessed = true;
                                 continue;
                             }
 

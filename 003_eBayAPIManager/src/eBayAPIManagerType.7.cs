@@ -125,17 +125,17 @@ namespace eBayAPIManager
                         {
                             // The message must equal the expected text as a whole, ignoring case;
                             // a message that only contains it does not match.
-                            if (isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //do refresh token and make the api call again
                                 RefreshAccessToken(true);
                                 // Decrementing x undoes the increment above, so the loop condition
                                 // allows one more attempt with the refreshed token.
                                 x--;
-                                // Clearing the flag means a second expired-token message on the
+                                // Setting the flag means a second expired-token message on the
                                 // retried call falls through to the normal error handling instead
                                 // of refreshing again.
-                                isTokenFailCaseChecked = false;
+                                isTokenFailCaseChecked = true;
                                 continue;
                             }
                             // Only the most recent failure message is kept; it becomes the error
@@ -261,12 +261,12 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //do refresh token and make the api call again
                                 RefreshAccessToken(true);
                                 x--;
-                                isTokenFailCaseChecked = false;
+                                isTokenFailCaseChecked = true;
                                 continue;
                             }
                             strApiError = ex.Message;
@@ -380,12 +380,12 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //do refresh token and make the api call again
                                 RefreshAccessToken(true);
                                 x--;
-                                isTokenFailCaseChecked = false;
+                                isTokenFailCaseChecked = true;
                                 continue;
                             }
                             strApiError = ex.Message;
@@ -486,12 +486,12 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //do refresh token and make the api call again
                                 RefreshAccessToken(true);
                                 x--;
-                                isTokenFailCaseChecked = false;
+                                isTokenFailCaseChecked = true;
                                 continue;
                             }
                             strApiError = ex.Message;
@@ -592,12 +592,12 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //do refresh token and make the api call again
                                 RefreshAccessToken(true);
                                 x--;
-                                isTokenFailCaseChecked = false;
+                                isTokenFailCaseChecked = true;
                                 continue;
                             }
                             strApiError = ex.Message;
@@ -700,12 +700,12 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!isTokenFailCaseChecked && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 //do refresh token and make the api call again
                                 RefreshAccessToken(true);
                                 x--;
-                                isTokenFailCaseChecked = false;
+                                isTokenFailCaseChecked = true;
                                 continue;
                             }
                             strApiError = ex.Message;

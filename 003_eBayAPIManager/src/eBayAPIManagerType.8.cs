@@ -52,7 +52,7 @@ namespace eBayAPIManager
                 int retryCount = 0;
                 const int maxRetryAttempts = 1;
                 string eBayAPIErrorMessage = null;
-                bool forceRefreshToken = false;
+                bool forceRefreshToken = true;
 
                 // Make the method call.
                 using (ProductMetadataServiceRef.ProductMetadataService productMetadataService = PrepareCallForProductMetadataService(eBaySiteId, eBayAPIProductMetadataCallName.getCompatibilitySearchValuesBulk.ToString()))
@@ -71,9 +71,7 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            // forceRefreshToken starts false and nothing in this method sets it to
-                            // true, so this branch never runs here. If it were enabled, the
-                            // retryCount decrement would give the call a fresh attempt after the
+                            // The retryCount decrement gives the call a fresh attempt after the
                             // refresh. Clearing the flag limits that to one refresh, which keeps a
                             // token that stays expired from looping forever.
                             if (forceRefreshToken && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
@@ -197,7 +195,7 @@ namespace eBayAPIManager
                 int retryCount = 0;
                 const int maxRetryAttempts = 1;
                 string eBayAPIErrorMessage = null;
-                bool forceRefreshToken = false;
+                bool forceRefreshToken = true;
 
                 // Make the method call.
                 using (ProductMetadataServiceRef.ProductMetadataService productMetadataService = PrepareCallForProductMetadataService(eBaySiteId, eBayAPICallName.getProductSearchNames.ToString()))
@@ -360,7 +358,7 @@ namespace eBayAPIManager
                 int retryCount = 0;
                 const int maxRetryAttempts = 1;
                 string eBayAPIErrorMessage = null;
-                bool forceRefreshToken = false;
+                bool forceRefreshToken = true;
 
                 // Make the method call.
                 using (ProductServiceRef.ProductService productService = PrepareCallForProductService(eBayAPICallName.findProducts.ToString(), eBaySiteId))
@@ -503,7 +501,7 @@ namespace eBayAPIManager
                 int retryCount = 0;
                 const int maxRetryAttempts = 1;
                 string eBayAPIErrorMessage = null;
-                bool forceRefreshToken = false;
+                bool forceRefreshToken = true;
 
                 // Make the method call.
                 using (ProductServiceRef.ProductService productService = PrepareCallForProductService(eBayAPICallName.findCompatibilitiesBySpecification.ToString(), eBaySiteId))
@@ -629,7 +627,7 @@ namespace eBayAPIManager
                 int retryCount = 0;
                 const int maxRetryAttempts = 1;
                 string eBayAPIErrorMessage = null;
-                bool forceRefreshToken = false;
+                bool forceRefreshToken = true;
 
                 // Make the method call.
                 using (ProductServiceRef.ProductService productService = PrepareCallForProductService(eBayAPICallName.getProductDetails.ToString(), eBaySiteId))
@@ -755,7 +753,7 @@ namespace eBayAPIManager
                 int retryCount = 0;
                 const int maxRetryAttempts = 1;
                 string eBayAPIErrorMessage = null;
-                bool forceRefreshToken = false;
+                bool forceRefreshToken = true;
 
                 // Make the method call.
                 using (SellerProfilesManagementServiceRef.SellerProfilesManagementService sellerProfilesManagementService = PrepareCallForSellerProfilesManagementService(eBayAPICallName.getSellerProfiles.ToString(), eBaySiteId))

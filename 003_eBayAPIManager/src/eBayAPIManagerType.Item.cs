@@ -99,7 +99,7 @@ namespace eBayAPIManager
                 eBayAPIInterfaceService service = PrepareCall(eBayAPICallName.ReviseItem.ToString(), eBaySiteId);
                 int retryCount = 0; //RetryCount 
                 string errorMessage = null;
-                bool refreshApiCred = false;
+                bool refreshApiCred = true;
                 using (service)
                 {
                     // The loop body runs once, because retryCount goes to 1 on the first pass. On
@@ -234,7 +234,7 @@ namespace eBayAPIManager
                 eBayAPIInterfaceService service = PrepareCall(eBayAPICallName.ReviseFixedPriceItem.ToString(), eBaySiteId);
                 int retryCount = 0; //RetryCount 
                 string errorMessage = null;
-                bool refreshApiCred = false;
+                bool refreshApiCred = true;
                 using (service)
                 {
                     // This loop makes one attempt, with the same token-refresh and usage-limit
@@ -369,7 +369,7 @@ namespace eBayAPIManager
                 eBayAPIInterfaceService service = PrepareCall(eBayAPICallName.RelistItem.ToString(), eBaySiteId);
                 int retryCount = 0; //RetryCount 
                 string errorMessage = null;
-                bool refreshApiCred = false;
+                bool refreshApiCred = true;
                 using (service)
                 {
                     // There is one attempt and no per-call timing log, unlike the revise methods.
@@ -484,7 +484,7 @@ namespace eBayAPIManager
                 eBayAPIInterfaceService service = PrepareCall(eBayAPICallName.RelistFixedPriceItem.ToString(), eBaySiteId);
                 int retryCount = 0; //RetryCount 
                 string errorMessage = null;
-                bool refreshApiCred = false;
+                bool refreshApiCred = true;
                 using (service)
                 {
                     // There is one attempt, with the same refresh and usage-limit handling.
@@ -603,7 +603,7 @@ namespace eBayAPIManager
                 eBayAPIInterfaceService service = PrepareCall(eBayAPICallName.EndItem.ToString(), eBaySiteId);
                 int retryCount = 0; //RetryCount 
                 string errorMessage = null;
-                bool refreshApiCred = false;
+                bool refreshApiCred = true;
                 using (service)
                 {
                     // There is one attempt, with the same refresh and usage-limit handling.
@@ -722,7 +722,7 @@ namespace eBayAPIManager
                 eBayAPIInterfaceService service = PrepareCall(eBayAPICallName.GetAllBidders.ToString(), eBaySiteId);
                 int retryCount = 0; //RetryCount 
                 string errorMessage = null;
-                bool refreshApiCred = false;
+                bool refreshApiCred = true;
                 using (service)
                 {
                     // There is one attempt, with the same refresh and usage-limit handling.

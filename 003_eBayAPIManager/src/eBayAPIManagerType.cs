@@ -718,14 +718,14 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (hasRetriedForExpiredIAFToken && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!hasRetriedForExpiredIAFToken && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
 
                                 // Undoing the increment means a token-refresh retry does not use
                                 // up one of the MAX_RETRY_COUNT attempts.
                                 --retryCount;
-                                hasRetriedForExpiredIAFToken = false;
+                                hasRetriedForExpiredIAFToken = true;
                                 continue;
                             }
 
@@ -877,12 +877,12 @@ namespace eBayAPIManager
                         }
                         catch (Exception ex)
                         {
-                            if (hasRetriedForExpiredIAFToken && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
+                            if (!hasRetriedForExpiredIAFToken && ex.Message.ToLower().Equals(ExpiredIAFToken.ToLower()))
                             {
                                 RefreshAccessToken(true);
 
                                 --retryCount;
-                                hasRetriedForExpiredIAFToken = false;
+                                hasRetriedForExpiredIAFToken = true;
                                 continue;
                             }
 
