@@ -304,17 +304,22 @@ namespace DatabaseManager
                     var profileIDsInDB = GetAllProfileIDs(ProfileType.RETURN_POLICY, siteCode, eBayUserID);
 
                     if (returnPolicyProfiles != null)
+                    {
+                        foreach (ReturnPolicyProfile sentProfile in returnPolicyProfiles)
+                        {
+                            profileIDsInDB.Remove(sentProfile.profileId);
+                        }
                         foreach (ReturnPolicyProfile returnPolicyProfile in returnPolicyProfiles)
                         {
-                            profileIDsInDB.Remove(returnPolicyProfile.profileId);
                             MySqlResponseType mySqlResponse2 = new MySqlResponseType();
                             retVal = SaveReturnPolicyProfile(out mySqlResponse2, siteCode, eBayUserID, returnPolicyProfile);
                             mySqlResponse.MergeResponse(mySqlResponse2);
-                            // The loop stops at the first failed save, but the deletion step below
-                            // still runs with the IDs that have not been removed yet.
+                            // The loop stops at the first failed save. Every sent ID was struck
+                            // off above, so the deletion step below removes only unsent profiles.
                             if (!retVal)
                                 break;
                         }
+                    }
 
                     if (deleteRemaining)
                         DeleteAllProfilesByIDsIn(ProfileType.RETURN_POLICY, siteCode, eBayUserID, profileIDsInDB);
