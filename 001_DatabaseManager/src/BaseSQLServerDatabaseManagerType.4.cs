@@ -535,6 +535,9 @@ namespace DatabaseManager
         /// </summary>
         public Dictionary<long, List<long>> GetFolderIDsForListingTemplateIDs(List<long> listingTemplateIDsToProcess)
         {
+            if (listingTemplateIDsToProcess == null || listingTemplateIDsToProcess.Count == 0)
+                return new Dictionary<long, List<long>>();
+
             string commaSeparatedListOfListingTemplateIDs = Common.UtilsType.CollectionToCSV(listingTemplateIDsToProcess);
 
             string SQL = "SELECT lt.ListingTemplateID, fc.FolderID FROM FolderContents fc " +
@@ -569,6 +572,8 @@ namespace DatabaseManager
         /// </summary>
         public Dictionary<string, List<long>> GetFolderIDsForOrderLineItemIDs(FolderTypeEnum folderType, List<string> orderLineItemIDsToProcess) // string = OrderLineItemID;  returns a map of OrderLineItemIDs to a List of FolderIDs
         {/* orderLineItemIDsToProcess is a list of strings - nned to encode them e.g. '100410003378-0!25'  */
+            if (orderLineItemIDsToProcess == null || orderLineItemIDsToProcess.Count == 0)
+                return new Dictionary<string, List<long>>();
 
             string commaSeparatedListOfOLIIds = Common.UtilsType.CollectionToCSV(orderLineItemIDsToProcess, true);
 
