@@ -727,7 +727,7 @@ namespace DatabaseManager
             }
 
             // replace PictureLoc with subquery on Pictures table to obtain local picture locations
-            for (int i = 1; i <= 24; i++)
+            for (int i = 24; i >= 1; i--)
             {
                 // Covers PictureLoc1 through PictureLoc24, each mapped to the local path of the
                 // picture at the same Sno.
