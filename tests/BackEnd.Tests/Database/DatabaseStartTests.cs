@@ -48,6 +48,19 @@ namespace BackEnd.Tests.Database
         }
 
         [Fact]
+        public void RecreatingTheTablesOfAStartedDatabaseLeavesEveryTableInPlace()
+        {
+            var db = fixture.Start("Recreate");
+            db.CreateAllTables(true);
+
+            string[] tables = db.GetListOfTableNames();
+            foreach (string name in Enum.GetNames(typeof(TableNamesEnum)))
+            {
+                Assert.Contains(name, tables, StringComparer.OrdinalIgnoreCase);
+            }
+        }
+
+        [Fact]
         public void ASecondStartOnTheSameDatabaseKeepsTheTablesAndAddsNoDefaultRowTwice()
         {
             var first = fixture.Start("StartTwice");

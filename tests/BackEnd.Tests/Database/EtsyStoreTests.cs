@@ -61,7 +61,7 @@ namespace BackEnd.Tests.Database
                 + "'Images':[{'listing_image_id':62,'listing_id':501,'rank':2,'full_height':800},{'listing_image_id':61,'listing_id':501,'rank':1,'hex_code':'FF0000'}],"
                 + "'PaymentInfo':{'results':[{'payment_template_id':41,'user_id':7,'allow_paypal':true,'paypal_email':'p@x.org'}]},"
                 + "'ShippingTemplate':{'shipping_template_id':51,'title':'Std','user_id':7,'processing_days_display_label':'1-3 days'}},"
-                + "{'listing_id':502,'state':'draft','user_id':7,'title':'Anvil','quantity':1,'when_made':'made_to_order'}]}";
+                + "{'listing_id':502,'state':'draft','user_id':7,'title':'Anvil','quantity':1,'when_made':'made_to_order','PaymentInfo':{'results':[]}}]}";
             var listings = EtsyListing.CreateFromApiResponse(JObject.Parse(json));
 
             Assert.True(db.SaveEtsyListings(listings));

@@ -100,6 +100,29 @@ namespace BackEnd.Tests.Database
         }
 
         [Fact]
+        public void APathNamesEachAncestorOnceWhenTheParentSortsBeforeTheChild()
+        {
+            var db = fixture.Db;
+            long attic = NewFolder(db, FolderTypeEnum.ePriceResearch, "Lst Attic");
+            long boxes = NewFolder(db, FolderTypeEnum.ePriceResearch, "Lst Boxes", attic);
+            NewFolder(db, FolderTypeEnum.ePriceResearch, "Lst Clocks", boxes);
+
+            Assert.Equal(new[] { "Lst Attic", "Lst Attic > Lst Boxes", "Lst Attic > Lst Boxes > Lst Clocks" },
+                Titles(db.GetAllUserFolderPaths(FolderTypeEnum.ePriceResearch, false, null)));
+        }
+
+        [Fact]
+        public void AHiddenFolderStaysHiddenAndItsStateIsSaved()
+        {
+            var folder = new FolderDO(FolderTypeEnum.ePriceResearch, ViewTypeEnum.LISTINGS) { FolderId = 4711 };
+            folder.IsVisible = false;
+
+            Assert.False(folder.IsVisible);
+            DataTable saved = fixture.Db.GetSettingValueForSettingNameStartingWith(SettingNameEnum.FolderVisibilityState + "%_ePriceResearch_False_4711");
+            Assert.Equal("False", saved.Rows.Cast<DataRow>().Single()["SettingValue"]);
+        }
+
+        [Fact]
         public void ItemsAreAddedRemovedAndMovedBetweenFolders()
         {
             var db = fixture.Db;

@@ -69,6 +69,9 @@ namespace BackEnd.Tests.Database
             {
                 db.SaveView(grid.Type, "Vw every column", false, false, true, "ann", grid.Columns);
                 Assert.NotNull(db.ExecuteSelectSQL(grid.Sql("Vw every column")));
+                // Picture slot 10 without slot 1, whose name it starts with.
+                db.SaveView(grid.Type, "Vw slot ten", false, false, true, "ann", new List<ViewColumnDO> { Column(TableNamesEnum.Pictures, "PictureLoc10") });
+                Assert.NotNull(db.ExecuteSelectSQL(grid.Sql("Vw slot ten")));
             }
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfProducts(), c => c.TableName == TableNamesEnum.AdTemplates && c.ColumnName == "HTMLContent");
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfListingTemplates(), c => c.TableName == TableNamesEnum.AdTemplates && c.IsHidden);

@@ -124,6 +124,11 @@ namespace BackEnd.Tests.Shopify
             Assert.Equal(905684977, level.LocationId);
             Assert.Equal(6, level.Available);
             Assert.Equal(2024, level.UpdatedAt.Year);
+
+            // An untracked item's level has no count.
+            ShopifyInventoryLevel untracked = InventoryLevelCreator.CreateModel(JObject.Parse(
+                "{'inventory_item_id':808950811,'location_id':905684977,'available':null,'updated_at':'2024-01-02T10:00:00Z'}"));
+            Assert.Equal(0, untracked.Available);
         }
 
         /// <summary>
