@@ -18,7 +18,7 @@ namespace eBayServer
         private const int MaxSellerListDays = 120;
 
         /// <summary>
-        /// GetSellerEvents' modification time range may span this many days at most.
+        /// GetSellerEvents' modification time range may start this many days back at most.
         /// </summary>
         private const int MaxSellerEventsDays = 2;
 
@@ -169,15 +169,19 @@ namespace eBayServer
         }
 
         /// <summary>
-        /// The seller's listings changed in the modification time range, which may span
-        /// MaxSellerEventsDays at most; a longer one is refused with that number of days as the
-        /// error's first parameter.
+        /// The seller's listings changed in the modification time range, which may start
+        /// MaxSellerEventsDays back at most; an earlier start is refused with that number of days
+        /// as the error's first parameter.
         /// </summary>
         private GetSellerEventsResponseType GetSellerEvents(GetSellerEventsRequestType request, CallContextType call)
         {
             if (!request.ModTimeFromSpecified || !request.ModTimeToSpecified)
             {
                 throw eBayErrorException.InvalidInput("ModTimeFrom");
+            }
+            if (request.ModTimeFrom.ToUniversalTime() < DateTime.UtcNow.AddDays(-MaxSellerEventsDays))
+            {
+                throw new eBayErrorException("37", "Input data for tag <ModTimeFrom> is invalid: it can go back " + MaxSellerEventsDays + " days at most.", MaxSellerEventsDays.ToString());
             }
 
             IEnumerable<ListingStateType> listings = _listings.Values.Where(listing => listing.SellerID == call.User.UserID);

@@ -69,8 +69,8 @@ namespace BackEnd.Tests.Database
             {
                 db.SaveView(grid.Type, "Vw every column", false, false, true, "ann", grid.Columns);
                 Assert.NotNull(db.ExecuteSelectSQL(grid.Sql("Vw every column")));
-                // Picture slot 10 without slot 1, whose name it starts with.
-                db.SaveView(grid.Type, "Vw slot ten", false, false, true, "ann", new List<ViewColumnDO> { Column(TableNamesEnum.Pictures, "PictureLoc10") });
+                // Picture slot 10 before slot 1, whose name it starts with.
+                db.SaveView(grid.Type, "Vw slot ten", false, false, true, "ann", new List<ViewColumnDO> { Column(TableNamesEnum.Pictures, "PictureLoc10"), Column(TableNamesEnum.Pictures, "PictureLoc1") });
                 Assert.NotNull(db.ExecuteSelectSQL(grid.Sql("Vw slot ten")));
             }
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfProducts(), c => c.TableName == TableNamesEnum.AdTemplates && c.ColumnName == "HTMLContent");

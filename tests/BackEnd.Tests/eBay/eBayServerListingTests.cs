@@ -332,14 +332,14 @@ namespace BackEnd.Tests.eBay
         }
 
         [Fact]
-        public void SellerEventsNarrowATooLongRangeUntilEbayTakesIt()
+        public void SellerEventsMoveATooEarlyStartUntilEbayTakesIt()
         {
             eBayAPIManagerType manager = StartSellersManager();
             string auctionID = Add(manager, NewItem("Anvil"));
             string fixedPriceID = Add(manager, NewItem("Hammer", ListingTypeCodeType.FixedPriceItem, "112"));
             DateTime modDateTo = DateTime.UtcNow.AddMinutes(1);
 
-            // Three days, where eBay allows two: the job halves the range, then goes on from there.
+            // Three days back, where eBay allows two: the job moves the start halfway to the end.
             MyApiResponseType result = manager.GetSellerEvents(out Collection<string> itemIDs, SiteCodeType.US, modDateTo.AddDays(-3), modDateTo, out DateTime processedUpto);
 
             Assert.Empty(result.ErrorMessages);
