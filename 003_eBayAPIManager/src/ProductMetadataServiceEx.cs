@@ -67,8 +67,8 @@ namespace eBayAPIManager
             : base()
         {
             this.Url = endPoint;
-            // The request is created once, up front, and reused by GetWebRequest. Headers set now
-            // go out with the call, and each instance can send only one request.
+            // The request is created once, up front, and copied by GetWebRequest for each call.
+            // Headers set on it go out with every call.
             this.webRequest = base.GetWebRequest(new Uri(this.Url));
 
             // SOA calls are always POST, whatever the base default would be.
@@ -76,11 +76,12 @@ namespace eBayAPIManager
         }
 
         /// <summary>
-        /// Ignores uri and returns the prepared request, so later changes to Url have no effect.
+        /// Ignores uri and returns a copy of the prepared request, so later changes to Url have no
+        /// effect.
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            return this.webRequest;
+            return StoredWebRequest.CopyTo(this.webRequest, base.GetWebRequest(this.webRequest.RequestUri));
         }
 
         public void SetHeaderContentType(string headerValue)

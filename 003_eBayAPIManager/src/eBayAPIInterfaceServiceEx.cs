@@ -6,8 +6,8 @@ using eBayAPIManager.ebaySvc;
 namespace eBayAPIManager
 {
     /// <summary>
-    /// Reuses one HttpWebRequest for each instance, so callers can set headers before the SOAP call
-    /// is made.
+    /// Keeps one HttpWebRequest for each instance, so callers can set headers before the SOAP call
+    /// is made; each call sends a copy of it.
     /// </summary>
     public class eBayAPIInterfaceServiceEx : eBayAPIInterfaceService
     {
@@ -22,11 +22,11 @@ namespace eBayAPIManager
 
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            // Once built, every call on this instance gets the same request object. An
-            // HttpWebRequest can be sent only once, so use one instance per call.
+            // Once built, every call on this instance gets a copy of the request object, as an
+            // HttpWebRequest can be sent only once.
             if (request != null)
             {
-                return request;
+                return StoredWebRequest.CopyTo(request, base.GetWebRequest(request.RequestUri));
             }
 
             return base.GetWebRequest(uri);

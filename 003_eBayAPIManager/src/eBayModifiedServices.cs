@@ -49,17 +49,7 @@ namespace eBayAPIManager
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            WebRequest request = base.GetWebRequest(webRequest.RequestUri);
-            request.Method = webRequest.Method;
-            request.ContentType = webRequest.ContentType;
-            foreach (string key in webRequest.Headers.AllKeys)
-            {
-                if (!WebHeaderCollection.IsRestricted(key))
-                {
-                    request.Headers[key] = webRequest.Headers[key];
-                }
-            }
-            return request;
+            return StoredWebRequest.CopyTo(webRequest, base.GetWebRequest(webRequest.RequestUri));
         }
 
         public void SetHeaderContentType(string headerValue)
@@ -209,17 +199,7 @@ namespace eBayAPIManager
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            WebRequest request = base.GetWebRequest(webRequest.RequestUri);
-            request.Method = webRequest.Method;
-            request.ContentType = webRequest.ContentType;
-            foreach (string key in webRequest.Headers.AllKeys)
-            {
-                if (!WebHeaderCollection.IsRestricted(key))
-                {
-                    request.Headers[key] = webRequest.Headers[key];
-                }
-            }
-            return request;
+            return StoredWebRequest.CopyTo(webRequest, base.GetWebRequest(webRequest.RequestUri));
         }
 
         public void SetHeaderContentType(string headerValue)
@@ -370,17 +350,7 @@ namespace eBayAPIManager
         /// </summary>
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            WebRequest request = base.GetWebRequest(webRequest.RequestUri);
-            request.Method = webRequest.Method;
-            request.ContentType = webRequest.ContentType;
-            foreach (string key in webRequest.Headers.AllKeys)
-            {
-                if (!WebHeaderCollection.IsRestricted(key))
-                {
-                    request.Headers[key] = webRequest.Headers[key];
-                }
-            }
-            return request;
+            return StoredWebRequest.CopyTo(webRequest, base.GetWebRequest(webRequest.RequestUri));
         }
         public void SetHeaderContentType(string headerValue)
         {
@@ -515,6 +485,31 @@ namespace eBayAPIManager
                 default:
                     break;
             }
+        }
+    }
+
+    /// <summary>
+    /// A sent WebRequest can not be sent again, so the service proxies keep their headers on a
+    /// stored request and give each call a new request that carries them.
+    /// </summary>
+    internal static class StoredWebRequest
+    {
+        /// <summary>
+        /// Copies the stored request's method, content type and headers onto the new request and
+        /// returns it. Restricted headers are left to the framework, which sets them itself.
+        /// </summary>
+        public static WebRequest CopyTo(WebRequest stored, WebRequest request)
+        {
+            request.Method = stored.Method;
+            request.ContentType = stored.ContentType;
+            foreach (string key in stored.Headers.AllKeys)
+            {
+                if (!WebHeaderCollection.IsRestricted(key))
+                {
+                    request.Headers[key] = stored.Headers[key];
+                }
+            }
+            return request;
         }
     }
 }
