@@ -1879,8 +1879,8 @@ namespace eBayAPIManager.ebaySvc
 
     /// <summary>
     /// A name and value pair that 003's FindProducts and FindCompatibilitiesBySpecification take as
-    /// search filters (eBayAPIManagerType.8.cs); it is copied into the product service's
-    /// PropertyValue and never sent as it is.
+    /// search filters (eBayAPIManagerType.ProductServicesAndSellerProfiles.cs); it is copied into
+    /// the product service's PropertyValue and never sent as it is.
     /// </summary>
     [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]
     public partial class NameValuePairType
