@@ -18,80 +18,76 @@ namespace DatabaseManager
         /// </summary>
         public string GetCountOfAllUnPaidUnShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false, int? unpaidDaysStart = null, int? unpaidDaysEnd = null, string buyerUserID = null, bool groupByBuyerUserID = false)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
+            string ordersTablePrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             // 'true' and 'false' are string literals that SQL Server converts to bit when they are
             // compared with the flag columns.
-            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
+            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + ordersTablePrefix + ".IsArchived = 'false'";
 
             //NOT PAID AND NOT SHIPPED along with any given min and max unpaid days
-            where += " AND " + listingsTableNameAndPrefix + ".IsPaid = 'false' AND " + listingsTableNameAndPrefix + ".IsShipped = 'false'";
+            where += " AND " + ordersTablePrefix + ".IsPaid = 'false' AND " + ordersTablePrefix + ".IsShipped = 'false'";
 
             // A bound that is null, zero or negative is ignored. Both bounds are inclusive: start
             // 3 and end 7 keep orders 3 to 7 days old. DATEDIFF(day) counts midnight crossings,
             // not 24-hour spans, so an order created at 23:50 counts as one day old ten minutes
             // later.
             if (unpaidDaysStart != null && unpaidDaysStart > 0)
-                where += " AND DATEDIFF(day, " + listingsTableNameAndPrefix + ".CreatedTime, GETUTCDATE()) >= " + unpaidDaysStart.ToString();
+                where += " AND DATEDIFF(day, " + ordersTablePrefix + ".CreatedTime, GETUTCDATE()) >= " + unpaidDaysStart.ToString();
 
             if (unpaidDaysEnd != null && unpaidDaysEnd > 0)
-                where += " AND DATEDIFF(day, " + listingsTableNameAndPrefix + ".CreatedTime, GETUTCDATE()) <= " + unpaidDaysEnd.ToString();
+                where += " AND DATEDIFF(day, " + ordersTablePrefix + ".CreatedTime, GETUTCDATE()) <= " + unpaidDaysEnd.ToString();
 
             if (!string.IsNullOrWhiteSpace(buyerUserID))
-                where += " AND "  + listingsTableNameAndPrefix + ".BuyerUserID = '" + buyerUserID.Replace("'", "''") + "'";
+                where += " AND "  + ordersTablePrefix + ".BuyerUserID = '" + buyerUserID.Replace("'", "''") + "'";
 
             // GROUP BY is appended to the returned text. The caller must therefore place this
             // fragment last and select only BuyerUserID or aggregates.
             if (groupByBuyerUserID)
-                where += " GROUP BY " + listingsTableNameAndPrefix + ".BuyerUserID";
+                where += " GROUP BY " + ordersTablePrefix + ".BuyerUserID";
 
             return where;
         }
 
         public string GetCountOfAllPaidUnShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false, int? paidDaysStart = null, int? paidDaysEnd = null)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
+            string ordersTablePrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
             // Archived rows are excluded in this clause and in the two that follow.
-            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
+            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + ordersTablePrefix + ".IsArchived = 'false'";
 
             //PAID AND NOT SHIPPED along with any given min and max unshipped days
-            where += " AND " + listingsTableNameAndPrefix + ".IsPaid = 'true' AND " + listingsTableNameAndPrefix + ".IsShipped = 'false'";
+            where += " AND " + ordersTablePrefix + ".IsPaid = 'true' AND " + ordersTablePrefix + ".IsShipped = 'false'";
 
             // Same bound rules as the unpaid clause, but measured from PaidTime.
             if (paidDaysStart != null && paidDaysStart > 0)
-                where += " AND DATEDIFF(day, " + listingsTableNameAndPrefix + ".PaidTime, GETUTCDATE()) >= " + paidDaysStart.ToString();
+                where += " AND DATEDIFF(day, " + ordersTablePrefix + ".PaidTime, GETUTCDATE()) >= " + paidDaysStart.ToString();
 
             if (paidDaysEnd != null && paidDaysEnd > 0)
-                where += " AND DATEDIFF(day, " + listingsTableNameAndPrefix + ".PaidTime, GETUTCDATE()) <= " + paidDaysEnd.ToString();
+                where += " AND DATEDIFF(day, " + ordersTablePrefix + ".PaidTime, GETUTCDATE()) <= " + paidDaysEnd.ToString();
 
             return where;
         }
 
         public string GetCountOfAllPaidAndShippedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
+            string ordersTablePrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
-            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
+            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + ordersTablePrefix + ".IsArchived = 'false'";
 
             //PAID AND SHIPPED
-            where += " AND " + listingsTableNameAndPrefix + ".IsPaid = 'true' AND " + listingsTableNameAndPrefix + ".IsShipped = 'true'";
+            where += " AND " + ordersTablePrefix + ".IsPaid = 'true' AND " + ordersTablePrefix + ".IsShipped = 'true'";
 
             return where;
         }
 
         public string GetCountOfReimbursedOrdersWhereClause(SiteCodeType? siteCode = null, bool includeArchivedSales = false, bool onlyArchivedSales = false)
         {
-            string listingsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
-            string transactionsTableNameAndPrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
+            string ordersTablePrefix = GetTablePrefix(Common.TableNamesEnum.Orders);
 
-            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + listingsTableNameAndPrefix + ".IsArchived = 'false'";
+            string where = GetCountOfTransactionsWhereClause(siteCode) + " AND "  + ordersTablePrefix + ".IsArchived = 'false'";
 
             //Canceled or Refunded
-            where += " AND " + listingsTableNameAndPrefix + ".IsReimbursed = 'true'";
+            where += " AND " + ordersTablePrefix + ".IsReimbursed = 'true'";
 
             return where;
         }
