@@ -29,15 +29,19 @@ namespace BackEnd.Tests.Database
             return DefaultRowTables.Select(t => db.ExecuteCountSQL("SELECT COUNT(*) FROM " + t)).ToArray();
         }
 
-        [Fact]
-        public void TheStartCreatesEveryTableAndTheDefaultRows()
+        private static void AssertEveryTableExists(DatabaseManager.SQLServerDatabaseManagerType db)
         {
-            string[] tables = fixture.Db.GetListOfTableNames();
-
+            string[] tables = db.GetListOfTableNames();
             foreach (string name in Enum.GetNames(typeof(TableNamesEnum)))
             {
                 Assert.Contains(name, tables, StringComparer.OrdinalIgnoreCase);
             }
+        }
+
+        [Fact]
+        public void TheStartCreatesEveryTableAndTheDefaultRows()
+        {
+            AssertEveryTableExists(fixture.Db);
             // Every default view, ad template tag, invoice template and invoice template tag is
             // saved; the views' columns, the system tasks and this computer's session are there.
             int[] counts = CountDefaultRows(fixture.Db);
@@ -53,11 +57,7 @@ namespace BackEnd.Tests.Database
             var db = fixture.Start("Recreate");
             db.CreateAllTables(true);
 
-            string[] tables = db.GetListOfTableNames();
-            foreach (string name in Enum.GetNames(typeof(TableNamesEnum)))
-            {
-                Assert.Contains(name, tables, StringComparer.OrdinalIgnoreCase);
-            }
+            AssertEveryTableExists(db);
         }
 
         [Fact]
