@@ -186,11 +186,12 @@ namespace DatabaseManager
             parameters[1].Value = isRuleBased;
             DataTable dtFolders = this.ExecuteSelectSQL(strSQL, parameters);
             Dictionary<long, DataRow> dParentFolders = new Dictionary<long, DataRow>();
-            foreach (DataRow dr in dtFolders.Rows)
-                dParentFolders.Add(Convert.ToInt64(dr["FolderID"]), dr);
             Dictionary<long, string> dOriginalTitles = new Dictionary<long, string>();
             foreach (DataRow dr in dtFolders.Rows)
+            {
+                dParentFolders.Add(Convert.ToInt64(dr["FolderID"]), dr);
                 dOriginalTitles.Add(Convert.ToInt64(dr["FolderID"]), Convert.ToString(dr["Title"]));
+            }
 
             foreach (DataRow dr in dtFolders.Rows)
             {
