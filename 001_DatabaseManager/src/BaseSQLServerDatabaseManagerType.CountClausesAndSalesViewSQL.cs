@@ -311,7 +311,7 @@ namespace DatabaseManager
             string whereClause = includeArchivedListings ? tablePrefix + ".IsArchived = 'true'" : tablePrefix + ".IsArchived = 'false'";
             whereClause += " AND ";
 
-            whereClause = whereClause +
+            whereClause = whereClause + tablePrefix + ".BestOfferEnabled = 'true' AND " +
                 (siteCode != null ? tablePrefix + ".Site = @p1" : "1 = 1");
 
             return whereClause;
@@ -433,14 +433,14 @@ namespace DatabaseManager
             }
             else
             {
-                dbCommand = "UPDATE " + TableNamesEnum.Listing.ToString() + " SET WaitingToUpload = @p1 WHERE ListingID IN (" + strIDs + ") AND WaitingToUpload = @p2";
+                dbCommand = "UPDATE " + TableNamesEnum.Listing.ToString() + " SET WaitingToUpload = @p1 WHERE ListingID IN (" + strIDs + ") AND (WaitingToUpload = @p2 OR WaitingToUpload IS NULL)";
             }
 
             DbParameter[] dbParams = GetDbParameters(2);
             dbParams[0].Value = isAdding;
             // @p2 is the opposite of the target value, so only rows that are currently in the
-            // other state are updated. Rows already in the target state are left untouched and are
-            // not counted as affected.
+            // other state (or, for listings, in none) are updated. Rows already in the target
+            // state are left untouched and are not counted as affected.
             dbParams[1].Value = !isAdding;
 
             ExecuteSQL(dbCommand, dbParams);

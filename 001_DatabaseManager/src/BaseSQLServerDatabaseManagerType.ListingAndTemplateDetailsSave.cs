@@ -147,6 +147,12 @@ namespace DatabaseManager
                 }
 
                 DataRow[] rowsFound = dataTable.Select(sqlFind);
+                // With the key set, a row of the same names and values but other notes is that
+                // compatibility, and takes the new notes.
+                if (rowsFound.Length == 0 && dataTable.PrimaryKey.Length > 0 && !string.IsNullOrWhiteSpace(eBayListingCompatibilityDO.CompatibilityNamesAndValues))
+                {
+                    rowsFound = dataTable.Select(string.Format("CompatibilityNamesAndValues = '{0}'", eBayListingCompatibilityDO.CompatibilityNamesAndValues.Replace("'", "''")));
+                }
 
                 DataRow row;
                 bool isNew = false;
@@ -166,8 +172,8 @@ namespace DatabaseManager
                 row[deletedColumn] = false;
                 // Resetting a loaded row to Unchanged after the Deleted mark means the helper
                 // column edit alone does not make it Modified. Only the field assignments below
-                // can mark it for update.
-                if (!isNew)
+                // can mark it for update. A row added earlier in this loop keeps its insert.
+                if (!isNew && row.RowState != DataRowState.Added)
                 {
                     row.AcceptChanges();
                 }
@@ -176,9 +182,7 @@ namespace DatabaseManager
                 SetFieldValue(row, "CompatibilityNamesAndValues", eBayListingCompatibilityDO.CompatibilityNamesAndValues);
                 SetFieldValue(row, "CompatibilityNotes", compatibilityNotes);
 
-                // When the key is set, adding a second entry with the same
-                // CompatibilityNamesAndValues but different notes raises a constraint error. That
-                // error is caught here, and that entry is not added.
+                // A row that the key refuses is caught here, and that entry is not added.
                 if (isNew)
                 {
                     try
@@ -583,7 +587,7 @@ namespace DatabaseManager
 
                     // SET DELETED TO FALSE
                     row[deletedColumn] = false;
-                    if (!isNew)
+                    if (!isNew && row.RowState != DataRowState.Added)
                     {
                         row.AcceptChanges();
                     }

@@ -179,6 +179,7 @@ namespace DatabaseManager
                                 if ((itemBestOffersType.Item != null) && (!String.IsNullOrWhiteSpace(itemBestOffersType.Item.ItemID)))
                                 {
                                     totalOffers = itemBestOffersType.BestOfferArray.Length;
+                                    highBidValue = 0;
                                     foreach (BestOfferType bestOfferType0 in itemBestOffersType.BestOfferArray)
                                     {
                                         if (bestOfferType0.Status == BestOfferStatusCodeType.Accepted)
@@ -191,6 +192,9 @@ namespace DatabaseManager
                                             break;
                                         }
                                     }
+                                    // Each item of the grouped response gets its own count and
+                                    // accepted price.
+                                    UpdateListingBestOfferCount(itemBestOffersType.Item.ItemID, totalOffers, highBidValue);
                                 }
                             }
                         }
@@ -198,7 +202,10 @@ namespace DatabaseManager
                 }
                 // The count update runs after the loops even when a save failed and broke out
                 // early.
-                UpdateListingBestOfferCount(eBayItemID, totalOffers, highBidValue);
+                if (!String.IsNullOrWhiteSpace(eBayItemID))
+                {
+                    UpdateListingBestOfferCount(eBayItemID, totalOffers, highBidValue);
+                }
             }
             catch (Exception ex)
             {
@@ -471,10 +478,16 @@ namespace DatabaseManager
             {
                 DataRow dataRow;
                 bool addRow = false;
-                
+
+                // ISBN cannot contain dashes. Remove them
+                if (listingItemSpecific.Name.ToLower() == "isbn")
+                {
+                    listingItemSpecific.Value = listingItemSpecific.Value.Replace("-", "");
+                }
+
                 // Quotes are doubled because DataTable.Select takes single-quoted string literals;
-                // a value O'Neil is written as 'O''Neil'. The lookup uses the value as received,
-                // before any ISBN dashes are removed.
+                // a value O'Neil is written as 'O''Neil'. The lookup uses the value as stored,
+                // with any ISBN dashes removed.
                 DataRow[] matchRow = dataTable.Select(string.Format("Name = '{0}' AND Value = '{1}'", listingItemSpecific.Name.Replace("'", "''"), listingItemSpecific.Value.Replace("'", "''")));
                 if (matchRow.Length > 0)
                 {
@@ -486,18 +499,12 @@ namespace DatabaseManager
                     addRow = true;
                 }
                 dataRow[deleteColumn] = false;
-                if (!addRow)
+                if (!addRow && dataRow.RowState != DataRowState.Added)
                 {
                     // The marker change is committed at once, so flagging a row as kept does not
                     // count as a modification by itself. Only the field assignments below can
-                    // leave the row changed.
+                    // leave the row changed. A row added earlier in this loop keeps its insert.
                     dataRow.AcceptChanges();
-                }
-
-                // ISBN cannot contain dashes. Remove them
-                if (listingItemSpecific.Name.ToLower() == "isbn")
-                {
-                    listingItemSpecific.Value = listingItemSpecific.Value.Replace("-", "");
                 }
 
                 // When the value is blank, a new row is never added and a matched row keeps its
@@ -520,8 +527,7 @@ namespace DatabaseManager
 
             RemoveDeletedColumnFromTable(dataTable, deleteColumn);
 
-            // If SaveChanges throws, the exception is only logged and retValue keeps its initial
-            // true.
+            // If SaveChanges throws, the exception is logged and the save reported as failed.
             try
             {
                 retValue = this.SaveChanges(dataTable, TableNamesEnum.ListingItemSpecifics.ToString());
@@ -529,6 +535,7 @@ namespace DatabaseManager
             catch (Exception e)
             {
                 LogManagerType.LogException(LogManager, e);
+                retValue = false;
             }
             return retValue;
         }
@@ -780,7 +787,7 @@ namespace DatabaseManager
                         addRow = true;
                     }
                     dataRow[deleteColumn] = false;
-                    if (!addRow)
+                    if (!addRow && dataRow.RowState != DataRowState.Added)
                     {
                         dataRow.AcceptChanges();
                     }

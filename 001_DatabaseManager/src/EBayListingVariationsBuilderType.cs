@@ -136,13 +136,12 @@ namespace DatabaseManager
 
                     eBayListingVariationDOType.SoldOffeBay = variation.DiscountPriceInfo.SoldOffeBay;
                     eBayListingVariationDOType.SoldOneBay = variation.DiscountPriceInfo.SoldOneBay;
-                    // MPN is taken only when the first name-value pair is named "MPN", and only
-                    // inside this branch, so a variation without DiscountPriceInfo never gets an
-                    // MPN.
-                    if(variation.VariationProductListingDetails != null && variation.VariationProductListingDetails.NameValueList != null && variation.VariationProductListingDetails.NameValueList[0].Name == "MPN")
-                    {
-                        eBayListingVariationDOType.MPN = variation.VariationProductListingDetails.NameValueList[0].Value[0];
-                    }
+                }
+
+                // MPN is taken only when the first name-value pair is named "MPN".
+                if(variation.VariationProductListingDetails != null && variation.VariationProductListingDetails.NameValueList != null && variation.VariationProductListingDetails.NameValueList[0].Name == "MPN")
+                {
+                    eBayListingVariationDOType.MPN = variation.VariationProductListingDetails.NameValueList[0].Value[0];
                 }
             }
 

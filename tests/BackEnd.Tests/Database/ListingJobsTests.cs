@@ -104,12 +104,17 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void AnImportedListingIsSavedWithItsRequirementsSpecificsVariationsPicturesAndCompatibilities()
         {
-            DataRow listing = Import(Item("14101", "LAMP-IMP", withVariations: true));
+            ItemType WithIsbn(ItemType item)
+            {
+                item.ItemSpecifics = item.ItemSpecifics.Concat(new[] { NV("ISBN", "978-1-4028-9462-6") }).ToArray();
+                return item;
+            }
+            DataRow listing = Import(WithIsbn(Item("14101", "LAMP-IMP", withVariations: true)));
             long id = Id(listing);
 
             Assert.Equal(new object[] { "Title 14101", 4, "77" }, new[] { listing["Title"], listing["QuantityAvailable"], listing["CharityID"] });
             Assert.Single(db.ExecuteSelectSQLWithParameterValues("SELECT * FROM ListingBRD WHERE ListingID = @p1 AND ShipToRegistrationCountry = 'true'", new List<object> { id }).Rows);
-            Assert.Equal(new[] { "Brand=Acme", "Color=Blue", "Color=Red", "Size=M", "Size=S" },
+            Assert.Equal(new[] { "Brand=Acme", "Color=Blue", "Color=Red", "ISBN=9781402894626", "Size=M", "Size=S" },
                 db.GetListingItemSpecifics(id).Rows.Cast<DataRow>().Select(r => r["Name"] + "=" + r["Value"]).OrderBy(s => s));
             Assert.Equal(new object[] { "LAMP-IMP-S", "LAMP-IMP-M" }, Column(db.GetListingVariations(id), "SKU"));
             Assert.Equal(3, db.GetListingVariationPictures(id).Rows.Count);
@@ -118,11 +123,16 @@ namespace BackEnd.Tests.Database
             Assert.Equal(5, BLManagerXXX.GetQuantityListedForallVariations(id, db));
 
             // A refresh of the same item updates the rows in place.
-            var again = Item("14101", "LAMP-IMP", withVariations: true);
+            var again = WithIsbn(Item("14101", "LAMP-IMP", withVariations: true));
             again.SellingStatus.QuantitySold = 3;
+            again.ItemCompatibilityList.Compatibility[1].CompatibilityNotes = "All trims";
+            again.Variations.Variation[0].VariationProductListingDetails = new VariationProductListingDetailsType { NameValueList = new[] { NV("MPN", "LP-100S") } };
             DataRow refreshed = Import(again, Convert.ToInt64(listing["ProductID"]));
             Assert.Equal(new object[] { id, 2 }, new[] { refreshed["ListingID"], refreshed["QuantityAvailable"] });
-            Assert.Equal(new[] { 2, 3, 5 }, new[] { db.GetListingVariations(id).Rows.Count, db.GetListingVariationPictures(id).Rows.Count, db.GetListingItemSpecifics(id).Rows.Count });
+            Assert.Equal(new[] { 2, 3, 6 }, new[] { db.GetListingVariations(id).Rows.Count, db.GetListingVariationPictures(id).Rows.Count, db.GetListingItemSpecifics(id).Rows.Count });
+            // New notes on a kept compatibility, and a variation's MPN without discount prices.
+            Assert.Equal(new object[] { DBNull.Value, "All trims" }, Column(db.GetListingCompatibilitiesByListingID(id), "CompatibilityNotes").OrderBy(n => n as string));
+            Assert.Equal("LP-100S", db.GetListingVariations(id).Rows.Cast<DataRow>().Single(r => (string)r["SKU"] == "LAMP-IMP-S")["MPN"]);
         }
 
         [Fact]
@@ -171,7 +181,9 @@ namespace BackEnd.Tests.Database
         public void ListingsAreFoundByIdsUuidSkusAndStatus()
         {
             long productID = Product(db, "LAMP-LK");
-            DataRow active = Import(Item("14111", "LAMP-LK", withVariations: true), productID);
+            var activeItem = Item("14111", "LAMP-LK", withVariations: true);
+            activeItem.BestOfferDetails = new BestOfferDetailsType { BestOfferEnabled = true };
+            DataRow active = Import(activeItem, productID);
             var endedItem = Item("14112", "LAMP-LK");
             endedItem.SellingStatus.ListingStatus = ListingStatusCodeType.Completed;
             DataRow ended = Import(endedItem, productID);
@@ -193,6 +205,8 @@ namespace BackEnd.Tests.Database
             Assert.Single(db.GetAllActiveFixedPriceNonVariationUSListingsForSku("LAMP-LK", out DataTable variations).Rows);
             Assert.Empty(variations.Rows);
             Assert.True(db.IsItemInDb("14112") && !db.IsItemInDb("14119"));
+            string withBestOffer = BaseSQLServerDatabaseManagerType.GetCountOfListingsWithBestOfferWhereClause(null);
+            Assert.Equal(new object[] { "14111" }, Column(db.ExecuteSelectSQL("SELECT l.eBayItemID FROM Listing l WHERE " + withBestOffer + " AND l.eBayItemID LIKE '1411%'"), "eBayItemID"));
         }
 
         [Fact]
@@ -225,6 +239,10 @@ namespace BackEnd.Tests.Database
             // Archiving leaves active listings alone.
             db.UpdateArchivedStatusForListings(new List<long> { ids[0], ids[1] }, true);
             Assert.Equal(new object[] { true, false }, listings.Take(2).Select(l => Field(l, "IsArchived")));
+
+            // An imported listing, never queued before, is queued for upload.
+            db.AddToOrRemoveFromWaitingToUpload(new List<long> { ids[1] }, true, false);
+            Assert.Equal(true, Field(listings[1], "WaitingToUpload"));
 
             db.UpdateListingsLocationID(new global::DataObject.StorageLocationDO { LocationID = 9, Country = "US", Location = "Oak shed" });
             Assert.Equal(9L, Convert.ToInt64(Field(listings[0], "StorageLocationID")));

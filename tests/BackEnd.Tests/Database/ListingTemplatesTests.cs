@@ -68,7 +68,8 @@ namespace BackEnd.Tests.Database
             Assert.True(db.SaveListingTemplateItemSpecifics(out MySqlResponseType response, new List<EBayListingItemSpecificsDOType> { size }, templateID));
             Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T2-S" }, new EBayListingVariationDOType { SKU = "T2-M" } }));
             Assert.True(db.SaveListingTemplateVariations(templateID, new List<EBayListingVariationDOType> { new EBayListingVariationDOType { SKU = "T2-M" } }));
-            Assert.True(db.SaveListingTemplateCompatibilities(new List<EBayListingCompatibilityDOType> { new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Audi" }, new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Ford" } }, templateID));
+            Assert.True(db.SaveListingTemplateCompatibilities(new List<EBayListingCompatibilityDOType> { new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Audi" }, new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Ford" }, new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Audi" } }, templateID));
+            Assert.Equal(2, db.GetListingTemplateCompatibilitiesByListingTemplateID(templateID).Rows.Count);
             Assert.True(db.SaveListingTemplateCompatibilities(out response, new List<EBayListingCompatibilityDOType> { new EBayListingCompatibilityDOType { CompatibilityNamesAndValues = "Make=Ford", CompatibilityNotes = "All trims" } }, templateID));
 
             Assert.True((bool)db.GetListingTemplateItemSpecifics(templateID).Rows.Cast<DataRow>().Single()["IsUsedByVariations"]);

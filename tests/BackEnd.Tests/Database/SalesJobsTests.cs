@@ -60,14 +60,18 @@ namespace BackEnd.Tests.Database
         [Fact]
         public void BestOffersAndOffersAreSavedOncePerIdAndCountedOnTheListing()
         {
-            ListingJobsTests.Import(db, ListingJobsTests.Item("14201", "LAMP-BO"));
+            foreach (string itemID in new[] { "14201", "14202", "14203" })
+            {
+                ListingJobsTests.Import(db, ListingJobsTests.Item(itemID, "LAMP-BO" + itemID));
+            }
             BestOfferType Offer(string id, double price, BestOfferStatusCodeType status) => new BestOfferType
             {
                 BestOfferID = id, Price = Usd(price), Status = status, StatusSpecified = true, Buyer = new UserType { UserID = "b" + price }, ExpirationTime = DateTime.UtcNow.AddDays(1), ExpirationTimeSpecified = true,
             };
             var response = new GetBestOffersResponseType { BestOfferArray = new[] { Offer("OFFER-1", 8, BestOfferStatusCodeType.Pending), Offer("OFFER-2", 9, BestOfferStatusCodeType.Accepted) } };
             var grouped = new GetBestOffersResponseType { ItemBestOffersArray = new ItemBestOffersArrayType { ItemBestOffers = new[] {
-                new ItemBestOffersType { Item = new ItemType { ItemID = "14202" }, BestOfferArray = new[] { Offer("OFFER-3", 7, BestOfferStatusCodeType.Pending) } } } } };
+                new ItemBestOffersType { Item = new ItemType { ItemID = "14202" }, BestOfferArray = new[] { Offer("OFFER-3", 7, BestOfferStatusCodeType.Accepted), Offer("OFFER-4", 6, BestOfferStatusCodeType.Pending) } },
+                new ItemBestOffersType { Item = new ItemType { ItemID = "14203" }, BestOfferArray = new[] { Offer("OFFER-5", 5, BestOfferStatusCodeType.Pending) } } } } };
 
             Assert.True(db.SaveBestOffers(out _, "14201", response) && db.SaveBestOffers(out _, "14201", response) && db.SaveBestOffers(out _, null, grouped));
 
@@ -77,6 +81,9 @@ namespace BackEnd.Tests.Database
             Assert.Equal(2, Column(db.GetAllBestOffersAsSpecified(true, null, bestOfferStartPrice: 7.5f, bestOfferEndPrice: 10), "BestOfferID").Count(id => ((string)id).StartsWith("OFFER-")));
             DataRow listing = db.GetListingByeBayItemID("14201").Rows[0];
             Assert.Equal(new[] { 2.0, 9.0 }, new[] { Convert.ToDouble(listing["BestOfferCount"]), Convert.ToDouble(listing["BestOfferAmount"]) });
+            // A grouped response counts each item's own offers.
+            Assert.Equal(new[] { 2.0, 7.0, 1.0, 0.0 }, new[] { "14202", "14203" }.Select(id => db.GetListingByeBayItemID(id).Rows[0])
+                .SelectMany(row => new[] { Convert.ToDouble(row["BestOfferCount"]), Convert.ToDouble(row["BestOfferAmount"]) }));
 
             foreach (double maxBid in new[] { 10.0, 12.0 })
             {
