@@ -538,7 +538,8 @@ namespace DatabaseManager
                     string lhs2 = columnListText.Substring(0, ifr);
                     string rhs2 = columnListText.Substring(ifr + pictureLocColumnName.Length);
 
-                    string pictureLoc = picturesTablePrefix + ".LocalPath AS Thumbnail_From_LocalPath";
+                    // Slot i is the local path of the template's product picture at Sno i.
+                    string pictureLoc = "(SELECT LocalPath FROM Pictures WHERE PictureID = (SELECT PictureID FROM ProductPictures WHERE ProductID = " + listingTemplatesTablePrefix + ".ProductID AND Sno = " + i + ")) AS PictureLoc" + i;
 
                     columnListText = lhs2 + pictureLoc + rhs2;
                 }

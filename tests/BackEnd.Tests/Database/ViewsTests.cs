@@ -71,7 +71,8 @@ namespace BackEnd.Tests.Database
                 Assert.NotNull(db.ExecuteSelectSQL(grid.Sql("Vw every column")));
                 // Picture slot 10 before slot 1, whose name it starts with.
                 db.SaveView(grid.Type, "Vw slot ten", false, false, true, "ann", new List<ViewColumnDO> { Column(TableNamesEnum.Pictures, "PictureLoc10"), Column(TableNamesEnum.Pictures, "PictureLoc1") });
-                Assert.NotNull(db.ExecuteSelectSQL(grid.Sql("Vw slot ten")));
+                DataTable slots = db.ExecuteSelectSQL(grid.Sql("Vw slot ten"));
+                Assert.Subset(new HashSet<string>(slots.Columns.Cast<DataColumn>().Select(c => c.ColumnName)), new HashSet<string> { "PictureLoc10", "PictureLoc1" });
             }
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfProducts(), c => c.TableName == TableNamesEnum.AdTemplates && c.ColumnName == "HTMLContent");
             Assert.Contains(db.GetListOfAvailableColumnsForExportOfListingTemplates(), c => c.TableName == TableNamesEnum.AdTemplates && c.IsHidden);
