@@ -459,8 +459,11 @@ namespace DatabaseManager
             using (SqlConnection conn = (SqlConnection)this.GetConnection())
             {
                 SqlDataAdapter adapter = new SqlDataAdapter(sql, conn);
+                // The builder gives the adapter its insert, update and delete commands, worked
+                // out from the SELECT's table and its key.
+                DbCommandBuilder commandBuilder = GetCommandBuilder(adapter);
                 // Update sends the DataTable's pending row changes and returns the number of rows
-                // affected. The SELECT only identifies the table.
+                // affected.
                 rowsAffected = adapter.Update(dataTable);
             }
 
@@ -916,6 +919,13 @@ namespace DatabaseManager
                             // folder
                             sql2 = "SELECT NAME, PHYSICAL_NAME FROM sys.master_files where database_id = db_id('" + dbName + "') and type_desc = 'ROWS'";
                             results = this.ExecuteSelectSQL(sql2, null, true, dbName3);
+                            // A database that does not exist yet has no files: the folder of
+                            // Master's ROWS file is taken instead.
+                            if (results.Rows.Count == 0)
+                            {
+                                sql2 = "SELECT NAME, PHYSICAL_NAME FROM sys.master_files where database_id = db_id('master') and type_desc = 'ROWS'";
+                                results = this.ExecuteSelectSQL(sql2, null, true, dbName3);
+                            }
                             // The folder of the database's existing ROWS file becomes the fallback
                             // folder for backup files that match nothing.
                             dataDirectory = Path.GetDirectoryName(Convert.ToString(results.Rows[0]["PHYSICAL_NAME"]));

@@ -156,6 +156,11 @@ namespace BackEnd.Tests.Database
             SqlConnection.ClearAllPools();
             Assert.Equal("before", db.GetSettingValue("BackupMark"));
             Assert.Equal("Database restore completed successfully.", messages.Shown.Last());
+            // A backup restored under a database name the server does not hold yet.
+            var restored = new SQLServerDatabaseManagerType(new LogManagerType(new LogConfigType { LogFileName = Path.Combine(fixture.Folder, "restored.txt") }), fixture.Server.DataSource, "", "AdminRestored", false, "sa", "test");
+            Assert.True(restored.RestoreDatabase(file, messages));
+            SqlConnection.ClearAllPools();
+            Assert.Equal("before", restored.GetSettingValue("BackupMark"));
 
             Assert.False(db.RestoreDatabase(Path.Combine(fixture.Folder, "none.bak"), messages));
             SqlConnection.ClearAllPools();

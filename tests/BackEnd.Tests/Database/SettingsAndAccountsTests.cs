@@ -39,6 +39,10 @@ namespace BackEnd.Tests.Database
             Assert.Equal("UK", db.GetSettingValue(SettingNameEnum.SitesConfigured, SiteCodeType.UK));
             Assert.Single(db.GetSettingValueForSettingNameStartingWith("SetTest.%").Rows);
             Assert.Single(db.GetSettingValueForSettingNameStartingWith("SetTest.%", SiteCodeType.US).Rows);
+            DataTable changed = db.ExecuteSelectSQL("SELECT * FROM Settings WHERE SettingName = 'SetTest.A'");
+            changed.Rows[0]["SettingValue"] = "4";
+            Assert.Equal(1, db.UpdateUsingDataTable("Settings", changed));
+            Assert.Equal("4", db.GetSettingValue("SetTest.A"));
 
             db.DeleteSetting("SetTest.A");
             db.DeleteSetting("SetTest.B", SiteCodeType.US);
