@@ -476,7 +476,10 @@ namespace DatabaseManager
                     // the old ID, not from the caller's argument. That carries over a value kept
                     // earlier when the caller passed null.
                     hardExpirationTime = Convert.ToDateTime(dataRow["HardExpirationTime"]);
-                    SaveSellerAccount(out mySqlResponse, getUserResponse.User.UserID, isOauth2Token, eBayAuthToken, hardExpirationTime, refreshToken, refreshTokenExpiresAt, getUserResponse, msvm, progressMessageHandler);
+                    bool isNewIDSaved = SaveSellerAccount(out MySqlResponseType mySqlResponse2, getUserResponse.User.UserID, isOauth2Token, eBayAuthToken, hardExpirationTime, refreshToken, refreshTokenExpiresAt, getUserResponse, msvm, progressMessageHandler);
+                    mySqlResponse.MergeResponse(mySqlResponse2);
+                    if (!isNewIDSaved)
+                        return false;
                 }
 
                 return true;
