@@ -360,9 +360,9 @@ namespace DatabaseManager
             {
                 cmd.ExecuteNonQuery();
 
-                // Only one row can exist for each pair of SP_SysId and SP_SysType, so a second
-                // metafield for the same pair fails.
-                cmd.CommandText = "CREATE UNIQUE INDEX IDX_Shopify_Metafield_SysId_SysType ON " + nameof(TableNamesEnum.ShopifyMetafield) + " (SP_SysId, SP_SysType)";
+                // An owner holds any number of metafields, so the index on its pair of SP_SysId
+                // and SP_SysType is not UNIQUE.
+                cmd.CommandText = "CREATE INDEX IDX_Shopify_Metafield_SysId_SysType ON " + nameof(TableNamesEnum.ShopifyMetafield) + " (SP_SysId, SP_SysType)";
                 cmd.ExecuteNonQuery();
 
                 cmd.CommandText = "CREATE INDEX IDX_Shopify_Metafield_Id ON " + nameof(TableNamesEnum.ShopifyMetafield) + " (Id)";

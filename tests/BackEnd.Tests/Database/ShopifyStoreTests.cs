@@ -25,13 +25,14 @@ namespace BackEnd.Tests.Database
         private static ShopifyProduct Product(long id, string skuPrefix, bool published) => ProductModelCreator.CreateModel(JObject.Parse((@"{'id':ID,'title':'Nano','body_html':'<p>Small</p>','created_at':'2024-01-02T10:00:00Z',
             'handle':'nano','published_at':PUBLISHED,'updated_at':null,'vendor':'Acme',
             'images':[{'id':ID1,'product_id':ID,'position':1,'created_at':'2024-01-02T10:00:00Z','updated_at':'2024-01-02T10:00:00Z','src':'http://img/a.jpg','variant_ids':[ID2,ID3]}],
-            'metafields':[{'id':ID4,'namespace':'global','key':'care','value':'Dry','value_type':'string','description':null,'owner_id':ID,'owner_resource':'product','created_at':'2024-01-02T10:00:00Z','updated_at':'2024-01-02T10:00:00Z'}],
+            'metafields':[{'id':ID4,'namespace':'global','key':'care','value':'Dry','value_type':'string','description':null,'owner_id':ID,'owner_resource':'product','created_at':'2024-01-02T10:00:00Z','updated_at':'2024-01-02T10:00:00Z'},
+              {'id':ID6,'namespace':'global','key':'origin','value':'Oslo','value_type':'string','description':null,'owner_id':ID,'owner_resource':'product','created_at':'2024-01-02T10:00:00Z','updated_at':'2024-01-02T10:00:00Z'}],
             'options':[{'id':ID5,'product_id':ID,'name':'Color','position':1,'values':['Pink','Red']}],
             'variants':[
               {'id':ID2,'product_id':ID,'title':'Pink','price':'199.00','sku':'SKU-PINK','position':1,'inventory_policy':'continue','compare_at_price':'249.50','fulfillment_service':'manual','inventory_management':'shopify','option1':'Pink','option2':null,'option3':null,'taxable':true,'barcode':'1234','grams':567,'weight':1.25,'weight_unit':'lb','inventory_item_id':ID2,'inventory_quantity':10,'old_inventory_quantity':10,'requires_shipping':true},
               {'id':ID3,'product_id':ID,'title':'Red','price':'9.50','sku':'SKU-RED','position':2,'compare_at_price':null,'inventory_management':null,'option1':'Red','taxable':false,'weight_unit':'kg','inventory_quantity':0,'requires_shipping':false}]}")
             .Replace("PUBLISHED", published ? "'2024-01-02T10:00:00Z'" : "null").Replace("SKU-", skuPrefix + "-")
-            .Replace("ID1", (id + 1).ToString()).Replace("ID2", (id + 2).ToString()).Replace("ID3", (id + 3).ToString()).Replace("ID4", (id + 4).ToString()).Replace("ID5", (id + 5).ToString()).Replace("ID", id.ToString())));
+            .Replace("ID1", (id + 1).ToString()).Replace("ID2", (id + 2).ToString()).Replace("ID3", (id + 3).ToString()).Replace("ID4", (id + 4).ToString()).Replace("ID5", (id + 5).ToString()).Replace("ID6", (id + 6).ToString()).Replace("ID", id.ToString())));
 
         [Fact]
         public void ProductsAreSavedWithTheirSubObjectsAndFoundBySku()
@@ -50,7 +51,7 @@ namespace BackEnd.Tests.Database
             Assert.Equal("Imported", product["CreationSource"]);
             Assert.Contains(7000L, db.GetAllShopifyProductsByPublishStatus(false).Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["Id"])));
             Assert.Equal("7002,7003", db.GetAllShopifyProductImagesForSysId(nano.SysId).Rows[0]["VariantIds"]);
-            Assert.Equal("Dry", db.GetAllShopifyMetafieldsForSysId(nano.SysId, "Product").Rows[0]["Value"]);
+            Assert.Equal(new[] { "Dry", "Oslo" }, db.GetAllShopifyMetafieldsForSysId(nano.SysId, "Product").Rows.Cast<DataRow>().Select(r => (string)r["Value"]).OrderBy(v => v));
             Assert.Equal("Pink||Red", db.GetAllShopifyProductOptionsForSysId(nano.SysId).Rows[0]["Values"]);
             Assert.Equal(2, db.GetAllShopifyProductVariantsForSysId(nano.SysId).Rows.Count);
 
