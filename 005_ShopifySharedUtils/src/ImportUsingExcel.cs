@@ -31,9 +31,7 @@ namespace ShopifyShared.Utils
         #region "Public Methods"
         public List<ShopifyProduct> Import(string strFile, string sheetName)
         {
-            // StartTime uses local time but EndTime uses UTC, so their difference is off by the
-            // UTC offset.
-            this.StartTime = DateTime.Now;
+            this.StartTime = DateTime.UtcNow;
 
             DataTable SheetDT = ExcelReader.LoadXLS(strFile, sheetName);
             return Import(SheetDT);

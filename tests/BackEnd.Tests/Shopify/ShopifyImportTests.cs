@@ -51,6 +51,8 @@ namespace BackEnd.Tests.Shopify
             Assert.Equal(WeightUnitEnum.kg, mug.WeightUnit);
             Assert.Equal("Handle must be specified", import.ErrorMessageByRowIndex[5]);
             Assert.Single(import.ErrorMessageByRowIndex);
+            // Both ends of the import are UTC, so their difference is its length.
+            Assert.Equal(new[] { DateTimeKind.Utc, DateTimeKind.Utc }, new[] { import.StartTime.Kind, import.EndTime.Kind });
         }
 
         [Fact]
