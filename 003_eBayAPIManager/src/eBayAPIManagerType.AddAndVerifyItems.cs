@@ -826,10 +826,12 @@ namespace eBayAPIManager
         /// Appends a description to an active listing.
         /// </summary>
         /// <param name="itemID">Unique identifier for <c>Item</c> that has a current active listing.</param>
+        /// <param name="description">The text appended to the listing's description.</param>
         /// <param name="eBaySiteId"><c>SiteCodeType</c> enumeration for site for call to be made.</param>
         /// <returns>Boolean of success status, response reference code fro eBay and errors</returns>
         /// <remarks>If there is a current active listing</remarks>
         public MyApiResponseType AddToItemDescription(string itemID
+            , string description
             , eBayAPI.SiteCodeType eBaySiteId)
         {
             //local api response for exception management
@@ -850,14 +852,12 @@ namespace eBayAPIManager
             try
             {
                 #region Construct API request
-                // Only the ItemID is set on this request. No description text is assigned here, so
-                // whatever is appended has to come from elsewhere in the request type or the
-                // service defaults.
                 request = new eBayAPI.AddToItemDescriptionRequestType
                 {
                     Version = eBayAPIVersion,
                     DetailLevel = new eBayAPI.DetailLevelCodeType[1],//max size of arrays used with .Net is 1!
-                    ItemID = itemID
+                    ItemID = itemID,
+                    Description = description
                 };
                 //add request to response
                 apiResponse.ApiRequest = request;

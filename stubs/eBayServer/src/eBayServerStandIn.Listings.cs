@@ -119,8 +119,7 @@ namespace eBayServer
         }
 
         /// <summary>
-        /// The proxy's request carries no text to add, so only the listing's modification time
-        /// changes.
+        /// Appends the request's text to the running listing's description.
         /// </summary>
         private AddToItemDescriptionResponseType AddToItemDescription(AddToItemDescriptionRequestType request, CallContextType call)
         {
@@ -130,6 +129,7 @@ namespace eBayServer
                 throw new eBayErrorException("291", "You are not allowed to revise ended listings.", request.ItemID);
             }
 
+            listing.Item.Description += request.Description;
             listing.ModTime = DateTime.UtcNow;
             return new AddToItemDescriptionResponseType();
         }

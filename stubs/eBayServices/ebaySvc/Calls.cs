@@ -47,6 +47,8 @@ namespace eBayAPIManager.ebaySvc
     public partial class AddToItemDescriptionRequestType : AbstractRequestType
     {
         public string ItemID { get; set; }
+
+        public string Description { get; set; }
     }
 
     [XmlType(Namespace = "urn:ebay:apis:eBLBaseComponents")]

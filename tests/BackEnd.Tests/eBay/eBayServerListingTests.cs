@@ -311,9 +311,10 @@ namespace BackEnd.Tests.eBay
             eBayAPIManagerType manager = StartSellersManager();
             string itemID = Add(manager, NewItem("Anvil"));
 
-            AssertSuccessful(manager.AddToItemDescription(itemID, SiteCodeType.US));
+            AssertSuccessful(manager.AddToItemDescription(itemID, "<p>Ships in a crate.</p>", SiteCodeType.US));
+            Assert.EndsWith("<p>Ships in a crate.</p>", ((GetItemResponseType)manager.GetItem(SiteCodeType.US, itemID).ApiResponse).Item.Description);
             manager.EndItem(itemID, EndReasonCodeType.NotAvailable, SiteCodeType.US);
-            Assert.False(manager.AddToItemDescription(itemID, SiteCodeType.US).IsSuccessful());
+            Assert.False(manager.AddToItemDescription(itemID, "<p>Late note.</p>", SiteCodeType.US).IsSuccessful());
         }
 
         [Fact]
