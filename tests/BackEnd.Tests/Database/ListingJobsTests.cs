@@ -150,7 +150,7 @@ namespace BackEnd.Tests.Database
         }
 
         [Fact]
-        public void TheImportSkipsANullItemAndCompatibilitiesThatDoNotMatchTheirCount()
+        public void TheImportSkipsANullItemAndCompatibilitiesThatDoNotMatchTheirCountAndSavesARepeatedOneOnce()
         {
             object[] result = db.SaveListing(null, null, DateTime.UtcNow, null);
             Assert.True(((MySqlResponseType)result[0]).IsSuccessful());
@@ -159,6 +159,11 @@ namespace BackEnd.Tests.Database
             var item = Item("14102", "LAMP-CNT");
             item.ItemCompatibilityCount = 3;
             Assert.Empty(db.GetListingCompatibilitiesByListingID(Id(Import(item))).Rows);
+
+            var repeated = Item("14105", "LAMP-TWICE");
+            repeated.ItemCompatibilityList.Compatibility = repeated.ItemCompatibilityList.Compatibility.Concat(new[] { repeated.ItemCompatibilityList.Compatibility[0] }).ToArray();
+            repeated.ItemCompatibilityCount = 3;
+            Assert.Equal(2, db.GetListingCompatibilitiesByListingID(Id(Import(repeated))).Rows.Count);
         }
 
         [Fact]
